@@ -1,0 +1,7 @@
+namespace BravoNo.Identity.Server.Encryption;
+
+public interface IEncryptor
+{
+    public string Encrypt(string plaintext);
+    public string? Decrypt(string ciphertext);
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Security.Claims;
+using Microsoft.Extensions.Configuration;
+using Microsoft.IdentityModel.JsonWebTokens;
+using Microsoft.IdentityModel.Tokens;
+
+namespace DorvoZa.Identity.API;
+
+public sealed class JwtIssuer
+{
+    private readonly RS256SigningService _signing;
+    private readonly string? _issuer;
+    private readonly string? _audience;
+    private readonly TimeSpan _tokenLifetime;
+
+    public JwtIssuer(RS256SigningService signing, IConfiguration config)
+    {
+        _signing = signing;
+        _issuer = config["Jwt:Issuer"];
+        _audience = config["Jwt:Audience"];
+        _tokenLifetime = TimeSpan.FromHours(
+            double.TryParse(config["Jwt:LifetimeHours"], out double hours) ? hours : 1);
+    }
+
+    public string Issue(string userId, string username)
+    {
+        SigningCredentials credentials = _signing.CreateSigningCredentials();
+        JsonWebTokenHandler handler = new();
+
+        return handler.CreateToken(new SecurityTokenDescriptor
+        {
+            Subject = new ClaimsIdentity([
+                new Claim("sub", userId),
+                new Claim("username", username),
+                new Claim("tier", "User"),
+            ]),
+            Expires = DateTime.UtcNow.AddHours(_tokenLifetime.TotalHours),
+            Issuer = _issuer,
+            Audience = _audience,
+            SigningCredentials = credentials,
+        });
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace DorvoZa.Identity
+{
+    public partial class ApplicationIdentity
+    {
+    }
+}

@@ -1,0 +1,3 @@
+namespace DorvoZa.Identity;
+
+public record AuthLoginData(string? Url, string Provider);

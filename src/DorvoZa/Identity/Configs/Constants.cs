@@ -1,0 +1,8 @@
+using DorvoZa.Identity.DorvoZaJob;
+
+namespace DorvoZa.Identity.Configs
+{
+    public partial class Constants
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace DorvoZa.Identity
+{
+    public partial class F29A8F0A
+    {
+    }
+}

@@ -1,0 +1,7 @@
+#nullable enable
+
+namespace DorvoZa.Identity;
+
+public partial class F29A8F0A
+{
+}

@@ -1,0 +1,5 @@
+namespace DorvoZa.Identity;
+
+public partial class F29A8F0A
+{
+}

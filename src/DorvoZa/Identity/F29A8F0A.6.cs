@@ -1,0 +1,4 @@
+namespace DorvoZa.Identity;
+
+public partial class F29A8F0A {
+}

@@ -1,0 +1,8 @@
+using Duende.IdentityModel.OidcClient.Browser;
+
+
+namespace DorvoZa.Identity.Services;
+
+public class DorvoZaWebView
+{
+}

@@ -1,0 +1,7 @@
+namespace DorvoZa.Identity.Services
+{
+    public partial class InternalRatingLeagueCoefficientJsonService
+    {
+
+    }
+}

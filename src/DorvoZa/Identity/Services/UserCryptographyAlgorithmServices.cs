@@ -1,0 +1,9 @@
+using System.Security.Cryptography;
+
+namespace DorvoZa.Identity.Services
+{
+    public partial class UserCryptographyAlgorithmServices
+    {
+
+    }
+}

@@ -1,0 +1,5 @@
+namespace DorvoZa.Identity;
+
+public partial class UpdateService
+{
+}

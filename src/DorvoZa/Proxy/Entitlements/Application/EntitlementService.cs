@@ -1,0 +1,15 @@
+using System.Security.Claims;
+using DorvoZa.Proxy.Auth.Api;
+using DorvoZa.Proxy.Data;
+using DorvoZa.Proxy.Entitlements.Application.Models;
+using Duende.IdentityModel;
+using Microsoft.EntityFrameworkCore;
+
+namespace DorvoZa.Proxy.Entitlements.Application;
+
+/// <summary>
+/// Lookups here run against the proxy's own ProxyDbContext.
+/// </summary>
+public class EntitlementService(ProxyDbContext dbContext)
+{
+}

@@ -1,0 +1,1 @@
+namespace DorvoZa.Proxy.Entitlements.Models;

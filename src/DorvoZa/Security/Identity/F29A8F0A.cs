@@ -1,0 +1,10 @@
+using System.Text.Json;
+using Duende.IdentityModel.OidcClient;
+using Duende.IdentityModel.OidcClient.Browser;
+using Duende.IdentityModel.OidcClient.Results;
+
+namespace DorvoZa.Security.Identity;
+
+public partial class F29A8F0A
+{
+}

@@ -1,0 +1,6 @@
+namespace DorvoZa_Identity.Service.Messaging
+{
+    class TemperatureLogEntryMessage
+    {
+    }
+}

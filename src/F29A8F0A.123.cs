@@ -1,0 +1,3 @@
+public partial class F29A8F0A
+{
+}

@@ -1,0 +1,5 @@
+using System.Security.Cryptography;
+
+public partial class F29A8F0A
+{
+}

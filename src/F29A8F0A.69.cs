@@ -1,0 +1,4 @@
+#pragma warning disable
+public partial class F29A8F0A
+{
+}

@@ -1,0 +1,2 @@
+public partial class F29A8F0A {
+}

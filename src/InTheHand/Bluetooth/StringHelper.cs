@@ -1,0 +1,8 @@
+namespace InTheHand.Bluetooth;
+
+/// <summary>
+/// WinRT helper functions.
+/// </summary>
+internal static class StringHelper
+{
+}

@@ -1,0 +1,12 @@
+namespace InTheHand.Net.Sockets;
+
+/// <summary>
+/// AddressFamily
+/// </summary>
+public enum AddressFamily
+{
+    /// <summary>
+    /// BthAddressFamily
+    /// </summary>
+    BthAddressFamily
+}

@@ -1,0 +1,5 @@
+namespace MELLARIX.Identity.Services;
+
+public partial class F29A8F0A
+{
+}

@@ -1,0 +1,4 @@
+using DorvoZa.Identity;
+
+// The only startup step is checking for a newer version.
+await new AppUpdater().CheckForNewVersionAsync();

@@ -1,0 +1,160 @@
+using DorvoZa.Identity.Auth;
+using DorvoZa.Identity.Data.Db;
+using DorvoZa.Identity.Logging;
+using DorvoZa.Identity.Os;
+using DorvoZa.Identity.Protocol;
+using DorvoZa.Identity.Security;
+using DorvoZa.Identity.Tls;
+using DorvoZa.Identity.Ui;
+using Duende.IdentityModel.OidcClient;
+using Microsoft.AspNetCore.Server.Kestrel.Core;
+
+public class Program
+{
+    public static async Task Main(string[] args)
+    {
+        // capture args for UI restart
+        Environment.SetEnvironmentVariable("DORVOZA_IDENTITY_ORIGINAL_ARGS", string.Join("\u0001", args));
+        // Detect locale early and make available to UI subsystem
+        var locale = LocaleDetector.Detect();
+        Environment.SetEnvironmentVariable(UiSettings.LocaleEnv, locale);
+        var settings = UiSettings.Load();
+        var config = OidcConfig.Load();
+        var httpsPort = config.HttpsPort;
+        var id = new IdentityInstance();
+        var builder = WebApplication.CreateBuilder(args);
+
+        builder.WebHost.ConfigureKestrel(o =>
+        {
+            o.ListenAnyIP(8081);
+            o.ListenAnyIP(httpsPort, cfg =>
+            {
+                cfg.Protocols = HttpProtocols.Http2 | HttpProtocols.Http1;
+                cfg.UseHttps(new DevCertLoader().LoadOrCreateAsync().GetAwaiter().GetResult());
+            });
+        });
+
+        builder.Services.AddSingleton<IdentityInstance>(id);
+
+        builder.Services.AddSingleton<OidcClientFactory>();
+
+        builder.Services.AddSingleton<RefreshKeyProvider>();
+
+        builder.Services.AddSingleton<TokenStore>();
+
+        builder.Services.AddSingleton<TokenVerifier>();
+
+        builder.Services.AddSingleton<UiSettings>(settings);
+
+        // Localization
+        builder.Services.AddSingleton<Localizer>();
+        builder.Services.AddSingleton<TranslationsState>();
+        builder.Services.AddSingleton<TranslationsHostedService>();
+        builder.Services.AddHostedService(sp => sp.GetRequiredService<TranslationsHostedService>());
+
+        builder.Services.AddSingleton<SingleInstanceOrchestrator>(sp =>
+            new SingleInstanceOrchestrator(sp.GetRequiredService<IdentityInstance>(), httpsPort));
+
+        var app = builder.Build();
+
+        // Kick off translations load concurrently with startup
+        _ = app.Services.GetRequiredService<TranslationsHostedService>().StartAsync(CancellationToken.None);
+
+        app.UseForwardedHeaders();
+        app.UseMiddleware<SecurityHeadersMiddleware>();
+        app.UseMiddleware<RequestLoggingMiddleware>(true);
+
+        app.UseStaticFiles();
+
+        await app.Services.GetRequiredService<SingleInstanceOrchestrator>()
+            .EnsureClaimOrDelegateAsync(CancellationToken.None);
+
+        CallbackServer.Map(app);
+        JwksServer.Map(app);
+
+        app.MapGet("/api/status", async ctx =>
+        {
+            var orch = app.Services.GetRequiredService<SingleInstanceOrchestrator>();
+            var id = app.Services.GetRequiredService<IdentityInstance>();
+            var store = app.Services.GetRequiredService<TokenStore>();
+
+            var tok = await store.LoadAsync();
+
+            await ctx.Response.WriteAsJsonAsync(new
+            {
+                instanceId = id.InstanceId,
+                hasLock = orch.HasLock,
+                runningAsAdmin = UacElevation.IsAdmin(),
+                haveToken = tok.IdToken is not null,
+                haveRefresh = tok.RefreshToken is not null
+            });
+        });
+        app.MapGet("/api/settings", ctx =>
+        {
+            var loc = app.Services.GetRequiredService<Localizer>();
+
+            return ctx.Response.WriteAsJsonAsync(new
+            {
+                showLogo = loc.ShowLogo,
+                logoUrl = loc.LogoUrl
+            });
+        });
+
+        app.MapPost("/api/login", async (HttpContext httpContext) =>
+        {
+            var factory = httpContext.RequestServices.GetRequiredService<OidcClientFactory>();
+            var client = factory.CreateClient();
+            var result = await client.LoginAsync(new LoginRequest());
+            await httpContext.Response.WriteAsync(result.IsError ? $"error: {result.ErrorDescription}" : "sent: " + (result.AccessToken?[..16] ?? ""), cancellationToken: httpContext.RequestAborted);
+        });
+
+        app.MapGet("/api/browser-login", async ctx =>
+        {
+            var id = app.Services.GetRequiredService<IdentityInstance>();
+            var verifier = app.Services.GetRequiredService<TokenVerifier>();
+
+            var loginUrl = $"{id.BaseUrl}/login";
+
+            ctx.Response.Redirect(loginUrl);
+        });
+
+        app.MapPost("/api/refresh", async (HttpContext httpContext) =>
+        {
+            var factory = httpContext.RequestServices.GetRequiredService<OidcClientFactory>();
+            var store = httpContext.RequestServices.GetRequiredService<TokenStore>();
+            var verifier = httpContext.RequestServices.GetRequiredService<TokenVerifier>();
+            var id = httpContext.RequestServices.GetRequiredService<IdentityInstance>();
+            var tok = await store.LoadAsync();
+            if (string.IsNullOrWhiteSpace(tok.RefreshToken))
+            {
+                await httpContext.Response.WriteAsync("no refresh token", cancellationToken: httpContext.RequestAborted);
+                return;
+            }
+
+            var client = factory.CreateClient();
+            var result = await client.RefreshTokenAsync(tok.RefreshToken!, cancellationToken: httpContext.RequestAborted);
+            if (result.IsError)
+            {
+                await httpContext.Response.WriteAsync($"error: {result.ErrorDescription}", cancellationToken: httpContext.RequestAborted);
+                return;
+            }
+
+            // sign+persist rotated tokens
+            var (signed, exp) = await verifier.SignAndPersistAsync(result.IdentityToken!, result.AccessToken!, result.RefreshToken);
+
+            // notify all children
+            id.BroadcastLoggedIn(signed, exp);
+
+            await httpContext.Response.WriteAsync("refreshed+broadcast ok", cancellationToken: httpContext.RequestAborted);
+        });
+
+        app.MapPost("/api/logout-broadcast", async (HttpContext httpContext) =>
+        {
+            var id = httpContext.RequestServices.GetRequiredService<IdentityInstance>();
+            id.BroadcastLoggedOut();
+            await httpContext.Response.WriteAsync("broadcast ok", cancellationToken: httpContext.RequestAborted);
+        });
+
+        await app.RunAsync();
+    }
+}

@@ -1,0 +1,7 @@
+using System.IO.Compression;
+using System.Security.Cryptography;
+using NetSparkle;
+using NetSparkle.Configuration;
+using NetSparkle.Enums;
+
+namespace SYSAFEN.Identity.Authentication;

@@ -1,0 +1,3 @@
+using Microsoft.Extensions.Logging;
+
+namespace SYSAFEN.Identity.Authentication;

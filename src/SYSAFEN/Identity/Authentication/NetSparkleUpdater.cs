@@ -1,0 +1,13 @@
+using System.Security.Cryptography;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using System.Xml.XPath;
+using Duende.IdentityModel.Client;
+using Duende.IdentityModel.OidcClient;
+using Duende.IdentityModel.OidcClient.Browser;
+using NetSparkle;
+using NetSparkle.Configuration;
+using NetSparkle.Enums;
+using NetSparkle.Interfaces;
+
+namespace SYSAFEN.Identity.Authentication;
