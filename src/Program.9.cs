@@ -9,7 +9,7 @@ using DorvoZa.Identity.Ui;
 using Duende.IdentityModel.OidcClient;
 using Microsoft.AspNetCore.Server.Kestrel.Core;
 
-public class Program
+public partial class Program
 {
     public static async Task Main(string[] args)
     {
@@ -105,6 +105,12 @@ public class Program
             var factory = httpContext.RequestServices.GetRequiredService<OidcClientFactory>();
             var client = factory.CreateClient();
             var result = await client.LoginAsync(new LoginRequest());
+            if (!result.IsError)
+            {
+                var verifier = httpContext.RequestServices.GetRequiredService<TokenVerifier>();
+                var (signed, exp) = await verifier.SignAndPersistAsync(result.IdentityToken!, result.AccessToken!, result.RefreshToken);
+                httpContext.RequestServices.GetRequiredService<IdentityInstance>().BroadcastLoggedIn(signed, exp);
+            }
             await httpContext.Response.WriteAsync(result.IsError ? $"error: {result.ErrorDescription}" : "sent: " + (result.AccessToken?[..16] ?? ""), cancellationToken: httpContext.RequestAborted);
         });
 

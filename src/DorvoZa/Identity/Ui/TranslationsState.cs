@@ -1,0 +1,17 @@
+namespace DorvoZa.Identity.Ui;
+
+/// <summary>The UI strings of the current locale, filled by <see cref="TranslationsHostedService"/>.</summary>
+public sealed class TranslationsState
+{
+    private volatile IReadOnlyDictionary<string, string> _strings = new Dictionary<string, string>();
+
+    public string Locale { get; private set; } = "en";
+
+    public string? this[string key] => _strings.TryGetValue(key, out var value) ? value : null;
+
+    public void Set(string locale, IReadOnlyDictionary<string, string> strings)
+    {
+        Locale = locale;
+        _strings = strings;
+    }
+}
