@@ -34,7 +34,7 @@ public partial class F29A8F0A
         KB89A51C.H80E5739(local.J12218AC());
     }
 
-    private void ApplyBinaryOperation()
+    private void ApplyInt32BinaryOperation()
     {
         // The right operand sits on top of the stack, so it is popped before the left.
         PEAA23A2 right = KB89A51C.AE0693AA();

@@ -1,48 +1,6 @@
 #nullable disable
 public partial class F29A8F0A
 {
-  private void I0ACF605()
-  {
-    byte count = this.AD004B06.L4353F8E();
-    // A do-while runs its body before testing, so a count byte of 0 wraps to 255 on decrement and
-    // gives 256 passes, never zero.
-    do
-    {
-      F29A8F0A.PEAA23A2 top = this.KB89A51C.AE0693AA();
-      // ~a | ~b equals ~(a & b), so each pass pushes the NAND of two popped values. OR is
-      // commutative, so pop order does not change the result.
-      long left = ~this.KB89A51C.AE0693AA().I70C8989();
-      long right = ~top.I70C8989();
-      this.KB89A51C.H80E5739(new F29A8F0A.G430389D(left | right));
-      short index = this.AD004B06.FA8BB421();
-      F29A8F0A.PEAA23A2 slot = this.KB89A51C.HD0F6727(index);
-      this.KB89A51C.H80E5739(slot.J12218AC());
-    }
-    while (--count != 0);
-    count = this.AD004B06.L4353F8E();
-    do
-    {
-      short index = this.AD004B06.FA8BB421();
-      F29A8F0A.PEAA23A2 value = this.KB89A51C.HD0F6727(index).J12218AC();
-      long left = ~this.KB89A51C.AE0693AA().I70C8989();
-      long right = ~value.I70C8989();
-      this.KB89A51C.H80E5739(new F29A8F0A.G430389D(left | right));
-    }
-    while (--count != 0);
-    F29A8F0A.PEAA23A2 last = this.KB89A51C.AE0693AA();
-    long first = ~this.KB89A51C.AE0693AA().I70C8989();
-    long second = ~last.I70C8989();
-    F29A8F0A.PEAA23A2 result = new F29A8F0A.G430389D(first | second);
-    short target = this.AD004B06.FA8BB421();
-    this.KB89A51C.L89DBB34(target, result);
-  }
-
-  private void K50F71B5()
-  {
-    long value = this.AD004B06.K81FF8B6();
-    this.KB89A51C.H80E5739(new F29A8F0A.G430389D(value));
-  }
-
   private void F8B99234()
   {
     short index = this.AD004B06.D5A301AF();
@@ -96,15 +54,5 @@ public partial class F29A8F0A
     // The result is stored in slot -1 and then pushed again from that slot.
     this.KB89A51C.L89DBB34(scratchSlot, this.KB89A51C.AE0693AA());
     this.KB89A51C.H80E5739(this.KB89A51C.HD0F6727(scratchSlot).J12218AC());
-  }
-
-  private void BABA2530()
-  {
-    // The first pop discards its value, and only the next two are combined.
-    this.KB89A51C.AE0693AA();
-    F29A8F0A.PEAA23A2 top = this.KB89A51C.AE0693AA();
-    int left = ~this.KB89A51C.AE0693AA().IBBB3532();
-    int right = ~top.IBBB3532();
-    this.KB89A51C.H80E5739(new F29A8F0A.BF3E65B1(left | right));
   }
 }

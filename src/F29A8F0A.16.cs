@@ -25,11 +25,6 @@ using Duende.IdentityModel.OidcClient;
 using Duende.IdentityModel.OidcClient.Results;
 using Microsoft.Extensions.Logging;
 
-using NetSparkleUpdater;
-using NetSparkleUpdater.Enums;
-using NetSparkleUpdater.SignatureVerifiers;
-using NetSparkleUpdater.AssemblyAccessors;
-using NetSparkleUpdater.Interfaces;
 
 public partial class F29A8F0A
 {

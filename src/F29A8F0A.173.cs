@@ -82,6 +82,11 @@ public partial class F29A8F0A
         }
 
         private unsafe delegate nint AddressReader(void* source);
+
+        public unsafe PC30B601(IntPtr address)
+        {
+            target = new D60C5605(address.ToPointer());
+        }
     }
 
     private sealed class P32D1532 : PEAA23A2
@@ -368,6 +373,13 @@ public partial class F29A8F0A
     {
         private object owner;
         private FieldInfo field;
+
+        /// <summary>The field (a holder field of the machine) and the machine that owns it.</summary>
+        public E189C284(object field, F29A8F0A owner)
+        {
+            this.field = (FieldInfo)field;
+            this.owner = owner;
+        }
 
         /// <summary>
         /// Returns itself, so a copy still reads and writes the same object's field.

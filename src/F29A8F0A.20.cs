@@ -18,7 +18,7 @@ public partial class F29A8F0A {
     /// Reads the next 32-bit operand and pushes it as a float; the operand is consumed from the
     /// stream even though only its bits are used.
     /// </summary>
-    private unsafe void LoadSingleConstant()
+    private unsafe void LoadSingleConstantFromH02728A5()
     {
         int bits;
         int guard = 0;

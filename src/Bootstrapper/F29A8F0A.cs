@@ -1,4 +1,3 @@
-namespace Bootstrapper;
 
 public partial class F29A8F0A
 {

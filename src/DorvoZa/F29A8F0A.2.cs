@@ -1,6 +1,5 @@
 #pragma warning disable
 
-namespace DorvoZa;
 
 using System.Text.Json;
 using System.Text.Json.Serialization;

@@ -1,6 +1,5 @@
 using System;
 
-namespace DorvoZa;
 
 public partial class F29A8F0A
 {

@@ -2,7 +2,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text.Json;
 
-namespace DorvoZa;
 
 public partial class F29A8F0A
 {

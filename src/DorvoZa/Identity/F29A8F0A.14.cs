@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 
-namespace DorvoZa.Identity;
 
 public partial class F29A8F0A
 {

@@ -1,3 +1,2 @@
-namespace DorvoZa.Identity;
 public partial class F29A8F0A {
 }

@@ -1,5 +1,3 @@
-namespace DorvoZa.Identity
-{
 public partial class F29A8F0A
 	{
 		private void F5A77D25()
@@ -20,4 +18,3 @@ public partial class F29A8F0A
 			KB89A51C.H80E5739(new BF3E65B1(topValue + secondValue));
 		}
 	}
-}

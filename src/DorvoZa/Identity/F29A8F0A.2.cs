@@ -1,6 +1,3 @@
-namespace DorvoZa.Identity
-{
     public partial class F29A8F0A
     {
     }
-}

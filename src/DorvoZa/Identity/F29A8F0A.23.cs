@@ -1,6 +1,5 @@
 #nullable enable
 
-namespace DorvoZa.Identity;
 
 public partial class F29A8F0A
 {

@@ -5,7 +5,6 @@ using Duende.IdentityModel.Client;
 using Duende.IdentityModel.OidcClient;
 using Microsoft.Extensions.Logging;
 
-namespace DorvoZa.Identity;
 
 public partial class F29A8F0A
 {

@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Net.Http.Json;
 using System.Text.Json;
 
-namespace DorvoZa.Identity;
 
 public partial class F29A8F0A {
   /// <summary>

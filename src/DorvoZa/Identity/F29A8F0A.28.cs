@@ -1,5 +1,3 @@
-namespace DorvoZa.Identity
-{
     public partial class F29A8F0A
     {
         private void LA02E23B()
@@ -103,4 +101,3 @@ namespace DorvoZa.Identity
             KB89A51C.H80E5739(new BF3E65B1(notThird & notNand));
         }
     }
-}

@@ -1,6 +1,5 @@
 // ReSharper disable InconsistentNaming
 
-namespace DorvoZa.Identity;
 
 public partial class F29A8F0A
 {

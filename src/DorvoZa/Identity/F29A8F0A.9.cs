@@ -1,5 +1,3 @@
-namespace DorvoZa.Identity
-{
 public partial class F29A8F0A
 {
     private void HandleNorChainAndAdd()
@@ -70,5 +68,4 @@ public partial class F29A8F0A
         // and 0 otherwise.
         KB89A51C.H80E5739(new BF3E65B1((int)bits >>> (shift & 31)));
     }
-}
 }

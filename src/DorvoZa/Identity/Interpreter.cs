@@ -1,6 +1,5 @@
-namespace DorvoZa.Identity;
 
-public partial class Interpreter
+public partial class F29A8F0A
 {
     private void Nor()
     {

@@ -15,7 +15,6 @@ using Duende.IdentityModel;
 using Duende.IdentityModel.Client;
 using Duende.IdentityModel.OidcClient;
 
-namespace DorvoZa.Identity;
 
 public partial class F29A8F0A
 {

@@ -1,5 +1,3 @@
-namespace DorvoZa.Identity
-{
 	public partial class F29A8F0A
 	{
 		/// <summary>
@@ -108,4 +106,3 @@ namespace DorvoZa.Identity
 			new F29A8F0A.BF3E65B1(AD004B06.MA8FE9B1());
 		}
 	}
-}

@@ -1,5 +1,3 @@
-namespace DorvoZa.Identity.License
-{
     public partial class F29A8F0A
     {
         /// <summary>
@@ -136,4 +134,3 @@ namespace DorvoZa.Identity.License
             KB89A51C.H80E5739(new F29A8F0A.BF3E65B1(left + right));
         }
     }
-}

@@ -1,5 +1,3 @@
-namespace DorvoZa.Identity.Services
-{
     public partial class F29A8F0A
     {
         private void D1870335()
@@ -130,4 +128,3 @@ namespace DorvoZa.Identity.Services
             KB89A51C.H80E5739(lastValue.J12218AC());
         }
     }
-}

@@ -3,7 +3,6 @@ using Duende.IdentityModel.OidcClient;
 using Duende.IdentityModel.OidcClient.Browser;
 using Duende.IdentityModel.OidcClient.Results;
 
-namespace DorvoZa.Security.Identity;
 
 public partial class F29A8F0A
 {

@@ -1,5 +1,3 @@
-namespace DorvoZa.App.CD517816.AE0F3E7E
-{
  public partial class
 F29A8F0A   
  {
@@ -30,5 +28,4 @@ KB89A51C.H80E5739(
   (&
 A)));
   }
-}
 }

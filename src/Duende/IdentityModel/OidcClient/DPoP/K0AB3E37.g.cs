@@ -98,6 +98,54 @@ namespace Duende.IdentityModel.OidcClient.DPoP
                 _signingKey = proofKey;
             }
         }
+
+        /// <summary>
+        /// Signs a proof for one request: the payload names the request's method and URL, and the
+        /// header carries the public part of the proof key.
+        /// </summary>
+        public DPoPProof CreateProofToken(DPoPProofRequest request)
+        {
+            DPoPProofPayload payload = new DPoPProofPayload
+            {
+                JwtId = System.Guid.NewGuid().ToString("N"),
+                DPoPHttpMethod = request.Method,
+                DPoPHttpUrl = request.Url,
+                IssuedAt = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                Nonce = string.IsNullOrEmpty(request.DPoPNonce) ? null : request.DPoPNonce,
+                AuthorityRequestSha256 = request.AuthorityRequestSha256
+            };
+            if (!string.IsNullOrEmpty(request.AccessToken))
+            {
+                byte[] hash = System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.ASCII.GetBytes(request.AccessToken));
+                payload.DPoPAccessTokenHash = Microsoft.IdentityModel.Tokens.Base64UrlEncoder.Encode(hash);
+            }
+
+            System.Collections.Generic.Dictionary<string, object> publicKey = new System.Collections.Generic.Dictionary<string, object> { ["kty"] = _jwk.Kty };
+            if (_jwk.Kty == "RSA")
+            {
+                publicKey["e"] = _jwk.E;
+                publicKey["n"] = _jwk.N;
+            }
+            else
+            {
+                publicKey["crv"] = _jwk.Crv;
+                publicKey["x"] = _jwk.X;
+                publicKey["y"] = _jwk.Y;
+            }
+            System.Collections.Generic.Dictionary<string, object> header = new System.Collections.Generic.Dictionary<string, object>
+            {
+                ["typ"] = "dpop+jwt",
+                ["jwk"] = publicKey
+            };
+
+            string json = System.Text.Json.JsonSerializer.Serialize(payload, new System.Text.Json.JsonSerializerOptions
+            {
+                DefaultIgnoreCondition = System.Text.Json.Serialization.JsonIgnoreCondition.WhenWritingNull
+            });
+            Microsoft.IdentityModel.Tokens.SigningCredentials credentials = new Microsoft.IdentityModel.Tokens.SigningCredentials(_signingKey, _jwk.Alg);
+            string token = new Microsoft.IdentityModel.JsonWebTokens.JsonWebTokenHandler().CreateToken(json, credentials, header);
+            return new DPoPProof { ProofToken = token };
+        }
     }
 }
 namespace Duende.IdentityModel.OidcClient.DPoP
