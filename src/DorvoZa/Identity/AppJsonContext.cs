@@ -15,7 +15,7 @@ namespace DorvoZa.Identity;
 [JsonSerializable(typeof(UpdateCheckData))]
 [JsonSerializable(typeof(DownloadInstallPackageData))]
 [JsonSerializable(typeof(AuthLoginData))]
-[JsonSerializable(typeof(LoginResult))]
+[JsonSerializable(typeof(AuthLoginResult))]
 [JsonSerializable(typeof(AuthMe))]
 [JsonSerializable(typeof(AuthLogout))]
 [JsonSerializable(typeof(SubscriptionType))]

@@ -3,7 +3,7 @@ using System.Net.Http.Headers;
 
 namespace DorvoZa.Identity;
 
-public class LoginResult
+public class AuthLoginResult
 {
     /// <summary>
     /// 登录不成功的原因

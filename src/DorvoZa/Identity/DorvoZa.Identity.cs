@@ -19,7 +19,7 @@ namespace DorvoZa.Identity
     {
         private string _refreshToken;
 
-        public async Task<LoginResult> LoginAsync(CancellationToken cancellationToken = default)
+        public async Task<AuthLoginResult> LoginAsync(CancellationToken cancellationToken = default)
         {
             var client = new OidcClient(new OidcClientOptions
             {
@@ -43,11 +43,11 @@ namespace DorvoZa.Identity
             // cache refresh token
             _refreshToken = loginResult.RefreshToken;
 
-            return new LoginResult
+            return new AuthLoginResult
             {
                 ErrorMessage = loginResult.ErrorDescription,
                 AccessToken = loginResult.AccessToken,
-                IdentityToken = loginResult.IdToken,
+                IdentityToken = loginResult.IdentityToken,
                 ExpiresAt = loginResult.AccessTokenExpiration.DateTime
             };
         }

@@ -47,7 +47,6 @@ public sealed class IdentityClient : IDisposable
             Policy =
             {
                 RequireIdentityTokenSignature = true,
-                RequireIdentityTokenSigningKeyThumbprint = false,
             },
 
             Browser = new SystemBrowser(),
@@ -55,11 +54,7 @@ public sealed class IdentityClient : IDisposable
 
             FilterClaims = false,
 
-            PublicClient = true,
-
-            Flow = OidcClientOptions.AuthenticationFlow.AuthorizationCode,
-
-            ClientCredentialStyle = ClientCredentialStyle.PostBody,
+            TokenClientCredentialStyle = ClientCredentialStyle.PostBody,
         };
 
         OidcClient oidcClient = new OidcClient(options);

@@ -82,7 +82,8 @@ public sealed class IdentityServer : IAsyncDisposable
 
         try
         {
-            CancellationToken token = m_cancelAfterTimeout?.Token ?? externalToken;
+            using CancellationTokenSource either = CancellationTokenSource.CreateLinkedTokenSource(externalToken, m_cancelAfterTimeout?.Token ?? CancellationToken.None);
+            CancellationToken token = either.Token;
 
             await using (token.Register(() => pending.Tcs.TrySetCanceled(token)))
             {

@@ -5,7 +5,7 @@ namespace DorvoZa.Identity
     /// <summary>
     /// 登录结果。
     /// </summary>
-    public sealed class LoginResult
+    public sealed class ClaimsLoginResult
     {
         /// <summary>
         /// 是否登录成功。

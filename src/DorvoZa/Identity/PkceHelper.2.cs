@@ -1,6 +1,6 @@
 namespace DorvoZa.Identity;
 
-public static class PkceHelper
+public static partial class PkceHelper
 {
     public static PkceBundle NewPkce()
     {

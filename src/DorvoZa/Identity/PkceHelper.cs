@@ -2,7 +2,7 @@ using System.Security.Cryptography;
 
 namespace DorvoZa.Identity;
 
-public static class PkceHelper
+public static partial class PkceHelper
 {
     /// <summary>
     /// Derives a PKCE verifier deterministically from the given player-data roots.

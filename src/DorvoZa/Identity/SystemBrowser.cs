@@ -44,7 +44,7 @@ public class SystemBrowser : IBrowser
             new StringContent(JsonSerializer.Serialize(new { 
                 code = result, 
                 code_verifier = Req.CodeVerifier, 
-                auth_data = Req.Parameters["auth_data"] 
+                auth_data = System.Web.HttpUtility.ParseQueryString(new Uri(Req.StartUrl).Query)["auth_data"] 
             }), Encoding.UTF8, "application/json"), cancellationToken);
 
         var dto = await response.Content.ReadFromJsonAsync<TokenResponseDTO>(cancellationToken) 

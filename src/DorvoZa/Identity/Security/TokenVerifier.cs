@@ -12,7 +12,7 @@ namespace DorvoZa.Identity.Security;
 /// Re-signs the provider's identity token with the broker's Ed25519 key (EdDSA JWT, issuer = the
 /// broker) so children can check it against /jwks.json, and persists the token set.
 /// </summary>
-public sealed class TokenVerifier(RefreshKeyProvider keys, TokenStore store)
+public sealed class TokenVerifier(RefreshKeyProvider keys, Protocol.TokenStore store)
 {
     public async Task<(string signed, long exp)> SignAndPersistAsync(string idToken, string accessToken, string? refreshToken)
     {

@@ -1,0 +1,7 @@
+namespace DorvoZa.Identity;
+
+public static partial class IdentityConfig
+{
+    // The middle part of EncryptionKey is one of the VM's hidden values: absent from this build.
+    private static string s_bbk1 => throw F29A8F0A.ProtectedCodeAbsent("IdentityConfig.s_bbk1");
+}
