@@ -47,15 +47,15 @@ internal partial class ClientApp
         FrontChannelExtraParameters = new Parameters
         {
           // Pre-fill username in login form if provided
-          ["login_hint"] = openIdOptions.Username,
+          { "login_hint", openIdOptions.Username },
 
           // Pass password for Resource Owner Password Grant (ROPC)
           // NOTE: This is a non-standard OIDC extension - use carefully
           // Only use if your Titanium AS supports this parameter
-          ["password"] = openIdOptions.Password,
+          { "password", openIdOptions.Password },
 
           // Disable consent prompt for servers that support it
-          ["prompt"] = "none", // Alternative: "consent" to show consent screen
+          { "prompt", "none" }, // Alternative: "consent" to show consent screen
         }
       });
       _logger.AuthenticationResultReceived();
