@@ -7,3 +7,4 @@ using System.Resources;
 [assembly: NeutralResourcesLanguage("en")]
 [assembly: System.Reflection.AssemblyVersion("1.0.0.0")]
 [assembly: System.Reflection.AssemblyFileVersion("1.0.0.0")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DorvoZa.Identity.Tests")]
