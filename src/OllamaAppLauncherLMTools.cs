@@ -72,7 +72,7 @@ internal static class OllamaAppLauncherLMTools
                 try
                 {
                     result =
-                        SystemIntegration.LaunchApp(data[data.Count - 1], data[1], data[2]);
+                        SystemIntegration.LaunchApp(data[1], data[2], !data[data.Count - 1].ToLower().Equals("false"));
                 }
                 catch (Exception e)
                 {

@@ -7,7 +7,7 @@ namespace DalmeVio;
 public class AccountService
 {
     private readonly HttpClient _httpClient;
-    private readonly string _apiUrl = "https://app.accounts.example:8443";
+    private readonly string _apiUrl = Environment.GetEnvironmentVariable("DALMEVIO_API_URL") ?? "https://app.accounts.example:8443";
     
     public AccountService(HttpClient httpClient)
     {

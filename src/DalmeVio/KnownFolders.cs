@@ -20,6 +20,8 @@ namespace DalmeVio
 
             public static string GetDownloadPath()
             {
+                if (!OperatingSystem.IsWindows())
+                    throw new PlatformNotSupportedException("The Downloads folder is looked up through shell32, which only Windows has.");
                 var rfid = new Guid("374DE290-123F-4565-9164-39C4925E467B");
                 // A zero token means the folder is resolved for the current user. The flag value
                 // is passed as dwFlags.

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using DalmeVio.Communication;
 using DalmeVio.Communication.ICommunicationBridge;
 using DalmeVio.Communication.Models;
-using DalmeVio.Communication.Models.ICommunicationBridge;
 
 namespace DalmeVio.ServerEndpoints;
 

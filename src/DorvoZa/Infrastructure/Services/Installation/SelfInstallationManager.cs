@@ -97,6 +97,7 @@ namespace DorvoZa.Infrastructure.Services.Installation
                 // The registry entry takes priority because it records where the executable was
                 // actually placed. The fixed Programs path is only a fallback for when the key or
                 // its file is gone.
+                if (OperatingSystem.IsWindows())
                 using (var key = Registry.CurrentUser.OpenSubKey(UninstallKey))
                 {
                     if (key != null)
@@ -315,6 +316,11 @@ namespace DorvoZa.Infrastructure.Services.Installation
         {
             try
             {
+                if (!OperatingSystem.IsWindows())
+                {
+                    return false;
+                }
+
                 // CreateSubKey opens the key if it already exists, so reinstalling overwrites the
                 // values in place.
                 var uninstallKey = Registry.CurrentUser.CreateSubKey(UninstallKey);
@@ -382,6 +388,7 @@ namespace DorvoZa.Infrastructure.Services.Installation
             try
             {
                 // Passing false means a missing key is not treated as an error.
+                if (OperatingSystem.IsWindows())
                 Registry.CurrentUser.DeleteSubKey(UninstallKey, false);
             }
             catch (Exception ex)
