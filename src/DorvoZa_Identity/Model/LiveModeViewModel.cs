@@ -1,8 +1,6 @@
 using DorvoZa_Identity.Service;
-using DorvoZa_Identity.Service.Live;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using MaterialDesignThemes.Wpf;
 using System.Collections.ObjectModel;
 using System.Text.Json;
 using System.Windows;

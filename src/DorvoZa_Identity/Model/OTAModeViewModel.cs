@@ -1,6 +1,5 @@
 using DorvoZa_Identity.Service;
 using DorvoZa_Identity.Service.Messaging;
-using DorvoZa_Identity.Service.Ota;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System.Windows.Media;

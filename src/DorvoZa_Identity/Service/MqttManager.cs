@@ -96,8 +96,7 @@ namespace DorvoZa_Identity.Service
             _client.ApplicationMessageReceivedAsync += e =>
             {
                 string topic   = e.ApplicationMessage.Topic ?? "";
-                string payload = System.Text.Encoding.UTF8
-                                     .GetString(e.ApplicationMessage.PayloadSegment);
+                string payload = e.ApplicationMessage.ConvertPayloadToString();
                 onMessage(topic, payload);
                 return Task.CompletedTask;
             };

@@ -1,4 +1,3 @@
-using InTheHand.Utils;
 using System.Reflection.Metadata;
 using System.Runtime.Versioning;
 using Windows.Devices.Bluetooth;

@@ -1,4 +1,3 @@
-using InTheHand.Devices.RadioAccess;
 using System.Runtime.Versioning;
 using Windows.Devices.Bluetooth.Advertisement;
 using Windows.System;

@@ -1,4 +1,3 @@
-using InTheHand.Utils;
 
 namespace InTheHand.Bluetooth;
 

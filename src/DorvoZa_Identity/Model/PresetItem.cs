@@ -1,0 +1,9 @@
+namespace DorvoZa_Identity.Model
+{
+    /// <summary>
+    /// One entry of the live-mode EQ preset list (<see cref="LiveModeViewModel.Presets"/>).
+    /// </summary>
+    public class PresetItem
+    {
+    }
+}
