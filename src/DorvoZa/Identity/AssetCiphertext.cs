@@ -53,9 +53,14 @@ internal static class AssetCiphertext
 }
 
 /// <summary>
-/// A single budget allows exactly one attempt; a second Consume call throws.
+/// A single budget allows exactly one attempt; a second Consume call throws. An active budget is
+/// the current one for the calls made under it until it is disposed.
 /// </summary>
-internal sealed class AssetHttpAttemptBudget { internal static readonly HttpRequestOptionsKey<AssetHttpAttemptBudget> Key = new("DorvoZa.P4.AttemptBudget"); private int attempts; internal void Consume() { if (Interlocked.Increment(ref attempts) != 1) throw new InvalidDataException("fixed asset exceeded its transport attempt budget"); } }
+internal sealed class AssetHttpAttemptBudget : IDisposable { internal static readonly HttpRequestOptionsKey<AssetHttpAttemptBudget> Key = new("DorvoZa.P4.AttemptBudget"); private static readonly AsyncLocal<AssetHttpAttemptBudget?> current = new(); private readonly AssetHttpAttemptBudget? previous; private readonly bool active; private int attempts;
+    internal AssetHttpAttemptBudget(bool active = true) { this.active = active; if (active) { previous = current.Value; current.Value = this; } }
+    internal static AssetHttpAttemptBudget? Current => current.Value;
+    internal void Consume() { if (Interlocked.Increment(ref attempts) != 1) throw new InvalidDataException("fixed asset exceeded its transport attempt budget"); }
+    public void Dispose() { if (active && current.Value == this) current.Value = previous; } }
 internal sealed class AssetHttpBoundary(string origin, HttpMessageHandler? inner = null, Action<HttpRequestMessage>? beforeSend = null, Action<HttpRequestMessage, HttpResponseMessage>? observeResponse = null) : DelegatingHandler(inner ?? CreateTransport())
 {
     private readonly string origin = origin;

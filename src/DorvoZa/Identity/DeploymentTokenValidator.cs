@@ -74,9 +74,7 @@ internal sealed class DeploymentTokenValidator : IIdentityTokenValidator
             IdentityJourney.ValidationFailure(e);
             return new IdentityTokenValidationResult
             {
-                Success = false,
                 Error = IdentityFailure.TokenInvalid.Message(),
-                ErrorType = ErrorTypes.Validation
             };
         }
         return new IdentityTokenValidationResult { User = claims };
@@ -121,8 +119,37 @@ internal sealed class DeploymentTokenValidator : IIdentityTokenValidator
         return configuration;
     }
 
+    // The access token is checked for the device client and, when the identity token is given,
+    // that token for the identity client with the same subject. A failure other than
+    // cancellation becomes an error result.
+    internal async Task<IdentityTokenValidationResult> ValidateAccessTokenAsync(
+        AccessTokenValidationRequest request, CancellationToken cancel)
+    {
+        try
+        {
+            var (access, _) = await Validate(
+                request.AccessToken, deployment.DeviceClient, cancel, request.ValidateLifetime);
+            if (!string.IsNullOrEmpty(request.IdentityToken))
+            {
+                var (identity, _) = await Validate(
+                    request.IdentityToken, deployment.IdentityClient, cancel, request.ValidateLifetime);
+                if (identity.FindFirst("sub")?.Value is not { } sub
+                    || !string.Equals(access.FindFirst("sub")?.Value, sub, StringComparison.Ordinal))
+                    throw IdentityJourney.ValidationFailure(
+                        new SecurityTokenValidationException(IdentityFailure.SubjectMismatch.Message()),
+                        IdentityFailure.SubjectMismatch);
+            }
+            return new IdentityTokenValidationResult { User = access };
+        }
+        catch (Exception e) when (e is not OperationCanceledException)
+        {
+            IdentityJourney.ValidationFailure(e);
+            return new IdentityTokenValidationResult { Error = IdentityFailure.AccessValidation.Message() };
+        }
+    }
+
     private async Task<(ClaimsPrincipal Claims, JwtSecurityToken Token)> Validate(
-        string token, string audience, CancellationToken cancel)
+        string token, string audience, CancellationToken cancel, bool lifetime = true)
     {
         var configuration = await ConfigurationAsync(cancel);
         var handler = new JsonWebTokenHandler();
@@ -134,7 +161,7 @@ internal sealed class DeploymentTokenValidator : IIdentityTokenValidator
                 ValidIssuer = deployment.Issuer,
                 ValidAudience = audience,
                 IssuerSigningKeys = configuration.SigningKeys,
-                ValidateLifetime = true,
+                ValidateLifetime = lifetime,
                 RequireExpirationTime = true,
                 ValidTypes = ["at+jwt", "JWT"],
                 NameClaimType = "sub",
@@ -179,4 +206,11 @@ internal sealed class DeploymentTokenValidator : IIdentityTokenValidator
         }
         return (result.ClaimsIdentity is { } claims ? new ClaimsPrincipal(claims) : new ClaimsPrincipal(), validated);
     }
+}
+
+internal sealed class AccessTokenValidationRequest
+{
+    public required string AccessToken { get; init; }
+    public string? IdentityToken { get; init; }
+    public bool ValidateLifetime { get; init; } = true;
 }

@@ -2,7 +2,7 @@ using System.IO;
 
 namespace DorvoZa.Identity;
 
-internal sealed class IdentityChannel
+internal sealed partial class IdentityChannel
 {
 	private Stream input;
 	private Stream output;

@@ -25,7 +25,7 @@ public static class OrdinaryAuthorityWire
     internal static readonly UTF8Encoding StrictUtf8 = new UTF8Encoding(false, true);
 }
 
-internal sealed class OrdinaryCommandObservation
+internal sealed partial class OrdinaryCommandObservation
 {
     internal const ushort Kind = 196;
 

@@ -32,7 +32,7 @@ internal static class IdentityRevocation
                 ClientId = deployment.Client,
                 ClientCredentialStyle = ClientCredentialStyle.PostBody,
                 Token = refreshToken,
-                TokenTypeHint = OidcConstants.TokenTypeHints.RefreshToken,
+                TokenTypeHint = OidcConstants.TokenTypes.RefreshToken,
             }, cancel);
             // Only a non-error 200 counts as acknowledged. Any other status, and any exception
             // below, maps to Unavailable rather than propagating.

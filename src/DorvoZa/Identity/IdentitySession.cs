@@ -9,7 +9,7 @@ using System.Security.Cryptography;
 
 namespace DorvoZa.Identity;
 
-internal sealed class IdentitySession : IDisposable
+internal sealed partial class IdentitySession : IDisposable
 {
     private static readonly HttpRequestOptionsKey<RefreshAttempt> RefreshAttemptKey = new("DorvoZa.Identity.RefreshAttempt");
     private readonly IdentityDeployment deployment;
@@ -17,7 +17,7 @@ internal sealed class IdentitySession : IDisposable
     private readonly ECDsaCng signer;
     private readonly DefaultDPoPProofTokenFactory proof;
     private readonly HttpClient metadata, decision, trustMetadata;
-    private readonly IdentityValidator validator;
+    private readonly DeploymentTokenValidator validator;
     private readonly IdentityCredentialStore storage;
     private readonly IdentityJourney journey;
     private OidcClient? oidc;
@@ -68,6 +68,9 @@ internal sealed class IdentitySession : IDisposable
         IdentityJourney? observation = null)
     {
         value.Validate();
+        // The proof key lives in Windows CNG (Microsoft Software KSP).
+        if (!OperatingSystem.IsWindows())
+            throw new PlatformNotSupportedException("The identity session's proof key is a Windows CNG key.");
         deployment = value;
         journey = observation ?? new IdentityJourney();
         key = CngKey.Open(value.KeyName, CngProvider.MicrosoftSoftwareKeyStorageProvider);
@@ -125,7 +128,11 @@ internal sealed class IdentitySession : IDisposable
         await using (broker.ConfigureAwait(false))
         {
             oidc = CreateClient(broker.RedirectUri);
-            var pushed = await oidc.PrepareLoginAsync(cancellationToken: cancel);
+            // OidcClient 7 sends no nonce of its own: the one the validator expects goes as a
+            // front-channel parameter.
+            validator.ExpectedNonce = Base64UrlEncoder.Encode(RandomNumberGenerator.GetBytes(32));
+            validator.RefreshSubject = null;
+            var pushed = await oidc.PrepareLoginAsync(new() { { "nonce", validator.ExpectedNonce } }, cancel);
             using var timeout = CancellationTokenSource.CreateLinkedTokenSource(cancel);
             // The linked source adds a browser deadline, 38 s for a remembered deployment and 70 s
             // otherwise, while still honouring the caller's token.
@@ -145,7 +152,7 @@ internal sealed class IdentitySession : IDisposable
                 try
                 {
                     login = await oidc!.ProcessResponseAsync(
-                        broker.CompleteValidatedResultUrl(result.ResultUrl), pushed.State, timeout.Token);
+                        broker.CompleteValidatedResultUrl(result.ResultUrl), pushed, cancellationToken: timeout.Token);
                 }
                 catch (OperationCanceledException error)
                     when (!error.Message.Contains("timeout", StringComparison.Ordinal))
@@ -154,7 +161,8 @@ internal sealed class IdentitySession : IDisposable
                 await journey.Mark(IdentityStage.RefreshProof, timeout.Token);
                 // The login refresh token is redeemed once immediately, and the rotated token from
                 // that exchange is the one kept and stored.
-                var tokenResult = await metadata.RedeemRefreshTokenAsync(login.RefreshToken, deployment.Client,
+                var tokenResult = await metadata.RedeemRefreshTokenAsync(
+                    oidc.Options.ProviderInformation.TokenEndpoint, login.RefreshToken, deployment.Client,
                     deployment.RefreshScope(rememberedLogin), remembered, timeout.Token);
                 if (tokenResult.IsError || string.IsNullOrEmpty(tokenResult.RefreshToken))
                     throw new InvalidOperationException("provider refresh proof failed");
@@ -174,6 +182,7 @@ internal sealed class IdentitySession : IDisposable
                     || !deployment.Matches(identity.User.FindAll("aud").Select(x => x.Value), identity.User.FindFirst("azp")?.Value, identity.User.FindFirst("auth_time")?.Value))
                     throw new InvalidOperationException("identity claims failed validation");
                 Persist(subject!, refreshToken);
+                await broker.CompleteAsync(true);
                 return accessToken;
             }
         }
@@ -214,10 +223,12 @@ internal sealed class IdentitySession : IDisposable
         if (configuration.Issuer != deployment.Issuer || string.IsNullOrEmpty(configuration.TokenEndpoint))
             throw new InvalidOperationException("provider metadata failed validation");
         var requested = saved.RememberedLogin ? deployment.RememberedRefreshScopes : deployment.RefreshScopes;
+        validator.ExpectedNonce = saved.Nonce;
+        validator.RefreshSubject = saved.Subject;
         await journey.Mark(IdentityStage.RefreshProof, cancel);
         TokenResult result;
         try {
-            result = await metadata.RedeemRefreshTokenAsync(saved.RefreshToken, deployment.Client,
+            result = await metadata.RedeemRefreshTokenAsync(configuration.TokenEndpoint, saved.RefreshToken, deployment.Client,
                 requested, saved.RememberedLogin, cancel);
         }
         catch (Exception error) when (attempt.RetainCustody(error)) { throw new OperationCanceledException(); }

@@ -15,7 +15,7 @@ namespace DorvoZa.Identity;
 
 // Owns only its one-use URI registration. Starting, accepting, completion,
 // and close are the sole user-touch signal; launch is deliberately excluded.
-internal sealed class IdentitySystemBrowser : IAsyncDisposable
+internal sealed partial class IdentitySystemBrowser : IAsyncDisposable
 {
     private readonly int port;
     private readonly IdentityJourney? journey;
@@ -99,9 +99,11 @@ internal sealed class IdentitySystemBrowser : IAsyncDisposable
 
     private static string PageResourceUri(string name, string mediaType)
     {
+        // Fonts and logo are optional: without one, an empty inline resource leaves the browser's
+        // own font and no logo.
         using var resource = typeof(IdentitySystemBrowser).Assembly
-            .GetManifestResourceStream("DorvoZa.Identity.BrowserReturn." + name)
-            ?? throw new InvalidDataException("Browser presentation resource missing.");
+            .GetManifestResourceStream("DorvoZa.Identity.BrowserReturn." + name);
+        if (resource is null) return "data:" + mediaType + ";base64,";
         using var bytes = new MemoryStream();
         resource.CopyTo(bytes);
         return "data:" + mediaType + ";base64," + Convert.ToBase64String(bytes.ToArray());

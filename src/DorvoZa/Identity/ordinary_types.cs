@@ -26,9 +26,11 @@ internal enum SignedAuthorityPurpose : ushort
     Catalog = 3,
     Keys = 4,
     Keyset = 5,
+    Asset = 6,
+    AssetKeyset = 7,
 }
 
-internal sealed record SignedAuthorityResponse(
+internal sealed partial record SignedAuthorityResponse(
     SignedAuthorityPurpose Purpose,
     ushort Status,
     byte[] Body);

@@ -29,11 +29,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
-using Microsoft.Win32;
 using Microsoft.IdentityModel.Tokens;
-using NetSparkle;
-using NetSparkle.Enums;
-using NetSparkle.Interfaces;
 
 namespace DorvoZa.Identity;
 
@@ -52,6 +48,12 @@ internal enum IdentityStage : byte
     Restore,
     Refresh,
     Revocation,
+    BrowserWait,
+    ClientCallback,
+    RefreshProof,
+    IdentityValidation,
+    ProviderMetadata,
+    DecisionReply,
 }
 
 internal enum IdentityFailure : byte
@@ -79,6 +81,8 @@ internal enum IdentityFailure : byte
     MetadataIssuer,
     TokenSize,
     IdentityProtocol,
+    AccessValidation,
+    TokenInvalid,
 }
 
 internal enum AssetResponsePhase : byte
@@ -92,6 +96,7 @@ internal enum AssetResponsePhase : byte
     Trailers = 11,
     ContentType = 12,
     BoundedResponse = 13,
+    HttpAccepted = 14,
 }
 
 internal enum IdentityRevocationState : byte
