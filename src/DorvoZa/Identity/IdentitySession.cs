@@ -130,7 +130,7 @@ internal sealed partial class IdentitySession : IDisposable
             oidc = CreateClient(broker.RedirectUri);
             // OidcClient 7 sends no nonce of its own: the one the validator expects goes as a
             // front-channel parameter.
-            validator.ExpectedNonce = Base64UrlEncoder.Encode(RandomNumberGenerator.GetBytes(32));
+            validator.ExpectedNonce = new OpenIdConnectProtocolValidator().GenerateNonce();
             validator.RefreshSubject = null;
             var pushed = await oidc.PrepareLoginAsync(new() { { "nonce", validator.ExpectedNonce } }, cancel);
             using var timeout = CancellationTokenSource.CreateLinkedTokenSource(cancel);
