@@ -72,6 +72,7 @@ public partial class Program
         CallbackServer.Map(app);
         JwksServer.Map(app);
         app.MapPost("/api/authentication-code-receipt", DorvoZa.Identity.Download.Google.AuthenticationCodeReceiptHandler.ReceiveAsync);
+        app.MapGet("/api/forum/callback", new DorvoZa.Identity.IdentityAuthService().HandleCallback);
 
         app.MapGet("/api/status", async ctx =>
         {

@@ -7,7 +7,6 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using System.Web;
 using Duende.IdentityModel.OidcClient.Browser;
-using NetSparkle.Enums;
 using DorvoZa;
 using DorvoZa.Identity;
 

@@ -9,7 +9,7 @@ using Microsoft.AspNetCore.Http;
 
 namespace DorvoZa.Identity;
 
-public class AuthService(HttpClient httpClient)
+public partial class AuthService(HttpClient httpClient)
 {
     public static readonly TimeSpan SUBSCRIPTION_EXPIRY_AFTER_FAILED_VALIDATION =
         TimeSpan.FromDays(2);

@@ -39,14 +39,13 @@ public class DorvoZaAuthenticationService : IDorvoZaAuthenticationService
         var clientsettings = new OidcClientOptions
         {
             ClientId = "dorvoza-cli",
-            Authority = $"{serverUrl}/connect/token",
+            Authority = serverUrl,
             RedirectUri = "http://localhost:47621/callback",
             PostLogoutRedirectUri = "http://localhost:47621/callback",
             LoadProfile = false,
             Scope = "openid profile email offline_access",
-            ResponseType = "code", // Authorization code flow
             Browser = new DorvoZaBrowser { ServerUrl = serverUrl }, // Custom browser handler
-            DiscoveryPolicy = { RequireHttps = false } // For dev environments only!
+            Policy = { Discovery = { RequireHttps = false } } // For dev environments only!
         };
         _oidcClient = new OidcClient(clientsettings);
     }

@@ -11,8 +11,6 @@ using System.Threading.Tasks;
 using System.Web;
 using DorvoZa.Data;
 using DorvoZa.FileOperations;
-using NetSparkle;
-using NetSparkle.Enums;
 
 namespace DorvoZa.Identity;
 

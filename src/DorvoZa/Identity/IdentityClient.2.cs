@@ -7,6 +7,7 @@ using Duende.IdentityModel.OidcClient.Browser;
 using System.Security;
 using System.Text.Json;
 using System.Web;
+using HMC = System.Net.HttpStatusCode;
 
 namespace DorvoZa.Identity;
 
@@ -14,7 +15,7 @@ namespace DorvoZa.Identity;
 /// DorvoZa-specific OIDC client wrapper over OidcClient. Handles browser auth,
 /// token refresh, logout and membership downloads.
 /// </summary>
-public partial class IdentityClient : IIdentityClient
+public partial class OktaIdentityClient : IIdentityClient
 {
     /// <summary>
     /// Authenticates a user with OIDC or OAuth using an dentity account, external account token or email verification code.
@@ -33,7 +34,6 @@ public partial class IdentityClient : IIdentityClient
             RedirectUri = RedirectUrl,
             Policy = { RequireAccessTokenHash = false },
             BrowserTimeout = TimeSpan.FromMinutes(5),
-            RedirectTimeout = TimeSpan.FromMinutes(1),
             Browser = new SystemBrowser()
         };
 
@@ -58,6 +58,7 @@ public partial class IdentityClient : IIdentityClient
         }
 
         _aiToken = result.AccessToken;
+        _refreshToken = result.RefreshToken;
 
         return await GetToolsAsync(downloadStrategy);
     }

@@ -1,5 +1,4 @@
 using DorvoZa.Identity.SimHubPerformanceService.Helpers;
-using NetSparkleUpdater.Enums;
 
 namespace DorvoZa.Identity;
 
