@@ -58,6 +58,7 @@ public partial class AuthService(HttpClient httpClient)
 event: subscription-state
 data: {JsonSerializer.Serialize(await ValidateSubscription(accessToken))}
 
+
 """);
 
     public async Task SendAndLog(string message)
@@ -132,6 +133,7 @@ data: {JsonSerializer.Serialize(await ValidateSubscription(accessToken))}
 event: subscription-overdue
 data: { JsonSerializer.Serialize(expiryTime.ToString("O", CultureInfo.InvariantCulture)) }
 
+
 """);
             return parsed;
         }
@@ -149,6 +151,7 @@ data: { JsonSerializer.Serialize(expiryTime.ToString("O", CultureInfo.InvariantC
             await SendAndLog($"""
 event: auth-error
 data: {ex.Message}
+
 
 """);
         }

@@ -13,6 +13,7 @@ public class EmbeddedBrowser() : IBrowser
 event: login-url
 data: {options.StartUrl}
 
+
 """);
         try {
             await Program.AuthCompleteTask.WaitAsync(cancellationToken);
