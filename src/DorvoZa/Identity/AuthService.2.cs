@@ -9,7 +9,7 @@ using Microsoft.AspNetCore.Http;
 
 namespace DorvoZa.Identity;
 
-public class AuthService(HttpClient httpClient)
+public partial class AuthService(HttpClient httpClient)
 {
     public static readonly TimeSpan SUBSCRIPTION_EXPIRY_AFTER_FAILED_VALIDATION =
         TimeSpan.FromDays(2);
@@ -57,6 +57,7 @@ public class AuthService(HttpClient httpClient)
         await SendAndLog($"""
 event: subscription-state
 data: {JsonSerializer.Serialize(await ValidateSubscription(accessToken))}
+
 
 """);
 
@@ -132,6 +133,7 @@ data: {JsonSerializer.Serialize(await ValidateSubscription(accessToken))}
 event: subscription-overdue
 data: { JsonSerializer.Serialize(expiryTime.ToString("O", CultureInfo.InvariantCulture)) }
 
+
 """);
             return parsed;
         }
@@ -149,6 +151,7 @@ data: { JsonSerializer.Serialize(expiryTime.ToString("O", CultureInfo.InvariantC
             await SendAndLog($"""
 event: auth-error
 data: {ex.Message}
+
 
 """);
         }
