@@ -90,7 +90,7 @@ namespace DorvoZa.Identity
         /// <exception cref="Exception"></exception>
 		/// <exception cref="Newtonsoft.Json.JsonException"></exception>
 		/// <seealso cref="ReadJWSClaims"/>
-		/// <seealso cref="Jwt.ValidateAccessToken"/>
+		/// <seealso cref="JwtVerifier.ValidateAccessToken"/>
         public static List<Claim>? ReadJWECClaims(string token)
         {
             var partsRaw = token.Split('.');

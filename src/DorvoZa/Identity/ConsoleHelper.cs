@@ -27,6 +27,9 @@ internal static class ConsoleHelper
     /// </summary>
     public static void ConsoleMessage(string message)
     {
+        if (!OperatingSystem.IsWindows())
+            throw new PlatformNotSupportedException("The console window API (kernel32/user32) exists only on Windows.");
+
         IntPtr consoleWindow = GetConsoleWindow();
         ShowWindow(consoleWindow, 0);
 

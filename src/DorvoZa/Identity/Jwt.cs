@@ -15,7 +15,7 @@ namespace DorvoZa.Identity
     /// <summary>
     /// Utilities for verifying JWT access tokens
     /// </summary>
-    public class Jwt
+    public class JwtVerifier
     {
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace DorvoZa.Identity
             {
                 ValidIssuer         = issuer,
                 ValidAudience       = "account", // The audience to whom the token is intended
-                IssuerSigningKeys   = jsonWebKeySet?.GetSigningKeys(),
+                IssuerSigningKeys   = jsonWebKeySet is null ? null : new JsonWebKeySet(JsonSerializer.Serialize(jsonWebKeySet)).GetSigningKeys(),
                 ValidateAudience    = false, // Set to false because JWT token uses random string as audience
                 ValidateIssuer      = true,
                 ValidateLifetime    = true,

@@ -11,12 +11,12 @@ namespace DorvoZa.Identity
     /// Waits for a single browser redirect on a caller-supplied HttpListener and answers it with a
     /// small HTML page.
     /// </summary>
-    public class LoopbackHttpListener : IDisposable
+    public class ProvidedHttpListenerRedirect : IDisposable
     {
         HttpListener listener;
         Task<string> receiveTask;
         CancellationTokenSource stop;
-        public LoopbackHttpListener(HttpListener listener)
+        public ProvidedHttpListenerRedirect(HttpListener listener)
         {
             this.listener = listener;
         }

@@ -25,7 +25,7 @@ public class NetworkBrowser(int port) : IBrowser
 
         context.Response.Close();
 
-        return new BrowserResult(context.Request.Url!.ToString());
+        return new BrowserResult { ResultType = BrowserResultType.Success, Response = context.Request.Url!.ToString() };
     }
 
     /// <summary>

@@ -58,6 +58,7 @@ namespace DorvoZa.Identity
 
             builder.Services.AddLogging();
             builder.Services.AddLogging(x => x.AddConsole());
+            builder.Services.AddAuthorization();
             builder.WebHost.UseKestrel()
                 .UseUrls(this.RedirectUrl);
 
@@ -111,6 +112,8 @@ namespace DorvoZa.Identity
 
             LogLevel log = LogLevel.Debug;
 			app.Logger.LogDebug(3, "DorvoZa.Identity Redirect.cs WebServerCoroutine {0} {1} {2} {3}", log.ToString(), new EventId(3, "DorvoZa.Identity Redirect.cs WebServerCoroutine"), log == LogLevel.Warning ? null : "runWeb", null);
+
+            app.Run();
         }
         #endregion
     }

@@ -47,7 +47,7 @@ public class TokenRefresh
 
         var result = new Dictionary<string, string>();
         // Json is assumed non-null once IsError is false.
-        foreach (var item in tokenResponse.Json!.RootElement.EnumerateObject())
+        foreach (var item in tokenResponse.Json!.Value.EnumerateObject())
         {
             // String values are unquoted; numbers, objects and other kinds keep their raw JSON
             // text, e.g. expires_in 3600 becomes "3600".
@@ -73,7 +73,7 @@ public class TokenRefresh
             throw new AuthenticationException("Authentication failed: " + tokenResponse.Error + " (" + tokenResponse.ErrorDescription + ")");
 
         var result = new Dictionary<string, string>();
-        foreach (var item in tokenResponse.Json!.RootElement.EnumerateObject())
+        foreach (var item in tokenResponse.Json!.Value.EnumerateObject())
         {
             result[item.Name] = item.Value.ValueKind == JsonValueKind.String ? item.Value.GetString()! : item.Value.GetRawText();
         }
