@@ -1,10 +1,12 @@
 using System.Net;
 using System.Net.Http.Headers;
 using System.Text.Json;
+using Auth0;
 using Duende.IdentityModel;
 using Duende.IdentityModel.Client;
 using Duende.IdentityModel.OidcClient;
 using Duende.IdentityModel.OidcClient.Browser;
+using SystemBrowser = IdentityModel.OidcClient.HttpListener.DefaultSystemBrowser;
 
 public class AuthenticationService
 {
@@ -31,7 +33,7 @@ public class AuthenticationService
             Scope = AuthSecrets.AUTH0_SCOPE,
             RedirectUri = callbackUrl.ToString(),
             Browser = new SystemBrowser(),
-            ClientCredentialStyle = Duende.IdentityModel.Client.ClientCredentialStyle.PostBody,
+            TokenClientCredentialStyle = Duende.IdentityModel.Client.ClientCredentialStyle.PostBody,
             Policy = new Policy {
                 Discovery = new DiscoveryPolicy {
                     Authority = AuthSecrets.AUTH0_REALM_URL,

@@ -46,6 +46,8 @@ public partial class Program
 
         builder.Services.AddSingleton<UiSettings>(settings);
 
+        builder.Services.AddSingleton<SyriRix.Api.Services.TempAuthTicketService>();
+
         // Localization
         builder.Services.AddSingleton<Localizer>();
         builder.Services.AddSingleton<TranslationsState>();

@@ -14,14 +14,14 @@ namespace AuthServer.ClientBootstrap
         private readonly OidcClient _client;
         private readonly HttpListenerBrowser _browser;
 
-        public OidcBootstrapper()
+        public OidcBootstrapper(string authority = "http://localhost:8080")
         {
             _browser = new HttpListenerBrowser();
             // RedirectUri must match the port HttpListenerBrowser listens on, and the identity
             // server must register it. offline_access asks for a refresh token.
             var options = new OidcClientOptions
             {
-                Authority = "http://localhost:8080",
+                Authority = authority,
                 ClientId = "YOUR_CLIENT_ID",
                 Scope = "openid profile offline_access kolaAPI",              
                 RedirectUri = "http://localhost:7891/",

@@ -32,7 +32,7 @@ public partial class RemoteIdentityProvider(string authUrl, string clientId, str
         });
         var result = await client.LoginAsync(new LoginRequest()
         {
-            BrowserTimeout = TimeSpan.FromMinutes(1)
+            BrowserTimeout = (int)TimeSpan.FromMinutes(1).TotalSeconds
         });
         // On error the stored profile and tokens stay as they were.
         if (result.IsError)

@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Http;
+using SyriRix.Api.Models;
 using System.Collections.Concurrent;
 using System.Security.Cryptography;
 

@@ -1,5 +1,6 @@
 using System;
 using DorvoZa.Identity;
+using Duende.IdentityModel.OidcClient;
 using EmbedIO;
 using EmbedIO.Utilities;
 using Microsoft.Extensions.Logging;
@@ -23,7 +24,7 @@ namespace DorvoZa.Service.Identity.Login
             {
                 // The fragment carries the provider's response; the session state must match it,
                 // so a callback arriving without the earlier login request cannot succeed.
-                var result = await client.ProcessResponseAsync(ctx.Request.Url.Fragment, ctx.GetSessionProperty<string>(SessionProperties.State));
+                var result = await client.ProcessResponseAsync(ctx.Request.Url.Fragment, ctx.GetSessionProperty<AuthorizeState>(SessionProperties.State));
                 if (result.IsError)
                 {
                     sink.Error(result.Error, result.ErrorDescription);

@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using Duende.IdentityModel;
+using Duende.IdentityModel.Client;
 using Duende.IdentityModel.OidcClient;
 using Duende.IdentityModel.OidcClient.Browser;
 using Gardedor.CS.Machine.Integrations.Configuration.Identity.Model;
@@ -34,8 +35,6 @@ public class IdentityService
             RedirectUri    = _settings.OIDC.Redirect,
             PostLogoutRedirectUri = _settings.OIDC.RedirectLogout,
             LoadProfile    = true,
-            Flow           = OidcClientOptions.AuthenticationFlow.AuthorizationCode,
-            ResponseMode   = OidcClientOptions.AuthorizeResponseMode.FormPost,
             Browser        = new DefaultBrowser()
         };
         _oidcClient = new OidcClient(options);
@@ -59,7 +58,7 @@ public class IdentityService
         {
             loginResult = await _oidcClient.LoginAsync(new LoginRequest
             {
-                BrowserDisplayMode = BrowserDisplayMode.Hidden,
+                BrowserDisplayMode = DisplayMode.Hidden,
                 BrowserTimeout = 500,
                 FrontChannelExtraParameters = new Parameters
                 {
@@ -108,7 +107,7 @@ public class IdentityService
         using var client = new HttpClient();
         client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", local.AccessToken);
 
-        var response = await client.GetAsync("http://203.0.113.10/connect/userinfo");
+        var response = await client.GetAsync(new Uri(new Uri(IdentitySettings.Server), "/connect/userinfo"));
         if (!response.IsSuccessStatusCode)
         {
             return null;
@@ -159,7 +158,7 @@ public class IdentityService
         };
         request.Content.Headers.ContentType.CharSet = "";
         request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", cache.AccessToken);
-        request.RequestUri = new Uri(new Uri("http://203.0.113.10"),"/connect/validate-extend");
+        request.RequestUri = new Uri(new Uri(IdentitySettings.Server),"/connect/validate-extend");
         HttpResponseMessage httpProxiedResponse = await httpClient.SendAsync(request);
         string json = await httpProxiedResponse.Content.ReadAsStringAsync();
         JsonProperty jsonValidStatus = JsonDocument.Parse(json).RootElement.EnumerateObject().FirstOrDefault(p=>p.NameEquals("valid"));

@@ -1,0 +1,6 @@
+namespace DorvoZa.Core.Identity;
+
+public interface IIdentityProvider
+{
+    Task<bool> TryLogin();
+}
