@@ -27,6 +27,7 @@ namespace AuthServer.ClientBootstrap
                 RedirectUri = "http://localhost:7891/",
                 Browser = _browser,              
                 Policy = new Policy { RequireIdentityTokenSignature = true }, 
+                IdentityTokenValidator = new JwtIdentityTokenValidator(),
                 LoggerFactory = new NullLoggerFactory()
             };
 

@@ -35,7 +35,7 @@ public class DefaultBrowser:IBrowser
         return new BrowserResult
         {
             ResultType = BrowserResultType.Success,
-            Response = $"http://127.0.0.1:{callbackPort}/callback?{context.Request.Url!.Query}"
+            Response = $"http://127.0.0.1:{callbackPort}/callback{context.Request.Url!.Query}"
         };
     }
 
