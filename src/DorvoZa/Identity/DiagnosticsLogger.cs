@@ -62,7 +62,7 @@ public static partial class DiagnosticsLogger
     /// session fingerprint). Each bundle line is logged too, so the persisted
     /// daily log is self-contained for support.
     /// </summary>
-    public static IReadOnlyList<string> CollectFailureBundle(IdentityResult? result = null)
+    public static IReadOnlyList<string> CollectFailureBundle(IdentityOperationResult? result = null)
     {
         var bundle = new List<string>
         {
@@ -109,7 +109,7 @@ public static partial class DiagnosticsLogger
     /// the clipboard: the ready-to-paste correlation details first, then the
     /// Desktop paths.
     /// </summary>
-    public static string CaptureForExport(IdentityResult? result)
+    public static string CaptureForExport(IdentityOperationResult? result)
     {
         var lines = CollectFailureBundle(result);
 
@@ -147,7 +147,7 @@ public static partial class DiagnosticsLogger
     /// lookup key and session fingerprint for the ACCOUNT SERVER operator.
     /// Returns null for any other failure.
     /// </summary>
-    public static string? BuildErrorDetails(IdentityResult? result)
+    public static string? BuildErrorDetails(IdentityOperationResult? result)
     {
         if (result is null || !IsServerFailureResult(result))
             return null;

@@ -19,7 +19,7 @@ public sealed partial class HttpCallbackIdentityClient : IIdentityService
     private const string FailedMessage = "Browser sign-in did not complete.";
     private const string TimeoutMessage = "Sign-in timed out waiting for browser response.";
     private static readonly byte[] EmptyHtmlResponseBytes = Encoding.UTF8.GetBytes(string.Empty);
-    private readonly IdentityOptions _options;
+    private readonly IdentitySignInOptions _options;
     private readonly HttpClient _httpClient;
     private readonly ILogger<HttpCallbackIdentityClient>? _logger;
 
@@ -27,7 +27,7 @@ public sealed partial class HttpCallbackIdentityClient : IIdentityService
     /// Initializes a new instance of the client with configured identity options.
     /// </summary>
     /// <param name="options">The configured identity options.</param>
-    public HttpCallbackIdentityClient(IdentityOptions? options = null)
+    public HttpCallbackIdentityClient(IdentitySignInOptions? options = null)
         : this(options, null)
     {
     }
@@ -38,9 +38,9 @@ public sealed partial class HttpCallbackIdentityClient : IIdentityService
     /// <param name="options">The configured identity options.</param>
     /// <param name="logger">Optional logger for diagnostics.</param>
     /// <param name="httpClient">Optional HTTP client used for diagnostic network probes.</param>
-    public HttpCallbackIdentityClient(IdentityOptions? options, ILogger<HttpCallbackIdentityClient>? logger, HttpClient? httpClient = null)
+    public HttpCallbackIdentityClient(IdentitySignInOptions? options, ILogger<HttpCallbackIdentityClient>? logger, HttpClient? httpClient = null)
     {
-        _options = options ?? new IdentityOptions();
+        _options = options ?? new IdentitySignInOptions();
         _logger = logger;
         // An HttpClient passed in by the caller is used as given, without the 10-second timeout.
         _httpClient = httpClient ?? new HttpClient
@@ -75,7 +75,7 @@ public sealed partial class HttpCallbackIdentityClient : IIdentityService
     /// Failure and a blank access token both map to an unauthenticated result with empty fields, so
     /// callers only need to check IsAuthenticated.
     /// </summary>
-    private static AccessTokenInfo ToAccessTokenInfo(AuthenticatedUser user)
+    internal static AccessTokenInfo ToAccessTokenInfo(AuthenticatedUser user)
     {
         if (!user.IsSuccess || string.IsNullOrWhiteSpace(user.AccessToken))
         {

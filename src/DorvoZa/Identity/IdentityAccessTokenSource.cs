@@ -38,7 +38,7 @@ public class IdentityAccessTokenSource : IIdentityAccessTokenSource
 
         await _lifecycle.RunOnOidcThreadAsync(async () =>
         {
-            var loginResult = currentClient?.LastLoginResult;
+            var loginResult = _oidcProvider.LastLoginResult;
             if (loginResult is null)
                 return;
 

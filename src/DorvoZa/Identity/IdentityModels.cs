@@ -6,7 +6,7 @@ namespace DorvoZa.Identity;
 /// <summary>
 /// Settings used to configure identity authentication.
 /// </summary>
-public sealed class IdentityOptions
+public sealed class IdentitySignInOptions
 {
     /// <summary>
     /// Gets or sets the authority (issuer base URL).

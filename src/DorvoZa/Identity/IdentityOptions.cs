@@ -32,14 +32,16 @@ public static class IdentityOptions
     public static string ChatHistoryPageUrlPrefix => $"{BaseUrl}{ChatHistoryPath}{DefaultClientId}";
 
     /// <summary>
-    /// Identity Server 令牌签发者（Issuer，与 OIDC 发现文档一致）。
+    /// Identity Server 令牌签发者（Issuer，与 OIDC 发现文档一致）；环境变量 <c>DORVOZA_AUTH_AUTHORITY</c> 可覆盖。
     /// </summary>
-    public const string Authority = "https://login.example";
+    public static string Authority =>
+        Environment.GetEnvironmentVariable("DORVOZA_AUTH_AUTHORITY") is { Length: > 0 } authority ? authority : "https://login.example";
 
     /// <summary>
-    /// 业务 API 与队列 ChatHistory 拼接用的 HTTPS 根地址（与 <see cref="Authority"/> 同源）。
+    /// 业务 API 与队列 ChatHistory 拼接用的 HTTPS 根地址（与 <see cref="Authority"/> 同源）；环境变量 <c>DORVOZA_AUTH_BASE_URL</c> 可覆盖。
     /// </summary>
-    public const string BaseUrl = "https://login.example";
+    public static string BaseUrl =>
+        Environment.GetEnvironmentVariable("DORVOZA_AUTH_BASE_URL") is { Length: > 0 } baseUrl ? baseUrl : "https://login.example";
 
     /// <summary>回环监听前缀；优先 127.0.0.1，系统拒绝时回退 localhost。</summary>
     public static readonly string[] RedirectUriPrefixes =

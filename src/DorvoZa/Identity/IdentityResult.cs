@@ -14,7 +14,7 @@ public enum IdentityFailureKind
     ServerError,
 }
 
-public sealed class IdentityResult
+public sealed class IdentityOperationResult
 {
     public string? AccessToken { get; init; }
     public string? RefreshToken { get; init; }
@@ -51,5 +51,5 @@ public sealed class LocalAccountResult
 {
     public string Email { get; init; } = "";
     public string Password { get; init; } = "";
-    public IdentityResult Identity { get; init; } = new();
+    public IdentityOperationResult Identity { get; init; } = new();
 }

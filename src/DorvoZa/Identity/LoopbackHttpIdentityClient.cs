@@ -15,16 +15,17 @@ namespace DorvoZa.Identity;
 /// </summary>
 public sealed partial class LoopbackHttpIdentityClient : IIdentityService, IDisposable
 {
-    private readonly IdentityOptions _options;
+    private readonly IdentitySignInOptions _options;
     private readonly HttpClient _httpClient;
     private readonly ILogger<LoopbackHttpIdentityClient>? _logger;
     private bool _disposed;
+    private readonly bool _ownsHttpClient;
 
     /// <summary>
     /// Initializes a new client.
     /// </summary>
     /// <param name="options">Optional identity configuration.</param>
-    public LoopbackHttpIdentityClient(IdentityOptions? options = null)
+    public LoopbackHttpIdentityClient(IdentitySignInOptions? options = null)
         : this(options, logger: null)
     {
     }
@@ -35,9 +36,9 @@ public sealed partial class LoopbackHttpIdentityClient : IIdentityService, IDisp
     /// <param name="options">Optional identity configuration.</param>
     /// <param name="logger">Optional logger.</param>
     /// <param name="httpClient">Optional HTTP client used for diagnostic network probes.</param>
-    public LoopbackHttpIdentityClient(IdentityOptions? options, ILogger<LoopbackHttpIdentityClient>? logger, HttpClient? httpClient = null)
+    public LoopbackHttpIdentityClient(IdentitySignInOptions? options, ILogger<LoopbackHttpIdentityClient>? logger, HttpClient? httpClient = null)
     {
-        _options = options ?? new IdentityOptions();
+        _options = options ?? new IdentitySignInOptions();
         _logger = logger;
         if (httpClient is not null)
         {
@@ -59,6 +60,7 @@ public sealed partial class LoopbackHttpIdentityClient : IIdentityService, IDisp
             {
                 Timeout = TimeSpan.FromSeconds(300)
             };
+            _ownsHttpClient = true;
         }
     }
 

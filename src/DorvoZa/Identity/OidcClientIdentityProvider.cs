@@ -17,7 +17,7 @@ public class OidcClientIdentityProvider : IOidcClientIdentityProvider
         Client = new OidcClient(new OidcClientOptions
         {
             Authority = IdentityOptions.Authority,
-            ClientId = IdentityOptions.DefaultClientId,
+            ClientId = Environment.GetEnvironmentVariable("DORVOZA_AUTH_CLIENT_ID") ?? IdentityOptions.DefaultClientId,
             RedirectUri = $"http://localhost:{IdentityOptions.LoopbackPort}",
             LoggerFactory = logger.ToLoggerFactory(),
             LoadProfile = true,
@@ -27,6 +27,9 @@ public class OidcClientIdentityProvider : IOidcClientIdentityProvider
 
     /// <summary>与会话层共享的工作中客户端实例。</summary>
     public OidcClient Client { get; }
+
+    /// <inheritdoc />
+    public LoginResult? LastLoginResult { get; set; }
 }
 
 /// <summary>

@@ -28,7 +28,7 @@ public sealed class OidcEventLoop
         _runnerTask = Task.Factory.StartNew(
             RunnerEntryPointAsync,
             CancellationToken.None,
-            TaskCreationOptions.HideScheduling | TaskCreationOptions.LongRunning,
+            TaskCreationOptions.HideScheduler | TaskCreationOptions.LongRunning,
             TaskScheduler.Default);
     }
 

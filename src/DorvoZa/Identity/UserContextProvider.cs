@@ -27,7 +27,7 @@ public class UserContextProvider : IUserContextProvider
     {
         // This is read directly, not on the OIDC thread, so it can overlap with a login or refresh
         // in progress.
-        var loginResult = _oidcProvider.Client.LastLoginResult;
+        var loginResult = _oidcProvider.LastLoginResult;
         if (loginResult is null || loginResult.IsError)
             return null;
 
