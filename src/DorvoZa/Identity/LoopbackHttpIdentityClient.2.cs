@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Duende.IdentityModel.OidcClient;
 using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
 
 namespace DorvoZa.Identity;
 
@@ -45,7 +46,7 @@ public sealed partial class LoopbackHttpIdentityClient
             Scope = options.Scopes,
             RedirectUri = redirectUri,
             HttpClientFactory = _ => http,
-            LoggerFactory = logger?.ToLoggerFactory(),
+            LoggerFactory = (logger ?? NullLogger.Instance).ToLoggerFactory(),
         });
         return new SignInSession(client, listener, options, logger);
     }
