@@ -18,7 +18,7 @@ public class OidcClientIdentityProvider : IOidcClientIdentityProvider
         {
             Authority = IdentityOptions.Authority,
             ClientId = Environment.GetEnvironmentVariable("DORVOZA_AUTH_CLIENT_ID") ?? IdentityOptions.DefaultClientId,
-            RedirectUri = $"http://localhost:{IdentityOptions.LoopbackPort}",
+            RedirectUri = IdentityOptions.RedirectUriPrefixes[0],
             LoggerFactory = logger.ToLoggerFactory(),
             LoadProfile = true,
             Scope = IdentityOptions.Scopes,
