@@ -14,6 +14,8 @@ namespace NetSparkleUpdater
         public string DownloadLink { get; set; } = "";
         /// <summary>Base64 Ed25519 signature of the download (sparkle:edSignature).</summary>
         public string? DownloadSignature { get; set; }
+        /// <summary>Size of the download in bytes (enclosure length).</summary>
+        public long UpdateSize { get; set; }
 
         /// <summary>
         /// Reads the &lt;item&gt;s of an app cast; items without an enclosure url or version are skipped.

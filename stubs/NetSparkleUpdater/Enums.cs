@@ -1,5 +1,5 @@
 // Stands in for the NetSparkleUpdater library (not served on NuGet): the enums the WPF tuner app
-// (src/DorvoZa_Identity) uses. Written from its callers.
+// (src/DorvoZa_Identity) and the signed update engine (src/DorvoZa/Update) use. Written from their callers.
 namespace NetSparkleUpdater.Enums
 {
     /// <summary>What <see cref="SparkleUpdater.CheckForUpdatesQuietly"/> found.</summary>
@@ -15,5 +15,20 @@ namespace NetSparkleUpdater.Enums
     public enum SecurityMode
     {
         Strict,
+        /// <summary>Only downloaded update files need a valid signature; the app cast is checked by its generator.</summary>
+        OnlyVerifySoftwareDownloads,
+    }
+
+    /// <summary>Outcome of an <see cref="Interfaces.ISignatureVerifier"/> check.</summary>
+    public enum ValidationResult
+    {
+        Invalid,
+        Valid,
+    }
+
+    /// <summary>What the updater does once it found an update; DownloadNoInstall: fetch it, start nothing.</summary>
+    public enum UserInteractionMode
+    {
+        DownloadNoInstall,
     }
 }

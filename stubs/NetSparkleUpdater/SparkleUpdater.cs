@@ -1,9 +1,14 @@
 // Stands in for the NetSparkleUpdater library (not served on NuGet): checks an app cast for a newer
 // version than the running app, downloads and verifies it, and starts its installer. Written from the
-// calls of the WPF tuner app (src/DorvoZa_Identity: AppUpdater, NewDwnlDialog); it shows no UI of its own.
+// calls of the WPF tuner app (src/DorvoZa_Identity: AppUpdater, NewDwnlDialog) and of the signed update
+// engine (src/DorvoZa/Update: UpdateEngine, which plugs in its own app cast download, reader and signature
+// check); it shows no UI of its own.
+using NetSparkleUpdater.Configurations;
 using NetSparkleUpdater.Downloaders;
 using NetSparkleUpdater.Enums;
+using NetSparkleUpdater.Interfaces;
 using NetSparkleUpdater.SignatureVerifiers;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
@@ -11,17 +16,50 @@ using System.Xml;
 
 namespace NetSparkleUpdater
 {
-    public class SparkleUpdater
+    public class SparkleUpdater : IDisposable
     {
         private static readonly HttpClient Http = new HttpClient();
         private readonly string _appCastUrl;
         private readonly Ed25519Checker _signatureVerifier;
+        private readonly ISignatureVerifier? _verifier;
 
         public SparkleUpdater(string appCastUrl, Ed25519Checker signatureVerifier)
         {
             _appCastUrl = appCastUrl;
             _signatureVerifier = signatureVerifier;
         }
+
+        /// <param name="referenceAssembly">The installed app file whose version is the one to compare against
+        /// (read through <see cref="Configuration"/>).</param>
+        public SparkleUpdater(string appCastUrl, ISignatureVerifier signatureVerifier, string referenceAssembly)
+        {
+            _appCastUrl = appCastUrl;
+            _verifier = signatureVerifier;
+            _signatureVerifier = null!;
+        }
+
+        /// <summary>Installed version the app cast is compared against; when null the entry assembly's version is.</summary>
+        public Configuration? Configuration { get; set; }
+
+        /// <summary>Fetches the app cast text; when null it is fetched with a plain GET.</summary>
+        public IAppCastDataDownloader? AppCastDataDownloader { get; set; }
+
+        /// <summary>Reads the app cast text; when null it is read as a Sparkle RSS feed.</summary>
+        public IAppCastGenerator? AppCastGenerator { get; set; }
+
+        public UserInteractionMode UserInteractionMode { get; set; }
+
+        /// <summary>This stand-in never ends the app; the flag is kept for the callers that set it.</summary>
+        public bool ShouldKillParentProcessWhenStartingInstaller { get; set; }
+
+        /// <summary>Whether the downloaded file's name must match the server's; this stand-in keeps the link's name.</summary>
+        public bool CheckServerFileName { get; set; }
+
+        /// <summary>Log output; this stand-in writes no log.</summary>
+        public object? LogWriter { get; set; }
+
+        /// <summary>Raised before an installer starts; Cancel asks the app to stay open.</summary>
+        public event EventHandler<CancelEventArgs>? PreparingToExit;
 
         /// <summary>The library's own dialogs; this stand-in has none, so it stays unused.</summary>
         public object? UIFactory { get; set; }
@@ -41,13 +79,17 @@ namespace NetSparkleUpdater
         /// </summary>
         public async Task<(UpdateAvailability Status, bool JustUpdated, AppCastItem? Item)> CheckForUpdatesQuietly()
         {
-            var running = InstalledVersion;
+            var running = Configuration is null ? InstalledVersion : Version.Parse(Configuration.InstalledVersion);
             bool justUpdated = RememberRunningVersion(running);
 
             List<AppCastItem> items;
             try
             {
-                items = AppCastItem.Parse(await Http.GetStringAsync(_appCastUrl));
+                // A plugged-in downloader and reader replace the plain GET and the RSS reading; the
+                // reader then checks the feed itself (SecurityMode.OnlyVerifySoftwareDownloads).
+                var text = AppCastDataDownloader is null ? await Http.GetStringAsync(_appCastUrl)
+                    : await AppCastDataDownloader.DownloadAndGetAppCastDataAsync(_appCastUrl);
+                items = AppCastGenerator is null ? AppCastItem.Parse(text) : (await AppCastGenerator.DeserializeAppCastAsync(text)).Items;
             }
             catch (Exception ex) when (ex is HttpRequestException or TaskCanceledException or XmlException)
             {
@@ -79,7 +121,8 @@ namespace NetSparkleUpdater
             var source = new Uri(item.DownloadLink);
             var path = Path.Combine(Path.GetTempPath(), Path.GetFileName(source.LocalPath));
             await (CustomDownloader ?? new UpdateDownloader(null)).DownloadAsync(source, path, cancellationToken);
-            if (!_signatureVerifier.VerifySignature(item.DownloadSignature, await File.ReadAllBytesAsync(path, cancellationToken)))
+            if (_verifier is null ? !_signatureVerifier.VerifySignature(item.DownloadSignature, await File.ReadAllBytesAsync(path, cancellationToken))
+                : _verifier.VerifySignatureOfFile(item.DownloadSignature, path) != ValidationResult.Valid)
             {
                 File.Delete(path);
                 throw new InvalidDataException($"The download of version {item.Version} does not carry a valid signature.");
@@ -90,11 +133,22 @@ namespace NetSparkleUpdater
         /// <summary>Starts the downloaded installer; the caller then quits so that files can be replaced.</summary>
         public void InstallUpdate(string installerPath)
         {
+            PreparingToExit?.Invoke(this, new CancelEventArgs());
             var app = Environment.ProcessPath;
             // To relaunch, a shell outlives this app: it waits for the installer, then starts the app again.
             Process.Start(RelaunchAfterUpdate && app != null
                 ? new ProcessStartInfo("cmd.exe", $"/c start \"\" /wait \"{installerPath}\" & start \"\" \"{app}\"") { CreateNoWindow = true }
                 : new ProcessStartInfo(installerPath) { UseShellExecute = true });
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
         }
 
         private static bool RememberRunningVersion(Version running)

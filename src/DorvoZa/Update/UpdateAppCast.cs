@@ -4,7 +4,6 @@ using NetSparkleUpdater.Configurations;
 using NetSparkleUpdater.Enums;
 using NetSparkleUpdater.Events;
 using NetSparkleUpdater.Interfaces;
-using NetSparkleUpdater.SignVerifiers;
 using System.Diagnostics;
 using System.Text.Json;
 
@@ -94,7 +93,7 @@ internal sealed record VerifiedUpdateFeed(
     }
 }
 
-internal sealed record UpdateRelease(
+internal sealed partial record UpdateRelease(
     AppCastItem Native, string ReleaseId, string Sha256, string NativeEnvelopeSha256,
     string CompatibilityId, long ExpandedBytes, uint MinimumWindowsBuild,
     ReleaseOrigin? MirrorOrigin = null, Uri? Mirror = null);

@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 
 namespace DorvoZa.Update;
 
-internal sealed class UpdateEngine : SparkleUpdater
+internal sealed partial class UpdateEngine : SparkleUpdater
 {
     private readonly UpdateMetadata metadata;
     private readonly VerifiedAppCast verified;
