@@ -95,7 +95,7 @@ internal sealed class DownloadRoutePolicy(long revision, string digest, IReadOnl
         var githubSource = Source(sources, "github");
         var artifacts = root.GetProperty("artifacts").EnumerateArray().Select(row =>
         {
-            if (row.EnumerateObject().Count() != 4 ||
+            if (row.EnumerateObject().Count() != 6 ||
                 Text(row, "arch") != UpdateSecurity.Architecture ||
                 UpdateTrust.PositiveSize(row.GetProperty("size")) is not { } size)
                 throw new InvalidDataException("Invalid route artifact");
