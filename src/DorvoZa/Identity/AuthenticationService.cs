@@ -10,6 +10,7 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using DorvoZa.Identity.Abstractions;
 using DorvoZa.Identity.Contracts;
+using LoginResult = DorvoZa.Identity.Abstractions.LoginResult;
 using Duende.IdentityModel.OidcClient;
 using Duende.IdentityModel.OidcClient.Browser;
 using IdentityModel.OidcClient.HttpListener;
@@ -152,7 +153,6 @@ public class AuthenticationService : IDorvoZaAuthenticationService
             Scope = "openid profile email",
             RedirectUri = redirectUri,
             Browser = new DefaultSystemBrowser(45000),
-            ResponseMode = OidcClientOptions.AuthorizeResponseMode.FormPost,
             LoadProfile = true,
         };
 
@@ -161,7 +161,11 @@ public class AuthenticationService : IDorvoZaAuthenticationService
 
         // This awaits the whole browser round trip, so the call stays pending until the local
         // listener gets a request.
-        var result = await oidcClient.LoginAsync(new LoginRequest());
+        var result = await oidcClient.LoginAsync(new LoginRequest
+        {
+            // OidcClient 7 has no ResponseMode option: form_post is asked for on the authorize request.
+            FrontChannelExtraParameters = new Duende.IdentityModel.Client.Parameters { { "response_mode", "form_post" } }
+        });
 
         if (result.IsError)
             throw new DorvozaAuthenticationException($"OIDC 登录错误: {result.Error}");

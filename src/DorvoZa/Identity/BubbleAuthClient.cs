@@ -62,7 +62,7 @@ public sealed class BubbleAuthClient : IDisposable
     }
 
     /// <summary>Kicks off the PKCE sign-in flow. Blocks until user completes the browser flow.</summary>
-    public async Task<AuthenticatedUser> LoginAsync(CancellationToken ct = default)
+    public async Task<BubbleUser> LoginAsync(CancellationToken ct = default)
     {
         // Blocks on the loopback listener until the browser redirects or ct is cancelled.
         var result = await _oidc.LoginAsync(new LoginRequest(), ct);
@@ -86,7 +86,7 @@ public sealed class BubbleAuthClient : IDisposable
     }
 
     /// <summary>Calls /api/v1/auth/me with the access token.</summary>
-    public async Task<AuthenticatedUser> GetMeAsync(string accessToken, CancellationToken ct = default)
+    public async Task<BubbleUser> GetMeAsync(string accessToken, CancellationToken ct = default)
     {
         using var req = new HttpRequestMessage(HttpMethod.Get, "/api/v1/auth/me");
         req.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", accessToken);
@@ -97,7 +97,7 @@ public sealed class BubbleAuthClient : IDisposable
 
         // The null-forgiving operators only silence warnings; missing fields in the response pass
         // through as nulls.
-        var me = new AuthenticatedUser(dto.UserId!, dto.Username!, dto.Email!, dto.TuneBackup);
+        var me = new BubbleUser(dto.UserId!, dto.Username!, dto.Email!, dto.TuneBackup);
         // These process-wide values are what SecureTransport.ApplyTo adds to every later request.
         SecureTransport.Authorization = accessToken;
         SecureTransport.UserId        = me.UserId;

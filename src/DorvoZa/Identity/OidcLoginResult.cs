@@ -1,4 +1,5 @@
 using System.Security.Claims;
+using Duende.IdentityModel;
 using Duende.IdentityModel.Client;
 
 namespace DorvoZa.Identity;

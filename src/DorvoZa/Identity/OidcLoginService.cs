@@ -85,13 +85,8 @@ public class OidcLoginService
                 {
                     RequireHttps = options.RequireHttps,
                     ValidateIssuerName = options.ValidateServerIdentity
-                },
-                Authorize =
-                {
-                    RequireNonce = false
                 }
             },
-            ResponseMode = "query",
             ProviderInformation = new ProviderInformation
             {
                 AuthorizeEndpoint = options.AuthorizationEndpoint,
@@ -144,7 +139,7 @@ public class OidcLoginService
             
             _logger.LogInformation("收到授权回调，开始处理授权响应");
             
-            var result = await oidcClient.ProcessResponseAsync(hasAuthorization);
+            var result = await oidcClient.ProcessResponseAsync(hasAuthorization, authorizeUrlResult);
 
             _logger.LogDebug(
                 "ProcessResponseAsync 返回: IsError={IsError}", 
