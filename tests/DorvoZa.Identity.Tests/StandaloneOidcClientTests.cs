@@ -175,12 +175,12 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
         Assert.Contains("/signin-on-windows/ann%40example.org/p%2Fw", local.Paths);
     }
 
-    static AuthenticationService NewAuthenticationService(string authority, JwtManager jwt)
+    static global::AuthenticationService NewAuthenticationService(string authority, JwtManager jwt)
     {
         Auth0.AuthSecrets.AUTH0_REALM_URL = authority;
         Auth0.AuthSecrets.AUTH0_CLIENT_ID = "auth0-client";
         // DefaultSystemBrowser takes the redirect on 127.0.0.1:45000/sso/.
-        return new AuthenticationService(new HttpClient(), jwt, new HttpListener(), new Uri("http://127.0.0.1:45000/sso/callback"));
+        return new global::AuthenticationService(new HttpClient(), jwt, new HttpListener(), new Uri("http://127.0.0.1:45000/sso/callback"));
     }
 
     // ---- DorvoZa.Core.Identity RemoteIdentityProvider (127.0.0.1:43002) ----

@@ -93,6 +93,9 @@ public class OidcLoginService
                 TokenEndpoint = options.TokenEndpoint,
                 UserInfoEndpoint = options.UserInfoEndpoint,
                 IssuerName = options.Authority,
+                // OidcClient 7 refuses static provider information without a key set; no identity-token
+                // validator is set, so the tokens' signatures are not checked against it.
+                KeySet = new Duende.IdentityModel.Jwk.JsonWebKeySet(),
             },
             BackchannelHandler = httpHandler
         };
