@@ -301,9 +301,14 @@ public class OidcServiceSetTests(ProviderFixture provider)
         await using var api = new IdentityApi();
         using var browser = new SystemBrowserOnPath();
         var service = new AuthenticationService(api.Url) { Authority = api.Url };
+        string? announced = null;
+        Action<string> announce = u => announced = u;
+        IdentityModel.OidcClient.HttpListener.DefaultSystemBrowser.AuthorizeUrlGenerated += announce;
 
         var start = service.StartOidcLoginAsync();
         var url = await browser.NextUrlAsync(start);
+        IdentityModel.OidcClient.HttpListener.DefaultSystemBrowser.AuthorizeUrlGenerated -= announce;
+        Assert.Equal(url, announced);
         var query = QueryHelpers.ParseQuery(new Uri(url).Query);
         Assert.Equal("form_post", query["response_mode"]);
         Assert.Equal("http://127.0.0.1:45000/sso", query["redirect_uri"]);
