@@ -85,19 +85,17 @@ public class OidcLoginService
                 {
                     RequireHttps = options.RequireHttps,
                     ValidateIssuerName = options.ValidateServerIdentity
-                },
-                Authorize =
-                {
-                    RequireNonce = false
                 }
             },
-            ResponseMode = "query",
             ProviderInformation = new ProviderInformation
             {
                 AuthorizeEndpoint = options.AuthorizationEndpoint,
                 TokenEndpoint = options.TokenEndpoint,
                 UserInfoEndpoint = options.UserInfoEndpoint,
                 IssuerName = options.Authority,
+                // OidcClient 7 refuses static provider information without a key set; no identity-token
+                // validator is set, so the tokens' signatures are not checked against it.
+                KeySet = new Duende.IdentityModel.Jwk.JsonWebKeySet(),
             },
             BackchannelHandler = httpHandler
         };
@@ -144,7 +142,7 @@ public class OidcLoginService
             
             _logger.LogInformation("收到授权回调，开始处理授权响应");
             
-            var result = await oidcClient.ProcessResponseAsync(hasAuthorization);
+            var result = await oidcClient.ProcessResponseAsync(hasAuthorization, authorizeUrlResult);
 
             _logger.LogDebug(
                 "ProcessResponseAsync 返回: IsError={IsError}", 
