@@ -1,5 +1,6 @@
 using System.Net.Http;
 using System.Text.Json;
+using DorvoZa.Config;
 
 namespace DorvoZa.Auth;
 
@@ -17,7 +18,7 @@ public static class JiraCloudIdProbe
         {
             using var req = new HttpRequestMessage(
                 HttpMethod.Get,
-                "https://api.atlassian.com/oauth/token/accessible-resources");
+                $"{(AppConfig.GetConfigValue("JiraApiBaseUrl") ?? "https://api.atlassian.com").TrimEnd('/')}/oauth/token/accessible-resources");
             // TryAddWithoutValidation lets any token text through without header-format
             // exceptions.
             req.Headers.TryAddWithoutValidation("Authorization", $"Bearer {accessToken}");
