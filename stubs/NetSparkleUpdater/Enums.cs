@@ -32,3 +32,15 @@ namespace NetSparkleUpdater.Enums
         DownloadNoInstall,
     }
 }
+
+namespace NetSparkleUpdater.Enums
+{
+    /// <summary>The release channels an app cast can offer, as the update-channel converters list them.</summary>
+    public enum ReleaseChannel
+    {
+        Stable,
+        Beta,
+        Dev,
+        Canary,
+    }
+}

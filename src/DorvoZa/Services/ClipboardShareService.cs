@@ -32,7 +32,7 @@ public static class ClipboardShareService
         return TopLevel.GetTopLevel(owner)?.Clipboard
             ?? Application.Current?.ApplicationLifetime switch
             {
-                Avalonia.Controls.ApplicationLifetimes.IClassicDesktopApplicationLifetime desktop =>
+                Avalonia.Controls.ApplicationLifetimes.IClassicDesktopStyleApplicationLifetime desktop =>
                     TopLevel.GetTopLevel(desktop.MainWindow)?.Clipboard,
                 _ => null
             };

@@ -12,9 +12,10 @@ public partial class LoginWindow : Window
 {
     private readonly IIdentityApiClient _apiClient;
 
-    public LoginWindow()
+    public LoginWindow(IIdentityApiClient apiClient, bool preventClose = false, TaskCompletionSource<bool>? onLoginSucceeded = null)
+        : this(preventClose, onLoginSucceeded)
     {
-        InitializeComponent();
+        _apiClient = apiClient;
     }
 
     /// <summary>
@@ -47,6 +48,8 @@ public partial class LoginWindow : Window
                 // If the result carries no User, this reads "Welcome, !".
                 statusText!.Text = $"Welcome, {result.User?.Username}!";
                 statusText.Foreground = new Avalonia.Media.SolidColorBrush(Avalonia.Media.Color.FromRgb(0, 150, 0));
+                _allowClose = true;
+                _onLoginSucceeded?.TrySetResult(true);
                 return;
             }
 
@@ -70,28 +73,5 @@ public partial class LoginWindow : Window
             statusText!.Text = $"Connection error: {ex.Message}";
             statusText.Foreground = new Avalonia.Media.SolidColorBrush(Avalonia.Media.Color.FromRgb(200, 0, 0));
         }
-    }
-
-    public async void NavigateToRegister()
-    {
-        // Hide current window
-        this.Hide();
-
-        // Create and show register window
-        var registerWindow = new RegisterWindow();
-
-        // Handle window closing - this will trigger when register window is closed
-        registerWindow.Closed += (s, e) =>
-        {
-            // If registration was successful, show this window again
-            if (registerWindow.IsRegistered)
-            {
-                // Closing without registering leaves this window hidden; nothing here closes or
-                // shows it again.
-                this.Show();
-            }
-        };
-
-        registerWindow.Show();
     }
 }

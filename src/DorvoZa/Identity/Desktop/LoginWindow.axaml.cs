@@ -7,7 +7,7 @@ namespace DorvoZa.Identity.Desktop
     {
         /// <summary>
         /// Stays false after the parameterless constructor, so that window cancels every close
-        /// request.
+        /// request until a login succeeds.
         /// </summary>
         private bool _allowClose;
         private readonly TaskCompletionSource<bool>? _onLoginSucceeded;
