@@ -160,7 +160,7 @@ public sealed class PluginConfigAndTokenToolTests : IDisposable
     [Fact]
     public void CredentialFieldsCompactJson_names_the_client_id_and_never_a_secret()
     {
-        Config("""{"AtlassianClientId":"cid","plugin_r_key":"secret","atlassian_r_key":"secret"}""");
+        Config("""{"JiraClientId":"cid","plugin_r_key":"secret","atlassian_r_key":"secret"}""");
 
         var json = AppConfig.CredentialFieldsCompactJson();
 

@@ -380,7 +380,7 @@ public static partial class AppConfig
         // secret.
         var root = new JsonObject
         {
-            ["atlassian_client_id"] = cfg["AtlassianClientId"]?.ToString() ?? string.Empty,
+            ["atlassian_client_id"] = cfg[AppConfigKeys.MagicJiraClientIdJsonParam]?.ToString() ?? string.Empty,
             ["plugin_r_key"] = string.Empty,
             ["atlassian_r_key"] = string.Empty
         };
