@@ -311,7 +311,7 @@ internal static partial class Program
                 journey.Enter,
                 pipe,
                 parent,
-                Update.Version,
+                Update.UpdateVersion.Current,
                 UserEntity.ProtocolFingerprintHex,
                 assets.Version,
                 Event.CurrentPublicationSha256AsHex,

@@ -92,6 +92,9 @@ internal static class UpdateOrigins
 
 internal static class UpdateVersion
 {
+    /// <summary>This build's version, normalized.</summary>
+    internal static string Current => Normalize(typeof(UpdateVersion).Assembly.GetName().Version!);
+
     /// <summary>
     /// Three components, missing ones as 0: 2.4 becomes 2.4.0.
     /// </summary>
