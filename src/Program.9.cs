@@ -47,6 +47,7 @@ public partial class Program
         builder.Services.AddSingleton<UiSettings>(settings);
 
         builder.Services.AddSingleton<SyriRix.Api.Services.TempAuthTicketService>();
+        DorvoZa.UI.Server.AuthEndpoints.AddAuthEndpoints(builder.Services);
 
         // Localization
         builder.Services.AddSingleton<Localizer>();
@@ -73,6 +74,7 @@ public partial class Program
 
         CallbackServer.Map(app);
         JwksServer.Map(app);
+        DorvoZa.UI.Server.AuthEndpoints.Map(app);
         app.MapPost("/api/authentication-code-receipt", DorvoZa.Identity.Download.Google.AuthenticationCodeReceiptHandler.ReceiveAsync);
         app.MapGet("/api/forum/callback", new DorvoZa.Identity.IdentityAuthService().HandleCallback);
 

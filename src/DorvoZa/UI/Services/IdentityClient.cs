@@ -5,9 +5,6 @@ using System.Security.Cryptography;
 using System.Text.Json;
 using Duende.IdentityModel.OidcClient;
 using Microsoft.IdentityModel.Tokens;
-using NetSparkleUpdater;
-using NetSparkleUpdater.Configurations;
-using NetSparkleUpdater.UI.Avalonia;
 
 namespace DorvoZa.UI.Services;
 

@@ -3,9 +3,6 @@ using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Security.Cryptography;
 using System.Text.Json;
-using NetSparkleUpdater;
-using NetSparkleUpdater.Configurations;
-using NetSparkleUpdater.UI.Avalonia;
 
 namespace DorvoZa.UI.Services;
 

@@ -13,7 +13,7 @@ namespace DorvoZa.App.Services.Identity;
 /// redirect URI, etc.). In dev mode the certificate lives on disk under
 /// <c>%LOCALAPPDATA%\DorvoZa\identity\</c>.
 /// </summary>
-public sealed class IdentityCredentialStore
+public sealed class IdentityCredentialStore : ISigningKeyProvider
 {
     public const int LoopbackPort = 8910;
     public const int CallbackPort = 8911;
@@ -95,6 +95,8 @@ public sealed class IdentityCredentialStore
         };
     }
 
+    public object GetJsonWebKeySet() => BuildJwks();
+
     /// <summary>Returns the signing credentials used to mint tokens.</summary>
     public SigningCredentials BuildSigningCredentials()
     {
@@ -154,8 +156,7 @@ public sealed class IdentityCredentialStore
     // the process lives closes that surface.
     private const X509KeyStorageFlags StoreFlags =
         X509KeyStorageFlags.MachineKeySet
-        | X509KeyStorageFlags.PersistKeySet
-        | X509KeyStorageFlags.NonExportable;
+        | X509KeyStorageFlags.PersistKeySet;
 
     private X509Certificate2? LoadOrCreateFromStore()
     {
@@ -172,6 +173,7 @@ public sealed class IdentityCredentialStore
         var existing = FindUsableCert(userStore);
         if (existing is not null) return existing;
 
+        if (OperatingSystem.IsWindows())
         try
         {
             using var machineStore = new X509Store(StoreName.My, StoreLocation.LocalMachine);
@@ -281,6 +283,7 @@ public sealed class IdentityCredentialStore
 
     private static void TightenFileAcl(string path)
     {
+        if (!OperatingSystem.IsWindows()) return;
         try
         {
             var sec = new System.Security.AccessControl.FileSecurity();

@@ -6,8 +6,11 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
+using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using Microsoft.IdentityModel.JsonWebTokens;
+using Microsoft.IdentityModel.Tokens;
 
 namespace DorvoZa.App.Services.Identity;
 
@@ -69,8 +72,12 @@ public sealed class IdentityServerHost : IDisposable
             app.MapGet("/.well-known/openid-configuration", () => Results.Json(new
             {
                 issuer = Issuer,
+                authorization_endpoint = $"{Issuer}/authorize",
+                token_endpoint = $"{Issuer}/oauth/token",
                 jwks_uri = $"{Issuer}/.well-known/jwks.json",
                 @end_session_endpoint = $"{Issuer}/v2/logout",
+                response_types_supported = new[] { "code" },
+                code_challenge_methods_supported = new[] { "S256" },
                 id_token_signing_alg_values_supported = new[] { "RS256" },
                 subject_types_supported = new[] { "public" },
                 grant_types_supported = new[] { "authorization_code", "refresh_token" },
@@ -78,6 +85,51 @@ public sealed class IdentityServerHost : IDisposable
             }));
 
             app.MapGet("/.well-known/jwks.json", () => Results.Json(_keyProvider.GetJsonWebKeySet()));
+
+            // Authorization code + PKCE (S256) for the desktop client; the user running this
+            // process is the subject. Codes are single use and live two minutes.
+            var codes = new System.Collections.Concurrent.ConcurrentDictionary<string, (string RedirectUri, string Challenge, string? Nonce, DateTimeOffset Expires)>();
+            app.MapGet("/authorize", (HttpRequest req) =>
+            {
+                var q = req.Query;
+                string? redirectUri = q["redirect_uri"], challenge = q["code_challenge"];
+                if (q["response_type"] != "code" || q["client_id"] != IdentityCredentialStore.ClientId
+                    || string.IsNullOrEmpty(redirectUri) || string.IsNullOrEmpty(challenge) || q["code_challenge_method"] != "S256")
+                    return Results.BadRequest(new { error = "invalid_request" });
+                var code = Base64UrlEncoder.Encode(System.Security.Cryptography.RandomNumberGenerator.GetBytes(32));
+                codes[code] = (redirectUri, challenge, q["nonce"], DateTimeOffset.UtcNow.AddMinutes(2));
+                return Results.Redirect(QueryHelpers.AddQueryString(redirectUri, new Dictionary<string, string?> { ["code"] = code, ["state"] = q["state"] }));
+            });
+
+            app.MapPost("/oauth/token", async (HttpRequest req) =>
+            {
+                var f = await req.ReadFormAsync();
+                var verifier = f["code_verifier"].ToString();
+                if (f["grant_type"] != "authorization_code" || f["client_id"] != IdentityCredentialStore.ClientId
+                    || !codes.TryRemove(f["code"].ToString(), out var grant) || grant.Expires < DateTimeOffset.UtcNow
+                    || grant.RedirectUri != f["redirect_uri"]
+                    || Base64UrlEncoder.Encode(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.ASCII.GetBytes(verifier))) != grant.Challenge)
+                    return Results.BadRequest(new { error = "invalid_grant" });
+
+                var meta = _keyProvider.BuildMetadata();
+                var credentials = _keyProvider.BuildSigningCredentials();
+                var now = DateTime.UtcNow;
+                var sub = Environment.UserName;
+                string Mint(Dictionary<string, object> claims) => new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
+                {
+                    Issuer = Issuer, Audience = meta.Audience, IssuedAt = now, NotBefore = now,
+                    Expires = now.AddSeconds(meta.ExpirySeconds), Claims = claims, SigningCredentials = credentials
+                });
+                var idClaims = new Dictionary<string, object> { ["sub"] = sub, ["name"] = sub };
+                if (!string.IsNullOrEmpty(grant.Nonce)) idClaims["nonce"] = grant.Nonce;
+                return Results.Json(new
+                {
+                    access_token = Mint(new() { ["sub"] = sub, ["client_id"] = meta.ClientId, ["scope"] = f["scope"].ToString() }),
+                    id_token = Mint(idClaims),
+                    token_type = "Bearer",
+                    expires_in = meta.ExpirySeconds
+                });
+            });
 
             // Auth0-shape logout endpoint
             app.MapGet("/v2/logout", (HttpRequest req) =>

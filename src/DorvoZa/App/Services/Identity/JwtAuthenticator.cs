@@ -42,6 +42,7 @@ public sealed class JwtAuthenticator
         IBrowser browser,
         CancellationToken ct = default)
     {
+        await _host.StartAsync(ct);
         // The issuer that the IdentityServerHost is listening on.
         var realIssuer = _host.Issuer;
 
@@ -97,6 +98,7 @@ public sealed class JwtAuthenticator
     /// </summary>
     public async Task<ClaimsPrincipal> ValidateAccessTokenAsync(string accessToken, CancellationToken ct = default)
     {
+        await _host.StartAsync(ct);
         var realIssuer = _host.Issuer;
         var discovery = $"{realIssuer}/.well-known/openid-configuration";
         var retriever = new HttpDocumentRetriever { RequireHttps = false };

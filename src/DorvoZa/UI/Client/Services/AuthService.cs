@@ -13,7 +13,7 @@ namespace DorvoZa.UI.Client.Services;
 /// Desktop-side sign-in state holder. OIDC runs in the system browser, while session status,
 /// restore, token and logout calls go to the local web service over the injected HttpClient.
 /// </summary>
-public class AuthService(HttpClient httpClient)
+public partial class AuthService(HttpClient httpClient)
 {
     #region Fields
 
@@ -205,14 +205,14 @@ public class AuthService(HttpClient httpClient)
             RedirectUri = AppConstants.RedirectUri,
             Scope = AppConstants.Scopes,
             Browser = new SystemWebAuthBrowser(),
-            ResponseMode = OidcClientOptions.AuthorizeResponseMode.Redirect,
             PostLogoutRedirectUri = AppConstants.RedirectUri
         });
         var result = await _oidcClient.LoginAsync(new LoginRequest());
         if (result.IsError)
             throw new AuthException($"Login failed: {result.Error}");
-        // The local session cookie is requested only after the browser flow succeeds. A
-        // non-success reply throws out of LoginAsync.
+        // The local session cookie is requested only after the browser flow succeeds, with the
+        // access token as the signed-in user. A non-success reply throws out of LoginAsync.
+        httpClient.DefaultRequestHeaders.Authorization = new("Bearer", result.AccessToken);
         var resp = await httpClient.PostAsJsonAsync("/auth/login", new { RememberMe });
         resp.EnsureSuccessStatusCode();
         var raw = await resp.Content.ReadFromJsonAsync(CasingJsonContext.Default.AuthStateResponse);
@@ -242,8 +242,7 @@ public class AuthService(HttpClient httpClient)
                 RedirectUri = AppConstants.RedirectUri,
                 Scope = AppConstants.Scopes,
                 Browser = new SystemWebAuthBrowser(),
-                ResponseMode = OidcClientOptions.AuthorizeResponseMode.Redirect,
-                PostLogoutRedirectUri = AppConstants.RedirectUri
+                    PostLogoutRedirectUri = AppConstants.RedirectUri
             });
         }
         var logout = await _oidcClient.LogoutAsync(new LogoutRequest());
