@@ -74,6 +74,7 @@ public sealed class IdentityServerHost : IDisposable
                 issuer = Issuer,
                 authorization_endpoint = $"{Issuer}/authorize",
                 token_endpoint = $"{Issuer}/oauth/token",
+                userinfo_endpoint = $"{Issuer}/userinfo",
                 jwks_uri = $"{Issuer}/.well-known/jwks.json",
                 @end_session_endpoint = $"{Issuer}/v2/logout",
                 response_types_supported = new[] { "code" },
@@ -129,6 +130,17 @@ public sealed class IdentityServerHost : IDisposable
                     token_type = "Bearer",
                     expires_in = meta.ExpirySeconds
                 });
+            });
+
+            app.MapGet("/userinfo", async (HttpRequest req) =>
+            {
+                var bearer = req.Headers.Authorization.ToString();
+                var check = await new JsonWebTokenHandler().ValidateTokenAsync(
+                    bearer.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? bearer[7..].Trim() : "",
+                    new TokenValidationParameters { ValidIssuer = Issuer, ValidateAudience = false, IssuerSigningKey = _keyProvider.BuildSigningCredentials().Key });
+                if (!check.IsValid) return Results.Unauthorized();
+                var sub = check.ClaimsIdentity.FindFirst("sub")?.Value;
+                return Results.Json(new { sub, name = sub });
             });
 
             // Auth0-shape logout endpoint
