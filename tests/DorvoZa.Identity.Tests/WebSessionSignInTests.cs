@@ -1,0 +1,193 @@
+using System.Net;
+using System.Net.Http.Json;
+using System.Text.Json;
+using ClientAuthService = DorvoZa.UI.Client.Services.AuthService;
+using ClientAuthState = DorvoZa.UI.Client.Services.AuthState;
+
+namespace DorvoZa.Identity.Tests;
+
+/// <summary>
+/// C45: the local web service's /auth session routes on the running broker, and the desktop client
+/// (DorvoZa.UI.Client.Services.AuthService) signing in through its system browser against the
+/// provider stand-in and then to those routes.
+/// </summary>
+[Collection("broker")]
+public class WebSessionSignInTests
+{
+    static readonly string DataHome = Directory.CreateTempSubdirectory("dorvoza-websession-").FullName;
+    static readonly string BrowserDir = Directory.CreateTempSubdirectory("dorvoza-websession-browser-").FullName;
+    static string CachePath => Path.Combine(DataHome, "DorvoZa", "auth.json");
+    static string BrowserFile => Path.Combine(BrowserDir, "url.txt");
+    readonly ProviderFixture _provider;
+
+    public WebSessionSignInTests(ProviderFixture provider)
+    {
+        _provider = provider;
+        // The client reads its provider from the same setting as the broker; its cache lives under
+        // the test's own data folder; its system browser is a script that writes the URL to a file.
+        Environment.SetEnvironmentVariable("Oidc__Authority", provider.Authority);
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataHome);
+        Environment.SetEnvironmentVariable("DORVOZA_TEST_BROWSER_FILE", BrowserFile);
+        var script = Path.Combine(BrowserDir, "xdg-open");
+        if (!File.Exists(script))
+        {
+            File.WriteAllText(script, "#!/bin/sh\nprintf '%s' \"$1\" > \"$DORVOZA_TEST_BROWSER_FILE\"\n");
+            File.SetUnixFileMode(script, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            Environment.SetEnvironmentVariable("PATH", BrowserDir + ":" + Environment.GetEnvironmentVariable("PATH"));
+        }
+    }
+
+    /// <summary>Access and ID token of the provider stand-in for the broker's client id.</summary>
+    async Task<(string Access, string Id)> ProviderTokensAsync()
+    {
+        using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+        const string redirect = "http://127.0.0.1:1/cb";
+        var authorize = await http.GetAsync($"{_provider.Authority}/authorize?response_type=code&client_id=dorvoza-identity&redirect_uri={redirect}&code_challenge=plain-verifier&code_challenge_method=plain");
+        var code = authorize.Headers.Location!.Query.TrimStart('?').Split('&').Select(p => p.Split('=')).First(p => p[0] == "code")[1];
+        var token = await http.PostAsync($"{_provider.Authority}/token", new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["grant_type"] = "authorization_code", ["client_id"] = "dorvoza-identity", ["code"] = Uri.UnescapeDataString(code),
+            ["redirect_uri"] = redirect, ["code_verifier"] = "plain-verifier",
+        }));
+        var json = JsonDocument.Parse(await token.Content.ReadAsStringAsync()).RootElement;
+        return (json.GetProperty("access_token").GetString()!, json.GetProperty("id_token").GetString()!);
+    }
+
+    static async Task<HttpResponseMessage> SendAsync(Broker broker, HttpMethod method, string path, string? bearer = null, string? ticket = null)
+    {
+        var request = new HttpRequestMessage(method, path);
+        if (method == HttpMethod.Post) request.Content = JsonContent.Create(new { rememberMe = true });
+        if (bearer is not null) request.Headers.Authorization = new("Bearer", bearer);
+        if (ticket is not null) request.Headers.Add("Cookie", $"DorvoZa={ticket}");
+        return await broker.Http.SendAsync(request);
+    }
+
+    static async Task<JsonElement> JsonAsync(HttpResponseMessage response) =>
+        JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+
+    static string Ticket(HttpResponseMessage login) =>
+        login.Headers.GetValues("Set-Cookie").Single().Split(';')[0]["DorvoZa=".Length..];
+
+    static async Task<bool> AuthenticatedAsync(Broker broker, string path, string? ticket) =>
+        (await JsonAsync(await SendAsync(broker, path == "/auth/status" ? HttpMethod.Get : HttpMethod.Post, path, ticket: ticket))).GetProperty("authenticated").GetBoolean();
+
+    /// <summary>The broker's HTTPS port: the session cookie is Secure, so the desktop client talks HTTPS.</summary>
+    static HttpClient HttpsClient(Broker broker, HttpMessageHandler? handler = null)
+    {
+        var port = File.ReadAllText($"/proc/{broker.Process.Id}/environ").Split('\0').First(v => v.StartsWith("Oidc__HttpsPort="))["Oidc__HttpsPort=".Length..];
+        return new HttpClient(handler ?? TrustingHandler(), disposeHandler: false) { BaseAddress = new Uri($"https://127.0.0.1:{port}") };
+    }
+
+    static HttpClientHandler TrustingHandler() => new() { ServerCertificateCustomValidationCallback = (_, _, _, _) => true };
+
+    // ---- jobs ----
+
+    [Fact]
+    public async Task Service_routes_open_a_cookie_session_for_a_signed_in_user_and_report_and_restore_it()
+    {
+        await using var broker = await Broker.StartAsync(_provider);
+        var (_, idToken) = await ProviderTokensAsync();
+
+        var login = await SendAsync(broker, HttpMethod.Post, "/auth/login", bearer: idToken);
+        Assert.Equal(HttpStatusCode.OK, login.StatusCode);
+        Assert.True((await JsonAsync(login)).GetProperty("authenticated").GetBoolean());
+        var cookie = login.Headers.GetValues("Set-Cookie").Single().ToLowerInvariant();
+        Assert.Contains("httponly", cookie);
+        Assert.Contains("secure", cookie);
+        Assert.Contains("samesite=none", cookie);
+
+        var status = await JsonAsync(await SendAsync(broker, HttpMethod.Get, "/auth/status", ticket: Ticket(login)));
+        Assert.True(status.GetProperty("authenticated").GetBoolean());
+        Assert.Equal("demo-user", status.GetProperty("displayName").GetString());
+        Assert.True(await AuthenticatedAsync(broker, "/auth/restore", Ticket(login)));
+        var user = await SendAsync(broker, HttpMethod.Get, "/auth/user", bearer: idToken);
+        Assert.Equal(HttpStatusCode.OK, user.StatusCode);
+        Assert.Equal(0, (await JsonAsync(user)).GetProperty("roles").GetArrayLength());
+    }
+
+    [Fact]
+    public async Task Desktop_client_signs_in_in_the_browser_then_opens_and_restores_the_service_session()
+    {
+        await using var broker = await Broker.StartAsync(_provider);
+        File.Delete(BrowserFile);
+        using var handler = TrustingHandler();
+        var client = new ClientAuthService(HttpsClient(broker, handler));
+        var changes = 0;
+        client.AuthChanged += () => changes++;
+
+        var login = client.LoginAsync();
+        for (var i = 0; !File.Exists(BrowserFile) || new FileInfo(BrowserFile).Length == 0; i++)
+        {
+            if (i > 100 || login.IsCompleted) break;
+            await Task.Delay(100);
+        }
+        using (var browser = new HttpClient())
+            Assert.True((await browser.GetAsync(await File.ReadAllTextAsync(BrowserFile))).IsSuccessStatusCode);
+        var result = await login;
+
+        Assert.Equal(ClientAuthState.SignedIn, result.State);
+        Assert.Equal(ClientAuthState.SignedIn, client.State);
+        Assert.Equal("demo-user", result.UserInfo!.FindFirst("sub")!.Value);
+        Assert.Equal(1, changes);
+        // A new client over the same cookie jar finds the session again.
+        var next = new ClientAuthService(HttpsClient(broker, handler));
+        Assert.True(await next.TryRestoreSessionAsync());
+        Assert.Equal(ClientAuthState.SignedIn, next.State);
+    }
+
+    // ---- session rules ----
+
+    [Fact]
+    public async Task No_bearer_no_login_and_no_or_unknown_ticket_no_session()
+    {
+        await using var broker = await Broker.StartAsync(_provider);
+
+        Assert.Equal(HttpStatusCode.Unauthorized, (await SendAsync(broker, HttpMethod.Post, "/auth/login")).StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await SendAsync(broker, HttpMethod.Post, "/auth/login", bearer: "not-a-token")).StatusCode);
+        Assert.False(await AuthenticatedAsync(broker, "/auth/status", null));
+        Assert.False(await AuthenticatedAsync(broker, "/auth/restore", null));
+        Assert.False(await AuthenticatedAsync(broker, "/auth/status", "unknown-ticket"));
+        Assert.False(await AuthenticatedAsync(broker, "/auth/restore", "unknown-ticket"));
+    }
+
+    [Fact]
+    public async Task A_new_login_from_the_same_browser_ends_its_earlier_ticket()
+    {
+        await using var broker = await Broker.StartAsync(_provider);
+        var (access, _) = await ProviderTokensAsync();
+        var first = Ticket(await SendAsync(broker, HttpMethod.Post, "/auth/login", bearer: access));
+
+        var second = Ticket(await SendAsync(broker, HttpMethod.Post, "/auth/login", bearer: access, ticket: first));
+
+        Assert.NotEqual(first, second);
+        Assert.False(await AuthenticatedAsync(broker, "/auth/status", first));
+        Assert.True(await AuthenticatedAsync(broker, "/auth/status", second));
+    }
+
+    // ---- client restore branches ----
+
+    [Fact]
+    public async Task Client_restore_falls_back_to_the_cached_identity_only_when_the_service_is_unreachable()
+    {
+        var unreachable = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{Paths.FreePort()}") };
+        Directory.CreateDirectory(Path.GetDirectoryName(CachePath)!);
+
+        File.Delete(CachePath);
+        var offline = new ClientAuthService(unreachable);
+        Assert.False(await offline.TryRestoreSessionAsync());
+        Assert.Equal(ClientAuthState.NoConnection, offline.State);
+        Assert.False(await offline.CheckAuthenticatedAsync());   // no polling once offline
+
+        File.WriteAllText(CachePath, """{"displayName":"Ann","hasData":true,"email":"ann@example.test"}""");
+        var cached = new ClientAuthService(unreachable);
+        Assert.True(await cached.TryRestoreSessionAsync());
+        Assert.Equal(ClientAuthState.SignedIn, cached.State);
+
+        // A reachable service that knows no session signs the client out and drops the cache.
+        await using var broker = await Broker.StartAsync(_provider);
+        var rejected = new ClientAuthService(HttpsClient(broker));
+        Assert.False(await rejected.TryRestoreSessionAsync());
+        Assert.Equal(ClientAuthState.SignedOut, rejected.State);
+        Assert.False(File.Exists(CachePath));
+    }
+}
