@@ -67,8 +67,8 @@ public class ReportVersionService
                     ReportDailyRunTopSparkleUrl: root.TryGetProperty("ReportDailyRunTopSparkleUrl", out var ReportDailyRunTopSparkleUrl)? ReportDailyRunTopSparkleUrl.ToString() : string.Empty,
                     ReportUserWeeklySparkleUrl: root.TryGetProperty("ReportUserDailyRunSparkleUrl", out var ReportUserDailyRunSparkleUrl) ? ReportUserDailyRunSparkleUrl.ToString() : string.Empty);
             }
-            return AuthResult.Fail("No valid response categories found in the response.");
+            return AuthResult.Failure("No valid response categories found in the response.");
         }
-        catch { return AuthResult.Fail("Initial exchange failed."); }
+        catch { return AuthResult.Failure("Initial exchange failed."); }
     }
 }

@@ -5,7 +5,7 @@ namespace DorvoZa.Identity.Models
     /// <summary>
     /// Result of an authentication operation.
     /// </summary>
-    public sealed class AuthResult
+    public sealed partial class AuthResult
     {
         /// <summary>
         /// Whether authentication was successful.

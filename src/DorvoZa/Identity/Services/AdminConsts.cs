@@ -12,7 +12,7 @@ public static class AdminConsts
     public const string ResponseType = "code";
 
     // IdentityServer
-    public const string Authority = "https://localhost:5999";
+    public static string Authority { get; set; } = "https://localhost:5999";
     public const string ClientDirectUrl = "https://localhost:5998";
 
     public const string DesktopClientId = "remote-admin-desktop";
@@ -26,6 +26,11 @@ public static class AdminConsts
 
     // Auth0
     public const string AuthDomain = "auth.dorvoza.example";
+
+    /// <summary>
+    /// Base address of the hosted provider (discovery and userinfo); a setting so it can point elsewhere.
+    /// </summary>
+    public static string AuthUrl { get; set; } = $"https://{AuthDomain}";
 
     /// <summary>
     /// Identical to DesktopCallback; both providers redirect to the same local listener.

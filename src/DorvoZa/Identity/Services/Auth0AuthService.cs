@@ -20,7 +20,7 @@ public class Auth0AuthService : IIdentityAuthService
     public async Task<IdentityUser> LoginAsync()
     {
         var discovery = await _http.GetFromJsonAsync<JsonElement>(
-            $"https://{AdminConsts.AuthDomain}/.well-known/openid-configuration");
+            $"{AdminConsts.AuthUrl}/.well-known/openid-configuration");
 
         // GetProperty throws KeyNotFoundException if the discovery document lacks either endpoint.
         var authorizationEndpoint = discovery.GetProperty("authorization_endpoint").GetString()!;

@@ -10,23 +10,21 @@ namespace DorvoZa.Identity.Services;
 /// Handles all interactions with the Identity Server 4 backend.
 /// Uses IdentityModel.OidcClient for the Authorization Code + PKCE flow.
 /// </summary>
-public class AuthService
+public class ComplianceAuthService
 {
     private readonly OidcClient _oidcClient;
     private readonly HttpClient? _httpClient;
 
-    public AuthService(HttpClient? httpClient = null)
+    public ComplianceAuthService(HttpClient? httpClient = null, string? authority = null)
     {
         _httpClient = httpClient;
 
         var options = new OidcClientOptions
         {
-            Authority = IdentityConfig.Authority,
+            Authority = authority ?? IdentityConfig.Authority,
             ClientId = IdentityConfig.ClientId,
             Scope = IdentityConfig.Scopes,
             RedirectUri = IdentityConfig.RedirectUri,
-            ResponseMode = OidcClientOptions.AuthorizeResponseMode.FormPost,
-
             // We drive the browser and redirect URI ourselves
             Browser = new DorvoZaBrowser(),
 
@@ -47,10 +45,14 @@ public class AuthService
     {
         try
         {
-            var result = await _oidcClient.LoginAsync();
+            var result = await _oidcClient.LoginAsync(new LoginRequest
+            {
+                // OidcClient 7 has no ResponseMode option: form_post is asked for on the authorize request.
+                FrontChannelExtraParameters = new Duende.IdentityModel.Client.Parameters { { "response_mode", "form_post" } }
+            });
 
             if (result.IsError)
-                return AuthResult.Fail(result.Error ?? "Unknown error");
+                return AuthResult.Failure(result.Error ?? "Unknown error");
 
             return AuthResult.Ok(
                 result.TokenResponse!.AccessToken!,
@@ -62,7 +64,7 @@ public class AuthService
         }
         catch (Exception ex)
         {
-            return AuthResult.Fail(ex.Message);
+            return AuthResult.Failure(ex.Message);
         }
     }
 
@@ -77,13 +79,13 @@ public class AuthService
             var result = await _oidcClient.LogoutAsync();
 
             if (result.IsError)
-                return AuthResult.Fail(result.Error ?? "Logout failed");
+                return AuthResult.Failure(result.Error ?? "Logout failed");
 
             return AuthResult.Ok("");
         }
         catch (Exception ex)
         {
-            return AuthResult.Fail(ex.Message);
+            return AuthResult.Failure(ex.Message);
         }
     }
 
@@ -98,7 +100,7 @@ public class AuthService
             var result = await _oidcClient.RefreshTokenAsync(refreshToken);
 
             if (result.IsError)
-                return AuthResult.Fail(result.Error ?? "Refresh failed");
+                return AuthResult.Failure(result.Error ?? "Refresh failed");
 
             return AuthResult.Ok(
                 result.AccessToken!,
@@ -108,7 +110,7 @@ public class AuthService
         }
         catch (Exception ex)
         {
-            return AuthResult.Fail(ex.Message);
+            return AuthResult.Failure(ex.Message);
         }
     }
 

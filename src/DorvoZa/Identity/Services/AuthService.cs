@@ -14,7 +14,7 @@ public class AuthService
     /// <summary>
     /// Full Auth0 PKCE flow for desktop.
     /// </summary>
-    public async Task<LoginResult> LoginAsync(string authorizeEndpoint, string tokenEndpoint)
+    public async Task<Models.LoginResult> LoginAsync(string authorizeEndpoint, string tokenEndpoint)
     {
         var http = new HttpClient();
 
@@ -48,13 +48,13 @@ public class AuthService
             codeChallengeMethod: "S256");
 
         // Start the listener only after this; a reply arriving first finds no port open.
-        ProcessHelper.OpenUrl(startUrl);
+        SystemBrowserLauncher.Launch(startUrl);
 
         // ---- Wait for redirect ----
         var code = await Auth0LocalServer.WaitForCodeAsync(state);
         // A missing code or a state mismatch both end up here with one generic message.
         if (string.IsNullOrEmpty(code))
-            return new LoginResult { ErrorMessage = "Authentication failed." };
+            return new Models.LoginResult { ErrorMessage = "Authentication failed." };
 
         // ---- Exchange code for tokens ----
         var tokenResponse = await new TokenClient(http, new TokenClientOptions
@@ -67,7 +67,7 @@ public class AuthService
         // ---- Process result ----
         var userInfo = await http.GetUserInfoAsync(new UserInfoRequest
         {
-            Address = $"https://{AdminConsts.AuthDomain}/userinfo",
+            Address = $"{AdminConsts.AuthUrl}/userinfo",
             Token = tokenResponse.AccessToken
         });
 
@@ -77,7 +77,7 @@ public class AuthService
             Value = x.Value
         }).ToList();
 
-        return new LoginResult
+        return new Models.LoginResult
         {
             AccessToken = tokenResponse.AccessToken,
             IdToken = tokenResponse.IdentityToken,

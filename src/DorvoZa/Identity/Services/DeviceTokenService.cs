@@ -43,7 +43,7 @@ public class DeviceTokenService
             var response = await _http.SendAsync(request);
             return await ParseTokenResponseAsync(response);
         }
-        catch { return AuthResult.Fail("Initial exchange failed."); }
+        catch { return AuthResult.Failure("Initial exchange failed."); }
     }
 
     /// <summary>
@@ -66,7 +66,7 @@ public class DeviceTokenService
             var response = await _http.SendAsync(request);
             return await ParseTokenResponseAsync(response);
         }
-        catch { return AuthResult.Fail("Token refresh failed."); }
+        catch { return AuthResult.Failure("Token refresh failed."); }
     }
 
     /// <summary>
@@ -104,7 +104,7 @@ public class DeviceTokenService
             if (code == "force_logout")
                 ForceLogoutReceived?.Invoke();
 
-            return AuthResult.Fail($"{code}: {desc}");
+            return AuthResult.Failure($"{code}: {desc}");
         }
 
         return AuthResult.Ok(

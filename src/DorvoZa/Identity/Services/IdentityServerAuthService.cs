@@ -25,7 +25,8 @@ public class IdentityServerAuthService : IIdentityAuthService
             ClientId = AdminConsts.DesktopClientId,
             RedirectUri = AdminConsts.Auth0Callback,
             Scope = AdminConsts.Scopes,
-            FilterClaims = false
+            FilterClaims = false,
+            Browser = new InstalledAppBrowser()
         };
 
         var result = await new OidcClient(options).LoginAsync();

@@ -11,12 +11,12 @@ using Microsoft.Extensions.Logging.Abstractions;
 
 namespace DorvoZa.Identity.Services;
 
-public class IdentityService
+public class LoopbackIdentityService
 {
     private readonly ApiClientService _apiClient;
     private readonly SettingsService _settingsService;
 
-    public IdentityService(ApiClientService apiClient, SettingsService settingsService)
+    public LoopbackIdentityService(ApiClientService apiClient, SettingsService settingsService)
     {
         _apiClient = apiClient;
         _settingsService = settingsService;
@@ -55,7 +55,7 @@ public class IdentityService
         // Validate Nonce: 1. Get raw nonce | 2. SHA-256 | 3. Base64Url
         var nonceStr = NonceBuilder.GetNonce();
         var sha256Bytes = System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(nonceStr));
-        var expectedHash = Base64Url.Encode(sha256Bytes);
+        var expectedHash = System.Buffers.Text.Base64Url.EncodeToString(sha256Bytes);
         
         var identityNonce = result.User.FindFirst("nonce")?.Value;
         if (identityNonce != expectedHash)

@@ -5,6 +5,7 @@ using DorvoZa.Identity.Configuration;
 using DorvoZa.Identity.Errors;
 using DorvoZa.Identity.Models;
 using Duende.IdentityModel.OidcClient;
+using IdentityModel.OidcClient.HttpListener;
 
 namespace DorvoZa.Identity.Services;
 
@@ -34,7 +35,8 @@ public class IdentityService(IdentityServiceOptions options, NamedPipeClientServ
         // A user-cancelled sign-in passes with an empty array, so callers see no logbooks rather
         // than an error.
         if (login.IsError) // cancel errors aint real errors
-            return login.ErrorType is ResultType.UserCancel ?
+            // OidcClient 7 reports a browser cancel as the error text "UserCancel".
+            return login.Error is nameof(Duende.IdentityModel.OidcClient.Browser.BrowserResultType.UserCancel) ?
                 ValidationResult<LogbookInfo[]>.Pass([]) :
                 ValidationResult<LogbookInfo[]>.Fail(SocketErrors.LoginFailed, login.Error);
 
@@ -44,6 +46,7 @@ public class IdentityService(IdentityServiceOptions options, NamedPipeClientServ
         // token again.
         prefs.AccessToken = login.AccessToken;
         prefs.RefreshToken = login.RefreshToken;
+        prefs.ExpAT = login.AccessTokenExpiration.UtcDateTime;
         prefs.Save();
 
         return logbookList?.Count is > 0 ?
@@ -78,7 +81,7 @@ public class IdentityService(IdentityServiceOptions options, NamedPipeClientServ
             var token = new JwtSecurityTokenHandler().ReadJwtToken(accessToken);
             var userId = token.Subject; // "sub"
             var scope = token.Claims.FirstOrDefault(c => c.Type == "scope")?.Value?.Split(" ");
-            var uri = $"https://logbook-service.example/api/logbooks/users/{userId}";
+            var uri = $"{IdentityServiceOptions.BaseServerAddress}/api/logbooks/users/{userId}";
             using HttpClient client = new();
             client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", accessToken);

@@ -1,5 +1,6 @@
 using System.Security.Cryptography;
 using System.Text.Json;
+using DorvoZa.Identity.Data.Db;
 using DorvoZa.Identity.Models;
 
 namespace DorvoZa.Identity.Services;
