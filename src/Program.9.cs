@@ -57,6 +57,13 @@ public partial class Program
         builder.Services.AddSingleton<SingleInstanceOrchestrator>(sp =>
             new SingleInstanceOrchestrator(sp.GetRequiredService<IdentityInstance>(), httpsPort));
 
+        builder.Services.AddControllers();
+        builder.Services.AddHttpClient();
+        builder.Services.AddAuthentication().AddJwtBearer(o => (o.Authority, o.Audience, o.RequireHttpsMetadata, o.MapInboundClaims, o.SaveToken) = (config.Authority, config.ClientId, false, false, true));
+        builder.Services.AddScoped<DorvoZa.Identity.Services.IKeyVaultService, DorvoZa.Identity.Services.KeyVaultService>();
+        DorvoZa.Settings.DbSettings.ConnectionString = builder.Configuration.GetConnectionString("Ems");
+        builder.Services.AddSingleton<DorvoZa.Db.IDbContextConnection, DorvoZa.Database.DbContextConnection>().AddScoped<DorvoZa.Identity.TimeClock.ITimeClockManager, DorvoZa.Identity.TimeClock.TimeClockManager>();
+
         var app = builder.Build();
 
         // Kick off translations load concurrently with startup
@@ -73,6 +80,7 @@ public partial class Program
 
         CallbackServer.Map(app);
         JwksServer.Map(app);
+        app.MapControllers();
         app.MapPost("/api/authentication-code-receipt", DorvoZa.Identity.Download.Google.AuthenticationCodeReceiptHandler.ReceiveAsync);
         app.MapGet("/api/forum/callback", new DorvoZa.Identity.IdentityAuthService().HandleCallback);
 

@@ -48,8 +48,8 @@ public class KoiMasterController : ControllerBase
         var decrypted = PublicKeyBox.Open(
             Convert.FromBase64String(request.EncryptedData),
             Convert.FromBase64String(request.Nonce),
-            Convert.FromBase64String(request.PublicKey),
-            privateKey);
+            privateKey,
+            Convert.FromBase64String(request.PublicKey));
 
         var backendUrl = _config["BackendUrl"];
         var httpClient = _httpFactory.CreateClient();

@@ -7,8 +7,8 @@ using DorvoZa.Messages;
 using DorvoZa.Payroll;
 using DorvoZa.Settings;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
 using DorvoZa.Api.Attributes;
-using Msg = DorvoZa.Messages.TimeClock;
 
 namespace DorvoZa.Identity.Controllers;
 

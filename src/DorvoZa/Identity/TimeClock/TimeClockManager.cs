@@ -1,7 +1,6 @@
 using DorvoZa.Db;
 using DorvoZa.Db.Storage;
 using DorvoZa.Identity.Messages.TimeClock;
-using DorvoZa.Notifications;
 using DorvoZa.Payroll;
 using DorvoZa.Settings;
 using System.Net.Http.Json;
