@@ -48,8 +48,11 @@ public class PunchRequest
 
     public string? Comment { get; set; }
 
-    /// <summary>An entry of the same kind (break or work) starting at the same time.</summary>
-    public bool Match(PunchRequest other) => IsBreak == other.IsBreak && StartTime == other.StartTime;
+    /// <summary>
+    /// A closed entry of the same kind (break or work) starting at the same time: one a new punch for that
+    /// period replaces.
+    /// </summary>
+    public bool Match(PunchRequest other) => IsBreak == other.IsBreak && StartTime == other.StartTime && EndTime is not null;
 
     /// <summary>
     /// The entry a punch acts on: ending the shift or a break acts on the open entry of that kind; starting
