@@ -18,14 +18,8 @@ public static class AuthEndpoints
     {
         services.AddMemoryCache();
         services.AddHttpClient<IAuthService, AuthService>();
-        // The host runs the (non-rejecting) authentication step for this one scheme by itself.
-        services.AddAuthentication().AddJwtBearer(o =>
-        {
-            o.Authority = AppConstants.Issuer;
-            o.Audience = AppConstants.OidcClientId;
-            o.RequireHttpsMetadata = false;
-            o.MapInboundClaims = false;
-        });
+        // The bearer scheme for the upstream provider (AppConstants.Issuer) is the host's one JwtBearer
+        // registration in Program.9.
         return services;
     }
 
