@@ -10,7 +10,7 @@ using NetSparkleUpdater.SignatureVerifiers;
 using SysCrypto = System.Security.Cryptography;
 
 // Минимальный цветной логгер, который будет прокинут в NetSparkleUpdater
-class ConsoleLogger : ILogger
+class ConsoleLogger : NetSparkleUpdater.Interfaces.ILogger
 {
     public void PrintMessage(string message, params object[] args) => WriteColored(string.Format(message, args), ConsoleColor.Gray);
 

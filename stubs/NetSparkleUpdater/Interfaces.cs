@@ -34,3 +34,38 @@ namespace NetSparkleUpdater.Interfaces
         Task<string> DownloadAndGetAppCastDataAsync(string url);
     }
 }
+
+namespace NetSparkleUpdater.Interfaces
+{
+    /// <summary>Adds an app's own credentials to the requests of the updater.</summary>
+    public interface IAuthProvider
+    {
+        void AddCredentialsToRequest(HttpClient client);
+        /// <summary>Asks the user to sign in; false when no sign-in is offered.</summary>
+        bool GetLogInCredentialsFromUser(HttpClient client);
+    }
+
+    /// <summary>Where the updater writes its log lines (<see cref="SparkleUpdater.LogWriter"/>).</summary>
+    public interface ILogger
+    {
+        void PrintMessage(string message, params object[] args);
+    }
+
+    /// <summary>An extra check of a downloaded package before an upgrade batch is made from it.</summary>
+    public interface IUpdateValidator
+    {
+        bool IsValid(AppCastItem? item, string packagePath);
+    }
+
+    /// <summary>The updater's own windows; this stand-in has none and makes only the update checker.</summary>
+    public interface IUIFactory
+    {
+        IUpdateChecker CreateUpdateChecker();
+    }
+
+    /// <summary>Decides whether a found update is offered to the user.</summary>
+    public interface IUpdateChecker
+    {
+        Task<bool> IsUpdateAvailable(bool isUserRequested, Enums.UpdateStatus status, string? skippedVersion, bool reinstallCurrentVersion);
+    }
+}

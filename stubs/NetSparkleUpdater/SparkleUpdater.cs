@@ -1,8 +1,10 @@
 // Stands in for the NetSparkleUpdater library (not served on NuGet): checks an app cast for a newer
 // version than the running app, downloads and verifies it, and starts its installer. Written from the
-// calls of the WPF tuner app (src/DorvoZa_Identity: AppUpdater, NewDwnlDialog) and of the signed update
+// calls of the WPF tuner app (src/DorvoZa_Identity: AppUpdater, NewDwnlDialog), of the signed update
 // engine (src/DorvoZa/Update: UpdateEngine, which plugs in its own app cast download, reader and signature
-// check); it shows no UI of its own.
+// check), of the updaters of src/DorvoZa/Identity (Updater/Updater.cs, VersionService) and of the console
+// updater (src/Program.12.cs); it shows no UI of its own.
+using NetSparkleUpdater.AppCastHandlers;
 using NetSparkleUpdater.Configurations;
 using NetSparkleUpdater.Downloaders;
 using NetSparkleUpdater.Enums;
@@ -11,7 +13,9 @@ using NetSparkleUpdater.SignatureVerifiers;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Reflection;
+using System.Text.Json;
 using System.Xml;
 
 namespace NetSparkleUpdater
@@ -55,14 +59,46 @@ namespace NetSparkleUpdater
         /// <summary>Whether the downloaded file's name must match the server's; this stand-in keeps the link's name.</summary>
         public bool CheckServerFileName { get; set; }
 
-        /// <summary>Log output; this stand-in writes no log.</summary>
-        public object? LogWriter { get; set; }
+        /// <summary>Log output; null writes no log.</summary>
+        public Interfaces.ILogger? LogWriter { get; set; }
 
         /// <summary>Raised before an installer starts; Cancel asks the app to stay open.</summary>
         public event EventHandler<CancelEventArgs>? PreparingToExit;
 
-        /// <summary>The library's own dialogs; this stand-in has none, so it stays unused.</summary>
-        public object? UIFactory { get; set; }
+        /// <summary>The library's own dialogs; this stand-in has none and only makes the update checker
+        /// that decides whether a found update is offered.</summary>
+        public IUIFactory? UIFactory { get; set; } = new QuietUIFactory();
+
+        /// <summary>Picks the releases that are offered; when null every release newer than the installed one is.</summary>
+        public AppCastReader? UpdateFeedReader { get; set; }
+
+        /// <summary>Offer the installed version again.</summary>
+        public bool ReinstallCurrentVersion { get; set; }
+
+        /// <summary>This stand-in shows no toast and runs no schedule, UI thread or exit of its own; the flags
+        /// are kept for the callers that set them.</summary>
+        public bool UseNotificationToast { get; set; }
+        public bool ScheduleCheckEnabled { get; set; }
+        public bool QuitAfterUpdateInstall { get; set; }
+        public bool ShowsUIOnMainThread { get; set; }
+
+        /// <summary>Folder downloads are written to; when null the temp folder.</summary>
+        public string? DownloadTarget { get; set; }
+
+        /// <summary>The app's own program file.</summary>
+        public string? ApplicationExe { get; set; }
+
+        /// <summary>The installer <see cref="CustomInitiateUpdate"/> starts (after unpacking a zip download into
+        /// <see cref="DownloadTarget"/>); when null the downloaded file itself.</summary>
+        public string? RestartExecutablePath { get; set; }
+        public string? RestartExecutableName { get; set; }
+        public string? CustomInstallerArguments { get; set; }
+
+        /// <summary>Raised by <see cref="InitAndBeginDownload"/> with the checked file's path.</summary>
+        public event Action<AppCastItem, string>? DownloadFinished;
+
+        /// <summary>Raised by <see cref="InitAndBeginDownload"/> when the download fails or its signature is not valid.</summary>
+        public event Action<AppCastItem, string?, Exception>? DownloadHadError;
 
         /// <summary>Start the app again once the installer has finished.</summary>
         public bool RelaunchAfterUpdate { get; set; }
@@ -77,7 +113,7 @@ namespace NetSparkleUpdater
         /// Fetches the app cast and compares its newest release with the running version, without UI.
         /// JustUpdated: the running version differs from the one seen at the previous check.
         /// </summary>
-        public async Task<(UpdateAvailability Status, bool JustUpdated, AppCastItem? Item)> CheckForUpdatesQuietly()
+        public async Task<UpdateInfo> CheckForUpdatesQuietly()
         {
             var running = Configuration is null ? InstalledVersion : Version.Parse(Configuration.InstalledVersion);
             bool justUpdated = RememberRunningVersion(running);
@@ -91,9 +127,10 @@ namespace NetSparkleUpdater
                     : await AppCastDataDownloader.DownloadAndGetAppCastDataAsync(_appCastUrl);
                 items = AppCastGenerator is null ? AppCastItem.Parse(text) : (await AppCastGenerator.DeserializeAppCastAsync(text)).Items;
             }
-            catch (Exception ex) when (ex is HttpRequestException or TaskCanceledException or XmlException)
+            catch (Exception ex) when (ex is HttpRequestException or TaskCanceledException or XmlException or JsonException)
             {
-                return (UpdateAvailability.CouldNotDetermine, justUpdated, null);
+                LogWriter?.PrintMessage("App cast {0} could not be read: {1}", _appCastUrl, ex.Message);
+                return new UpdateInfo(UpdateStatus.CouldNotDetermine, null, null, justUpdated);
             }
 
             AppCastItem? newest = null;
@@ -107,9 +144,66 @@ namespace NetSparkleUpdater
                 }
             }
 
-            if (newest == null || newestVersion! <= running)
-                return (UpdateAvailability.UpdateNotAvailable, justUpdated, null);
-            return (UpdateAvailability.UpdateAvailable, justUpdated, newest);
+            var updates = (UpdateFeedReader ?? new AppCastReader()).GetAvailableUpdates(items, running);
+            if (ReinstallCurrentVersion && updates.Count == 0 && newestVersion == running)
+                updates.Add(newest!);
+            var status = updates.Count > 0 ? UpdateStatus.UpdateAvailable : UpdateStatus.UpdateNotAvailable;
+            LogWriter?.PrintMessage("App cast {0}: {1} ({2} update(s), installed {3})", _appCastUrl, status, updates.Count, running);
+            return new UpdateInfo(status, updates, newest == null ? null : new LatestVersionInfo(newest, running, status), justUpdated);
+        }
+
+        /// <summary>Downloads and checks <paramref name="item"/>, then raises <see cref="DownloadFinished"/>
+        /// or <see cref="DownloadHadError"/>.</summary>
+        public async Task InitAndBeginDownload(AppCastItem item)
+        {
+            string path;
+            try
+            {
+                path = await DownloadUpdateAsync(item);
+            }
+            catch (Exception ex)
+            {
+                LogWriter?.PrintMessage("Download of {0} failed: {1}", item.DownloadLink, ex.Message);
+                DownloadHadError?.Invoke(item, null, ex);
+                return;
+            }
+            DownloadFinished?.Invoke(item, path);
+        }
+
+        /// <summary>The download-and-install step for <paramref name="updates"/> (no window in this stand-in).</summary>
+        public DownloadAndInstallWindow GetDownloadAndInstallWindow(List<AppCastItem>? updates) => new(updates);
+
+        /// <summary>
+        /// Downloads and checks the first update of <paramref name="window"/>, unpacks a zip download into the
+        /// download folder and starts <see cref="RestartExecutablePath"/> with <see cref="CustomInstallerArguments"/>
+        /// (Windows only).
+        /// </summary>
+        public async Task<UpdateAvailabilityResult> CustomInitiateUpdate(DownloadAndInstallWindow window)
+        {
+            var item = window.Updates?.FirstOrDefault();
+            if (item == null)
+                return UpdateAvailabilityResult.NoUpdate;
+
+            string path;
+            try
+            {
+                path = await DownloadUpdateAsync(item);
+            }
+            catch (Exception ex)
+            {
+                LogWriter?.PrintMessage("Download of {0} failed: {1}", item.DownloadLink, ex.Message);
+                return UpdateAvailabilityResult.DownloadFailed;
+            }
+
+            if (string.Equals(Path.GetExtension(path), ".zip", StringComparison.OrdinalIgnoreCase))
+                ZipFile.ExtractToDirectory(path, Path.GetDirectoryName(path)!, overwriteFiles: true);
+            var installer = RestartExecutablePath ?? path;
+            if (!OperatingSystem.IsWindows())
+                return UpdateAvailabilityResult.InstallerNotSupported;
+            if (!File.Exists(installer))
+                return UpdateAvailabilityResult.DownloadFailed;
+            Process.Start(new ProcessStartInfo(installer, CustomInstallerArguments ?? "") { UseShellExecute = true });
+            return UpdateAvailabilityResult.InstallerStarted;
         }
 
         /// <summary>
@@ -119,7 +213,9 @@ namespace NetSparkleUpdater
         public async Task<string> DownloadUpdateAsync(AppCastItem item, CancellationToken cancellationToken = default)
         {
             var source = new Uri(item.DownloadLink);
-            var path = Path.Combine(Path.GetTempPath(), Path.GetFileName(source.LocalPath));
+            var folder = DownloadTarget ?? Path.GetTempPath();
+            Directory.CreateDirectory(folder);
+            var path = Path.Combine(folder, Path.GetFileName(source.LocalPath));
             await (CustomDownloader ?? new UpdateDownloader(null)).DownloadAsync(source, path, cancellationToken);
             if (_verifier is null ? !_signatureVerifier.VerifySignature(item.DownloadSignature, await File.ReadAllBytesAsync(path, cancellationToken))
                 : _verifier.VerifySignatureOfFile(item.DownloadSignature, path) != ValidationResult.Valid)
@@ -167,5 +263,23 @@ namespace NetSparkleUpdater
                 return false;
             }
         }
+    }
+
+    /// <summary>The download-and-install step of <see cref="SparkleUpdater.CustomInitiateUpdate"/>.</summary>
+    public class DownloadAndInstallWindow
+    {
+        public DownloadAndInstallWindow(List<AppCastItem>? updates) => Updates = updates;
+
+        public List<AppCastItem>? Updates { get; }
+    }
+
+    /// <summary>No windows: a found update is offered when the check found one, or when the installed
+    /// version is to be installed again.</summary>
+    public class QuietUIFactory : IUIFactory, IUpdateChecker
+    {
+        public IUpdateChecker CreateUpdateChecker() => this;
+
+        public Task<bool> IsUpdateAvailable(bool isUserRequested, UpdateStatus status, string? skippedVersion, bool reinstallCurrentVersion)
+            => Task.FromResult(status == UpdateStatus.UpdateAvailable || reinstallCurrentVersion);
     }
 }

@@ -4,6 +4,7 @@ using NetSparkleUpdater;
 using NetSparkleUpdater.Configurations;
 using NetSparkleUpdater.Enums;
 using NetSparkleUpdater.Interfaces;
+using NetSparkleUpdater.SignatureVerifiers;
 using NetSparkleUpdater.UpdateValidators;
 
 namespace BBRDummy.UpgradePackage

@@ -10,6 +10,8 @@ public static class AppVersion
     private static readonly Lazy<Version?> effectiveVersion = new(GetEffectiveVersion);
 
     public static Version? Value => effectiveVersion.Value;
+    /// <summary>The effective version, or 0.0.0 when the build carries none.</summary>
+    public static Version Current => Value ?? new Version(0, 0, 0);
     public static string? RawInformational
     {
         get

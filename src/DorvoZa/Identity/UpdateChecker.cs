@@ -76,7 +76,7 @@ public class AppCastItem
 /// </summary>
 public sealed class UpdateChecker : IDisposable
 {
-    private readonly Shared _shared;
+    private readonly SharedState _shared;
     private static readonly HttpClient HttpClient;
     private readonly SemaphoreSlim _checkLock = new(1, 1);
     private System.Timers.Timer? _updateCheckTimer;
@@ -107,7 +107,7 @@ public sealed class UpdateChecker : IDisposable
         }
     }
 
-    public UpdateChecker(Shared shared)
+    public UpdateChecker(SharedState shared)
     {
         _shared = shared;
     }

@@ -31,11 +31,11 @@ public sealed class BearerTokenAuthProvider : IAuthProvider
 /// <summary>
 /// Checks for updates and handles the update UX.
 /// </summary>
-public sealed class Updater
+public sealed class WebViewUpdater
 {
-    private readonly Shared _shared;
+    private readonly SharedState _shared;
 
-    public Updater(Shared shared) => _shared = shared;
+    public WebViewUpdater(SharedState shared) => _shared = shared;
 
     public void StartLoop(bool interactive)
     {

@@ -5,6 +5,7 @@ using DorvoZa.Configuration;
 using Microsoft.Extensions.Logging;
 using NetSparkleUpdater;
 using NetSparkleUpdater.AppCastHandlers;
+using NetSparkleUpdater.Enums;
 using NetSparkleUpdater.Events;
 using NetSparkleUpdater.Interfaces;
 using NetSparkleUpdater.SignatureVerifiers;
@@ -136,7 +137,7 @@ namespace DorvoZa.Identity
                     });
                 }
 
-                LogHelper.Info($"Current App: ReleaseVersion = {Configuration.AppVersionInfo.Current.VersionString}, canonical_tag = {Configuration.AppVersionInfo.Current.CanonicalTag}");
+                LogHelper.Info($"Current App: ReleaseVersion = {AppVersionInfo.Current.VersionString}, canonical_tag = {AppVersionInfo.Current.CanonicalTag}");
 
                 // 检查是否有可用更新
                 var updateInfo = await sparkleUpdater.CheckForUpdatesQuietly();
@@ -262,14 +263,14 @@ namespace DorvoZa.Identity
         /// <summary>
         /// 检查应用程序更新
         /// </summary>
-        public async Task<UpdateCheckResult> FetchUpdateUrls()
+        public async Task<VersionCheckResult> FetchUpdateUrls()
         {
             // The cache key holds the app name and the installed version, so an upgraded app never
             // reads the result cached for the previous version.
             var cacheKey = $"version_{AppConfig.Application.Name}_{AppVersionInfo.Current.VersionString}";
 
             // 检查缓存
-            var cacheData = await CacheHelper.GetAsync<UpdateCheckResult>(cacheKey);
+            var cacheData = await CacheHelper.GetAsync<VersionCheckResult>(cacheKey);
             // Only successful gateway responses are ever written to the cache. A null response or
             // a failure goes back to the gateway on every call.
             if (cacheData.success && cacheData.data != null)
@@ -294,7 +295,7 @@ namespace DorvoZa.Identity
                 request.Architecture);
             if (response == null)
             {
-                return new UpdateCheckResult(false, "Server error or communication failure.");
+                return new VersionCheckResult(false, "Server error or communication failure.");
             }
             if (response.Success)
             {
@@ -382,7 +383,7 @@ namespace DorvoZa.Identity
         /// <summary>
         /// 应用更新
         /// </summary>
-        private async Task<bool> ApplyUpdateAsync(UpdateCheckResult downloadInfo, string archivePath)
+        private async Task<bool> ApplyUpdateAsync(VersionCheckResult downloadInfo, string archivePath)
         {
             try
             {

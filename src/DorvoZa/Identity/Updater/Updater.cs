@@ -6,6 +6,9 @@ using NetSparkleUpdater.SignatureVerifiers;
 
 namespace DorvoZa.Identity.Updater;
 
+// DorvoZa.Identity.AppCastItem (the JSON feed item of UpdateChecker.cs) would otherwise hide NetSparkle's.
+using AppCastItem = NetSparkleUpdater.AppCastItem;
+
 /// <summary>
 /// NetSparkle-based updater.
 ///
@@ -20,7 +23,7 @@ namespace DorvoZa.Identity.Updater;
 /// </summary>
 public static class Updater
 {
-    private const string FeedUrl = "https://downloads.example/DorvoZa.Identity/releases/download/updates/latest.json";
+    private static string FeedUrl => BarebonesDiag.UpdaterConfig.FeedUrl ?? "https://downloads.example/DorvoZa.Identity/releases/download/updates/latest.json";
     /// <summary>
     /// Multiline makes ^ and $ match at line boundaries, so each archive reference must sit alone
     /// on its own line of the description.
@@ -28,12 +31,12 @@ public static class Updater
     private const string AppcastArchivePattern = @"^releases/appcast\.v(.+)\.xml$";
 
     public static Version Current { get; } = AppVersion.Current;
-    public static UpdateCheckResult LastResult { get; private set; } = UpdateCheckResult.Empty;
+    public static ReleaseCheckResult LastResult { get; private set; } = ReleaseCheckResult.Empty;
 
     /// <summary>Raised on every background (tick-triggered) check. The DorvoZa.Tray
     /// process subscribes so it can update its tray icon tooltip and (when opted in)
     /// auto-install in the background. User-invoked checks also raise this event.</summary>
-    public static event Action<UpdateCheckResult>? BackgroundCheckCompleted;
+    public static event Action<ReleaseCheckResult>? BackgroundCheckCompleted;
 
     /// <summary>Appcast URL of the last result when it contained an actionable
     /// update, or <c>null</c> when there is nothing to install. The UI uses this
@@ -53,12 +56,12 @@ public static class Updater
     /// </summary>
     private sealed class EmbeddedEd25519Verifier() : Ed25519Checker(SecurityMode.Strict);
 
-    public static Task<UpdateCheckResult> CheckAsync()
+    public static Task<ReleaseCheckResult> CheckAsync()
         => CheckCoreAsync(quietOnError: true);
 
     /// <summary>Shared check body. Never throws on the NetSparkle path; a failure
     /// there falls back to the lite updater.</summary>
-    private static async Task<UpdateCheckResult> CheckCoreAsync(bool quietOnError)
+    private static async Task<ReleaseCheckResult> CheckCoreAsync(bool quietOnError)
     {
         try
         {
@@ -97,7 +100,7 @@ public static class Updater
                 Console.Error.WriteLine($"[updater] {ex.Message}");
             // The cache is cleared first so that an up-to-date or failed lite check leaves no
             // stale update status behind.
-            LastResult = UpdateCheckResult.Empty;
+            LastResult = ReleaseCheckResult.Empty;
             UpdateStatusCache.Clear();
 
             var lite = new LiteUpdater();
@@ -223,12 +226,12 @@ public static class Updater
     // =====================================================================
 
     /// <summary>Convert a CheckForUpdates result (null when there is no update)
-    /// into our public <see cref="UpdateCheckResult"/>.</summary>
-    private static UpdateCheckResult ConvertItem(AppCastItem? item)
+    /// into our public <see cref="ReleaseCheckResult"/>.</summary>
+    private static ReleaseCheckResult ConvertItem(AppCastItem? item)
     {
         if (item is null)
         {
-            return new UpdateCheckResult(
+            return new ReleaseCheckResult(
                 Available:      false,
                 CurrentVersion: Current.ToString(),
                 LatestVersion:  Current.ToString(),
@@ -244,7 +247,7 @@ public static class Updater
         // Example: " vV1.2.3 " becomes "1.2.3"; a null or blank version falls back to the current
         // version.
         var version = NormalizeVersion(item.Version);
-        return new UpdateCheckResult(
+        return new ReleaseCheckResult(
             Available:      true,
             CurrentVersion: Current.ToString(),
             LatestVersion:  version,
@@ -271,7 +274,7 @@ public static class Updater
 
     /// <summary>Checks a single feed without following archive links. Used by
     /// local-repair diagnostics and tests.</summary>
-    public static async Task<UpdateCheckResult> TryGetUpdateFromFeedAsync(string feedUrl)
+    public static async Task<ReleaseCheckResult> TryGetUpdateFromFeedAsync(string feedUrl)
     {
         try
         {
@@ -281,7 +284,7 @@ public static class Updater
         }
         catch
         {
-            return UpdateCheckResult.Empty;
+            return ReleaseCheckResult.Empty;
         }
     }
 

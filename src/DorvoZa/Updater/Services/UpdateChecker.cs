@@ -87,7 +87,11 @@ namespace DorvoZa.Updater.Services
         {
             _sparkle.StartLoop(false, true);
 
-            _sparkle.UpdateAvailable += (_, __) => _updateSignal.Release();
+            _sparkle.UpdateAvailable += (_, e) =>
+            {
+                _availableUpdate = e.LatestVersion;
+                _updateSignal.Release();
+            };
             _sparkle.UserRespondedToUpdate += OnUserResponded;
 
             _sparkle.DownloadMadeProgress += (_, args) =>

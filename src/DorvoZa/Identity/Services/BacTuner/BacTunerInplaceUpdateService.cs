@@ -108,6 +108,10 @@ namespace DorvoZa.Identity.Services.BacTuner
             var zipPath = Path.Combine(tempDir, "update.zip");
             var bytes = await _http.GetByteArrayAsync(url, ct);
             await File.WriteAllBytesAsync(zipPath, bytes, ct);
+            // Подпись лежит рядом с ZIP ({url}.sig); VerifyDsaSignature читает её из zipPath + ".sig".
+            using var sigResponse = await _http.GetAsync(url + ".sig", ct);
+            if (sigResponse.IsSuccessStatusCode)
+                await File.WriteAllBytesAsync(zipPath + ".sig", await sigResponse.Content.ReadAsByteArrayAsync(ct), ct);
             return zipPath;
         }
 
