@@ -137,7 +137,7 @@ namespace NetSparkleUpdater
             Version? newestVersion = null;
             foreach (var item in items)
             {
-                if (Version.TryParse(item.Version, out var v) && (newestVersion == null || v > newestVersion))
+                if (TryParseVersion(item.Version, out var v) && (newestVersion == null || v > newestVersion))
                 {
                     newest = item;
                     newestVersion = v;
@@ -246,6 +246,10 @@ namespace NetSparkleUpdater
         protected virtual void Dispose(bool disposing)
         {
         }
+
+        /// <summary>Reads an app cast version; a leading "v" is allowed.</summary>
+        internal static bool TryParseVersion(string? text, out Version version)
+            => Version.TryParse((text ?? "").Trim().TrimStart('v', 'V'), out version!);
 
         private static bool RememberRunningVersion(Version running)
         {

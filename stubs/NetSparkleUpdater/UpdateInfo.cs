@@ -53,7 +53,7 @@ namespace NetSparkleUpdater
             AppVersionLong = new Version(installed.Major, installed.Minor, Math.Max(installed.Build, 0), Math.Max(installed.Revision, 0)).ToString();
             Status = status;
             AppNewVersionAvailable = status == UpdateStatus.UpdateAvailable;
-            IsDowngrade = System.Version.TryParse(newest.Version, out var v) && v < installed;
+            IsDowngrade = SparkleUpdater.TryParseVersion(newest.Version, out var v) && v < installed;
             ArgumentsInstalled = string.Join(' ', Environment.GetCommandLineArgs().Skip(1));
             JsonMetadataDict = newest.JsonMetadataDict;
             if (newest.JsonMetadataDict != null)
@@ -92,8 +92,8 @@ namespace NetSparkleUpdater.AppCastHandlers
     {
         /// <summary>Releases newer than <paramref name="installed"/>, newest first.</summary>
         public virtual List<AppCastItem> GetAvailableUpdates(IEnumerable<AppCastItem> items, Version installed)
-            => items.Where(item => System.Version.TryParse(item.Version, out var v) && v > installed)
-                    .OrderByDescending(item => System.Version.Parse(item.Version))
+            => items.Where(item => SparkleUpdater.TryParseVersion(item.Version, out var v) && v > installed)
+                    .OrderByDescending(item => SparkleUpdater.TryParseVersion(item.Version, out var v) ? v : null)
                     .ToList();
     }
 }
