@@ -248,9 +248,13 @@ internal static class Screens
     public static int Version => throw BrokerParentProtocol.Absent("screens");
 }
 
-internal static class Model
+// Nested in Program: a class named Model beside the namespace DorvoZa.Identity.Model (C13) can't be.
+internal static partial class Program
 {
-    public static int Version => throw BrokerParentProtocol.Absent("model version");
+    internal static class Model
+    {
+        public static int Version => throw BrokerParentProtocol.Absent("model version");
+    }
 }
 
 internal sealed record TransientDiagnostic(byte[] Bytes);
