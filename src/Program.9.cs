@@ -64,8 +64,17 @@ public partial class Program
         builder.Services.AddScoped<DorvoZa.Identity.Services.IKeyVaultService, DorvoZa.Identity.Services.KeyVaultService>();
         DorvoZa.Settings.DbSettings.ConnectionString = builder.Configuration.GetConnectionString("Ems");
         builder.Services.AddSingleton<DorvoZa.Db.IDbContextConnection, DorvoZa.Database.DbContextConnection>().AddScoped<DorvoZa.Identity.TimeClock.ITimeClockManager, DorvoZa.Identity.TimeClock.TimeClockManager>();
+        var (userDatabase, membership) = (builder.Configuration.GetValue<bool>("UserDatabase:Enabled"), builder.Configuration.GetValue<bool>("Membership:Enabled"));
+        if (userDatabase) DorvoZa.Infrastructure.Data.UserDatabase.AddUserDatabase(builder.Services, builder.Configuration.GetConnectionString("UserDatabase")!);
+        if (membership) DorvoZa.Identity.Data.MembershipServer.AddMembershipServer(builder.Services, builder.Configuration);
+        builder.Services.AddSingleton<DorvoZa.Identity.DeviceFlowStore>();
 
         var app = builder.Build();
+        using (var scope = app.Services.CreateScope())
+        {
+            if (userDatabase) scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.IdentityDbContext>().Database.EnsureCreated();
+            if (membership) scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.Data.DorvoZaIdentityDbContext>().Database.EnsureCreated();
+        }
 
         // Kick off translations load concurrently with startup
         _ = app.Services.GetRequiredService<TranslationsHostedService>().StartAsync(CancellationToken.None);

@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Mail;
 using DorvoZa.Identity.Data;
+using DorvoZa.Identity.Services.AuthFeatures;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
 
@@ -396,13 +397,13 @@ $"Kære {userName},\n\n" +
                                    CancellationToken ct)
     {
         using var scope = _scopeFactory.CreateScope();
-        var userManager = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+        var db = scope.ServiceProvider.GetRequiredService<DorvoZaIdentityDbContext>();
 
         // String comparison works correctly because MembershipExpiry is stored as
         // "yyyy-MM-dd" and today.ToString("yyyy-MM-dd") produces the same format,
         // so lexicographic < matches chronological <.
         var todayStr  = today.ToString("yyyy-MM-dd");
-        var atRisk = await userManager.Users
+        var atRisk = await db.Users
             .FromSqlRaw(
                 "SELECT * FROM \"AspNetUsers\" " +
                 "WHERE \"MembershipExpiry\" IS NOT NULL " +
@@ -418,7 +419,7 @@ $"Kære {userName},\n\n" +
                 u.MembershipExpiry))
             .ToListAsync(ct);
 
-        var lapsed = await userManager.Users
+        var lapsed = await db.Users
             .FromSqlRaw(
                 "SELECT * FROM \"AspNetUsers\" " +
                 "WHERE \"MembershipExpiry\" IS NOT NULL " +

@@ -1,7 +1,6 @@
 using System.Text.Json;
 using DorvoZa.Infrastructure.Data;
 using DorvoZa.Infrastructure.Entities;
-using DorvoZa.Shared.Models;
 using Microsoft.EntityFrameworkCore;
 
 namespace DorvoZa.Identity;

@@ -1,0 +1,8 @@
+namespace DorvoZa.Identity;
+
+/// <summary>
+/// Server configuration handed to <see cref="DeviceFlowStore.UseConfig"/>, which only keeps it.
+/// </summary>
+public sealed class ConfigStore
+{
+}
