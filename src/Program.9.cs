@@ -64,6 +64,9 @@ public partial class Program
         builder.Services.AddScoped<DorvoZa.Identity.Services.IKeyVaultService, DorvoZa.Identity.Services.KeyVaultService>();
         DorvoZa.Settings.DbSettings.ConnectionString = builder.Configuration.GetConnectionString("Ems");
         builder.Services.AddSingleton<DorvoZa.Db.IDbContextConnection, DorvoZa.Database.DbContextConnection>().AddScoped<DorvoZa.Identity.TimeClock.ITimeClockManager, DorvoZa.Identity.TimeClock.TimeClockManager>();
+        var centralIdentityUrl = builder.Configuration["CentralIdentityUrl"]!;
+        builder.Services.AddCors(o => o.AddDefaultPolicy(p => p.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod())).AddSingleton<DorvoZa.Identity.Core.IJwtClaimRequirementService, DorvoZa.Identity.Core.JwtClaimRequirementService>()
+            .AddSingleton<DorvoZa.Identity.DesktopApp.IDesktopAuthService>(sp => new DorvoZa.Identity.DesktopApp.DesktopAuthService(sp.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl));
 
         var app = builder.Build();
 
@@ -75,6 +78,9 @@ public partial class Program
         app.UseMiddleware<RequestLoggingMiddleware>(true);
 
         app.UseStaticFiles();
+        app.UseWhen(ctx => ctx.Request.Path.StartsWithSegments("/api/auth"), b => b.UseCors()
+            .UseMiddleware<DorvoZa.Identity.DesktopApp.MultiUserAuthMiddleware>(app.Services.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl)
+            .UseMiddleware<DorvoZa.Identity.Core.JwtClaimRequirementMiddleware>());
 
         await app.Services.GetRequiredService<SingleInstanceOrchestrator>()
             .EnsureClaimOrDelegateAsync(CancellationToken.None);
@@ -83,6 +89,7 @@ public partial class Program
         JwksServer.Map(app);
         DorvoZa.UI.Server.AuthEndpoints.Map(app);
         app.MapControllers();
+        DorvoZa.Identity.DesktopApp.DesktopManagementServiceExtensions.MapDesktopManagementEndpoints(app, () => app.Services);
         app.MapPost("/api/authentication-code-receipt", DorvoZa.Identity.Download.Google.AuthenticationCodeReceiptHandler.ReceiveAsync);
         app.MapGet("/api/forum/callback", new DorvoZa.Identity.IdentityAuthService().HandleCallback);
 

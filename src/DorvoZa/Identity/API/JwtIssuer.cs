@@ -8,12 +8,12 @@ namespace DorvoZa.Identity.API;
 
 public sealed class JwtIssuer
 {
-    private readonly RS256SigningService _signing;
+    private readonly Services.KeyManagementService _signing;
     private readonly string? _issuer;
     private readonly string? _audience;
     private readonly TimeSpan _tokenLifetime;
 
-    public JwtIssuer(RS256SigningService signing, IConfiguration config)
+    public JwtIssuer(Services.KeyManagementService signing, IConfiguration config)
     {
         _signing = signing;
         _issuer = config["Jwt:Issuer"];

@@ -17,7 +17,7 @@ public interface IAuthService
     /// Verifies that an authentication token is still valid.
     /// Typically called after login to confirm the server accepted the token.
     /// </summary>
-    Task<VerifyResponse> VerifyTokenAsync(string token, CancellationToken cancellationToken = default);
+    Task<DesktopApp.DesktopVerifyResponse> VerifyTokenAsync(string token, CancellationToken cancellationToken = default);
 
     /// <summary>
     /// Changes a user's password. Requires the current password for verification.

@@ -14,7 +14,7 @@ public static class RsaKeyMaterialLoader
     /// Every failure below leaves the provider without RSA, so RSA stays off while other keys keep
     /// working. Exceptions outside the three caught types still propagate out of Load.
     /// </summary>
-    public static void Load(IdentityOptions options, BuiltinSigningKeyProvider provider, ILogger logger)
+    public static void Load(Config.IdentityOptions options, BuiltinSigningKeyProvider provider, ILogger logger)
     {
         // A whitespace-only path counts as unset, the same as null or empty.
         if (string.IsNullOrWhiteSpace(options.SigningKeyPath))

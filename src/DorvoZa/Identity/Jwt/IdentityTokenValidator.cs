@@ -23,7 +23,7 @@ public class IdentityTokenValidator
                 new OpenIdConnectConfigurationRetriever());
     }
     
-    public async Task<ClaimsPrincipal?> ValidateToken(string[] scopes, string method = "POST")
+    public async Task<ClaimsPrincipal?> ValidateToken(string token, string[] scopes, string method = "POST")
     {
         var cfg = await _configurationManager.GetConfigurationAsync();
 
@@ -43,7 +43,7 @@ public class IdentityTokenValidator
             try
             {
                 var handler = new JsonWebTokenHandler();
-                var result = await handler.ValidateTokenAsync(scopes[0], parameters);
+                var result = await handler.ValidateTokenAsync(token, parameters);
 
                 if (!result.IsValid)
                 {

@@ -105,8 +105,7 @@ public static class JwtKeys
 
             // Otherwise: try to load key from disk, or generate and persist
             _rsaPrivate?.Dispose();
-            // _rsaPrivate was just disposed but not set to null, so LoadOrCreateRsaKeyUnlocked
-            // returns that same disposed instance instead of loading or generating.
+            _rsaPrivate = null;
             _rsaPrivate = LoadOrCreateRsaKeyUnlocked();
 
             // kid: if config provided, use it; otherwise derive a stable thumbprint from the key

@@ -110,8 +110,7 @@ public static partial class JwtService
 
                 // Otherwise: try to load key from disk, or generate and persist
                 _rsaPrivate?.Dispose();
-                // This branch disposes _rsaPrivate without nulling it, and
-                // LoadOrCreateRsaKeyUnlocked returns any non-null _rsaPrivate as is.
+                _rsaPrivate = null;
                 _rsaPrivate = LoadOrCreateRsaKeyUnlocked();
             }
 

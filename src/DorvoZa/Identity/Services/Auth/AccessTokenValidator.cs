@@ -31,7 +31,7 @@ public class AccessTokenValidator(IHttpClientFactory httpClientFactory, IConfigu
             var manager = BuildConfigurationManager();
             // Issuer comes from the discovery document, so validation depends on the authority
             // being reachable; a fetch failure is reported as the error text.
-            var discovery = await manager.GetConfigurationAsync();
+            var discovery = await manager.GetConfigurationAsync(CancellationToken.None);
 
             var parameters = new TokenValidationParameters
             {
