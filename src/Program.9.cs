@@ -68,6 +68,9 @@ public partial class Program
         if (userDatabase) DorvoZa.Infrastructure.Data.UserDatabase.AddUserDatabase(builder.Services, builder.Configuration.GetConnectionString("UserDatabase")!);
         if (membership) DorvoZa.Identity.Data.MembershipServer.AddMembershipServer(builder.Services, builder.Configuration);
         builder.Services.AddSingleton<DorvoZa.Identity.DeviceFlowStore>();
+        var centralIdentityUrl = builder.Configuration["CentralIdentityUrl"]!;
+        builder.Services.AddCors(o => o.AddDefaultPolicy(p => p.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod())).AddSingleton<DorvoZa.Identity.Core.IJwtClaimRequirementService, DorvoZa.Identity.Core.JwtClaimRequirementService>()
+            .AddSingleton<DorvoZa.Identity.DesktopApp.IDesktopAuthService>(sp => new DorvoZa.Identity.DesktopApp.DesktopAuthService(sp.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl));
 
         var app = builder.Build();
         using (var scope = app.Services.CreateScope())
@@ -84,6 +87,9 @@ public partial class Program
         app.UseMiddleware<RequestLoggingMiddleware>(true);
 
         app.UseStaticFiles();
+        app.UseWhen(ctx => ctx.Request.Path.StartsWithSegments("/api/auth"), b => b.UseCors()
+            .UseMiddleware<DorvoZa.Identity.DesktopApp.MultiUserAuthMiddleware>(app.Services.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl)
+            .UseMiddleware<DorvoZa.Identity.Core.JwtClaimRequirementMiddleware>());
 
         await app.Services.GetRequiredService<SingleInstanceOrchestrator>()
             .EnsureClaimOrDelegateAsync(CancellationToken.None);
@@ -92,6 +98,7 @@ public partial class Program
         JwksServer.Map(app);
         DorvoZa.UI.Server.AuthEndpoints.Map(app);
         app.MapControllers();
+        DorvoZa.Identity.DesktopApp.DesktopManagementServiceExtensions.MapDesktopManagementEndpoints(app, () => app.Services);
         app.MapPost("/api/authentication-code-receipt", DorvoZa.Identity.Download.Google.AuthenticationCodeReceiptHandler.ReceiveAsync);
         app.MapGet("/api/forum/callback", new DorvoZa.Identity.IdentityAuthService().HandleCallback);
 
