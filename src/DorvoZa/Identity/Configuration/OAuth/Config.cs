@@ -19,9 +19,9 @@ public static class Config
             new ApiScope("client-info", "Lets the user access the client information API")
         ];
 
-    public static IEnumerable<Client> Clients =>
+    public static IEnumerable<Duende.IdentityServer.Models.Client> Clients =>
         [
-            new Client
+            new Duende.IdentityServer.Models.Client
             {
                 ClientId = "DorvoZa",
                 ClientSecrets = { new Secret("CLIENT_SECRET_PLACEHOLDER".Sha512()) },

@@ -23,7 +23,7 @@ namespace DorvoZa.Identity.Storage.SQLite
         /// <summary>
         /// The PersistedGrants DbSet.
         /// </summary>
-        public DbSet<PersistedGrant> PersistedGrants { get; set; }
+        public DbSet<Duende.IdentityServer.Models.PersistedGrant> PersistedGrants { get; set; }
         /// <summary>
         /// Both option sets are only kept in fields here; nothing in this class reads them.
         /// </summary>
@@ -42,7 +42,7 @@ namespace DorvoZa.Identity.Storage.SQLite
         /// These sets make the same context satisfy IConfigurationDbContext, so identity users,
         /// grants and client configuration share one database.
         /// </summary>
-        public DbSet<Client> Clients { get; set; }
+        public DbSet<Duende.IdentityServer.EntityFramework.Entities.Client> Clients { get; set; }
         public DbSet<ApiResource> ApiResources { get; set; }
         public DbSet<ApiScope> ApiScopes { get; set; }
         public DbSet<IdentityResource> IdentityResources { get; set; }
@@ -53,5 +53,14 @@ namespace DorvoZa.Identity.Storage.SQLite
         /// </summary>
         public Task<int> SaveChangesAsync(CancellationToken cancellationToken = default)
             => base.SaveChangesAsync(cancellationToken);
+
+        /// <summary>
+        /// The grant store keeps the grant model itself as the row, keyed by its grant key.
+        /// </summary>
+        protected override void OnModelCreating(ModelBuilder builder)
+        {
+            base.OnModelCreating(builder);
+            builder.Entity<Duende.IdentityServer.Models.PersistedGrant>().HasKey(x => x.Key);
+        }
     }
 }

@@ -1,4 +1,3 @@
-using DorvoZa.Identity.Storage.SQLite.Entities;
 using Duende.IdentityServer.Models;
 using Duende.IdentityServer.Stores;
 using Microsoft.EntityFrameworkCore;
