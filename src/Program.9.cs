@@ -71,6 +71,11 @@ public partial class Program
         var centralIdentityUrl = builder.Configuration["CentralIdentityUrl"]!;
         builder.Services.AddCors(o => o.AddDefaultPolicy(p => p.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod())).AddSingleton<DorvoZa.Identity.Core.IJwtClaimRequirementService, DorvoZa.Identity.Core.JwtClaimRequirementService>()
             .AddSingleton<DorvoZa.Identity.DesktopApp.IDesktopAuthService>(sp => new DorvoZa.Identity.DesktopApp.DesktopAuthService(sp.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl));
+        builder.Services.Configure<DorvoZa.Identity.Configuration.TenantSettings>(builder.Configuration.GetSection("Tenant")).Configure<DorvoZa.Identity.Redirects.RedirectSettings>(builder.Configuration.GetSection("Redirects"))
+            .AddSingleton<DorvoZa.Identity.Stores.SamlServiceProviderStore>().AddSingleton<DorvoZa.Identity.Stores.ISamlServiceProviderStore>(sp => sp.GetRequiredService<DorvoZa.Identity.Stores.SamlServiceProviderStore>())
+            .AddSingleton<DorvoZa.Identity.Saml.IServiceProviderMetadataResolver>(sp => sp.GetRequiredService<DorvoZa.Identity.Stores.SamlServiceProviderStore>())
+            .AddSingleton<DorvoZa.Identity.Redirects.RedirectService>().AddSingleton<DorvoZa.Identity.Redirects.IRedirectService>(sp => sp.GetRequiredService<DorvoZa.Identity.Redirects.RedirectService>())
+            .AddSingleton<DorvoZa.Identity.Services.SamlCertificateProvider>().AddDistributedMemoryCache().AddSession().AddRazorComponents();
 
         var app = builder.Build();
         using (var scope = app.Services.CreateScope())
@@ -90,6 +95,7 @@ public partial class Program
         app.UseWhen(ctx => ctx.Request.Path.StartsWithSegments("/api/auth"), b => b.UseCors()
             .UseMiddleware<DorvoZa.Identity.DesktopApp.MultiUserAuthMiddleware>(app.Services.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl)
             .UseMiddleware<DorvoZa.Identity.Core.JwtClaimRequirementMiddleware>());
+        app.UseWhen(ctx => ctx.Request.Path.StartsWithSegments("/saml"), b => b.UseSession());
 
         await app.Services.GetRequiredService<SingleInstanceOrchestrator>()
             .EnsureClaimOrDelegateAsync(CancellationToken.None);
@@ -101,6 +107,7 @@ public partial class Program
         DorvoZa.Identity.DesktopApp.DesktopManagementServiceExtensions.MapDesktopManagementEndpoints(app, () => app.Services);
         app.MapPost("/api/authentication-code-receipt", DorvoZa.Identity.Download.Google.AuthenticationCodeReceiptHandler.ReceiveAsync);
         app.MapGet("/api/forum/callback", new DorvoZa.Identity.IdentityAuthService().HandleCallback);
+        DorvoZa.Identity.Endpoints.SamlEndpoints.MapSamlEndpoints(app);
 
         app.MapGet("/api/status", async ctx =>
         {
