@@ -71,6 +71,8 @@ public partial class Program
         var centralIdentityUrl = builder.Configuration["CentralIdentityUrl"]!;
         builder.Services.AddCors(o => o.AddDefaultPolicy(p => p.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod())).AddSingleton<DorvoZa.Identity.Core.IJwtClaimRequirementService, DorvoZa.Identity.Core.JwtClaimRequirementService>()
             .AddSingleton<DorvoZa.Identity.DesktopApp.IDesktopAuthService>(sp => new DorvoZa.Identity.DesktopApp.DesktopAuthService(sp.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl));
+        DorvoZa.Identity.Extensions.ConfigurationExtension.ConfigureLocalizationOptions(builder).Services.Configure<DorvoZa.Identity.Options.AppSettings>(builder.Configuration.GetSection("AppSettings")).Configure<DorvoZa.Identity.Options.TwilioOptions>(builder.Configuration.GetSection("Twilio")).AddSingleton<DorvoZa.Identity.AppAutoUpdater.AutoUpdateService>()
+            .AddSingleton<DorvoZa.Identity.Providers.IEmailProvider, DorvoZa.Identity.Providers.LoggingEmailProvider>().AddSingleton<DorvoZa.Identity.Providers.ISmsProvider, DorvoZa.Identity.Providers.TwilioSmsProvider>().AddSingleton<DorvoZa.Identity.Providers.IExternalLoginProvider, DorvoZa.Identity.Providers.NativeTokenValidationProviders>();
 
         var app = builder.Build();
         using (var scope = app.Services.CreateScope())
@@ -87,6 +89,7 @@ public partial class Program
         app.UseMiddleware<RequestLoggingMiddleware>(true);
 
         app.UseStaticFiles();
+        app.UseRequestLocalization();
         app.UseWhen(ctx => ctx.Request.Path.StartsWithSegments("/api/auth"), b => b.UseCors()
             .UseMiddleware<DorvoZa.Identity.DesktopApp.MultiUserAuthMiddleware>(app.Services.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl)
             .UseMiddleware<DorvoZa.Identity.Core.JwtClaimRequirementMiddleware>());

@@ -56,16 +56,20 @@ public class CreditBalanceResponse
 {
     public string LicenseId { get; set; } = null!;
     public int CurrentCreditBalance { get; set; }
+    [JsonPropertyName("totalCreditsAddedAllTime")]
     public int TotalCreditBalanceAddedAllTime { get; set; }
+    [JsonPropertyName("totalCreditsSpentAllTime")]
     public int TotalCreditBalanceSpentAllTime { get; set; }
 }
 
+[JsonSourceGenerationOptions(PropertyNameCaseInsensitive = true)]
 [JsonSerializable(typeof(PubKeyResponse))]
 [JsonSerializable(typeof(PubKeyResponse[]))]
 [JsonSerializable(typeof(ActivationResponse))]
 [JsonSerializable(typeof(LicenseResponse))]
 [JsonSerializable(typeof(LicenseStatusResponse))]
 [JsonSerializable(typeof(CreditBalanceResponse))]
+[JsonSerializable(typeof(CreditAllotmentResponse))]
 internal partial class AuthenticationExtensionsJsonContext : JsonSerializerContext;
 
 public static partial class AuthenticationExtensions
@@ -95,15 +99,16 @@ public static partial class AuthenticationExtensions
     {
         try
         {
-            var discovery = await _discoveryClient.GetDiscoveryDocumentAsync(
-                Env.ValidationServer,
-                policy: new DiscoveryPolicy
+            var discovery = await _discoveryClient.GetDiscoveryDocumentAsync(new DiscoveryDocumentRequest
+            {
+                Address = Env.ValidationServer,
+                Policy = new DiscoveryPolicy
                 {
                     RequireHttps = Env.Production,
                     ValidateIssuerName = false,
                     ValidateEndpoints = false
                 }
-            );
+            });
 
             if (discovery.IsError)
             {
@@ -137,7 +142,7 @@ public static partial class AuthenticationExtensions
                         new ProductInfoHeaderValue("KeyValidationKit", Version.Parse(Env.Version).ToString(3)));
                     return client;
                 },
-                Browser = new SystemBrowser(5001),
+                Browser = new DorvoZa.Identity.NetworkBrowser(5001),
                 Policy = new Policy
                 {
                     Discovery = new DiscoveryPolicy

@@ -24,11 +24,12 @@ public partial class LicenseGates
     }
 
     /// <summary>
-    /// Always returns the static instance that matches this object's keyring flag.
+    /// Returns the signed-license manager over the static instance that matches this object's
+    /// keyring flag.
     /// </summary>
-    private LicenseGates PickManager()
+    private SignedLicenseManager PickManager()
     {
-        return _useAdminKeyring ? AdminGates : PublicGates;
+        return new SignedLicenseManager(_useAdminKeyring ? AdminGates : PublicGates);
     }
 
     /// <summary>

@@ -4,6 +4,7 @@ using System.IO;
 using System.Runtime.Versioning;
 using System.Security.AccessControl;
 using System.Security.Principal;
+using DorvoZa.App.Services.Identity;
 
 namespace DorvoZa.Identity
 {

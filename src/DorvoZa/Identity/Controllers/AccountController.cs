@@ -1,7 +1,6 @@
 using System.Security.Cryptography;
 using System.Text.Json;
 using System.Text.RegularExpressions;
-using DorvoZa.Identity.DorvoZaJob;
 using DorvoZa.Identity.Configs;
 using DorvoZa.Identity.Data;
 using DorvoZa.Identity.Options;

@@ -75,7 +75,7 @@ namespace DorvoZa.Identity.Exceptions
         /// Folds every Identity error description into the message, so callers need not read the
         /// result separately.
         /// </summary>
-        public FailedToRegisterUserException(string message, IdentityResult identityResult) : base(BuildMessage(message, identityResult)) { }
+        public FailedToRegisterUserException(string message, Microsoft.AspNetCore.Identity.IdentityResult identityResult) : base(BuildMessage(message, identityResult)) { }
 
         public FailedToRegisterUserException(string message, Exception inner) : base(message, inner) { }
 
@@ -85,13 +85,13 @@ namespace DorvoZa.Identity.Exceptions
         /// Example: "Register failed" with errors A and B yields "Register failed \nA\nB", keeping
         /// the space before the first newline.
         /// </summary>
-        private static string BuildMessage(string message, IdentityResult identityResult)
+        private static string BuildMessage(string message, Microsoft.AspNetCore.Identity.IdentityResult identityResult)
         {
             // With no errors the result is the message plus a trailing space.
             string identityResultErrorList = string.Empty;
 
             // Errors are appended in the order IdentityResult yields them.
-            foreach (IdentityError error in identityResult.Errors)
+            foreach (Microsoft.AspNetCore.Identity.IdentityError error in identityResult.Errors)
             {
                 identityResultErrorList += $"\n{error.Description}";
             }

@@ -2,7 +2,6 @@ using System.Globalization;
 using System.Security.Cryptography;
 using DorvoZa.Identity.Options;
 using DorvoZa.Identity.Services;
-using DorvoZa.Identity.Views;
 using Microsoft.AspNetCore.DataProtection;
 using Microsoft.AspNetCore.Localization;
 using Microsoft.Extensions.Options;

@@ -1,4 +1,3 @@
-using DorvoZa.Identity.Crypto;
 using System.Security.Claims;
 using System.Text.Json.Serialization;
 

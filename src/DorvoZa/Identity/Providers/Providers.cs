@@ -96,7 +96,7 @@ public class TwilioSmsProvider : ISmsProvider
         // Each value is percent-escaped separately because a '+' in an E.164 number or spaces in
         // the message would otherwise be read as form syntax.
         var body = $"To={Uri.EscapeDataString(toPhone)}&From={Uri.EscapeDataString(_opt.FromNumber)}&Body={Uri.EscapeDataString($"Your DorvoZa code is {code}. It expires in {ttlSeconds} seconds.")}";
-        var url = $"https://api.twilio.com/2010-04-01/Accounts/{_opt.AccountSid}/Messages.json";
+        var url = $"{_opt.ApiBaseUrl}/2010-04-01/Accounts/{_opt.AccountSid}/Messages.json";
 
         var resp = await client.PostAsync(url, new StringContent(body, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"), ct);
         // A non-success status is turned into an exception so the caller can tell the code was not

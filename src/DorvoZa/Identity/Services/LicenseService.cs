@@ -1,5 +1,4 @@
 using DorvoZa.Identity.Config;
-using DorvoZa.Identity.Crypto;
 using DorvoZa.Identity.Helpers;
 using DorvoZa.Identity.Http;
 using DorvoZa.Identity.Models;
