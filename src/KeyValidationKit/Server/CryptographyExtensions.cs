@@ -27,7 +27,7 @@ public static class CryptographyExtensions
         Array.ForEach(Env.Password.ToCharArray(), securePassword.AppendChar);
 
         var secret = JsonWebKeyConverter.ConvertFromRSASecurityKey(new RsaSecurityKey(rsa));
-        var key = JsonWebKeyConverter.ConvertFromSecurityKey(secret);
+        var key = JsonWebKeyConverter.ConvertFromSecurityKey(new RsaSecurityKey(rsa));
 
         secrets.StorePassword(key_id, Convert.ToBase64String(pkcs8Bytes[..bytesRead]), securePassword);
     }
