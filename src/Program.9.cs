@@ -76,6 +76,8 @@ public partial class Program
             .AddSingleton<DorvoZa.Identity.Saml.IServiceProviderMetadataResolver>(sp => sp.GetRequiredService<DorvoZa.Identity.Stores.SamlServiceProviderStore>())
             .AddSingleton<DorvoZa.Identity.Redirects.RedirectService>().AddSingleton<DorvoZa.Identity.Redirects.IRedirectService>(sp => sp.GetRequiredService<DorvoZa.Identity.Redirects.RedirectService>())
             .AddSingleton<DorvoZa.Identity.Services.SamlCertificateProvider>().AddDistributedMemoryCache().AddSession().AddRazorComponents();
+        DorvoZa.Identity.Extensions.ConfigurationExtension.ConfigureLocalizationOptions(builder).Services.Configure<DorvoZa.Identity.Options.AppSettings>(builder.Configuration.GetSection("AppSettings")).Configure<DorvoZa.Identity.Options.TwilioOptions>(builder.Configuration.GetSection("Twilio")).AddSingleton<DorvoZa.Identity.AppAutoUpdater.AutoUpdateService>()
+            .AddSingleton<DorvoZa.Identity.Providers.IEmailProvider, DorvoZa.Identity.Providers.LoggingEmailProvider>().AddSingleton<DorvoZa.Identity.Providers.ISmsProvider, DorvoZa.Identity.Providers.TwilioSmsProvider>().AddSingleton<DorvoZa.Identity.Providers.IExternalLoginProvider, DorvoZa.Identity.Providers.NativeTokenValidationProviders>();
 
         var app = builder.Build();
         using (var scope = app.Services.CreateScope())
@@ -92,6 +94,7 @@ public partial class Program
         app.UseMiddleware<RequestLoggingMiddleware>(true);
 
         app.UseStaticFiles();
+        app.UseRequestLocalization();
         app.UseWhen(ctx => ctx.Request.Path.StartsWithSegments("/api/auth"), b => b.UseCors()
             .UseMiddleware<DorvoZa.Identity.DesktopApp.MultiUserAuthMiddleware>(app.Services.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl)
             .UseMiddleware<DorvoZa.Identity.Core.JwtClaimRequirementMiddleware>());
