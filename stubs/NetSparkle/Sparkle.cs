@@ -43,6 +43,13 @@ namespace NetSparkle
                 doInitialCheck ? TimeSpan.Zero : CheckFrequency, CheckFrequency);
         }
 
+        /// <summary>Stops the background checks that <see cref="StartLoop"/> began.</summary>
+        public void StopLoop()
+        {
+            _loop?.Dispose();
+            _loop = null;
+        }
+
         /// <summary>
         /// Reads the app cast and raises <see cref="UpdateAvailable"/> when its newest release is newer than the
         /// running app (its entry assembly), <see cref="NoUpdatesFound"/> when not, and

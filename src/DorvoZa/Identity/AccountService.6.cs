@@ -1,7 +1,7 @@
 using System.Diagnostics;
+using Serilog;
 using NetSparkle;
 using NetSparkle.Enums;
-using NetSparkle.Events;
 using NetSparkle.Interfaces;
 using Microsoft.Extensions.Logging.Abstractions;
 using Microsoft.IdentityModel.Tokens;

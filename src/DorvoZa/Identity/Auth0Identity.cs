@@ -23,7 +23,7 @@ public class Auth0Identity : IAuth0Identity
             UserName = username,
             Password = password,
             Scope = "openid profile email",
-            AdditionalParameters = new List<KeyValuePair<string, string>>
+            Parameters = new Parameters
             {
                 new("audience", config.Audience)
             }

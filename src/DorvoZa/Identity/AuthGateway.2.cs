@@ -42,9 +42,7 @@ namespace DorvoZa.Identity
                 RedirectUri = config.RedirectUri ?? "",
                 Scope = config.Scope ?? "",
                 Browser = browser,
-                LoadProfile = false,
-                ResponseMode = OidcClientOptions.AuthorizeResponseMode.Redirect,
-                ResponseType = config.ResponseType ?? ""
+                LoadProfile = false
             };
 
 

@@ -3,6 +3,7 @@ using System.Net.Http.Json;
 using System.Web;
 using Duende.IdentityModel.OidcClient;
 using DorvoZa.Identity.Models;
+using LogoutRequest = DorvoZa.Identity.Models.LogoutRequest;
 
 namespace DorvoZa.Identity;
 

@@ -21,17 +21,17 @@ using Microsoft.Extensions.Logging.Abstractions;
 #pragma warning disable CA1416 // This call site is reachable on all platforms. 'WindowsBackgroundService' is unsupported on: 'android', 'ios', 'maccatalyst', 'tvos'
 namespace DorvoZa.Identity;
 
-public record AuthenticationResult(bool IsAuthenticated, User? User, string? AccessToken, string? ErrorMessage = null)
+public record InteractiveAuthenticationResult(bool IsAuthenticated, OidcUserProfile? User, string? AccessToken, string? ErrorMessage = null)
 {
     /// <summary>
     /// Success always carries a non-null user and token; failures carry neither.
     /// </summary>
-    public static AuthenticationResult Success(User user, string accessToken) => new(true, user, accessToken);
-    public static AuthenticationResult Cancelled() => new(false, null, null, "Anmeldung wurde vom Benutzer abgebrochen");
-    public static AuthenticationResult Error(string message) => new(false, null, null, message);
+    public static InteractiveAuthenticationResult Success(OidcUserProfile user, string accessToken) => new(true, user, accessToken);
+    public static InteractiveAuthenticationResult Cancelled() => new(false, null, null, "Anmeldung wurde vom Benutzer abgebrochen");
+    public static InteractiveAuthenticationResult Error(string message) => new(false, null, null, message);
 }
 
-public record User(
+public record OidcUserProfile(
     string Subject,
     string? Email,
     string? GivenName,
@@ -48,17 +48,17 @@ public record User(
     public string? DisplayName => Name ?? PreferredUsername ?? Email;
 }
 
-public interface IIdentityService
+public interface IInteractiveIdentityService
 {
-    Task<AuthenticationResult> AuthenticateInteractiveAsync(CancellationToken cancellationToken = default);
+    Task<InteractiveAuthenticationResult> AuthenticateInteractiveAsync(CancellationToken cancellationToken = default);
     Task<bool> IsAuthenticatedAsync(CancellationToken cancellationToken = default);
-    Task<User?> GetUserAsync(CancellationToken cancellationToken = default);
+    Task<OidcUserProfile?> GetUserAsync(CancellationToken cancellationToken = default);
     Task<string?> GetAccessTokenAsync(CancellationToken cancellationToken = default);
     Task LogoutAsync(CancellationToken cancellationToken = default);
     event EventHandler<bool>? AuthenticationStateChanged;
 }
 
-public class IdentityService : IIdentityService, IDisposable
+public class IdentityService : IInteractiveIdentityService, IDisposable
 {
     private readonly IConfigurationService _configService;
     private readonly SecureStorageService _secureStorage;
@@ -79,7 +79,7 @@ public class IdentityService : IIdentityService, IDisposable
         _logger = logger;
     }
 
-    public async Task<AuthenticationResult> AuthenticateInteractiveAsync(CancellationToken cancellationToken = default)
+    public async Task<InteractiveAuthenticationResult> AuthenticateInteractiveAsync(CancellationToken cancellationToken = default)
     {
         try
         {
@@ -92,7 +92,7 @@ public class IdentityService : IIdentityService, IDisposable
             if (!settings.IsValid())
             {
                 _logger?.LogError("OIDC settings are invalid");
-                return AuthenticationResult.Error("OIDC-Konfiguration ist ungültig");
+                return InteractiveAuthenticationResult.Error("OIDC-Konfiguration ist ungültig");
             }
 
             // Create system browser for authentication
@@ -113,8 +113,7 @@ public class IdentityService : IIdentityService, IDisposable
                     ValidateTokenIssuerName = true,
                     RequireAccessTokenHash = false
                 },
-                RefreshTokenInnerHttpHandler = new HttpClientHandler(),
-                ResponseMode = OidcClientOptions.AuthorizeResponseMode.FormPost
+                RefreshTokenInnerHttpHandler = new HttpClientHandler()
             };
 
             _oidcClient = new OidcClient(options);
@@ -139,12 +138,12 @@ public class IdentityService : IIdentityService, IDisposable
                 if (result.Error?.Contains("cancel", StringComparison.OrdinalIgnoreCase) == true ||
                     result.Error?.Contains("access_denied", StringComparison.OrdinalIgnoreCase) == true)
                 {
-                    return AuthenticationResult.Cancelled();
+                    return InteractiveAuthenticationResult.Cancelled();
                 }
 
                 // Prefers the human-readable description, then the raw error code, so the caller
                 // never gets a null message.
-                return AuthenticationResult.Error(result.ErrorDescription ?? result.Error ?? "Unbekannter Fehler");
+                return InteractiveAuthenticationResult.Error(result.ErrorDescription ?? result.Error ?? "Unbekannter Fehler");
             }
 
             // Save tokens
@@ -205,7 +204,7 @@ public class IdentityService : IIdentityService, IDisposable
 
             // When user_id was found, it replaces preferred_username, so DisplayName may show the
             // user_id.
-            var user = new User(
+            var user = new OidcUserProfile(
                 Subject: result.User?.FindFirst("sub")?.Value ?? "",
                 Email: result.User?.FindFirst("email")?.Value,
                 GivenName: result.User?.FindFirst("given_name")?.Value,
@@ -217,17 +216,17 @@ public class IdentityService : IIdentityService, IDisposable
 
             // Tokens are already stored at this point, so IsAuthenticatedAsync reports true even
             // for the caller of this result.
-            return AuthenticationResult.Success(user, result.AccessToken ?? "");
+            return InteractiveAuthenticationResult.Success(user, result.AccessToken ?? "");
         }
         catch (OperationCanceledException)
         {
             _logger?.LogInformation("Authentication was cancelled by user");
-            return AuthenticationResult.Cancelled();
+            return InteractiveAuthenticationResult.Cancelled();
         }
         catch (Exception ex)
         {
             _logger?.LogError(ex, "Error during authentication");
-            return AuthenticationResult.Error($"Authentifizierungsfehler: {ex.Message}");
+            return InteractiveAuthenticationResult.Error($"Authentifizierungsfehler: {ex.Message}");
         }
     }
 
@@ -246,7 +245,7 @@ public class IdentityService : IIdentityService, IDisposable
         }
     }
 
-    public async Task<User?> GetUserAsync(CancellationToken cancellationToken = default)
+    public async Task<OidcUserProfile?> GetUserAsync(CancellationToken cancellationToken = default)
     {
         try
         {
@@ -260,7 +259,7 @@ public class IdentityService : IIdentityService, IDisposable
             client.SetBearerToken(token);
             var response = await client.GetFromJsonAsync<JsonElement>(settings.UserInfoEndpoint, cancellationToken);
 
-            return new User(
+            return new OidcUserProfile(
                 Subject: response.GetProperty("sub").GetString() ?? "",
                 Email: response.TryGetProperty("email", out var email) ? email.GetString() : null,
                 GivenName: response.TryGetProperty("given_name", out var givenName) ? givenName.GetString() : null,
@@ -412,15 +411,19 @@ public class IdentityService : IIdentityService, IDisposable
 /// <summary>
 /// Cross-platform browser implementation for desktop apps using System.Diagnostics.Process.
 /// </summary>
-public class SystemBrowser : IBrowser
+public class LoopbackSystemBrowser : IBrowser
 {
-    private readonly ILogger<SystemBrowser>? _logger;
+    private readonly ILogger<LoopbackSystemBrowser>? _logger;
     private readonly int _port;
     private readonly string _path;
 
     public string RedirectUri { get; }
 
-    public SystemBrowser(int port, string path = "/sso-callback", ILogger<SystemBrowser>? logger = null)
+    public LoopbackSystemBrowser() : this(IpcHelper.GetAvailablePort())
+    {
+    }
+
+    public LoopbackSystemBrowser(int port, string path = "/sso-callback", ILogger<LoopbackSystemBrowser>? logger = null)
     {
         _port = port;
         _path = path;

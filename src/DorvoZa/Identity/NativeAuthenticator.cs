@@ -5,6 +5,7 @@ using System.Text.Encodings.Web;
 using System.Text.Json;
 
 using DorvoZa.Identity.Browser;
+using DorvoZa.Identity.Configs;
 
 using Duende.IdentityModel.Client;
 using Duende.IdentityModel.OidcClient;
@@ -19,6 +20,9 @@ public class NativeAuthenticator : IAuthenticator
 {
     public OidcClient OidcClient { get; }
 
+    // the login that Authenticate started; its callback is checked against it
+    private AuthorizeState? _pendingLogin;
+
     public NativeAuthenticator()
     {
         // create OIDC client
@@ -28,8 +32,9 @@ public class NativeAuthenticator : IAuthenticator
             ClientId = "dorvoza",
             ClientSecret = null,
             RedirectUri = "http://127.0.0.1:38132/",
+            PostLogoutRedirectUri = "http://127.0.0.1:38132",
             Scope = "openid profile email offline_access",
-            Browser = new SystemBrowser(),
+            Browser = new Browser.SystemBrowser(),
         });
     }
 
@@ -55,22 +60,24 @@ public class NativeAuthenticator : IAuthenticator
             else
             {
                 // start the login process
-                var loginResult = await OidcClient.LoginAsync(new LoginRequest());
+                var state = _pendingLogin = await OidcClient.PrepareLoginAsync();
 
                 // catch errors
-                if (loginResult.IsError)
+                if (state.IsError)
                 {
-                    return new AuthenticateLoginResponse(loginResult);
+                    return new AuthenticateLoginResponse(new LoginResult(state.Error, state.ErrorDescription));
                 }
+
+                var loginResult = await OidcClient.Options.Browser.InvokeAsync(new BrowserOptions(state.StartUrl, OidcClient.Options.RedirectUri));
 
                 // do a wait thing to start the server and allow them to perform the next step
                 var port = 38132;
 
-                var listener = new SolsarexSimpleHttpListener(port, loginResult.BrowserResultType, "login complete, you can return to DorvoZa now...", "window.close();");
+                var listener = new SolsarexSimpleHttpListener(port, loginResult.ResultType, "login complete, you can return to DorvoZa now...", "window.close();");
                 var c = await listener.WaitForAuthenticationResult();
 
                 // process the authentication response
-                var tokenResponse = await OidcClient.ProcessResponseAsync(c);
+                var tokenResponse = await OidcClient.ProcessResponseAsync(c, state);
 
                 // create the objec tthing
                 res = new(tokenResponse);
@@ -90,8 +97,7 @@ public class NativeAuthenticator : IAuthenticator
         var logout = await OidcClient.LogoutAsync(new LogoutRequest
         {
             BrowserDisplayMode = DisplayMode.Hidden,
-            IdTokenHint = identityToken,
-            PostLogoutRedirectUri = "http://127.0.0.1:38132"
+            IdTokenHint = identityToken
         });
 
         return new AuthenticateLogoutResponse(logout);
@@ -127,7 +133,7 @@ public class NativeAuthenticator : IAuthenticator
         }
 
         // create the result object
-        var result = await OidcClient.ProcessResponseAsync("?" + callback.ToQueryString());
+        var result = await OidcClient.ProcessResponseAsync("?" + callback.ToQueryString(), _pendingLogin);
 
         // return the callback response like we're supposed to
         return new AuthenticateLoginResponse(result);

@@ -16,15 +16,25 @@ using Microsoft.IdentityModel.Tokens;
 
 namespace DorvoZa.Identity
 {
+    /// <summary>A finished login of <see cref="Validator.AzureLogin(string)"/> with the options it ran with.</summary>
+    public sealed class AzureLoginResult(LoginResult login, OidcClientOptions originRequest)
+    {
+        public LoginResult Login => login;
+        public OidcClientOptions OriginRequest => originRequest;
+        public string AccessToken => login.AccessToken;
+        public string IdentityToken => login.IdentityToken;
+    }
+
     public class Validator
     {
         private string _redirectUri;
-        private AuthenticationResult _result;
+        private AzureLoginResult _result;
 
         /// <param name="redirectUri">Example:http://127.0.0.1:1042/redirect/</param>
-        public Validator(string redirectUri)
+        public Validator(string redirectUri, AzureLoginResult? result = null)
         {
             _redirectUri = redirectUri;
+            _result = result;
         }
 
         class CustomBrowser : IBrowser
@@ -41,7 +51,7 @@ namespace DorvoZa.Identity
             }
         }
 
-        public static async Task<AuthenticationResult> AzureLogin(string redirectUri)
+        public static async Task<AzureLoginResult> AzureLogin(string redirectUri)
         {
             var authority = "https://login.microsoftonline.com/common/";
             var clientId = "YOUR_CLIENT_ID";
@@ -68,17 +78,18 @@ namespace DorvoZa.Identity
                 evaluateHeader,
                 (config, options) =>
                 {
-                    options.Backchannel = new HttpClient() { BaseAddress = new Uri("http://none/") };
-                    options.Backchannel.DefaultRequestHeaders.Add("User-Agent", "HttpClient");
+                    var backchannel = new HttpClient() { BaseAddress = new Uri("http://none/") };
+                    backchannel.DefaultRequestHeaders.Add("User-Agent", "HttpClient");
 
-                    options.Backchannel.DefaultRequestHeaders.Add("X-Project-Id", "YOUR_PROJECT_ID");
+                    backchannel.DefaultRequestHeaders.Add("X-Project-Id", "YOUR_PROJECT_ID");
+                    options.HttpClientFactory = _ => backchannel;
                     options.RefreshTokenInnerHttpHandler = new HttpClientHandler();
                 },
                 browser
             );
         }
 
-        public static async Task<AuthenticationResult> AzureLogin(
+        public static async Task<AzureLoginResult> AzureLogin(
             string authority,
             string clientId,
             string clientSecret,
@@ -101,19 +112,17 @@ namespace DorvoZa.Identity
                 Browser = new CustomBrowser(),
                 Policy = new Policy()
                 {
-                    RequireIdentityTokenBinding = false,
-                    RequireAccessTokenBinding = false,
+                    RequireAccessTokenHash = false,
                 },
                 FilterClaims = false,
                 LoadProfile = true,
                 RefreshTokenInnerHttpHandler = new HttpClientHandler(),
-                Backchannel = new HttpClient(),
-                HttpClientFactory = (o) => http,
-                DiscoveryDocumentRequestCallback = discoveryDocumentRequestCallback
+                HttpClientFactory = (o) => http
             };
+            discoveryDocumentRequestCallback?.Invoke(new Duende.IdentityModel.Client.DiscoveryDocumentRequest { Address = authority }, options);
 
             var client = new OidcClient(options);
-            var state = await client.PrepareLoginAsync(invocationParameters: new(), extraParameters: new() { { "prompt", "select_account" } });
+            var state = await client.PrepareLoginAsync(new Duende.IdentityModel.Client.Parameters { { "prompt", "select_account" } });
 
             var result = await browser(new BrowserOptions(state.StartUrl, options.RedirectUri));
 
@@ -125,7 +134,7 @@ namespace DorvoZa.Identity
                 loginResult.TokenResponse.HttpResponse.Headers.Clear();
                 loginResult.TokenResponse.HttpResponse.Content.Headers.Clear();
                 loginResult.TokenResponse.HttpResponse.RequestMessage = null;
-                return loginResult;
+                return new AzureLoginResult(loginResult, options);
             }
             else
             {
@@ -147,17 +156,19 @@ namespace DorvoZa.Identity
                     Browser = new CustomBrowser(),
                     Policy = new Policy()
                     {
-                        RequireIdentityTokenBinding = false,
-                        RequireAccessTokenBinding = false,
+                        RequireAccessTokenHash = false,
                     },
                     LoadProfile = true,
-                    Backchannel = new HttpClient(),
                     HttpClientFactory = (o) => http
                 };
 
                 var client = new OidcClient(options);
 
-                return await client.ConfigureAsync();
+                // the discovery OidcClient runs: https, except on the loopback address
+                return await OpenIdConnectConfigurationRetriever.GetAsync(
+                    $"{authority.TrimEnd('/')}/.well-known/openid-configuration",
+                    new HttpDocumentRetriever(http) { RequireHttps = !new Uri(authority).IsLoopback },
+                    CancellationToken.None);
             }
         }
 
