@@ -8,7 +8,7 @@ using DorvoZa.Identity.Models;
 
 namespace DorvoZa.Identity;
 
-/// <summary>The provider settings IdentityService signs in with.</summary>
+/// <summary>The provider settings InteractiveIdentityService signs in with.</summary>
 public interface IConfigurationService
 {
     Task<OidcClientSettings> GetOidcSettingsAsync(CancellationToken cancellationToken = default);

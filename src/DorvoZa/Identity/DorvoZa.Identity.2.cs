@@ -58,21 +58,21 @@ public interface IInteractiveIdentityService
     event EventHandler<bool>? AuthenticationStateChanged;
 }
 
-public class IdentityService : IInteractiveIdentityService, IDisposable
+public class InteractiveIdentityService : IInteractiveIdentityService, IDisposable
 {
     private readonly IConfigurationService _configService;
     private readonly SecureStorageService _secureStorage;
-    private readonly ILogger<IdentityService>? _logger;
+    private readonly ILogger<InteractiveIdentityService>? _logger;
     private OidcClient? _oidcClient;
     private HttpClient? _httpClient;
     private HttpListener? _listener;
 
     public event EventHandler<bool>? AuthenticationStateChanged;
 
-    public IdentityService(
+    public InteractiveIdentityService(
         IConfigurationService configService,
         SecureStorageService secureStorage,
-        ILogger<IdentityService>? logger = null)
+        ILogger<InteractiveIdentityService>? logger = null)
     {
         _configService = configService;
         _secureStorage = secureStorage;
