@@ -5,7 +5,7 @@ public partial class AccountService
     private async Task<string?> TryScanHardwarePathsAsync(CancellationToken cancellationToken) =>
         !Directory.Exists("/sys/class/net") ? null :
         TryGetFirstUsableMacAddress(Directory
-            .EnumerateFiles("/sys/class/net", "address", SearchOption.AllDirectories)
+            .EnumerateFiles("/sys/class/net", "address", new EnumerationOptions { RecurseSubdirectories = true, MaxRecursionDepth = 1 })
             .Where(x => !string.IsNullOrWhiteSpace(x))
             .Select(path => TryReadTextAsync(path, cancellationToken).Result)
             .Select(NormalizeStrongHardwareIdentifier)

@@ -23,7 +23,7 @@ public partial class AccountService : IWaitableAppServices
 
 [GeneratedRegex(@"^BB_\d+$")]
 private static partial Regex WindowsPartitionSerialVolumeIdRegex();
-[GeneratedRegex(@"^dorvoza-(\d+)$")]
+[GeneratedRegex(@"^(\S+)\s+dorvoza-\d+(?:\s+(\*))?\s*$")]
 private static partial Regex LinuxPartitionSerialLabelRegex();
 
     public AccountService()
