@@ -113,7 +113,8 @@ public class InteractiveIdentityService : IInteractiveIdentityService, IDisposab
                     ValidateTokenIssuerName = true,
                     RequireAccessTokenHash = false
                 },
-                RefreshTokenInnerHttpHandler = new HttpClientHandler()
+                RefreshTokenInnerHttpHandler = new HttpClientHandler(),
+                IdentityTokenValidator = new AuthServer.ClientBootstrap.JwtIdentityTokenValidator()
             };
 
             _oidcClient = new OidcClient(options);
