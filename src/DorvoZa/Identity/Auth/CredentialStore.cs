@@ -32,7 +32,7 @@ public static class CredentialStore
     /// </summary>
     public static StoredCredentials? Load()
     {
-        if (!File.Exists(CredFile)) return null;
+        if (!OperatingSystem.IsWindows() || !File.Exists(CredFile)) return null;
         try
         {
             var protected_ = File.ReadAllText(CredFile);
@@ -45,6 +45,7 @@ public static class CredentialStore
 
     public static void Save(StoredCredentials creds)
     {
+        if (!OperatingSystem.IsWindows()) throw new PlatformNotSupportedException("The credential store uses DPAPI, which only Windows has.");
         Directory.CreateDirectory(AppPaths.ConfigDir);
         var json      = JsonSerializer.SerializeToUtf8Bytes(creds);
         var protected_ = ProtectedData.Protect(json, Entropy, DataProtectionScope.CurrentUser);

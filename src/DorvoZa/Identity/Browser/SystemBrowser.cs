@@ -15,6 +15,6 @@ internal class SystemBrowser : IBrowser
         browser.UseShellExecute = true;
         Process.Start(browser);
 
-        return Task.FromResult<BrowserResult>(new() { BrowserResultType = BrowserResultType.UserCancel });
+        return Task.FromResult<BrowserResult>(new() { ResultType = BrowserResultType.UserCancel });
     }
 }

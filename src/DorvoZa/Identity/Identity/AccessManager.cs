@@ -1,4 +1,5 @@
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using DorvoZa.Identity.Core;
 using System;
 using System.IO;
@@ -48,8 +49,8 @@ public static class AccessManager
         var json = await File.ReadAllTextAsync(trustEdgePath);
         // Every method here rewrites the file with only managed_objects, so any other top-level
         // keys in the file are dropped on save.
-        dynamic? config = JsonSerializer.Deserialize<dynamic>(json);
-        var objects = new System.Collections.Generic.List<dynamic>(config.managed_objects);
+        var config = JsonNode.Parse(json);
+        var objects = new System.Collections.Generic.List<dynamic>(config!["managed_objects"]!.AsArray());
         objects.Add(new
         {
             name = appName,
@@ -71,12 +72,9 @@ public static class AccessManager
     public static async Task EnsureAppRegisteredAsync(string trustEdgePath, string appName)
     {
         var json = await File.ReadAllTextAsync(trustEdgePath);
-        dynamic? config = JsonSerializer.Deserialize<dynamic>(json);
-        // Uses the list as it stands if the deserialized value already is one, otherwise copies
-        // its elements into a new list.
-        var objects = config.managed_objects as System.Collections.Generic.List<dynamic>
-            ?? new System.Collections.Generic.List<dynamic>(config.managed_objects);
-        bool exists = objects.Any(o => o.name == appName);
+        var config = JsonNode.Parse(json);
+        var objects = new System.Collections.Generic.List<dynamic>(config!["managed_objects"]!.AsArray());
+        bool exists = objects.Any(o => (string?)o?["name"] == appName);
         if (exists)
         {
             return;
@@ -99,11 +97,11 @@ public static class AccessManager
     public static async Task RemoveAppAsync(string trustEdgePath, string appName)
     {
         var json = await File.ReadAllTextAsync(trustEdgePath);
-        dynamic? config = JsonSerializer.Deserialize<dynamic>(json);
-        var objects = new System.Collections.Generic.List<dynamic>(config.managed_objects);
+        var config = JsonNode.Parse(json);
+        var objects = new System.Collections.Generic.List<dynamic>(config!["managed_objects"]!.AsArray());
         // Removes every entry with this name, including duplicates; an unknown name leaves the
         // list unchanged but the file is still rewritten.
-        objects.RemoveAll(o => o.name == appName);
+        objects.RemoveAll(o => (string?)o?["name"] == appName);
         var newConfig = new { managed_objects = objects };
         var newJson = JsonSerializer.Serialize(newConfig, new JsonSerializerOptions
         {
@@ -115,11 +113,11 @@ public static class AccessManager
     public static async Task SetTrustAsync(string trustEdgePath, string appName, TrustLevel level)
     {
         var json = await File.ReadAllTextAsync(trustEdgePath);
-        dynamic? config = JsonSerializer.Deserialize<dynamic>(json);
-        var objects = new System.Collections.Generic.List<dynamic>(config!.managed_objects);
+        var config = JsonNode.Parse(json);
+        var objects = new System.Collections.Generic.List<dynamic>(config!["managed_objects"]!.AsArray());
         for (int i = 0; i < objects.Count; i++)
         {
-            if (objects[i]?.name == appName)
+            if ((string?)objects[i]?["name"] == appName)
             {
                 // The whole entry is replaced, so any other fields it carried, such as hash, are
                 // lost; a name not in the list adds nothing.
@@ -148,8 +146,8 @@ public static class AccessManager
     public static async Task<(bool allow, TrustUpdateConfirmation? confirmation)> HandleUpdateRequestAsync(string trustEdgePath, string updatingApp, string targetApp, string newHash)
     {
         var json = await File.ReadAllTextAsync(trustEdgePath);
-        dynamic? config = JsonSerializer.Deserialize<dynamic>(json);
-        var obj = new System.Collections.Generic.List<dynamic>(config!.managed_objects).FirstOrDefault((dynamic o) => o?.name == targetApp);
+        var config = JsonNode.Parse(json);
+        var obj = new System.Collections.Generic.List<dynamic>(config!["managed_objects"]!.AsArray()).FirstOrDefault((dynamic o) => (string?)o?["name"] == targetApp);
         // An unlisted target is denied and described as Free so the caller can still show the
         // prompt.
         if (obj is null)
@@ -163,7 +161,7 @@ public static class AccessManager
             });
         }
 
-        var trustLevelRaw = obj.trust_level;
+        string? trustLevelRaw = (string?)obj["trust_level"];
         // A trust_level that is not a TrustLevel name is treated like an unlisted app instead of
         // throwing from Enum.Parse below.
         if (trustLevelRaw is not null && !Enum.TryParse<TrustLevel>(trustLevelRaw, out TrustLevel _))
@@ -185,11 +183,11 @@ public static class AccessManager
             // Reads the same file again to pick up the stored hash; any failure here denies the
             // update with no confirmation.
             var previousBinaryJson = await File.ReadAllTextAsync(trustEdgePath);
-            dynamic? previousConfig = JsonSerializer.Deserialize<dynamic>(previousBinaryJson);
-            var prevBin = new System.Collections.Generic.List<dynamic>(previousConfig!.managed_objects).FirstOrDefault((dynamic o) => o?.name == targetApp);
+            var previousConfig = JsonNode.Parse(previousBinaryJson);
+            var prevBin = new System.Collections.Generic.List<dynamic>(previousConfig!["managed_objects"]!.AsArray()).FirstOrDefault((dynamic o) => (string?)o?["name"] == targetApp);
             if (prevBin is not null)
             {
-                previousHash = prevBin.hash?.ToString();
+                previousHash = prevBin["hash"]?.ToString();
             }
         }
         catch

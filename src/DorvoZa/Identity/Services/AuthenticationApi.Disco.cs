@@ -65,32 +65,29 @@ namespace DorvoZa.Identity.Services
             string jsonResponse = await response.Content.ReadAsStringAsync();
             if (!response.IsSuccessStatusCode)
             {
-                return new DiscoveryDocumentResponse(
-                    response, $"Http error {response.StatusCode} ({(int)response.StatusCode})");
+                var httpError = $"Http error {response.StatusCode} ({(int)response.StatusCode})";
+                return ProtocolResponse.FromException<DiscoveryDocumentResponse>(new HttpRequestException(httpError), httpError);
             }
 
             // A success status can still carry an error payload, which is turned into an error
             // response instead of being parsed as a document.
             if (OEErestyleClient.WebRequestHelper.IsResponseError(jsonResponse))
             {
-                return new DiscoveryDocumentResponse(
-                    response, OEErestyleClient.WebRequestHelper
-                        .GetErrorMessageFromResponse(jsonResponse));
+                var payloadError = OEErestyleClient.WebRequestHelper.GetErrorMessageFromResponse(jsonResponse);
+                return ProtocolResponse.FromException<DiscoveryDocumentResponse>(new HttpRequestException(payloadError), payloadError);
             }
 
-            // Deserialization failures become an error response with the exception message, so the
-            // caller sees IsError rather than an exception.
-            try
+            // Parse failures become an error response with the parser's message, so the caller
+            // sees IsError rather than an exception; only a parsed document is cached. The document
+            // is abridged: issuer and endpoint addresses are not checked against the authority.
+            var parsed = await ProtocolResponse.FromHttpResponseAsync<DiscoveryDocumentResponse>(response,
+                new DiscoveryPolicy { ValidateIssuerName = false, ValidateEndpoints = false, RequireKeySet = false });
+            if (!parsed.IsError)
             {
-                _discoCache = new DiscoveryDocumentResponse(response, 
-                    JsonSerializer.Deserialize<DiscoveryDocument>(jsonResponse));
+                _discoCache = parsed;
+            }
 
-                return _discoCache;
-            }
-            catch (Exception ex)
-            {
-                return new DiscoveryDocumentResponse(response, ex.Message);
-            }
+            return parsed;
         }
     }
 }

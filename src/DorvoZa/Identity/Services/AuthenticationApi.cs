@@ -9,7 +9,7 @@ namespace DorvoZa.Identity.Services
     /// <summary>
     /// Provides access to DorvoZa Authentication API.
     /// </summary>
-    public partial class AuthenticationApi
+    public partial class AuthenticationApi : IAuthenticationApi
     {
         /// <summary>
         /// Makes a request to the "Authorize" method.

@@ -9,13 +9,8 @@ using Duende.IdentityModel.OidcClient;
 using Duende.IdentityModel.OidcClient.DPoP;
 using Duende.IdentityModel.OidcClient.Browser;
 using Duende.IdentityModel.OidcClient.Results;
-using Duende.IdentityModel.OidcClient.Transport;
 
 using Duende.IdentityModel.OidcClient.Infrastructure;
-using NetSparkleUpdater;
-using NetSparkleUpdater.Enums;
-using NetSparkleUpdater.Events;
-using NetSparkleUpdater.Interfaces;
 using System.IO.Compression;
 
 namespace DorvoZa.Identity.Services;

@@ -14,12 +14,6 @@ using Duende.IdentityModel.OidcClient;
 using Duende.IdentityModel.OidcClient.DPoP;
 using Duende.IdentityModel.OidcClient.Infrastructure;
 using Duende.IdentityModel.OidcClient.Results;
-using Duende.IdentityModel.OidcClient.Transport;
-
-using NetSparkleUpdater;
-using NetSparkleUpdater.Enums;
-using NetSparkleUpdater.Events;
-using NetSparkleUpdater.Interfaces;
 
 namespace DorvoZa.Identity.Services
 {

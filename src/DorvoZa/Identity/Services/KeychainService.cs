@@ -13,6 +13,7 @@ public sealed class KeychainService
 {
     public StoredAccount? Load()
     {
+        if (!OperatingSystem.IsMacOS()) return null;
         try
         {
             var psi = new ProcessStartInfo("/usr/bin/security");
@@ -37,6 +38,7 @@ public sealed class KeychainService
 
     public void Save(StoredAccount account)
     {
+        if (!OperatingSystem.IsMacOS()) throw new PlatformNotSupportedException("The keychain is macOS-only.");
         Delete();
         string json = JsonSerializer.Serialize(account);
         var psi = new ProcessStartInfo("/usr/bin/security");
@@ -50,6 +52,7 @@ public sealed class KeychainService
 
     public void Delete()
     {
+        if (!OperatingSystem.IsMacOS()) return;
         try
         {
             var psi = new ProcessStartInfo("/usr/bin/security");

@@ -7,7 +7,7 @@ public class SSOUtils
 {
     public static string Browser()
     {
-        using RegistryKey? userChoiceKey = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\Shell\Associations\UrlAssociations\http\UserChoice");
+        using RegistryKey? userChoiceKey = !OperatingSystem.IsWindows() ? null : Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\Shell\Associations\UrlAssociations\http\UserChoice");
 
         string selection = "msedge";
 
@@ -46,6 +46,7 @@ public class SSOUtils
 
     public static Bitmap ResizeImage(Bitmap image, int width, int height)
     {
+        if (!OperatingSystem.IsWindowsVersionAtLeast(6, 1)) throw new PlatformNotSupportedException("System.Drawing is Windows-only.");
         Rectangle destRect = new(0, 0, width, height);
         // The caller owns the returned bitmap and must dispose it.
         Bitmap destImage = new(width, height, PixelFormat.Format32bppArgb);

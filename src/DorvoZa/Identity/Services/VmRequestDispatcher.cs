@@ -1,6 +1,7 @@
 using System.Text;
 using System.Text.Json;
 using DorvoZa.Contracts.Configure;
+using DorvoZa.Identity.Configuration;
 
 namespace DorvoZa.Identity.Services;
 
@@ -20,7 +21,7 @@ public class VmRequestDispatcher : IVmRequestDispatcher
     /// </summary>
     public async Task<VmResult> SendConfigureRequestAsync(string vmIp, ConfigureRequest request)
     {
-        var pskPath = IdentityServer.Configuration.DorvoZaPsk.DefaultPath;
+        var pskPath = Configuration.DorvoZaPsk.DefaultPath;
         byte[]? keyMaterial = null;
         try
         {

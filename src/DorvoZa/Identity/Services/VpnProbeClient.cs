@@ -38,7 +38,7 @@ public class VpnProbeClient
             // a verifier-configured client started without DorvoZa.psk returns 401.
             var path = new Uri(ProbeServerConstants.UsedByPath, UriKind.Relative);
             string nonceHeader, tsHeader, sigHeader;
-            if (DorvoZaPsk.TryLoadOrInitializeAuthority(IdentityServer.Configuration.DorvoZaPsk.DefaultPath, out var keyMaterial, out _)
+            if (DorvoZaPsk.TryLoadOrInitializeAuthority(Configuration.DorvoZaPsk.DefaultPath, out var keyMaterial, out _)
                 && keyMaterial is not null)
             {
                 try

@@ -1,0 +1,13 @@
+using System.Text.Json;
+
+namespace DorvoZa.Contracts.Configure;
+
+/// <summary>A configure request shipped to DorvoZaVM; SessionController (not in this source) fills it.</summary>
+public sealed class ConfigureRequest
+{
+}
+
+public static class ConfigureJson
+{
+    public static readonly JsonSerializerOptions Options = new(JsonSerializerDefaults.Web);
+}
