@@ -81,7 +81,7 @@ namespace DorvoZa.Identity.Services
             // sees IsError rather than an exception; only a parsed document is cached. The document
             // is abridged: issuer and endpoint addresses are not checked against the authority.
             var parsed = await ProtocolResponse.FromHttpResponseAsync<DiscoveryDocumentResponse>(response,
-                new DiscoveryPolicy { ValidateIssuerName = false, ValidateEndpoints = false, RequireKeySet = false });
+                new DiscoveryPolicy { Authority = AuthenticationApplication.Authority, ValidateIssuerName = false, ValidateEndpoints = false, RequireKeySet = false });
             if (!parsed.IsError)
             {
                 _discoCache = parsed;
