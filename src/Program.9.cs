@@ -8,6 +8,7 @@ using DorvoZa.Identity.Tls;
 using DorvoZa.Identity.Ui;
 using Duende.IdentityModel.OidcClient;
 using Microsoft.AspNetCore.Server.Kestrel.Core;
+using Microsoft.EntityFrameworkCore;
 
 public partial class Program
 {
@@ -58,7 +59,7 @@ public partial class Program
         builder.Services.AddSingleton<SingleInstanceOrchestrator>(sp =>
             new SingleInstanceOrchestrator(sp.GetRequiredService<IdentityInstance>(), httpsPort));
 
-        builder.Services.AddControllers();
+        builder.Services.AddControllersWithViews();
         builder.Services.AddHttpClient();
         builder.Services.AddAuthentication().AddJwtBearer(o => (o.Authority, o.Audience, o.RequireHttpsMetadata, o.MapInboundClaims, o.SaveToken) = (config.Authority, config.ClientId, false, false, true));
         builder.Services.AddScoped<DorvoZa.Identity.Services.IKeyVaultService, DorvoZa.Identity.Services.KeyVaultService>();
@@ -78,12 +79,19 @@ public partial class Program
             .AddSingleton<DorvoZa.Identity.Services.SamlCertificateProvider>().AddDistributedMemoryCache().AddSession().AddRazorComponents();
         DorvoZa.Identity.Extensions.ConfigurationExtension.ConfigureLocalizationOptions(builder).Services.Configure<DorvoZa.Identity.Options.AppSettings>(builder.Configuration.GetSection("AppSettings")).Configure<DorvoZa.Identity.Options.TwilioOptions>(builder.Configuration.GetSection("Twilio")).AddSingleton<DorvoZa.Identity.AppAutoUpdater.AutoUpdateService>()
             .AddSingleton<DorvoZa.Identity.Providers.IEmailProvider, DorvoZa.Identity.Providers.LoggingEmailProvider>().AddSingleton<DorvoZa.Identity.Providers.ISmsProvider, DorvoZa.Identity.Providers.TwilioSmsProvider>().AddSingleton<DorvoZa.Identity.Providers.IExternalLoginProvider, DorvoZa.Identity.Providers.NativeTokenValidationProviders>();
+        builder.Services.AddHttpContextAccessor().AddDbContext<Identity.MwlDBContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("Mwl"))).AddDbContext<Identity.Connector.Data.IdentityDbContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("Entitlements")))
+            .AddScoped<Identity.Interfaces.IAccountStore, Identity.Stores.AccountStore>().AddScoped<Identity.Interfaces.IClientStore, Identity.Stores.ClientStore>().AddScoped<Identity.Interfaces.ITokenService, Identity.Stores.TokenService>().AddSingleton<Identity.Interfaces.ITokenClaimsService, Identity.Stores.TokenClaimsService>()
+            .AddScoped<Identity.Connector.Entitlements.Application.EntitlementService>().AddScoped<DorvoZa.Identity.Components.Requests>().AddScoped<DorvoZa.Identity.Components.Toast>()
+            .Configure<SSOServer.Data.Options.AuthenticationOptions>(builder.Configuration.GetSection("SSOServer:Authentication")).Configure<SSOServer.Data.OIDC>(builder.Configuration.GetSection("SSOServer:OIDC")).AddSingleton<SSOServer.Data.DAL.ApplicationStore>()
+            .AddSingleton<SSOServer.Services.IJWTService, SSOServer.Services.Implementation.JWTService>().AddSingleton<SSOServer.Services.IOIDCService, SSOServer.Services.Implementation.OIDCService>().AddSingleton<SSOServer.Services.ISessionService, SSOServer.Services.SessionService>();
 
         var app = builder.Build();
         using (var scope = app.Services.CreateScope())
         {
             if (userDatabase) scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.IdentityDbContext>().Database.EnsureCreated();
             if (membership) scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.Data.DorvoZaIdentityDbContext>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<Identity.MwlDBContext>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<Identity.Connector.Data.IdentityDbContext>().Database.EnsureCreated();
         }
 
         // Kick off translations load concurrently with startup
@@ -99,6 +107,7 @@ public partial class Program
             .UseMiddleware<DorvoZa.Identity.DesktopApp.MultiUserAuthMiddleware>(app.Services.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl)
             .UseMiddleware<DorvoZa.Identity.Core.JwtClaimRequirementMiddleware>());
         app.UseWhen(ctx => ctx.Request.Path.StartsWithSegments("/saml"), b => b.UseSession());
+        app.UseWhen(ctx => ctx.Request.Path.StartsWithSegments("/Password") || ctx.Request.Path.StartsWithSegments("/Cp") || ctx.Request.Path.StartsWithSegments("/QuickAuth"), b => b.UseMiddleware<Identity.Authentication.HttpsEnforcementMiddleware>());
 
         await app.Services.GetRequiredService<SingleInstanceOrchestrator>()
             .EnsureClaimOrDelegateAsync(CancellationToken.None);
@@ -111,6 +120,8 @@ public partial class Program
         app.MapPost("/api/authentication-code-receipt", DorvoZa.Identity.Download.Google.AuthenticationCodeReceiptHandler.ReceiveAsync);
         app.MapGet("/api/forum/callback", new DorvoZa.Identity.IdentityAuthService().HandleCallback);
         DorvoZa.Identity.Endpoints.SamlEndpoints.MapSamlEndpoints(app);
+        app.MapControllerRoute("identity-web", "{controller}/{action}", constraints: new { controller = "Password|Cp|QuickAuth" });
+        Identity.Connector.Entitlements.Api.EntitlementEndpoints.MapEntitlementsEndpoints(app);
 
         app.MapGet("/api/status", async ctx =>
         {

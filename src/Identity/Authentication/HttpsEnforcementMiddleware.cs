@@ -1,4 +1,3 @@
-using DorvoZa.Identity.Authentication;
 #pragma warning disable CS1591
 
 namespace Identity.Authentication;

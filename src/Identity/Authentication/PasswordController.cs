@@ -1,4 +1,3 @@
-using DorvoZa.Identity.Authentication;
 using Identity.Interfaces;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;

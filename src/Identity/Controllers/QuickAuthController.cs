@@ -1,4 +1,3 @@
-using DorvoZa.Identity.Authentication;
 using Identity.Interfaces;
 using IdentityModel;
 

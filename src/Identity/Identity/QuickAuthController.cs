@@ -1,4 +1,3 @@
-using DorvoZa.Identity.Authentication;
 using Identity.Extensions;
 using Identity.Interfaces;
 using IdentityModel;
@@ -58,7 +57,7 @@ public partial class QuickAuthController
     /// <response code="400">Bad request. For instance, 'invalid_client' or 'unauthorized_client'</response>
     /// <response code="401">Unauthorized. Login or password is incorrect</response>
     [HttpPost]
-    public async Task<IActionResult> Client(MwlDBContext db)
+    public async Task<IActionResult> Client([FromServices] MwlDBContext db)
     {
         var clientId = _request.Form["client_id"].FirstOrDefault();
         var clientSecret = _request.Form["client_secret"].FirstOrDefault();
@@ -101,7 +100,7 @@ public partial class QuickAuthController
     /// <response code="200">Neuer Token generiert.</response>
     /// <response code="401">Ung&uuml;ltiger Benutzername oder Passwort</response>
     [HttpPost]
-    public async Task<IActionResult> Token(MwlDBContext db)
+    public async Task<IActionResult> Token([FromServices] MwlDBContext db)
     {
         var user = await AuthenticateUserAsync();
 
@@ -126,7 +125,7 @@ public partial class QuickAuthController
     /// <response code="200">Neuer Token generiert.</response>
     /// <response code="401">Ung&uuml;ltiger Benutzername oder Passwort</response>
     [HttpPost]
-    public async Task<IActionResult> Reserve(MwlDBContext db)
+    public async Task<IActionResult> Reserve([FromServices] MwlDBContext db)
     {
         var user = await AuthenticateUserAsync();
 

@@ -22,7 +22,7 @@ public partial class PlatformController(
     : ControllerBase, IPlatformController
 {
     #region OIDC Protocol
-    [EndpointOrder(10)]
+    [EndpointOrder(10), HttpGet(IPlatformController.Endpoints.Authorize)]
     public async Task<IActionResult> AuthorizeAsync()
     {
         using var logContext = LogContext.PushProperty("Module", $"{nameof(PlatformController)}");
@@ -56,7 +56,7 @@ public partial class PlatformController(
         return Redirect(uriBuilder.ToString());
     }
 
-    [EndpointOrder(20)]
+    [EndpointOrder(20), HttpGet(IPlatformController.Endpoints.JWKS)]
     public async Task<IActionResult> GetJWKSConfigurationAsync()
     {
         using var logContext = LogContext.PushProperty("Module", $"{nameof(PlatformController)}");
@@ -64,7 +64,7 @@ public partial class PlatformController(
         return Ok(auth.GetJWKSConfiguration());
     }
 
-    [EndpointOrder(20)]
+    [EndpointOrder(20), HttpGet(IPlatformController.Endpoints.OIDCConfiguration)]
     public async Task<IActionResult> GetOIDCConfigurationAsync()
     {
         using var logContext = LogContext.PushProperty("Module", $"{nameof(PlatformController)}");
@@ -72,7 +72,7 @@ public partial class PlatformController(
         return Ok(auth.GetOIDCConfiguration());
     }
 
-    [EndpointOrder(20)]
+    [EndpointOrder(20), HttpGet(IPlatformController.Endpoints.Register), HttpPost(IPlatformController.Endpoints.Register)]
     public async Task<IActionResult> RegisterAsync()
     {
         using var logContext = LogContext.PushProperty("Module", $"{nameof(PlatformController)}");
@@ -80,7 +80,7 @@ public partial class PlatformController(
         return BadRequest();
     }
 
-    [EndpointOrder(30)]
+    [EndpointOrder(30), HttpPost(IPlatformController.Endpoints.Token)]
     public async Task<IActionResult> TokenAsync()
     {
         using var logContext = LogContext.PushProperty("Module", $"{nameof(PlatformController)}");
@@ -88,9 +88,7 @@ public partial class PlatformController(
         var application = await HttpContext.Request.AuthorizationHeaderBasicParseAsync(auth.VerifyResourceAsync);
 
         var code = Request.AuthorizationCode();
-        // The code verifier is read through the same request helper as the authorize endpoint's
-        // code challenge.
-        var codeVerifier = Request.CodeChallenge();
+        var codeVerifier = Request.CodeVerifier();
         var refreshToken = Request.RefreshToken();
 
         // The code, verifier and refresh token are all passed on; the service decides which grant
@@ -103,7 +101,7 @@ public partial class PlatformController(
     /// <summary>
     /// Always answers 501.
     /// </summary>
-    [EndpointOrder(40)]
+    [EndpointOrder(40), HttpGet(IPlatformController.Endpoints.UserInfo)]
     public Task<IActionResult> UserInfoAsync() =>
         Task.FromResult<IActionResult>(StatusCode((int)HttpStatusCode.NotImplemented));
     #endregion OIDC Protocol

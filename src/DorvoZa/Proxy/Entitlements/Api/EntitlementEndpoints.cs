@@ -1,5 +1,4 @@
 using System.Security.Claims;
-using DorvoZa.Proxy.Entitlements.Api.Models;
 using DorvoZa.Proxy.Entitlements.Application;
 using Duende.IdentityModel;
 

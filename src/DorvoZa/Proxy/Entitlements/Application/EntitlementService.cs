@@ -1,7 +1,5 @@
 using System.Security.Claims;
-using DorvoZa.Proxy.Auth.Api;
 using DorvoZa.Proxy.Data;
-using DorvoZa.Proxy.Entitlements.Application.Models;
 using Duende.IdentityModel;
 using Microsoft.EntityFrameworkCore;
 

@@ -1,5 +1,4 @@
 using System.Security.Claims;
-using Identity.Connector.Entitlements.Api.Models;
 using Identity.Connector.Entitlements.Application;
 using Duende.IdentityModel;
 

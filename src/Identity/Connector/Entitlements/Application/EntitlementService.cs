@@ -1,8 +1,5 @@
 using System.Security.Claims;
-using Identity.Connector.Auth.Api;
 using Identity.Connector.Data;
-using Identity.Connector.Entitlements.Application.Models;
-using Identity.Connector.Entitlements.Data;
 using Microsoft.EntityFrameworkCore;
 
 namespace Identity.Connector.Entitlements.Application;

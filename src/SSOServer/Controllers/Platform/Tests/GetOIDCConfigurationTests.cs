@@ -1,3 +1,4 @@
+using NUnit.Framework;
 using SSOServer.Services;
 using System.Net;
 using System.Text.Json;

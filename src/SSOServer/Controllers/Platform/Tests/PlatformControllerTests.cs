@@ -1,3 +1,4 @@
+using NUnit.Framework;
 using Duende.IdentityModel.Client;
 using System.Web;
 

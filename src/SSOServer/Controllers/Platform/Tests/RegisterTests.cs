@@ -1,3 +1,4 @@
+using NUnit.Framework;
 using SSOServer.Data;
 using System.Net;
 using System.Web;
