@@ -78,12 +78,14 @@ public partial class Program
             .AddSingleton<DorvoZa.Identity.Services.SamlCertificateProvider>().AddDistributedMemoryCache().AddSession().AddRazorComponents();
         DorvoZa.Identity.Extensions.ConfigurationExtension.ConfigureLocalizationOptions(builder).Services.Configure<DorvoZa.Identity.Options.AppSettings>(builder.Configuration.GetSection("AppSettings")).Configure<DorvoZa.Identity.Options.TwilioOptions>(builder.Configuration.GetSection("Twilio")).AddSingleton<DorvoZa.Identity.AppAutoUpdater.AutoUpdateService>()
             .AddSingleton<DorvoZa.Identity.Providers.IEmailProvider, DorvoZa.Identity.Providers.LoggingEmailProvider>().AddSingleton<DorvoZa.Identity.Providers.ISmsProvider, DorvoZa.Identity.Providers.TwilioSmsProvider>().AddSingleton<DorvoZa.Identity.Providers.IExternalLoginProvider, DorvoZa.Identity.Providers.NativeTokenValidationProviders>();
+        DorvoZa.Identity.Settings.GameAddonServer.AddGameAddonServer(builder.Services, builder.Configuration);
 
         var app = builder.Build();
         using (var scope = app.Services.CreateScope())
         {
             if (userDatabase) scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.IdentityDbContext>().Database.EnsureCreated();
             if (membership) scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.Data.DorvoZaIdentityDbContext>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.Database.GameAddonDbContext>().Database.EnsureCreated();
         }
 
         // Kick off translations load concurrently with startup

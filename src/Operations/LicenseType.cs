@@ -8,5 +8,6 @@ public enum LicenseType
 {
     Subscription = 1,
     OneTime = 2,
-    TimeLimited = 3
+    TimeLimited = 3,
+    TUNER = 4
 }

@@ -81,7 +81,7 @@ public class TunerController : Controller
             var playerId = loginHistoryDataUser.PlayerId;
             
             var ids = await _playerIdService.GetPlayerIds(playerId);
-            if (ids.Count > 0)
+            if (ids.Count > 0 && playerIds.All(p => p.PlayerId != ids[0].PlayerId))
                 playerIds.Add(ids[0]);
         }
 

@@ -1,0 +1,6 @@
+namespace DorvoZa.Identity.Messages;
+
+public class TokenModel
+{
+    public string Token { get; set; } = "";
+}
