@@ -1,4 +1,6 @@
 using System.Security.Claims;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 
 namespace DorvoZa.Contracts.Auth;
 
@@ -23,10 +25,23 @@ public class DorvoZaSession
 /// <summary>What the server knows about a login: its claims, where it goes back to, its refresh token and source.</summary>
 public class DorvoZaToken
 {
+    [JsonConverter(typeof(ClaimListConverter))]
     public List<Claim> Claims { get; set; } = [];
     public string DestinationUri { get; set; } = "";
     public string? RefreshToken { get; set; }
     public LoginSource Source { get; set; }
+}
+
+/// <summary>Claims as {type, value} pairs: a Claim itself refers back to its identity, which JSON cannot hold.</summary>
+public class ClaimListConverter : JsonConverter<List<Claim>>
+{
+    public override List<Claim> Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options) =>
+        JsonSerializer.Deserialize<List<ClaimPair>>(ref reader, options)!.Select(c => new Claim(c.Type, c.Value)).ToList();
+
+    public override void Write(Utf8JsonWriter writer, List<Claim> value, JsonSerializerOptions options) =>
+        JsonSerializer.Serialize(writer, value.Select(c => new ClaimPair(c.Type, c.Value)), options);
+
+    private record ClaimPair(string Type, string Value);
 }
 
 /// <summary>The Blizzard logins waiting for the WoW addon.</summary>
