@@ -84,6 +84,7 @@ public partial class Program
             .AddScoped<Identity.Connector.Entitlements.Application.EntitlementService>().AddScoped<DorvoZa.Identity.Components.Requests>().AddScoped<DorvoZa.Identity.Components.Toast>()
             .Configure<SSOServer.Data.Options.AuthenticationOptions>(builder.Configuration.GetSection("SSOServer:Authentication")).Configure<SSOServer.Data.OIDC>(builder.Configuration.GetSection("SSOServer:OIDC")).AddSingleton<SSOServer.Data.DAL.ApplicationStore>()
             .AddSingleton<SSOServer.Services.IJWTService, SSOServer.Services.Implementation.JWTService>().AddSingleton<SSOServer.Services.IOIDCService, SSOServer.Services.Implementation.OIDCService>().AddSingleton<SSOServer.Services.ISessionService, SSOServer.Services.SessionService>();
+        DorvoZa.Identity.Settings.GameAddonServer.AddGameAddonServer(builder.Services, builder.Configuration);
 
         var app = builder.Build();
         using (var scope = app.Services.CreateScope())
@@ -92,6 +93,7 @@ public partial class Program
             if (membership) scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.Data.DorvoZaIdentityDbContext>().Database.EnsureCreated();
             scope.ServiceProvider.GetRequiredService<Identity.MwlDBContext>().Database.EnsureCreated();
             scope.ServiceProvider.GetRequiredService<Identity.Connector.Data.IdentityDbContext>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.Database.GameAddonDbContext>().Database.EnsureCreated();
         }
 
         // Kick off translations load concurrently with startup
