@@ -8,6 +8,7 @@ using DorvoZa.Identity.Tls;
 using DorvoZa.Identity.Ui;
 using Duende.IdentityModel.OidcClient;
 using Microsoft.AspNetCore.Server.Kestrel.Core;
+using Microsoft.EntityFrameworkCore;
 
 public partial class Program
 {
@@ -68,6 +69,8 @@ public partial class Program
         if (userDatabase) DorvoZa.Infrastructure.Data.UserDatabase.AddUserDatabase(builder.Services, builder.Configuration.GetConnectionString("UserDatabase")!);
         if (membership) DorvoZa.Identity.Data.MembershipServer.AddMembershipServer(builder.Services, builder.Configuration);
         builder.Services.AddSingleton<DorvoZa.Identity.DeviceFlowStore>();
+        builder.Services.AddDbContext<DorvoZaWeb.Data.StoreDbContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("Store"))).AddDbContext<DorvoZaWeb.Data.UserDbContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("StoreUsers")))
+            .AddScoped<DorvoZaWeb.Services.StoreService>().Configure<DorvoZaWeb.Models.SetupOptions>(builder.Configuration.GetSection("Setup"));
         var centralIdentityUrl = builder.Configuration["CentralIdentityUrl"]!;
         builder.Services.AddCors(o => o.AddDefaultPolicy(p => p.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod())).AddSingleton<DorvoZa.Identity.Core.IJwtClaimRequirementService, DorvoZa.Identity.Core.JwtClaimRequirementService>()
             .AddSingleton<DorvoZa.Identity.DesktopApp.IDesktopAuthService>(sp => new DorvoZa.Identity.DesktopApp.DesktopAuthService(sp.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl));
@@ -75,7 +78,9 @@ public partial class Program
             .AddSingleton<DorvoZa.Identity.Stores.SamlServiceProviderStore>().AddSingleton<DorvoZa.Identity.Stores.ISamlServiceProviderStore>(sp => sp.GetRequiredService<DorvoZa.Identity.Stores.SamlServiceProviderStore>())
             .AddSingleton<DorvoZa.Identity.Saml.IServiceProviderMetadataResolver>(sp => sp.GetRequiredService<DorvoZa.Identity.Stores.SamlServiceProviderStore>())
             .AddSingleton<DorvoZa.Identity.Redirects.RedirectService>().AddSingleton<DorvoZa.Identity.Redirects.IRedirectService>(sp => sp.GetRequiredService<DorvoZa.Identity.Redirects.RedirectService>())
-            .AddSingleton<DorvoZa.Identity.Services.SamlCertificateProvider>().AddDistributedMemoryCache().AddSession().AddRazorComponents();
+            .AddSingleton<DorvoZa.Identity.Services.SamlCertificateProvider>().AddDistributedMemoryCache().AddSession().AddRazorComponents().AddInteractiveServerComponents();
+        builder.Services.AddCascadingAuthenticationState().AddAuthorization(o => { o.AddPolicy(DorvoZa.Identity.Features.Administration.Application.AdministrationPolicyNames.MainTainerOnly, p => p.RequireRole(DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Oversight)); o.AddPolicy(DorvoZa.Identity.Features.Administration.Application.AdministrationPolicyNames.PartnerOrOversight, p => p.RequireRole(DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Partner, DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Oversight)); o.AddPolicy(DorvoZa.Identity.Features.Administration.Application.AdministrationPolicyNames.AdministratorOrOversight, p => p.RequireRole(DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Administrator, DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Oversight)); })
+            .AddHttpClient("Administration", c => c.BaseAddress = new Uri(builder.Configuration["Administration:ApiBaseUrl"]!)).Services.AddScoped(sp => sp.GetRequiredService<IHttpClientFactory>().CreateClient("Administration"));
         DorvoZa.Identity.Extensions.ConfigurationExtension.ConfigureLocalizationOptions(builder).Services.Configure<DorvoZa.Identity.Options.AppSettings>(builder.Configuration.GetSection("AppSettings")).Configure<DorvoZa.Identity.Options.TwilioOptions>(builder.Configuration.GetSection("Twilio")).AddSingleton<DorvoZa.Identity.AppAutoUpdater.AutoUpdateService>()
             .AddSingleton<DorvoZa.Identity.Providers.IEmailProvider, DorvoZa.Identity.Providers.LoggingEmailProvider>().AddSingleton<DorvoZa.Identity.Providers.ISmsProvider, DorvoZa.Identity.Providers.TwilioSmsProvider>().AddSingleton<DorvoZa.Identity.Providers.IExternalLoginProvider, DorvoZa.Identity.Providers.NativeTokenValidationProviders>();
 
@@ -84,6 +89,8 @@ public partial class Program
         {
             if (userDatabase) scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.IdentityDbContext>().Database.EnsureCreated();
             if (membership) scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.Data.DorvoZaIdentityDbContext>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<DorvoZaWeb.Data.StoreDbContext>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<DorvoZaWeb.Data.UserDbContext>().Database.EnsureCreated();
         }
 
         // Kick off translations load concurrently with startup
@@ -111,6 +118,8 @@ public partial class Program
         app.MapPost("/api/authentication-code-receipt", DorvoZa.Identity.Download.Google.AuthenticationCodeReceiptHandler.ReceiveAsync);
         app.MapGet("/api/forum/callback", new DorvoZa.Identity.IdentityAuthService().HandleCallback);
         DorvoZa.Identity.Endpoints.SamlEndpoints.MapSamlEndpoints(app);
+        app.UseAntiforgery();
+        app.MapRazorComponents<DorvoZa.Identity.App>().AddInteractiveServerRenderMode();
 
         app.MapGet("/api/status", async ctx =>
         {

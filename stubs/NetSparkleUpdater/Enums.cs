@@ -71,3 +71,12 @@ namespace NetSparkleUpdater.Enums
         Canary,
     }
 }
+
+namespace NetSparkleUpdater.Enums
+{
+    /// <summary>How an installer is run; DeployAndRun: install, then start the app again.</summary>
+    public enum InstallModes
+    {
+        DeployAndRun,
+    }
+}

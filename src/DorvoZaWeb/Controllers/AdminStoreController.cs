@@ -26,7 +26,7 @@ namespace DorvoZaWeb.Controllers
 
         private async Task<bool> IsElretiaAdmin()
         {
-            var userId = User.FindFirst(System.Security.Claims.ClaimTypes.NameIdentifier)?.Value;
+            var userId = User.FindFirst(System.Security.Claims.ClaimTypes.NameIdentifier)?.Value ?? User.FindFirst("sub")?.Value;
             if (userId == null) return false;
             var user = await _userDb.Users.FindAsync(int.Parse(userId));
             return user != null && user.IsEnabled && AdminHelper.IsZalvaliaAdmin(user.Role, user.Email, _setupOpts.Value.InitialEmail);

@@ -6,7 +6,7 @@ using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.AspNetCore.Mvc;
 using QuickTuner.BL.Models;
 using QuickTuner.DL.Models;
-using QuickTuner.Identity.AspNetIdentity.Models;
+using SYSAFEN.Identity.Entities;
 
 namespace QuickTuner.Controllers;
 

@@ -5,10 +5,8 @@ using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.AspNetCore.Mvc;
 using QuickTuner.BL.Models;
 using QuickTuner.DL.AspNetIdentity.Mvc;
-using QuickTuner.DL.AspNetIdentity.Shared;
 using QuickTuner.DL.Models;
-using QuickTuner.Identity.AspNetIdentity.Models;
-using QuickTuner.Enums;
+using SYSAFEN.Identity.Entities;
 
 namespace QuickTuner.Controllers;
 

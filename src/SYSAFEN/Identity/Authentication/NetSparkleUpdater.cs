@@ -5,9 +5,5 @@ using System.Xml.XPath;
 using Duende.IdentityModel.Client;
 using Duende.IdentityModel.OidcClient;
 using Duende.IdentityModel.OidcClient.Browser;
-using NetSparkle;
-using NetSparkle.Configuration;
-using NetSparkle.Enums;
-using NetSparkle.Interfaces;
 
 namespace SYSAFEN.Identity.Authentication;

@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Sockets;
 using Serilog;
+using ILogger = Serilog.ILogger;
 
 namespace SYSAFEN.App.Desktop.Internal;
 

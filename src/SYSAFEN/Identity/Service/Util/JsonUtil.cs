@@ -23,7 +23,7 @@ public static class JsonUtil
             options.Encoder = JavaScriptEncoder.Create(UnicodeRanges.All);
         }
 
-        Log.Information("{$jsonFile} will be created", Constants.File.UpdateJSON);
+        Log.Information("{$jsonFile} will be created", Constant.Constants.File.UpdateJSON);
 
         return JsonSerializer.Serialize(source, options);
     }
