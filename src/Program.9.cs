@@ -119,6 +119,7 @@ public partial class Program
         app.MapGet("/api/forum/callback", new DorvoZa.Identity.IdentityAuthService().HandleCallback);
         DorvoZa.Identity.Endpoints.SamlEndpoints.MapSamlEndpoints(app);
         app.UseAntiforgery();
+        app.MapStaticAssets();
         app.MapRazorComponents<DorvoZa.Identity.App>().AddInteractiveServerRenderMode();
 
         app.MapGet("/api/status", async ctx =>
