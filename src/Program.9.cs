@@ -69,6 +69,8 @@ public partial class Program
         if (userDatabase) DorvoZa.Infrastructure.Data.UserDatabase.AddUserDatabase(builder.Services, builder.Configuration.GetConnectionString("UserDatabase")!);
         if (membership) DorvoZa.Identity.Data.MembershipServer.AddMembershipServer(builder.Services, builder.Configuration);
         builder.Services.AddSingleton<DorvoZa.Identity.DeviceFlowStore>();
+        builder.Services.AddDbContext<DorvoZaWeb.Data.StoreDbContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("Store"))).AddDbContext<DorvoZaWeb.Data.UserDbContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("StoreUsers")))
+            .AddScoped<DorvoZaWeb.Services.StoreService>().Configure<DorvoZaWeb.Models.SetupOptions>(builder.Configuration.GetSection("Setup"));
         var centralIdentityUrl = builder.Configuration["CentralIdentityUrl"]!;
         builder.Services.AddCors(o => o.AddDefaultPolicy(p => p.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod())).AddSingleton<DorvoZa.Identity.Core.IJwtClaimRequirementService, DorvoZa.Identity.Core.JwtClaimRequirementService>()
             .AddSingleton<DorvoZa.Identity.DesktopApp.IDesktopAuthService>(sp => new DorvoZa.Identity.DesktopApp.DesktopAuthService(sp.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl));
@@ -76,7 +78,9 @@ public partial class Program
             .AddSingleton<DorvoZa.Identity.Stores.SamlServiceProviderStore>().AddSingleton<DorvoZa.Identity.Stores.ISamlServiceProviderStore>(sp => sp.GetRequiredService<DorvoZa.Identity.Stores.SamlServiceProviderStore>())
             .AddSingleton<DorvoZa.Identity.Saml.IServiceProviderMetadataResolver>(sp => sp.GetRequiredService<DorvoZa.Identity.Stores.SamlServiceProviderStore>())
             .AddSingleton<DorvoZa.Identity.Redirects.RedirectService>().AddSingleton<DorvoZa.Identity.Redirects.IRedirectService>(sp => sp.GetRequiredService<DorvoZa.Identity.Redirects.RedirectService>())
-            .AddSingleton<DorvoZa.Identity.Services.SamlCertificateProvider>().AddDistributedMemoryCache().AddSession().AddRazorComponents();
+            .AddSingleton<DorvoZa.Identity.Services.SamlCertificateProvider>().AddDistributedMemoryCache().AddSession().AddRazorComponents().AddInteractiveServerComponents();
+        builder.Services.AddCascadingAuthenticationState().AddAuthorization(o => { o.AddPolicy(DorvoZa.Identity.Features.Administration.Application.AdministrationPolicyNames.MainTainerOnly, p => p.RequireRole(DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Oversight)); o.AddPolicy(DorvoZa.Identity.Features.Administration.Application.AdministrationPolicyNames.PartnerOrOversight, p => p.RequireRole(DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Partner, DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Oversight)); o.AddPolicy(DorvoZa.Identity.Features.Administration.Application.AdministrationPolicyNames.AdministratorOrOversight, p => p.RequireRole(DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Administrator, DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Oversight)); })
+            .AddHttpClient("Administration", c => c.BaseAddress = new Uri(builder.Configuration["Administration:ApiBaseUrl"]!)).Services.AddScoped(sp => sp.GetRequiredService<IHttpClientFactory>().CreateClient("Administration"));
         DorvoZa.Identity.Extensions.ConfigurationExtension.ConfigureLocalizationOptions(builder).Services.Configure<DorvoZa.Identity.Options.AppSettings>(builder.Configuration.GetSection("AppSettings")).Configure<DorvoZa.Identity.Options.TwilioOptions>(builder.Configuration.GetSection("Twilio")).AddSingleton<DorvoZa.Identity.AppAutoUpdater.AutoUpdateService>()
             .AddSingleton<DorvoZa.Identity.Providers.IEmailProvider, DorvoZa.Identity.Providers.LoggingEmailProvider>().AddSingleton<DorvoZa.Identity.Providers.ISmsProvider, DorvoZa.Identity.Providers.TwilioSmsProvider>().AddSingleton<DorvoZa.Identity.Providers.IExternalLoginProvider, DorvoZa.Identity.Providers.NativeTokenValidationProviders>();
         builder.Services.AddHttpContextAccessor().AddDbContext<Identity.MwlDBContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("Mwl"))).AddDbContext<Identity.Connector.Data.IdentityDbContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("Entitlements")))
@@ -94,6 +98,8 @@ public partial class Program
             scope.ServiceProvider.GetRequiredService<Identity.MwlDBContext>().Database.EnsureCreated();
             scope.ServiceProvider.GetRequiredService<Identity.Connector.Data.IdentityDbContext>().Database.EnsureCreated();
             scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.Database.GameAddonDbContext>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<DorvoZaWeb.Data.StoreDbContext>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<DorvoZaWeb.Data.UserDbContext>().Database.EnsureCreated();
         }
 
         // Kick off translations load concurrently with startup
@@ -124,6 +130,9 @@ public partial class Program
         DorvoZa.Identity.Endpoints.SamlEndpoints.MapSamlEndpoints(app);
         app.MapControllerRoute("identity-web", "{controller}/{action}", constraints: new { controller = "Password|Cp|QuickAuth" });
         Identity.Connector.Entitlements.Api.EntitlementEndpoints.MapEntitlementsEndpoints(app);
+        app.UseAntiforgery();
+        app.MapStaticAssets();
+        app.MapRazorComponents<DorvoZa.Identity.App>().AddInteractiveServerRenderMode();
 
         app.MapGet("/api/status", async ctx =>
         {
