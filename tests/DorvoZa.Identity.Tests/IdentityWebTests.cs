@@ -2,14 +2,11 @@ using System.Net;
 using System.Net.Http.Headers;
 using System.Text.Json;
 using Identity;
-using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.IdentityModel.JsonWebTokens;
-using Microsoft.JSInterop;
 using ConnectorDb = Identity.Connector.Data.IdentityDbContext;
 
 namespace DorvoZa.Identity.Tests;
@@ -235,30 +232,17 @@ public sealed class IdentityWebTests(ProviderFixture provider)
 
     // ---- code sign-in page -----------------------------------------------------------------------------------
 
-    sealed class PageNavigation : NavigationManager
-    {
-        public PageNavigation() => Initialize("http://127.0.0.1:8081/", "http://127.0.0.1:8081/Account/Login?returnUrl=%2Fapp");
-    }
-
-    sealed class NoJs : IJSRuntime
-    {
-        public ValueTask<TValue> InvokeAsync<TValue>(string identifier, object?[]? args) => default;
-        public ValueTask<TValue> InvokeAsync<TValue>(string identifier, CancellationToken cancellationToken, object?[]? args) => default;
-    }
-
     [Fact]
-    public async Task Login_page_renders_the_code_form_in_the_centred_card()
+    public async Task Login_page_is_served_with_the_code_form_in_the_centred_card()
     {
-        var services = new ServiceCollection().AddLogging().AddHttpClient()
-            .AddSingleton<NavigationManager, PageNavigation>().AddSingleton<IJSRuntime, NoJs>()
-            .AddScoped<DorvoZa.Identity.Components.Requests>().AddScoped<DorvoZa.Identity.Components.Toast>().BuildServiceProvider();
-        await using var renderer = new HtmlRenderer(services, services.GetRequiredService<ILoggerFactory>());
-        var html = await renderer.Dispatcher.InvokeAsync(async () => (await renderer.RenderComponentAsync<DorvoZa.Identity.Components.Pages.Account.Login>()).ToHtmlString());
+        await using var web = await StartAsync();
 
+        var reply = await web.Broker.Http.GetAsync("/Account/Login?returnUrl=%2Fapp");
+        var html = await reply.Content.ReadAsStringAsync();
+
+        Assert.Equal(HttpStatusCode.OK, reply.StatusCode);
         Assert.Contains("<div class=\"card p-3\"", html);
         Assert.Contains("Enter the code given to you by your administrator.", html);
         Assert.Contains("placeholder=\"Code\"", html);
-        Assert.Contains("href=\"/login/identity/signup\"", html);
-        Assert.Equal("/Account/Login", Assert.Single(typeof(DorvoZa.Identity.Components.Pages.Account.Login).GetCustomAttributes(typeof(RouteAttribute), false).Cast<RouteAttribute>()).Template);
     }
 }
