@@ -272,23 +272,11 @@ public sealed class DesktopOidcLifecycleTests : IDisposable
     public async Task Browser_launcher_opens_the_url_with_the_systems_browser()
     {
         // No desktop here: xdg-open is a script that writes the URL it was given.
-        var bin = Directory.CreateTempSubdirectory("dorvoza-xdg-").FullName;
-        var opened = Path.Combine(bin, "opened.txt");
-        File.WriteAllText(Path.Combine(bin, "xdg-open"), $"#!/bin/sh\nprintf '%s' \"$1\" > '{opened}'\n");
-        File.SetUnixFileMode(Path.Combine(bin, "xdg-open"), UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-        var path = Environment.GetEnvironmentVariable("PATH");
-        Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
-        try
-        {
-            IdentityBrowser.Launcher!("http://127.0.0.1:8765/queue?x=1", null);
+        using var browser = new SystemBrowserOnPath();
 
-            for (var i = 0; !File.Exists(opened) && i < 100; i++) await Task.Delay(50);
-            Assert.Equal("http://127.0.0.1:8765/queue?x=1", File.ReadAllText(opened));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("PATH", path);
-        }
+        IdentityBrowser.Launcher!("http://127.0.0.1:8765/queue?x=1", null);
+
+        Assert.Equal("http://127.0.0.1:8765/queue?x=1", await browser.NextUrlAsync(Task.Delay(Timeout.Infinite)));
     }
 
     // ---- user storage client ----

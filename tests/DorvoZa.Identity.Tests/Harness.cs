@@ -201,3 +201,36 @@ sealed class ChildListener : IDisposable
 
     public void Dispose() => _listener.Close();
 }
+
+/// <summary>A system browser: an xdg-open first on PATH that writes the URL it is asked to open to a file.</summary>
+sealed class SystemBrowserOnPath : IDisposable
+{
+    readonly string? _path = Environment.GetEnvironmentVariable("PATH");
+    public string UrlFile { get; }
+
+    public SystemBrowserOnPath()
+    {
+        var dir = Directory.CreateTempSubdirectory("dorvoza-browser-").FullName;
+        UrlFile = Path.Combine(dir, "url.txt");
+        var script = Path.Combine(dir, "xdg-open");
+        File.WriteAllText(script, $"#!/bin/sh\nprintf '%s' \"$1\" > '{UrlFile}.tmp' && mv '{UrlFile}.tmp' '{UrlFile}'\n");
+        File.SetUnixFileMode(script, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+        Environment.SetEnvironmentVariable("PATH", dir + ":" + _path);
+    }
+
+    /// <summary>The next URL the code opens; fails when <paramref name="pending"/> ends first.</summary>
+    public async Task<string> NextUrlAsync(Task pending)
+    {
+        for (var i = 0; !File.Exists(UrlFile); i++)
+        {
+            if (pending.IsCompleted) await pending;
+            Assert.True(i < 150, "no browser was opened");
+            await Task.Delay(100);
+        }
+        var url = await File.ReadAllTextAsync(UrlFile);
+        File.Delete(UrlFile);
+        return url;
+    }
+
+    public void Dispose() => Environment.SetEnvironmentVariable("PATH", _path);
+}

@@ -346,39 +346,6 @@ public class OidcServiceSetTests(ProviderFixture provider)
     }
 }
 
-/// <summary>A system browser: an xdg-open first on PATH that writes the URL it is asked to open to a file.</summary>
-sealed class SystemBrowserOnPath : IDisposable
-{
-    readonly string? _path = Environment.GetEnvironmentVariable("PATH");
-    readonly string _urlFile;
-
-    public SystemBrowserOnPath()
-    {
-        var dir = Directory.CreateTempSubdirectory("dorvoza-w08-browser-").FullName;
-        _urlFile = Path.Combine(dir, "url.txt");
-        var script = Path.Combine(dir, "xdg-open");
-        File.WriteAllText(script, $"#!/bin/sh\nprintf '%s' \"$1\" > '{_urlFile}.tmp' && mv '{_urlFile}.tmp' '{_urlFile}'\n");
-        File.SetUnixFileMode(script, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-        Environment.SetEnvironmentVariable("PATH", dir + ":" + _path);
-    }
-
-    /// <summary>The next URL the code opens; fails when <paramref name="pending"/> ends first.</summary>
-    public async Task<string> NextUrlAsync(Task pending)
-    {
-        for (var i = 0; !File.Exists(_urlFile); i++)
-        {
-            if (pending.IsCompleted) await pending;
-            Assert.True(i < 150, "no browser was opened");
-            await Task.Delay(100);
-        }
-        var url = await File.ReadAllTextAsync(_urlFile);
-        File.Delete(_urlFile);
-        return url;
-    }
-
-    public void Dispose() => Environment.SetEnvironmentVariable("PATH", _path);
-}
-
 /// <summary>
 /// A DorvoZa Identity API on 127.0.0.1: the /api routes answer what the test sets with <see cref="Answer"/>, and it
 /// is an OpenID provider whose identity tokens carry email, displayName and role, answering authorize with a

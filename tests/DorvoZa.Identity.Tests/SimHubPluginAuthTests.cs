@@ -200,30 +200,17 @@ public class SimHubPluginAuthTests : IDisposable
     [Fact]
     public async Task Pkce_sign_in_at_the_provider_writes_the_tokens_to_the_settings()
     {
-        var browserDir = Directory.CreateTempSubdirectory("dorvoza-browser-").FullName;
-        var urlFile = Path.Combine(browserDir, "url.txt");
-        File.WriteAllText(Path.Combine(browserDir, "xdg-open"), $"#!/bin/sh\nprintf '%s' \"$1\" > '{urlFile}'\n");
-        File.SetUnixFileMode(Path.Combine(browserDir, "xdg-open"), UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-        var path = Environment.GetEnvironmentVariable("PATH");
-        Environment.SetEnvironmentVariable("PATH", browserDir + ":" + path);
-        try
-        {
-            var service = new PkceAuth(_provider.Authority);
-            var login = service.AuthenticateAsync();
-            for (var i = 0; !File.Exists(urlFile) && i < 100 && !login.IsCompleted; i++) await Task.Delay(100);
-            using (var browser = new HttpClient())
-                Assert.True((await browser.GetAsync(await File.ReadAllTextAsync(urlFile))).IsSuccessStatusCode);
-            await login;
+        using var browserOnPath = new SystemBrowserOnPath();
+        var service = new PkceAuth(_provider.Authority);
+        var login = service.AuthenticateAsync();
+        using (var browser = new HttpClient())
+            Assert.True((await browser.GetAsync(await browserOnPath.NextUrlAsync(login))).IsSuccessStatusCode);
+        await login;
 
-            Assert.Equal(3, AdminModePlugin.Instance.Settings.IdentityToken!.Split('.').Length);
-            Assert.Equal(AdminModePlugin.Instance.Settings.IdentityToken, service.GetCachedIdToken());
-            Assert.Equal(AdminModePlugin.Instance.Settings.AccessToken, service.CachedAccessToken);
-            Assert.Equal(AdminModePlugin.Instance.Settings.AccessToken, new CredentialFileStore().LoadCachedCredentials()!.AccessToken);
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("PATH", path);
-        }
+        Assert.Equal(3, AdminModePlugin.Instance.Settings.IdentityToken!.Split('.').Length);
+        Assert.Equal(AdminModePlugin.Instance.Settings.IdentityToken, service.GetCachedIdToken());
+        Assert.Equal(AdminModePlugin.Instance.Settings.AccessToken, service.CachedAccessToken);
+        Assert.Equal(AdminModePlugin.Instance.Settings.AccessToken, new CredentialFileStore().LoadCachedCredentials()!.AccessToken);
     }
 
     sealed class SyncProgress(Action<double> report) : IProgress<double>

@@ -88,7 +88,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     [Fact]
     public async Task Bootstrapper_signs_in_and_gets_a_token_through_the_system_browser()
     {
-        using var browser = new FakeBrowser();
+        using var browser = new SystemBrowserOnPath();
         var bootstrapper = new OidcBootstrapper(provider.Authority);
 
         var signIn = bootstrapper.SignInAsync();
@@ -103,7 +103,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     [Fact]
     public async Task Bootstrapper_sign_in_throws_when_the_provider_refuses()
     {
-        using var browser = new FakeBrowser();
+        using var browser = new SystemBrowserOnPath();
         await using var local = new LocalProvider { RefuseLogin = true };
         var bootstrapper = new OidcBootstrapper(local.Authority);
 
@@ -116,7 +116,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     [Fact]
     public async Task Bootstrapper_sign_out_opens_the_end_session_page()
     {
-        using var browser = new FakeBrowser();
+        using var browser = new SystemBrowserOnPath();
         await using var local = new LocalProvider();
         var signOut = new OidcBootstrapper(local.Authority).SignOutAsync();
         Assert.StartsWith($"{local.Authority}/endsession", await browser.NextUrlAsync(signOut));
@@ -128,7 +128,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     [Fact]
     public async Task AuthenticationService_login_saves_the_tokens_and_logout_clears_them()
     {
-        using var browser = new FakeBrowser();
+        using var browser = new SystemBrowserOnPath();
         await using var local = new LocalProvider();
         var dir = Directory.CreateTempSubdirectory("jwt-").FullName;
         var jwt = new JwtManager(dir);
@@ -148,7 +148,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     [Fact]
     public async Task AuthenticationService_login_refused_saves_nothing()
     {
-        using var browser = new FakeBrowser();
+        using var browser = new SystemBrowserOnPath();
         await using var local = new LocalProvider { RefuseLogin = true };
         var jwt = new JwtManager(Directory.CreateTempSubdirectory("jwt-").FullName);
         var service = NewAuthenticationService(local.Authority, jwt);
@@ -188,7 +188,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     [Fact]
     public async Task Remote_provider_login_reads_the_profile_and_takes_tokens_from_a_refresh()
     {
-        using var browser = new FakeBrowser();
+        using var browser = new SystemBrowserOnPath();
         await using var local = new LocalProvider();
         var remote = new RemoteIdentityProvider(local.Authority, "core", ["openid", "profile", "email", "offline_access"]);
 
@@ -205,7 +205,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     [Fact]
     public async Task Remote_provider_login_refused_keeps_the_old_profile()
     {
-        using var browser = new FakeBrowser();
+        using var browser = new SystemBrowserOnPath();
         await using var local = new LocalProvider { RefuseLogin = true };
         var remote = new RemoteIdentityProvider(local.Authority, "core", ["openid"]);
 
@@ -221,7 +221,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     [Fact]
     public async Task Gardedor_authorization_caches_the_signed_in_user()
     {
-        using var browser = new FakeBrowser();
+        using var browser = new SystemBrowserOnPath();
         await using var local = new LocalProvider();
         File.Delete(CachePath);
         var service = new GardedorIdentity(GardedorSettings(local));
@@ -239,7 +239,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     [Fact]
     public async Task Gardedor_implementation_copy_signs_in_the_same_way()
     {
-        using var browser = new FakeBrowser();
+        using var browser = new SystemBrowserOnPath();
         await using var local = new LocalProvider();
         File.Delete(CachePath);
         var service = new GardedorImplementation(GardedorSettings(local));
@@ -253,7 +253,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     [Fact]
     public async Task Gardedor_authorization_fails_when_the_provider_refuses()
     {
-        using var browser = new FakeBrowser();
+        using var browser = new SystemBrowserOnPath();
         await using var local = new LocalProvider { RefuseLogin = true };
         File.Delete(CachePath);
         var login = new GardedorIdentity(GardedorSettings(local)).Authorization();
@@ -352,7 +352,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     [Fact]
     public async Task Web_authenticator_browser_returns_the_callback_parameters()
     {
-        using var browser = new FakeBrowser();
+        using var browser = new SystemBrowserOnPath();
         var callback = new Uri($"http://127.0.0.1:{Paths.FreePort()}/cb");
         var authorize = new Uri($"{provider.Authority}/authorize?response_type=code&client_id=app&code_challenge=abc&state=s1&redirect_uri={Uri.EscapeDataString(callback.ToString())}");
 
@@ -370,7 +370,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     [Fact]
     public async Task Web_authenticator_browser_gives_null_for_another_path()
     {
-        using var browser = new FakeBrowser();
+        using var browser = new SystemBrowserOnPath();
         var port = Paths.FreePort();
         var auth = new DorvoZaWebAuthenticatorBrowser().AuthenticateAsync(new Uri("http://127.0.0.1:1/authorize"), new Uri($"http://127.0.0.1:{port}/cb"));
         await browser.NextUrlAsync(auth);
@@ -382,7 +382,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     [Fact]
     public async Task Web_authenticator_browser_checks_its_arguments_before_opening_anything()
     {
-        using var browser = new FakeBrowser();
+        using var browser = new SystemBrowserOnPath();
         await Assert.ThrowsAsync<ArgumentNullException>(() => new DorvoZaWebAuthenticatorBrowser().AuthenticateAsync(null!, new Uri("http://127.0.0.1:1/")));
         Assert.False(File.Exists(browser.UrlFile));
     }
@@ -521,39 +521,6 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
             if (state is IEnumerable<KeyValuePair<string, object?>> values && values.FirstOrDefault(v => v.Key == "url").Value is string url)
                 Url.TrySetResult(url);
         }
-    }
-
-    /// <summary>A system browser: xdg-open first on PATH, writing the URL it is asked to open to a file.</summary>
-    sealed class FakeBrowser : IDisposable
-    {
-        readonly string? _path = Environment.GetEnvironmentVariable("PATH");
-        public string UrlFile { get; }
-
-        public FakeBrowser()
-        {
-            var dir = Directory.CreateTempSubdirectory("dorvoza-browser-").FullName;
-            UrlFile = Path.Combine(dir, "url.txt");
-            var script = Path.Combine(dir, "xdg-open");
-            File.WriteAllText(script, $"#!/bin/sh\nprintf '%s' \"$1\" > '{UrlFile}.tmp' && mv '{UrlFile}.tmp' '{UrlFile}'\n");
-            File.SetUnixFileMode(script, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-            Environment.SetEnvironmentVariable("PATH", dir + ":" + _path);
-        }
-
-        /// <summary>The next URL the app opens (fails the test when <paramref name="pending"/> ends first).</summary>
-        public async Task<string> NextUrlAsync(Task pending)
-        {
-            for (var i = 0; !File.Exists(UrlFile); i++)
-            {
-                if (pending.IsCompleted) await pending;
-                Assert.True(i < 150, "no browser was opened");
-                await Task.Delay(100);
-            }
-            var url = await File.ReadAllTextAsync(UrlFile);
-            File.Delete(UrlFile);
-            return url;
-        }
-
-        public void Dispose() => Environment.SetEnvironmentVariable("PATH", _path);
     }
 
     /// <summary>
