@@ -80,7 +80,7 @@ public sealed class SamlIdentityProviderTests(ProviderFixture provider)
     static XmlDocument VerifiedResponse(Broker broker, string samlResponse)
     {
         var doc = new XmlDocument { PreserveWhitespace = true };
-        doc.LoadXml(samlResponse);
+        doc.LoadXml(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(samlResponse)));
         var ns = new XmlNamespaceManager(doc.NameTable);
         ns.AddNamespace("ds", SignedXml.XmlDsigNamespaceUrl);
         ns.AddNamespace("saml", "urn:oasis:names:tc:SAML:2.0:assertion");

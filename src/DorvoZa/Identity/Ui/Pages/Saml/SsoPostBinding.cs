@@ -34,7 +34,8 @@ public class SsoPostBinding : ComponentBase
         builder.OpenElement(6, "input");
         builder.AddAttribute(7, "type", "hidden");
         builder.AddAttribute(8, "name", "SAMLResponse");
-        builder.AddAttribute(9, "value", ViewModel.SamlResponse);
+        // The HTTP-POST binding carries the response XML base64-encoded.
+        builder.AddAttribute(9, "value", Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(ViewModel.SamlResponse)));
         builder.CloseElement();
 
         // An empty or null RelayState is left out entirely rather than posted as an empty field.
