@@ -32,6 +32,6 @@ public sealed class TranslationsHostedService(TranslationsState state) : IHosted
         if (!File.Exists(path)) return;
         await using var file = File.OpenRead(path);
         var strings = await JsonSerializer.DeserializeAsync<Dictionary<string, string>>(file) ?? new();
-        state.Set(locale, strings);
+        state.Set(strings);
     }
 }

@@ -5,13 +5,7 @@ public sealed class TranslationsState
 {
     private volatile IReadOnlyDictionary<string, string> _strings = new Dictionary<string, string>();
 
-    public string Locale { get; private set; } = "en";
-
     public string? this[string key] => _strings.TryGetValue(key, out var value) ? value : null;
 
-    public void Set(string locale, IReadOnlyDictionary<string, string> strings)
-    {
-        Locale = locale;
-        _strings = strings;
-    }
+    public void Set(IReadOnlyDictionary<string, string> strings) => _strings = strings;
 }
