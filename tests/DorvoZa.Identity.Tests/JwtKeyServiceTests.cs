@@ -44,7 +44,7 @@ public class JwtKeyServiceTests(ProviderFixture provider) : IClassFixture<Provid
     sealed class BbSaverDir : IDisposable
     {
         public string Path { get; } = System.IO.Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BBSaverTest-" + Guid.NewGuid().ToString("N"));
+            Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "BBSaverTest-" + Guid.NewGuid().ToString("N"));
         public void Dispose() { if (Directory.Exists(Path)) Directory.Delete(Path, true); }
     }
 
@@ -91,7 +91,7 @@ public class JwtKeyServiceTests(ProviderFixture provider) : IClassFixture<Provid
     public void JwtKeys_refuses_a_key_path_outside_the_BBSaver_trees()
     {
         var outside = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"), "jwt.pem");
-        var sneaky = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BBSaver", "..", "Other", "jwt.pem");
+        var sneaky = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "BBSaver", "..", "Other", "jwt.pem");
 
         Assert.Throws<InvalidOperationException>(() => JwtKeys.Configure(Config(("JwtKeys:PersistPath", outside))));
         Assert.Throws<InvalidOperationException>(() => JwtKeys.Configure(Config(("JwtKeys:PersistPath", sneaky))));
@@ -109,16 +109,18 @@ public class JwtKeyServiceTests(ProviderFixture provider) : IClassFixture<Provid
         var savedKey = File.Exists(keyFile) ? File.ReadAllText(keyFile) : null;
         try
         {
-            File.Delete(store);
-            File.Delete(keyFile);
+            Remove(store);
+            Remove(keyFile);
             await test(store, keyFile);
         }
         finally
         {
             await Task.Delay(200);   // the store writes are not awaited
-            if (saved is null) File.Delete(store); else File.WriteAllText(store, saved);
-            if (savedKey is null) File.Delete(keyFile); else File.WriteAllText(keyFile, savedKey);
+            if (saved is null) Remove(store); else File.WriteAllText(store, saved);
+            if (savedKey is null) Remove(keyFile); else File.WriteAllText(keyFile, savedKey);
         }
+
+        static void Remove(string path) { if (File.Exists(path)) File.Delete(path); }
     }
 
     [Fact]

@@ -6,9 +6,13 @@ namespace DorvoZa.Identity.Auth.Services;
 /// </summary>
 public static class Roots
 {
-    public static readonly Root AppData = new(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
-    public static readonly Root LocalAppData = new(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
-    public static readonly Root Usr = new(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
+    public static readonly Root AppData = new(Folder(Environment.SpecialFolder.ApplicationData));
+    public static readonly Root LocalAppData = new(Folder(Environment.SpecialFolder.LocalApplicationData));
+    public static readonly Root Usr = new(Folder(Environment.SpecialFolder.UserProfile));
+
+    /// <summary>The user's folder, whether or not it exists yet.</summary>
+    private static string Folder(Environment.SpecialFolder folder) =>
+        Environment.GetFolderPath(folder, Environment.SpecialFolderOption.DoNotVerify);
 
     /// <summary>The apps folder under the roaming BBSaver tree.</summary>
     public static readonly string appsDir = Path.Combine(AppData, "apps");
