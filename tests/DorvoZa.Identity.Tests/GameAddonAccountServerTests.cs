@@ -290,6 +290,12 @@ public sealed class GameAddonAccountServerTests(GameAddonFixture fx) : IClassFix
 
         var forged = await Http.PostAsJsonAsync("/Server/Auth/ValidateJwt", session.AccessToken[..^4] + "AAAA");
         Assert.Equal(HttpStatusCode.Unauthorized, forged.StatusCode);
+
+        // A login that named no destination has the front end it went back to.
+        var discord = await SessionAsync("/Server/Auth/DiscordLogin");
+        var plain = await Http.PostAsJsonAsync("/Server/Auth/ValidateJwt", discord.AccessToken);
+        Assert.Equal(HttpStatusCode.OK, plain.StatusCode);
+        Assert.Equal(GameAddonFixture.Frontend, (await plain.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("destinationUri").GetString());
     }
 
     // ---- usernames ----

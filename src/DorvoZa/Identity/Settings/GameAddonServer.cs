@@ -1,3 +1,4 @@
+using System.Security.Cryptography;
 using DorvoZa.Identity.Authorization.Validator;
 using DorvoZa.Identity.Database;
 using DorvoZa.Identity.Database.Interfaces;
@@ -26,7 +27,7 @@ public static class GameAddonServer
     public static IServiceCollection AddGameAddonServer(this IServiceCollection services, IConfiguration configuration)
     {
         var settings = configuration.GetSection("GameAddon").Get<GameAddonSettings>() ?? new GameAddonSettings();
-        HashUtility.Secret = settings.HostKey;
+        HashUtility.Secret = settings.HostKey.Length > 0 ? settings.HostKey : Convert.ToBase64String(RandomNumberGenerator.GetBytes(32));
         var issuer = new SessionIssuer(settings);
         var connectionString = configuration.GetConnectionString("GameAddon");
         if (string.IsNullOrEmpty(connectionString))

@@ -5,7 +5,7 @@ public class GameAddonSettings
 {
     /// <summary>Key the session tokens are signed with (HMAC-SHA256 of its SHA-256); empty: a new key per start.</summary>
     public string SigningKey { get; set; } = "";
-    /// <summary>Key of the host URL in session tokens (see HashUtility).</summary>
+    /// <summary>Key of the host URL in session tokens (see HashUtility); empty: a new key per start.</summary>
     public string HostKey { get; set; } = "";
     /// <summary>The client front ends a login may go back to; the first is the default.</summary>
     public List<string> FrontendUrls { get; set; } = [];

@@ -19,6 +19,7 @@ public class StackService(
     SessionIssuer issuer,
     StackStore stack,
     OAuthClient oauth,
+    FrontendUrls frontendUrls,
     IAuthService authService,
     IHttpContextAccessor httpContextAccessor) : IStackService
 {
@@ -71,7 +72,7 @@ public class StackService(
 
     /// <summary>
     /// The account of an outside login (made on its first login), its login recorded, a session for it on the
-    /// stack. The session's host claim is the encrypted destination, where the login named one.
+    /// stack. The session's host claim is the encrypted destination, or the front end it went back to where it named none.
     /// </summary>
     private async Task<(StackData Data, DataUser User)> SignIn(ProviderLogin login)
     {
@@ -95,7 +96,7 @@ public class StackService(
 
         var payload = AuthPayload.Create(user.Id);
         payload.Source = login.Source;
-        if (login.Destination.Length > 0 && settings.HostKey.Length > 0) payload.Host = HashUtility.EncryptStringAES(login.Destination);
+        payload.Host = HashUtility.EncryptStringAES(login.Destination.Length > 0 ? login.Destination : frontendUrls.GetFrontendUrlForUri(null));
         var session = await authService.CreateSession(payload) ?? throw new InvalidOperationException("The user is gone");
         return (stack.Push(session), user);
     }
