@@ -171,7 +171,8 @@ public sealed class GameAddonAccountServerTests(GameAddonFixture fx) : IClassFix
     {
         // The provider never saw this state; the server has no pending login for it.
         var unknown = await Http.GetAsync("/Server/Auth/Callback?code=abc&state=forged");
-        Assert.NotEqual(HttpStatusCode.Redirect, unknown.StatusCode);
+        Assert.Equal(HttpStatusCode.BadRequest, unknown.StatusCode);
+        Assert.Equal(400, (await unknown.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("statusCode").GetInt32());
 
         // A real state, but the code is not one the provider gave out: the exchange is refused, and the state is used up.
         var login = await Http.GetAsync("/Server/Auth/DiscordLogin");

@@ -7,9 +7,12 @@ using DorvoZa.Identity.Services.Interfaces;
 using DorvoZa.Identity.Ui;
 using DorvoZa.Server.Implementations.Services;
 using DorvoZa.Server.Interfaces.Services;
+using DorvoZa.Shared.Constants;
 using DorvoZa.Utility;
 using DorvoZa.Utility.Interfaces;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Filters;
 using Microsoft.EntityFrameworkCore;
 
 namespace DorvoZa.Identity.Settings;
@@ -47,10 +50,22 @@ public static class GameAddonServer
             .AddScoped<IQueueService, QueueService>().AddScoped<ITunerService, TunerService>()
             .AddScoped<IMailService, MailService>().AddSingleton<IJwtValidator, JwtValidator>();
 
+        services.Configure<MvcOptions>(o => o.Filters.Add<ArgumentExceptionFilter>());
         services.AddAuthentication(o => o.DefaultScheme ??= JwtBearerDefaults.AuthenticationScheme)
             .AddJwtBearer(SessionScheme, o => (o.MapInboundClaims, o.TokenValidationParameters) = (false, issuer.ValidationParameters));
         services.PostConfigure<JwtBearerOptions>(JwtBearerDefaults.AuthenticationScheme, o => o.ForwardDefaultSelector ??=
             ctx => ctx.Request.Path.StartsWithSegments("/Server") ? SessionScheme : null);
         return services;
+    }
+}
+
+/// <summary>Under /Server an ArgumentException (an unknown login state, a bad request) answers 400 with an ErrorModel.</summary>
+public class ArgumentExceptionFilter : IExceptionFilter
+{
+    public void OnException(ExceptionContext context)
+    {
+        if (context.Exception is not ArgumentException e || !context.HttpContext.Request.Path.StartsWithSegments("/Server")) return;
+        context.Result = new BadRequestObjectResult(new ErrorModel(400, e.Message));
+        context.ExceptionHandled = true;
     }
 }
