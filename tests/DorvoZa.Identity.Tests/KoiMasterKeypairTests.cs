@@ -1,30 +1,32 @@
+using System.Diagnostics;
 using System.Net;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text;
 using System.Text.Json;
 using System.Threading.Channels;
-using DorvoZa.Stubs.Vault;
 using Sodium;
 
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// The broker with the Koi keypair API's outside services on this machine: the Vault stand-in at
-/// 127.0.0.1:8200 (the address KeyVaultService names; token from appsettings.json) and a backend that
-/// records what reaches its /api/ingest (BackendUrl).
+/// The broker with the Koi keypair API's outside services on this machine: the Vault stand-in (stubs/Vault, started
+/// as the README says) at 127.0.0.1:8200 (the address KeyVaultService names; token from appsettings.json) and a
+/// backend that records what reaches its /api/ingest (BackendUrl).
 /// </summary>
 public sealed class KoiFixture : IAsyncLifetime
 {
     public ProviderFixture Provider { get; } = new();
     internal Broker Broker { get; private set; } = null!;
-    VaultKvStandIn? _vault;
+    Process? _vault;
     readonly HttpListener _backend = new();
     public Channel<(string? Authorization, JsonElement Body)> Ingested { get; } = Channel.CreateUnbounded<(string?, JsonElement)>();
 
     public async Task InitializeAsync()
     {
-        _vault = await VaultKvStandIn.StartAsync("http://127.0.0.1:8200", "dev-vault-token");
+        _vault = Paths.Start(Paths.Dll("stubs/Vault", "Vault.dll"), "", new Dictionary<string, string>());
+        using (var http = new HttpClient())
+            await Paths.WaitUntil(async () => (await http.GetAsync("http://127.0.0.1:8200/v1/")).StatusCode == HttpStatusCode.Forbidden, _vault, "vault");
         var backendUrl = $"http://127.0.0.1:{Paths.FreePort()}";
         _backend.Prefixes.Add(backendUrl + "/api/ingest/");
         _backend.Start();
@@ -52,7 +54,7 @@ public sealed class KoiFixture : IAsyncLifetime
         if (Broker is not null) await Broker.DisposeAsync();
         await Provider.DisposeAsync();
         _backend.Close();
-        if (_vault is not null) await _vault.DisposeAsync();
+        _vault?.Kill(true);
     }
 }
 
