@@ -1,3 +1,4 @@
+using System.Security.Cryptography;
 using DorvoZa.Identity.Authorization.Validator;
 using DorvoZa.Identity.Database;
 using DorvoZa.Identity.Database.Interfaces;
@@ -6,9 +7,12 @@ using DorvoZa.Identity.Services.Interfaces;
 using DorvoZa.Identity.Ui;
 using DorvoZa.Server.Implementations.Services;
 using DorvoZa.Server.Interfaces.Services;
+using DorvoZa.Shared.Constants;
 using DorvoZa.Utility;
 using DorvoZa.Utility.Interfaces;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Filters;
 using Microsoft.EntityFrameworkCore;
 
 namespace DorvoZa.Identity.Settings;
@@ -26,7 +30,7 @@ public static class GameAddonServer
     public static IServiceCollection AddGameAddonServer(this IServiceCollection services, IConfiguration configuration)
     {
         var settings = configuration.GetSection("GameAddon").Get<GameAddonSettings>() ?? new GameAddonSettings();
-        HashUtility.Secret = settings.HostKey;
+        HashUtility.Secret = settings.HostKey.Length > 0 ? settings.HostKey : Convert.ToBase64String(RandomNumberGenerator.GetBytes(32));
         var issuer = new SessionIssuer(settings);
         var connectionString = configuration.GetConnectionString("GameAddon");
         if (string.IsNullOrEmpty(connectionString))
@@ -46,10 +50,22 @@ public static class GameAddonServer
             .AddScoped<IQueueService, QueueService>().AddScoped<ITunerService, TunerService>()
             .AddScoped<IMailService, MailService>().AddSingleton<IJwtValidator, JwtValidator>();
 
+        services.Configure<MvcOptions>(o => o.Filters.Add<ArgumentExceptionFilter>());
         services.AddAuthentication(o => o.DefaultScheme ??= JwtBearerDefaults.AuthenticationScheme)
             .AddJwtBearer(SessionScheme, o => (o.MapInboundClaims, o.TokenValidationParameters) = (false, issuer.ValidationParameters));
         services.PostConfigure<JwtBearerOptions>(JwtBearerDefaults.AuthenticationScheme, o => o.ForwardDefaultSelector ??=
             ctx => ctx.Request.Path.StartsWithSegments("/Server") ? SessionScheme : null);
         return services;
+    }
+}
+
+/// <summary>Under /Server an ArgumentException (an unknown login state, a bad request) answers 400 with an ErrorModel.</summary>
+public class ArgumentExceptionFilter : IExceptionFilter
+{
+    public void OnException(ExceptionContext context)
+    {
+        if (context.Exception is not ArgumentException e || !context.HttpContext.Request.Path.StartsWithSegments("/Server")) return;
+        context.Result = new BadRequestObjectResult(new ErrorModel(400, e.Message));
+        context.ExceptionHandled = true;
     }
 }
