@@ -313,6 +313,8 @@ public class UpdateDeliveryTests
         Assert.Equal(archive, DownloadRoutes.Resolve(source, archive, archive));
         Assert.Equal("first-party", DownloadRoutes.ArchiveRoute(archive, archive)!.Id);
         Assert.Null(DownloadRoutes.ArchiveRoute(new Uri("https://other.example/update.zip"), archive));
+        foreach (var id in new[] { "github-release", "github-asset" })
+            Assert.Equal(archive, DownloadRoutes.Resolve(DownloadRoutes.Registry.Single(route => route.Id == id), archive, archive));
     }
 
     static byte[] Policy(Action<JsonObject> change = null)

@@ -96,7 +96,7 @@ internal static class DownloadRoutes
         var value = (route.Family == "first-party" ? route.Template.Replace("{first-party}", firstParty.AbsoluteUri, StringComparison.Ordinal)
             : route.Template.Replace("{source}", archive.AbsoluteUri, StringComparison.Ordinal))
             .Replace("{repository}", "https://github.com/example-owner/DorvoZa/releases/download/", StringComparison.Ordinal)
-            .Replace("{tag}", archive.AbsolutePath["/download/".Length..], StringComparison.Ordinal)
+            .Replace("{tag}", archive.Segments[^2], StringComparison.Ordinal)
             .Replace("{asset}", asset, StringComparison.Ordinal)
             .Replace("{mirror}", "https://dorvoza-mirror.example/", StringComparison.Ordinal)
             .Replace("{display-url}", archive.AbsoluteUri, StringComparison.Ordinal);
