@@ -315,6 +315,13 @@ public class UpdateDeliveryTests
         Assert.Null(DownloadRoutes.ArchiveRoute(new Uri("https://other.example/update.zip"), archive));
         foreach (var id in new[] { "github-release", "github-asset" })
             Assert.Equal(archive, DownloadRoutes.Resolve(DownloadRoutes.Registry.Single(route => route.Id == id), archive, archive));
+        // A first-party release binds every policy route that resolves against its archive.
+        var first = Release("1.2.3", "https://update.dorvoza.example/", "https://update.dorvoza.example/v1.2.3/update.zip")
+            with { NodeSha256 = Hex("node"), AppSha256 = Hex("app"), DkmsSha256 = Hex("dkms") };
+        var parts = new[] { "node", "app", "dkms" }.Select(role => new PackagePart(role, [role + ".zip"],
+            new Uri($"https://update.dorvoza.example/v1.2.3/{role}.zip"), 100, Hex(role))).ToArray();
+        var bound = DownloadRoutePolicy.Parse(Policy()).Bind(first, new PackageParts(Hex("node"), Hex("app"), Hex("dkms"), parts), parts[0]);
+        Assert.Equal(["first-party", "github-release", "raw-part"], bound!.Routes.Select(route => route.Id));
     }
 
     static byte[] Policy(Action<JsonObject> change = null)
@@ -326,7 +333,8 @@ public class UpdateDeliveryTests
             ["contract"] = DownloadRoutes.Contract,
             ["routes"] = new JsonArray(
                 new JsonObject { ["id"] = "first-party", ["family"] = "first-party", ["template"] = "{first-party}", ["priority"] = 10 },
-                new JsonObject { ["id"] = "raw-part", ["family"] = "raw-part", ["template"] = "{source}", ["priority"] = 20 }),
+                new JsonObject { ["id"] = "github-release", ["family"] = "github", ["template"] = "{repository}{tag}{asset}", ["priority"] = 20 },
+                new JsonObject { ["id"] = "raw-part", ["family"] = "raw-part", ["template"] = "{source}", ["priority"] = 30 }),
             ["sources"] = new JsonObject { ["firstParty"] = null, ["github"] = null },
             ["artifacts"] = new JsonArray(new[] { "node", "app", "dkms" }.Select(role => (JsonNode)new JsonObject
             {

@@ -79,7 +79,7 @@ internal static class DownloadRoutes
                 Uri.TryCreate($"https://github.com/example-owner/DorvoZa/releases/download/{tag}/update.zip", UriKind.Absolute,
                     out var github))
             source = github;
-        else if (UpdateTrust.ExactHttps(release.ArchiveUrl) is { IdnHost: "update.dorvoza.example", AbsolutePath: "/update.zip" } archive &&
+        else if (UpdateTrust.ExactHttps(release.ArchiveUrl) is { } archive &&
                 Uri.TryCreate($"https://update.dorvoza.example/v{UpdateVersion.Normalize(release.Version)}/update.zip",
                     UriKind.Absolute, out var first) && archive.AbsoluteUri == first.AbsoluteUri)
             source = first;
