@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using DalmeVio.Communication;
 using DalmeVio.Communication.ICommunicationBridge;
 using DalmeVio.Communication.Models;
 
 /// <summary>
-/// The app's command bridge: tools register their shell commands here, a run of a command answers
-/// through OnCommandAwaitResult, and the answers wait on the bridge for ResponseEndpoint.
+/// The app's command bridge: tools register their shell commands here, and the answers wait on the
+/// bridge for ResponseEndpoint.
 /// </summary>
 public class CommunicationBridge : IWriteCommunicationBridge, IReadCommunicationBridge
 {
@@ -22,21 +21,6 @@ public class CommunicationBridge : IWriteCommunicationBridge, IReadCommunication
     public void RegisterCommand(ShellCommand command) => _commands[command.Key] = command;
 
     public CommandStack RetrieveCommands() => _responses;
-
-    /// <summary>
-    /// Runs a registered command with one value per expected argument, in their order. It proceeds
-    /// only when every given value passes its argument's SuccessComparison.
-    /// </summary>
-    public string ExecuteCommand(string key, List<string> data)
-    {
-        var command = _commands[key];
-        var proceed = command.ExpectedArgs.Take(data.Count)
-            .Select((arg, i) => arg.SuccessComparison(new List<string> { data[i] }))
-            .All(ok => ok);
-        var answer = command.OnCommandAwaitResult(command, proceed, data);
-        _responses.Push(new CommandResponse(key, answer));
-        return answer;
-    }
 }
 
 public class ShellCommand

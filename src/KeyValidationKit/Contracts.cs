@@ -23,8 +23,6 @@ public class CreditAllotmentResponse
     public bool Success { get; set; }
     public string Message { get; set; } = string.Empty;
     public int NewBalance { get; set; }
-    public DateTime? AllotmentExpiresAt { get; set; }
-    public Guid AllotmentId { get; set; }
 }
 
 public class PubKeyResponse
@@ -35,8 +33,6 @@ public class PubKeyResponse
     public string Alg { get; set; } = string.Empty;
     [JsonPropertyName("use")]
     public string Use { get; set; } = string.Empty;
-    [JsonPropertyName("pub_key")]
-    public string PubKey { get; set; } = string.Empty;
 }
 
 [JsonSourceGenerationOptions(PropertyNameCaseInsensitive = true)]

@@ -78,7 +78,6 @@ public class PersistedGrant
     public string? SubjectId { get; set; }
     public string? SessionId { get; set; }
     public string ClientId { get; set; } = "";
-    public DateTime CreationTime { get; set; }
     public DateTime? Expiration { get; set; }
     public string Data { get; set; } = "";
 }

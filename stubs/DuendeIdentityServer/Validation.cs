@@ -30,12 +30,11 @@ public class GrantValidationResult
     {
         var identity = new ClaimsIdentity([new Claim("sub", subject), new Claim("amr", authenticationMethod), new Claim("idp", identityProvider),
             .. claims ?? []], authenticationMethod);
-        (Subject, CustomResponse) = (new ClaimsPrincipal(identity), customResponse);
+        Subject = new ClaimsPrincipal(identity);
     }
 
     public bool IsError { get; }
     public TokenRequestErrors? Error { get; }
     public string? ErrorDescription { get; }
     public ClaimsPrincipal? Subject { get; }
-    public Dictionary<string, object>? CustomResponse { get; }
 }

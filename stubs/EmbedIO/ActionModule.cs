@@ -37,13 +37,10 @@ namespace EmbedIO
         public ActionModule(string baseRoute, HttpVerbs verb, RequestHandlerCallback handler)
         {
             BaseRoute = baseRoute;
-            Verb = verb;
             _handler = handler;
         }
 
         public string BaseRoute { get; }
-
-        public HttpVerbs Verb { get; }
 
         /// <summary>What the server does with a request under <see cref="BaseRoute"/>.</summary>
         public Task HandleRequestAsync(IHttpContext context) => _handler(context);

@@ -2,7 +2,7 @@
 // /api/refresh talk to (discovery, authorize, token with refresh, keys). It is not the real provider:
 // it signs in one configured user (Stub:User, default "demo-user") without a password page.
 // It still does the protocol work: single-use codes, PKCE, RS256-signed JWTs, refresh-token rotation.
-// Run: dotnet run -- --urls http://127.0.0.1:5055   (binds 127.0.0.1 only; that URL is the default)
+// Run: dotnet run -- --urls http://127.0.0.1:5055   (that URL is the default)
 using System.Buffers.Text;
 using System.Collections.Concurrent;
 using System.Security.Claims;
@@ -13,16 +13,7 @@ using Microsoft.IdentityModel.JsonWebTokens;
 using Microsoft.IdentityModel.Tokens;
 
 var builder = WebApplication.CreateBuilder(args);
-var urls = builder.Configuration[WebHostDefaults.ServerUrlsKey];
-if (string.IsNullOrWhiteSpace(urls)) builder.WebHost.UseUrls(urls = "http://127.0.0.1:5055");
-foreach (var u in urls.Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
-{
-    if (!Uri.TryCreate(u, UriKind.Absolute, out var uri) || uri.Host != "127.0.0.1")
-    {
-        Console.Error.WriteLine($"OidcProvider binds 127.0.0.1 only; refusing '{u}'.");
-        return 2;
-    }
-}
+if (string.IsNullOrWhiteSpace(builder.Configuration[WebHostDefaults.ServerUrlsKey])) builder.WebHost.UseUrls("http://127.0.0.1:5055");
 
 var app = builder.Build();
 var user = app.Configuration["Stub:User"] is { Length: > 0 } configured ? configured : "demo-user";

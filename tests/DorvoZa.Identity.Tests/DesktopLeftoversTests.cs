@@ -179,39 +179,12 @@ public class DesktopLeftoversTests
         Assert.Contains("window.location.reload()", result);
     }
 
-    // ---- LLM tool bridge: launcher tool and the request/response endpoints ----
-
-    static string RunLauncher(params string[] data)
-    {
-        typeof(CommunicationBridge).Assembly.GetType("OllamaAppLauncherLMTools")!.GetMethod("Register")!.Invoke(null, null);
-        return CommunicationBridge.GetInstance().ExecuteCommand("OllamaApp.Launcher", data.ToList());
-    }
+    // ---- LLM tool bridge: the request/response endpoints ----
 
     static async Task DrainBridge()
     {
         var responses = new ResponseEndpoint(CommunicationBridge.GetInstance());
         while (await responses.ReceiveAsync() is not null) { }
-    }
-
-    [Fact]
-    public async Task Launcher_tool_starts_the_program_and_answers_through_the_bridge()
-    {
-        await DrainBridge();
-        var answer = RunLauncher(CommunicationBridge.PERMISSION_GRANTED, "/bin/sh", "-c true", "run a test", "true");
-        Assert.Equal("{message: Successfully called the specified application}", answer);
-
-        var response = await new ResponseEndpoint(CommunicationBridge.GetInstance()).ReceiveAsync();
-        Assert.Equal($"OllamaApp.Launcher: {answer}", response!.PrintableCommandResponse());
-    }
-
-    [Theory]
-    [InlineData("denied", "/bin/sh", "Unable to run the specified command")]
-    [InlineData(CommunicationBridge.PERMISSION_GRANTED, "", "Unable to run the specified command")]
-    [InlineData(CommunicationBridge.PERMISSION_GRANTED, "/no/such/program", "disable the administrator access")]
-    public void Launcher_tool_refuses_without_permission_or_a_startable_program(string permission, string path, string expected)
-    {
-        var answer = RunLauncher(permission, path, "", "run a test", "true");
-        Assert.Contains(expected, answer);
     }
 
     [Fact]

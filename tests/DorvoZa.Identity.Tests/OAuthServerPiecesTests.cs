@@ -111,7 +111,7 @@ public sealed class OAuthServerPiecesTests : IDisposable
     }
 
     static PersistedGrant Grant(string key, string subject, string client, string type, string data = "d") =>
-        new() { Key = key, SubjectId = subject, ClientId = client, Type = type, SessionId = "s-" + subject, Data = data, CreationTime = DateTime.UtcNow };
+        new() { Key = key, SubjectId = subject, ClientId = client, Type = type, SessionId = "s-" + subject, Data = data };
 
     [Fact]
     public async Task GrantStore_StoresAndReadsBackAGrant()

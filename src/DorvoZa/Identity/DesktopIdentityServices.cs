@@ -186,7 +186,6 @@ public static class FacadeIOC
 /// </summary>
 public class BrowserAuthenticationService
 {
-    public BrowserOptions? CurrentOptions { get; private set; }
     public ManualResetEvent SigninWaitHandle { get; } = new(false);
     public ManualResetEvent LogoutWaitHandle { get; } = new(false);
     public SignInResponse? SigninResponse { get; set; }
@@ -197,7 +196,6 @@ public class BrowserAuthenticationService
 
     public Task OpenBrowserAsync(BrowserOptions options)
     {
-        CurrentOptions = options;
         SigninWaitHandle.Reset();
         return Task.CompletedTask;
     }

@@ -11,7 +11,7 @@ internal enum IdentityJourneyPhase : byte
 
 /// <summary>
 /// Records how far one sign-in, refresh or signed call got: the stage marked last, the phase
-/// inside it, the last provider status and the failure it ended in. A failure is classified
+/// inside it and the failure it ended in. A failure is classified
 /// from the exception, and a validation failure tagged with ValidationFailure keeps its tag.
 /// </summary>
 internal sealed class IdentityJourney
@@ -31,7 +31,6 @@ internal sealed class IdentityJourney
 
     public IdentityStage Stage { get; private set; }
     public IdentityJourneyPhase CurrentPhase { get; private set; }
-    public ushort LastStatus { get; private set; }
     public bool Opened { get; private set; }
     public bool? Completed { get; private set; }
     public IdentityFailure Failure { get; private set; }
@@ -54,7 +53,6 @@ internal sealed class IdentityJourney
     public Task Receive(HttpResponseMessage response, CancellationToken cancel)
     {
         cancel.ThrowIfCancellationRequested();
-        LastStatus = checked((ushort)response.StatusCode);
         return Task.CompletedTask;
     }
 

@@ -24,12 +24,10 @@ internal static class AssetManifest
     }
 }
 
-/// <summary>The last catalog the host published, kept for the update worker.</summary>
+/// <summary>Takes the catalog the host publishes; the update worker reads no catalog, so none is kept.</summary>
 internal sealed class UpdateCatalog
 {
-    private ReadOnlyMemory<byte> stored;
-
-    internal void Store(ReadOnlyMemory<byte> catalog) => stored = catalog.ToArray();
+    internal void Store(ReadOnlyMemory<byte> catalog) { }
 }
 
 internal sealed partial class UpdateWorker

@@ -25,10 +25,9 @@ public sealed class LicenseFileContent
     public string? LicenseSignature { get; init; }
 
     /// <summary>
-    /// Days remaining (for trial), counted as in LicenseInfo.
+    /// Days remaining (for trial), as LicenseInfo counts them.
     /// </summary>
     [System.Text.Json.Serialization.JsonIgnore]
-    public int DaysRemaining => Status == LicenseStatus.Trial && TrialExpirationDate.HasValue
-        ? (int)(TrialExpirationDate.Value - DateTime.UtcNow).TotalDays
-        : 0;
+    public int DaysRemaining =>
+        new LicenseInfo { Email = Email, Status = Status, TrialExpirationDate = TrialExpirationDate }.DaysRemaining;
 }
