@@ -6,15 +6,14 @@ using System.Runtime.InteropServices;
 /// <summary>
 /// Core of the stack machine: the entry methods, the evaluation stack, the operand reader, the
 /// exception state and the value slots that the handlers in the other parts work on.
-/// The protected method bodies (the instruction stream), the order of the handler table, the
-/// token resolver and the hidden strings are not part of this source. Every entry method and
-/// UA25FF72 therefore ends at once in a NotSupportedException; no handler is ever dispatched.
+/// Every entry method and UA25FF72 ends at once in a NotSupportedException; no handler is ever
+/// dispatched.
 /// </summary>
 public partial class F29A8F0A
 {
     private const string AbsentMessage = "The VM's protected code is absent from this build";
 
-    /// <summary>Handlers by opcode. The table's order is not in the source, so it stays unset.</summary>
+    /// <summary>Handlers by opcode; the table stays unset.</summary>
     private static Action<F29A8F0A>[] L2366F87;
 
     private readonly EvaluationStack KB89A51C = new EvaluationStack();
@@ -33,7 +32,7 @@ public partial class F29A8F0A
         return new NotSupportedException(AbsentMessage + ": " + what + " cannot be run.");
     }
 
-    /// <summary>Hidden string by id. The strings are absent from this build, so none is returned.</summary>
+    /// <summary>Hidden string by id; none is returned.</summary>
     public static string UA25FF72(uint id)
     {
         throw new NotSupportedException("The VM's hidden strings are absent from this build: string " + id + " cannot be read.");
@@ -84,7 +83,7 @@ public partial class F29A8F0A
         throw ProtectedCodeAbsent("protected method " + id);
     }
 
-    /// <summary>Resolves a metadata token of the protected code. The resolver is not in the source.</summary>
+    /// <summary>Resolves a metadata token of the protected code.</summary>
     private object I6BBFA37(int token)
     {
         throw ProtectedCodeAbsent("token " + token);
@@ -207,8 +206,7 @@ public partial class F29A8F0A
         private readonly FrameStack N73DBC82 = new FrameStack();
 
         /// <summary>
-        /// Sets the position (an entry offset or a handler position). The protected code is
-        /// absent, so there is no position to go to.
+        /// Sets the position (an entry offset or a handler position); there is no position to go to.
         /// </summary>
         public override void L70CAE95(object value)
         {
@@ -466,8 +464,7 @@ public partial class F29A8F0A
             value = other != null ? other.IBBB3532() : Convert.ToInt32(source);
         }
 
-        // The operations below are named by their handlers only; what each computes is part of
-        // the protected build and is not in the source.
+        // The operations the handlers call; each throws.
         public static PEAA23A2 NC94FB8E(PEAA23A2 left, PEAA23A2 right) => throw ProtectedCodeAbsent("int operation NC94FB8E");
         public static PEAA23A2 M91D4084(PEAA23A2 left, PEAA23A2 right) => throw ProtectedCodeAbsent("int operation M91D4084");
         public static PEAA23A2 H7A2A99A(PEAA23A2 left, PEAA23A2 right) => throw ProtectedCodeAbsent("int operation H7A2A99A");
@@ -477,7 +474,7 @@ public partial class F29A8F0A
         public static PEAA23A2 A8162FB2(PEAA23A2 left, PEAA23A2 right) => throw ProtectedCodeAbsent("int operation A8162FB2");
     }
 
-    /// <summary>Operations named by their handlers only; what each computes is not in the source.</summary>
+    /// <summary>The operations the handlers call; each throws.</summary>
     private static class C79FCF88
     {
         public static PEAA23A2 P50A38A5(PEAA23A2 left, PEAA23A2 right) => throw ProtectedCodeAbsent("operation P50A38A5");
@@ -788,8 +785,8 @@ internal static partial class K0AB3E37
     private static byte HE8D7F1C;
 
     /// <summary>
-    /// Maps a position of the protected code to its address in the image. The protected code is
-    /// not part of this build, so no position maps and nothing is read.
+    /// Maps a position of the protected code to its address in the image; no position maps and
+    /// nothing is read.
     /// </summary>
     internal static IntPtr LC058F3D(uint position)
     {

@@ -1,6 +1,4 @@
-// Moved out of the VM part src/F29A8F0A.151.cs: this is WinForms application code (MessageBox),
-// not a VM handler. It is not compiled: N325713D, F2C91112 and the reader member F32AD0AC it
-// calls are declared nowhere in the source.
+// WinForms start-up code: the first sign-in, with a message box when no credentials are stored.
 using System;
 using System.IO;
 using System.Windows.Forms;

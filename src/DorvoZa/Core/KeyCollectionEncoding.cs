@@ -51,7 +51,7 @@ public static class PipeExtensions
 
 /// <summary>
 ///     Templates embedded in the assembly under their relative file name (<c>plugin/config.default.json</c>).
-///     The build embeds none today, so lookups fall through to the physical files.
+///     None are embedded, so lookups fall through to the physical files.
 /// </summary>
 public static class EmbeddedTemplateEntry
 {

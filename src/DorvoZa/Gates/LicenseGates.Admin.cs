@@ -12,9 +12,8 @@ public partial class LicenseGates
     public static LicenseGates AdminUnlockEngine { get; private set; } = null!;
 
     /// <summary>
-    /// ECDSA P-256 public keys (PEM) whose signatures unlock admin mode. The keys belong to the
-    /// license issuer and are not part of this repository, so the ring is empty and no code is
-    /// accepted.
+    /// ECDSA P-256 public keys (PEM) whose signatures unlock admin mode. The ring is empty, so no code
+    /// is accepted.
     /// </summary>
     private static readonly string[] AdminKeyring = [];
 

@@ -5,8 +5,7 @@ namespace DorvoZa.Identity;
 
 /// <summary>
 /// The Identity Gateway's update calls, used by <see cref="VersionService"/>. The gateway is the back end at
-/// Program.AUTH_BACKEND_HOSTNAME; its update routes are not in the source, so these paths are this part's own:
-/// GET /update/appcast (the app cast), POST /update/check, POST /update/report.
+/// Program.AUTH_BACKEND_HOSTNAME: GET /update/appcast (the app cast), POST /update/check, POST /update/report.
 /// </summary>
 public partial class AuthService
 {

@@ -6,9 +6,7 @@ using DorvoZa.Update;
 namespace DorvoZa.Identity;
 
 // What the broker child (DorvoZa.Identity.Program.Main) calls besides the session, the channel and
-// the workers. The parent program and its protocol (record layouts, the signed keyset and control
-// formats, passports, the host loop) are not part of this project: the members that need them end in
-// NotSupportedException. The finance (billing) checks refuse.
+// the workers.
 
 public static partial class AppIdentity
 {
@@ -86,8 +84,8 @@ internal static class AutomaticUpdate
 }
 
 /// <summary>
-/// The purchase side of the session. No billing service is part of this project: every choice and
-/// epoch is refused, and a contradicted decision is dropped.
+/// The purchase side of the session: every choice and epoch is refused, and a contradicted decision
+/// is dropped.
 /// </summary>
 internal static class Finance
 {
@@ -232,7 +230,7 @@ internal static class Event
     public static int CriticalObservationDataVersion => throw BrokerParentProtocol.Absent("observation data version");
 }
 
-/// <summary>The icon the parent shows for this child: none is shipped in this project.</summary>
+/// <summary>The icon the parent shows for this child; there is none.</summary>
 internal static class Icon
 {
     public static string CurrentSha256AsHex => throw BrokerParentProtocol.Absent("icon");
@@ -240,7 +238,7 @@ internal static class Icon
     public static int Version => throw BrokerParentProtocol.Absent("icon");
 }
 
-/// <summary>The screens the parent shows for this child: none are shipped in this project.</summary>
+/// <summary>The screens the parent shows for this child; there are none.</summary>
 internal static class Screens
 {
     public static string CurrentSha256AsHex => throw BrokerParentProtocol.Absent("screens");
@@ -248,7 +246,7 @@ internal static class Screens
     public static int Version => throw BrokerParentProtocol.Absent("screens");
 }
 
-// Nested in Program: a class named Model beside the namespace DorvoZa.Identity.Model (C13) can't be.
+// Nested in Program: a class named Model beside the namespace DorvoZa.Identity.Model can't be.
 internal static partial class Program
 {
     internal static class Model

@@ -2,5 +2,5 @@ using System.Text.Json;
 
 namespace DorvoZa.Identity;
 
-/// <summary>The Bubble user that /api/v1/auth/me names (C06's AuthenticatedUser is another type).</summary>
+/// <summary>The Bubble user that /api/v1/auth/me names.</summary>
 public sealed record BubbleUser(string UserId, string Username, string Email, JsonElement TuneBackup);

@@ -84,7 +84,7 @@ internal sealed partial class IdentityChannel : IDisposable
 		return answer.Span[0] == 1;
 	}
 
-	/// <summary>The frame kind of the parent's account requests: not part of this project.</summary>
+	/// <summary>The frame kind of the parent's account requests.</summary>
 	public ushort Account() =>
 		throw new NotSupportedException("The account request kind of the broker's parent protocol is not part of this project.");
 

@@ -2,6 +2,6 @@ namespace DorvoZa.Identity;
 
 public static partial class IdentityConfig
 {
-    // The middle part of EncryptionKey is one of the VM's hidden values: absent from this build.
+    // The middle part of EncryptionKey, one of the VM's hidden values; reading it throws.
     private static string s_bbk1 => throw F29A8F0A.ProtectedCodeAbsent("IdentityConfig.s_bbk1");
 }

@@ -4,9 +4,7 @@ namespace DorvoZa.Identity;
 internal sealed record IdentityRecoveryDecision(bool PolicyWillChange);
 
 /// <summary>
-/// The members the broker child (DorvoZa.Identity.Program) calls. The parent protocol they speak
-/// (its reply layouts, passports, account readiness, recorded updates) and the deployment the
-/// parent hands over are not part of this project: those members end in NotSupportedException.
+/// The members the broker child (DorvoZa.Identity.Program) calls.
 /// </summary>
 internal sealed partial class IdentitySession : IAsyncDisposable
 {

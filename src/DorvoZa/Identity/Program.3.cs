@@ -8,8 +8,7 @@ namespace DorvoZa.Identity;
 
 internal static partial class Program
 {
-    // Frame kinds of the parent handshake and the step-ups. The parent protocol's own values are not
-    // in this project: these are chosen for this build, clear of every kind the project's code uses
+    // Frame kinds of the parent handshake and the step-ups, clear of the other commands' kinds
     // (7-13, 20-25, 30-34 and their replies). A step-up's reply is its command plus 100
     // (IdentityChannel.ReadyStepUp).
     internal const ushort ControlReady = 1, CommandReady = 101;
@@ -24,13 +23,10 @@ internal static partial class Program
     /// <summary>A failure the child cannot report to its parent is shown on its own error output.</summary>
     internal static void ShowFailure(string message) => Console.Error.WriteLine(message);
 
-    /// <summary>The texts ship in one language; no translation table is part of this project.</summary>
+    /// <summary>The texts ship in one language: a text is returned as it is.</summary>
     internal static string Localize(string text) => text;
 
-    /// <summary>
-    /// Whether a checkpoint's operation may be confirmed without the user. Which operations may is the
-    /// parent protocol's rule, not part of this project.
-    /// </summary>
+    /// <summary>Whether a checkpoint's operation may be confirmed without the user.</summary>
     internal static bool NonInteractiveOperation(byte[] nonce, string operation, string target, DateTimeOffset expiresAt) =>
         throw new NotSupportedException("The broker parent's non-interactive operations are not part of this project.");
 }

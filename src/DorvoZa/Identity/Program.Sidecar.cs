@@ -4,8 +4,7 @@ namespace DorvoZa.Identity;
 
 /// <summary>
 /// State of the GitHub/Discord sponsor-licence sidecar (AuthService, EmbeddedBrowser, GithubAuthService,
-/// DiscordAuthService). The sidecar's own start is not in the source, so whoever hosts these parts sets
-/// what they read here.
+/// DiscordAuthService); whoever hosts these parts sets what they read here.
 /// </summary>
 static partial class Program
 {

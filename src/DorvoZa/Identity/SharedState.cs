@@ -29,7 +29,7 @@ public sealed class SharedState
 
 /// <summary>
 /// The app's web view as the updaters see it: the page knows the appcast of the latest release and runs the
-/// background update check itself. The web view host is not in the source; the app hands its own in.
+/// background update check itself. The app hands its own in.
 /// </summary>
 public interface IStaticWebView
 {

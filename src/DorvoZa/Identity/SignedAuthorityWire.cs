@@ -12,9 +12,8 @@ namespace DorvoZa.Credential
 namespace DorvoZa.Identity
 {
     /// <summary>
-    /// Where a signed-authority request or reply would be read field by field. Its layout (the
-    /// request fields, the reply header, the authority's pinned keys) is not part of this project,
-    /// so these readers end in this exception after the checks that need none of it.
+    /// Where a signed-authority request or reply is read field by field: after the checks that need
+    /// no layout, the readers end in this exception.
     /// </summary>
     internal static class SignedAuthorityFormat
     {

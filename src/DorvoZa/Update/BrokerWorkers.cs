@@ -11,9 +11,8 @@ internal sealed record SignedAssetKeyset(ReadOnlyMemory<byte> Root, string Versi
 internal static class AssetManifest
 {
     /// <summary>
-    /// Verifies the keyset the parent sends after the handshake and acknowledges it. The keyset's
-    /// signed format and the authority key that signs it are not part of this project, so no keyset
-    /// verifies here.
+    /// Verifies the keyset the parent sends after the handshake and acknowledges it; every keyset is
+    /// refused.
     /// </summary>
     internal static Task<SignedAssetKeyset> VerifyAndAcknowledge(ReadOnlyMemory<byte> keyset, DateTimeOffset now,
         Func<byte[], CancellationToken, Task> acknowledge, CancellationToken cancel)

@@ -2,7 +2,7 @@ using System.Text.Json;
 
 namespace DorvoZa.Contracts.Configure;
 
-/// <summary>A configure request shipped to DorvoZaVM; SessionController (not in this source) fills it.</summary>
+/// <summary>A configure request shipped to DorvoZaVM; SessionController fills it.</summary>
 public sealed class ConfigureRequest
 {
 }

@@ -9,8 +9,8 @@ namespace DorvoZa.Identity.Helpers;
 public static class EcdsaVerifier
 {
     /// <summary>
-    /// The license issuer's public key (PEM). It is not part of this repository, so it is empty
-    /// here and no signature verifies: every license file is refused.
+    /// The license issuer's public key (PEM). It is empty, so no signature verifies: every license
+    /// file is refused.
     /// </summary>
     private static readonly string PublicKeyPem = string.Empty;
 

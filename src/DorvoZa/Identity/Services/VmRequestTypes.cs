@@ -2,7 +2,7 @@ using DorvoZa.Contracts.Configure;
 
 namespace DorvoZa.Identity.Services;
 
-/// <summary>Implemented by VmRequestDispatcher; its caller is not in this source.</summary>
+/// <summary>Implemented by VmRequestDispatcher.</summary>
 public interface IVmRequestDispatcher
 {
 }

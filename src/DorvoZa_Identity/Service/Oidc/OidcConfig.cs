@@ -1,9 +1,8 @@
 namespace DorvoZa_Identity.Service.Oidc
 {
     /// <summary>
-    /// Where the tuner app signs in. The defaults point at this machine (the provider stand-in in
-    /// stubs/OidcProvider listens on http://127.0.0.1:5055); the app sets them before the first
-    /// <see cref="LoginService"/> is made.
+    /// Where the tuner app signs in. The defaults point at http://127.0.0.1:5055; the app sets them
+    /// before the first <see cref="LoginService"/> is made.
     /// </summary>
     public static class OidcConfig
     {
