@@ -68,8 +68,9 @@ public static class TeamCityReleaseFeed
 public static class CultureInfoExtensions
 {
     /// <summary>The name of the culture's neutral culture ("de" for de-AT); "" for the invariant culture.</summary>
-    public static string NeutralCultureAsync(this CultureInfo culture)
-        => culture.IsNeutralCulture || culture.Parent == CultureInfo.InvariantCulture ? culture.TwoLetterISOLanguageName == "iv" ? "" : culture.Name.Split('-')[0]
+    public static string NeutralCultureAsync(this CultureInfo culture) =>
+        culture.IsNeutralCulture || culture.Parent == CultureInfo.InvariantCulture
+            ? culture.Name.Split('-')[0]
             : culture.Parent.NeutralCultureAsync();
 }
 
