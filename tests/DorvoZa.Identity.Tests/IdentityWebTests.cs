@@ -83,8 +83,10 @@ public sealed class IdentityWebTests(ProviderFixture provider)
         var http = web.Broker.Http;
 
         var form = await http.GetAsync($"/Password/NewPassword?token=tok-1&returnUrl={Uri.EscapeDataString(ReturnUrl)}");
-        Assert.Equal(HttpStatusCode.NotFound, form.StatusCode);   // the form view itself is the empty 404 page
-        Assert.DoesNotContain("Ungültiger Link", await form.Content.ReadAsStringAsync());
+        Assert.Equal(HttpStatusCode.OK, form.StatusCode);
+        var html = await form.Content.ReadAsStringAsync();
+        foreach (var part in new[] { "action=\"/Password/NewPassword\"", "name=\"Token\" type=\"hidden\" value=\"tok-1\"", $"name=\"ReturnUrl\" type=\"hidden\" value=\"{ReturnUrl}\"", "name=\"RepeatPassword\" type=\"password\"" })
+            Assert.Contains(part, html);
 
         var post = await http.PostAsync("/Password/NewPassword", Form(("Token", "tok-1"), ("ReturnUrl", ReturnUrl), ("NewPassword", "new-secret"), ("RepeatPassword", "new-secret")));
         Assert.Equal(HttpStatusCode.NotFound, post.StatusCode);
@@ -119,9 +121,12 @@ public sealed class IdentityWebTests(ProviderFixture provider)
         Assert.Contains("Ungültiger Link", await (await http.PostAsync("/Password/NewPassword",
             Form(("Token", "tok-1"), ("NewPassword", "a"), ("RepeatPassword", "a")))).Content.ReadAsStringAsync());
 
-        // passwords that differ change nothing and keep the token
+        // passwords that differ show the form again with the message, change nothing and keep the token
         var mismatch = await http.PostAsync("/Cp/NewPassword", Form(("Token", "tok-1"), ("ReturnUrl", ReturnUrl), ("NewPassword", "a1"), ("RepeatPassword", "a2")));
-        Assert.Equal(HttpStatusCode.NotFound, mismatch.StatusCode);
+        var again = WebUtility.HtmlDecode(await mismatch.Content.ReadAsStringAsync());
+        Assert.Equal(HttpStatusCode.OK, mismatch.StatusCode);
+        Assert.Contains("<li>Die angegebenen Passwörter stimmen nicht überein.</li>", again);
+        Assert.Contains("action=\"/Cp/NewPassword\"", again);
         await using var db = web.Db();
         Assert.True(PasswordIs(await db.Users.SingleAsync(), "old-secret"));
         Assert.NotNull(await db.ChangeTokens.FindAsync("tok-1"));

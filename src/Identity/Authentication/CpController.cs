@@ -102,7 +102,7 @@ public partial class CpController : Controller
 
     private async Task<IActionResult> BuildModifyPasswordView(string view, NewPasswordViewModel vm)
     {
-        return new NotFoundPageResult();
+        return View(view, vm);
     }
 
     public IActionResult InvalidToken()

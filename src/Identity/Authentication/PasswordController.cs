@@ -106,7 +106,7 @@ public partial class PasswordController : Controller
 
     private async Task<IActionResult> BuildModifyPasswordView(string view, NewPasswordViewModel vm)
     {
-        return new NotFoundPageResult();
+        return View(view, vm);
     }
 
     /// <include file="docs.xml" path="IdentityControllers/Account/InvalidToken/*" />
