@@ -28,7 +28,7 @@ public class ForumOAuthTests : IDisposable
                 "/Identity/Login" => LocalHttpServer.Reply(ctx, 200, new { accessToken = _loginToken, refreshToken = Jwt(TimeSpan.FromDays(7)) }),
                 "/Identity/refresh" => LocalHttpServer.Reply(ctx, 200, new { accessToken = "refreshed-access", refreshToken = "refreshed-refresh" }),
                 "/index.php" => LocalHttpServer.Reply(ctx, 200, new { access_token = "forum-at" }),
-                "//api/forum/userinfo" => LocalHttpServer.Reply(ctx, 200, new { user_id = 7, username = "rider" }),
+                "/api/forum/userinfo" => LocalHttpServer.Reply(ctx, 200, new { user_id = 7, username = "rider" }),
                 _ => LocalHttpServer.Reply(ctx, 200),
             };
         });
@@ -64,7 +64,7 @@ public class ForumOAuthTests : IDisposable
             Environment.SetEnvironmentVariable("DORVOZA_FORUM_API_URL", null);
         }
         var paths = _server.Requests.Select(r => r.Path).ToList();
-        Assert.Equal(["/Identity/Login", "/index.php", "//api/forum/userinfo", "/api/forum/UpdateForumProfile"], paths);
+        Assert.Equal(["/Identity/Login", "/index.php", "/api/forum/userinfo", "/api/forum/UpdateForumProfile"], paths);
         Assert.Contains("\"userName\":\"rider\"", _server.Requests[0].Body);
         var exchange = _server.Requests[1];
         Assert.Contains("code=code-123456", exchange.Body);
@@ -72,6 +72,15 @@ public class ForumOAuthTests : IDisposable
         Assert.Equal("Bearer forum-at", _server.Requests[2].Headers["Authorization"]);
         Assert.Equal("rider", JsonDocument.Parse(_server.Requests[3].Body).RootElement.GetProperty("username").GetString());
         Assert.Equal(_loginToken, JsonDocument.Parse(File.ReadAllText(Path.Combine(_outDir, "forum-identity.json"))).RootElement.GetProperty("Access_Token").GetString());
+    }
+
+    [Fact]
+    public async Task Api_callback_updates_the_forum_profile_with_the_user_info()
+    {
+        await Api().Callback("code-1", _server.Url.TrimEnd('/'));
+
+        Assert.Equal(["/index.php", "/api/forum/userinfo", "/api/forum/UpdateForumProfile"], _server.Requests.Select(r => r.Path));
+        Assert.Equal("rider", JsonDocument.Parse(_server.Requests[2].Body).RootElement.GetProperty("username").GetString());
     }
 
     [Fact]

@@ -24,7 +24,8 @@ public class OktaMembershipTests : IDisposable
             new { name = "Lapsed", active = false, projects = new[] { new { name = "Gamma", active = true } } },
         }
     };
-    int _membershipStatus = 200, _refreshStatus = 200, _revokeStatus = 200;
+    int _membershipStatus = 200, _revokeStatus = 200;
+    string? _liveRefreshToken = "rt-1";
 
     public OktaMembershipTests()
     {
@@ -32,7 +33,7 @@ public class OktaMembershipTests : IDisposable
         _authority = _okta.Url.TrimEnd('/');
         Credentials.OktaAuthority = _authority;
         Credentials.OktaClientId = "okta-client";
-        ResourceMap.MembershipsResource.Url = _okta.Url + "memberships";
+        Credentials.MembershipsUrl = _okta.Url + "memberships";
     }
 
     public void Dispose() => _okta.Dispose();
@@ -75,10 +76,11 @@ public class OktaMembershipTests : IDisposable
             case "/userinfo":
                 await LocalHttpServer.Reply(ctx, 200, new { sub = "u1" });
                 break;
-            case "/v1/token":
-                await LocalHttpServer.Reply(ctx, _refreshStatus, new { access_token = "at-2", token_type = "Bearer" });
+            case "/v1/token" when form["grant_type"] == "refresh_token" && form["refresh_token"] == _liveRefreshToken && form["client_id"] == "okta-client":
+                await LocalHttpServer.Reply(ctx, 200, new { access_token = "at-2", token_type = "Bearer" });
                 break;
-            case "/v1/revoke":
+            case "/v1/revoke":   // RFC 7009: the token of any type is revoked, an unknown one answers 200 as well
+                if (form["token"] == _liveRefreshToken) _liveRefreshToken = null;
                 await LocalHttpServer.Reply(ctx, _revokeStatus);
                 break;
             case "/memberships":
@@ -121,7 +123,7 @@ public class OktaMembershipTests : IDisposable
     }
 
     [Fact]
-    public async Task Refresh_and_revoke_send_the_tokens_of_the_sign_in()
+    public async Task Refresh_gives_a_new_access_token_and_revoke_leaves_the_refresh_token_refused()
     {
         var client = new OktaIdentityClient();
         await client.AuthenticateAsync(AuthMode.SSO, Account("right"), new ResourceDownloadStrategy(_dataPath));
@@ -129,20 +131,16 @@ public class OktaMembershipTests : IDisposable
         Assert.Equal("at-2", await client.RefreshAsync());
         await client.RevokeAsync();
 
-        var refresh = HttpUtility.ParseQueryString(_okta.Requests.Single(r => r.Path == "/v1/token").Body);
-        Assert.Equal(("okta-client", "rt-1"), (refresh["client_id"], refresh["token"]));
-        Assert.Equal("at-2", HttpUtility.ParseQueryString(_okta.Requests.Single(r => r.Path == "/v1/revoke").Body)["token"]);
+        Assert.Contains("BadRequest", (await Assert.ThrowsAsync<OktaLoginException>(client.RefreshAsync)).Message);
     }
 
     [Fact]
-    public async Task Refused_refresh_and_revoke_throw()
+    public async Task Refused_revoke_throws()
     {
         var client = new OktaIdentityClient();
         await client.AuthenticateAsync(AuthMode.SSO, Account("right"), new ResourceDownloadStrategy(_dataPath));
-        _refreshStatus = 400;
         _revokeStatus = 401;
 
-        Assert.Contains("BadRequest", (await Assert.ThrowsAsync<OktaLoginException>(client.RefreshAsync)).Message);
         await Assert.ThrowsAsync<HttpRequestException>(client.RevokeAsync);
     }
 

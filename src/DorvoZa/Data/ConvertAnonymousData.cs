@@ -53,7 +53,7 @@ public partial class ConvertAnonymousData
             new AuthenticationHeaderValue("Bearer", accessToken);
 
         var userInfoResponse =
-            await _client.GetAsync($"{_client.BaseAddress}/api/forum/userinfo");
+            await _client.GetAsync("api/forum/userinfo");
         
         var userInfoJson = await userInfoResponse.Content.ReadAsStringAsync();
         var userInfo = JsonDocument.Parse(userInfoJson).RootElement;

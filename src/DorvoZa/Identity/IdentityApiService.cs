@@ -181,7 +181,7 @@ public partial class IdentityApiService
             new AuthenticationHeaderValue("Bearer", accessToken);
 
         var userInfoResponse =
-            await _client.GetAsync($"{_client.BaseAddress}/api/forum/userinfo");
+            await _client.GetAsync("api/forum/userinfo");
 
         var userInfoJson = await userInfoResponse.Content.ReadAsStringAsync();
         var userInfo = JsonDocument.Parse(userInfoJson).RootElement;

@@ -194,8 +194,7 @@ public partial class OktaIdentityClient : IIdentityClient
     /// <exception cref="InvalidOperationException"></exception>
     private async Task<List<KeyValuePair<string, string>>> PrepareNameValueCollectionAsync(TokenType type)
     {
-        var refreshToken = await GetRefreshTokenAsync();
-        var token = type == TokenType.AccessToken ? refreshToken : _aiToken;
+        var token = await GetRefreshTokenAsync();
 
         if (token is null || string.IsNullOrWhiteSpace(token))
             throw new InvalidOperationException();
@@ -203,8 +202,8 @@ public partial class OktaIdentityClient : IIdentityClient
         return
         [
             new("client_id", Credentials.OktaClientId),
-            new("token", token),
-            new("token_type_hint", type.ToValue())
+            new(type == TokenType.AccessToken ? "refresh_token" : "token", token),
+            type == TokenType.AccessToken ? new("grant_type", "refresh_token") : new("token_type_hint", type.ToValue())
         ];
     }
 

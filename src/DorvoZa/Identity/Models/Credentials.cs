@@ -12,5 +12,6 @@ public static class Credentials
     public static string RefreshPath { get; set; } = "/v1/token";
     public static string LogoutPath { get; set; } = "/v1/revoke";
     public static string MembershipShopUrl { get; set; } = "https://<membership-shop>";
+    public static string MembershipsUrl { get; set; } = "https://<membership-api>/memberships";
     public static string MembershipDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "memberships.json");
 }

@@ -9,20 +9,20 @@ namespace DorvoZa.Identity.Models;
 internal static class ResourceMap
 {
     /// <summary>
-    /// Endpoint configuration for retrieving a user's memberships.
+    /// Endpoint configuration for retrieving a user's memberships, read from Credentials at each use.
     /// </summary>
-    public static Resource MembershipsResource = new()
+    public static Resource MembershipsResource => new()
     {
         OnlineFirst = false,
-        Url = "<response should not be read from file system>",
+        Url = Credentials.MembershipsUrl,
         Path = Credentials.MembershipDataPath,
         Headers = []
     };
 
     /// <summary>
-    /// Built from MembershipsResource, so that field must be initialized above this one.
+    /// Built from MembershipsResource.
     /// </summary>
-    public static readonly ReadOnlyCollection<Resource> Resources =
+    public static ReadOnlyCollection<Resource> Resources =>
     [
         MembershipsResource
     ];
