@@ -29,5 +29,8 @@ namespace DorvoZa.Cloud.Extensions
             Profiles[sub] = request;
             return Task.CompletedTask;
         }
+
+        /// <summary>The user last given for a subject id, or null.</summary>
+        public static CreateUpdateUserRequest? FindUser(string sub) => Users.GetValueOrDefault(sub);
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the upstream OpenID Connect sign-in service that DorvoZa.Identity's /api/login and
-// /api/refresh talk to (discovery, authorize, token with refresh, keys). It is not the real provider:
+// /api/refresh talk to (discovery, authorize, token with refresh, keys, end session). It is not the real provider:
 // it signs in one configured user (Stub:User, default "demo-user") without a password page.
 // It still does the protocol work: single-use codes, PKCE, RS256-signed JWTs, refresh-token rotation.
 // Run: dotnet run -- --urls http://127.0.0.1:5055   (binds 127.0.0.1 only; that URL is the default)
@@ -55,6 +55,7 @@ app.MapGet("/.well-known/openid-configuration", (HttpRequest r) =>
         token_endpoint = $"{iss}/token",
         jwks_uri = $"{iss}/jwks",
         userinfo_endpoint = $"{iss}/userinfo",
+        end_session_endpoint = $"{iss}/logout",
         response_types_supported = new[] { "code" },
         grant_types_supported = new[] { "authorization_code", "refresh_token" },
         subject_types_supported = new[] { "public" },
@@ -179,6 +180,15 @@ app.MapPost("/token", async (HttpContext ctx) =>
     {
         DefaultIgnoreCondition = System.Text.Json.Serialization.JsonIgnoreCondition.WhenWritingNull,
     });
+});
+
+// Ends the user's sign-in (its refresh tokens die) and sends the browser back to the client, with its state.
+app.MapGet("/logout", (HttpRequest r) =>
+{
+    foreach (var (key, old) in refreshTokens) if (old.Subject == user) refreshTokens.TryRemove(key, out _);
+    string? back = r.Query["post_logout_redirect_uri"], state = r.Query["state"];
+    if (!Uri.TryCreate(back, UriKind.Absolute, out _)) return Results.Text("Signed out.");
+    return Results.Redirect(string.IsNullOrEmpty(state) ? back : QueryHelpers.AddQueryString(back, "state", state));
 });
 
 app.MapMethods("/userinfo", ["GET", "POST"], async (HttpContext ctx) =>

@@ -87,7 +87,7 @@ public sealed class ComplianceReportClientTests : IDisposable
     }
 
     [Fact]
-    public async Task Logout_reports_a_failure_when_the_server_has_no_end_session_endpoint()
+    public async Task Logout_reports_a_failure_as_no_post_logout_redirect_is_set()
     {
         var logout = await new ComplianceAuthService(authority: _provider.Authority).LogoutAsync();
 

@@ -1,6 +1,11 @@
 using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
+using DorvoZa.Cloud.Extensions;
+using DorvoZa.UI.Server;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.Extensions.DependencyInjection;
 using ClientAuthService = DorvoZa.UI.Client.Services.AuthService;
 using ClientAuthState = DorvoZa.UI.Client.Services.AuthState;
 
@@ -15,26 +20,16 @@ namespace DorvoZa.Identity.Tests;
 public class WebSessionSignInTests
 {
     static readonly string DataHome = Directory.CreateTempSubdirectory("dorvoza-websession-").FullName;
-    static readonly string BrowserDir = Directory.CreateTempSubdirectory("dorvoza-websession-browser-").FullName;
     static string CachePath => Path.Combine(DataHome, "DorvoZa", "auth.json");
-    static string BrowserFile => Path.Combine(BrowserDir, "url.txt");
     readonly ProviderFixture _provider;
 
     public WebSessionSignInTests(ProviderFixture provider)
     {
         _provider = provider;
         // The client reads its provider from the same setting as the broker; its cache lives under
-        // the test's own data folder; its system browser is a script that writes the URL to a file.
+        // the test's own data folder.
         Environment.SetEnvironmentVariable("Oidc__Authority", provider.Authority);
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataHome);
-        Environment.SetEnvironmentVariable("DORVOZA_TEST_BROWSER_FILE", BrowserFile);
-        var script = Path.Combine(BrowserDir, "xdg-open");
-        if (!File.Exists(script))
-        {
-            File.WriteAllText(script, "#!/bin/sh\nprintf '%s' \"$1\" > \"$DORVOZA_TEST_BROWSER_FILE\"\n");
-            File.SetUnixFileMode(script, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-            Environment.SetEnvironmentVariable("PATH", BrowserDir + ":" + Environment.GetEnvironmentVariable("PATH"));
-        }
     }
 
     /// <summary>Access and ID token of the provider stand-in for the broker's client id.</summary>
@@ -106,23 +101,19 @@ public class WebSessionSignInTests
     }
 
     [Fact]
-    public async Task Desktop_client_signs_in_in_the_browser_then_opens_and_restores_the_service_session()
+    public async Task Desktop_client_signs_in_in_the_browser_then_opens_restores_and_ends_the_service_session()
     {
         await using var broker = await Broker.StartAsync(_provider);
-        File.Delete(BrowserFile);
+        using var browser = new SystemBrowserOnPath();
+        using var user = new HttpClient();
         using var handler = TrustingHandler();
-        var client = new ClientAuthService(HttpsClient(broker, handler));
+        var http = HttpsClient(broker, handler);
+        var client = new ClientAuthService(http);
         var changes = 0;
         client.AuthChanged += () => changes++;
 
         var login = client.LoginAsync();
-        for (var i = 0; !File.Exists(BrowserFile) || new FileInfo(BrowserFile).Length == 0; i++)
-        {
-            if (i > 100 || login.IsCompleted) break;
-            await Task.Delay(100);
-        }
-        using (var browser = new HttpClient())
-            Assert.True((await browser.GetAsync(await File.ReadAllTextAsync(BrowserFile))).IsSuccessStatusCode);
+        Assert.True((await user.GetAsync(await browser.NextUrlAsync(login))).IsSuccessStatusCode);
         var result = await login;
 
         Assert.Equal(ClientAuthState.SignedIn, result.State);
@@ -133,6 +124,38 @@ public class WebSessionSignInTests
         var next = new ClientAuthService(HttpsClient(broker, handler));
         Assert.True(await next.TryRestoreSessionAsync());
         Assert.Equal(ClientAuthState.SignedIn, next.State);
+
+        // Sign-out ends the sign-in at the provider, then the service session and its cookie.
+        var ticket = handler.CookieContainer.GetCookies(http.BaseAddress!)["DorvoZa"]!.Value;
+        var logout = next.LogoutAsync();
+        Assert.True((await user.GetAsync(await browser.NextUrlAsync(logout))).IsSuccessStatusCode);
+        await logout;
+        Assert.Equal(ClientAuthState.SignedOut, next.State);
+        Assert.Null(handler.CookieContainer.GetCookies(http.BaseAddress!)["DorvoZa"]);
+        Assert.False(await AuthenticatedAsync(broker, "/auth/status", ticket));
+        Assert.False(await AuthenticatedAsync(broker, "/auth/restore", ticket));
+    }
+
+    [Fact]
+    public async Task Profile_sync_provisions_the_bearer_user_in_the_cloud_under_its_subject()
+    {
+        // The /auth routes and the bearer scheme as Program.9 joins them, in this process, so the cloud
+        // stand-in they call can be read back.
+        var builder = WebApplication.CreateBuilder();
+        builder.WebHost.UseUrls($"http://127.0.0.1:{Paths.FreePort()}");
+        AuthEndpoints.AddAuthEndpoints(builder.Services);
+        builder.Services.AddAuthentication().AddJwtBearer(o => (o.Authority, o.Audience, o.RequireHttpsMetadata, o.MapInboundClaims) = (_provider.Authority, "dorvoza-identity", false, false));
+        await using var app = builder.Build();
+        AuthEndpoints.Map(app);
+        await app.StartAsync();
+        using var http = new HttpClient { BaseAddress = new Uri(app.Urls.Single()) };
+        http.DefaultRequestHeaders.Authorization = new("Bearer", (await ProviderTokensAsync()).Access);
+
+        var sync = await http.PostAsJsonAsync("/auth/sync-user", new { sub = "someone-else", email = "ann@example.test", displayName = "Ann" });
+
+        Assert.Equal(HttpStatusCode.OK, sync.StatusCode);
+        Assert.Equal("ann@example.test", CloudClient.FindUser("demo-user")?.Email);
+        Assert.Null(CloudClient.FindUser("someone-else"));
     }
 
     // ---- session rules ----
@@ -178,10 +201,12 @@ public class WebSessionSignInTests
         Assert.Equal(ClientAuthState.NoConnection, offline.State);
         Assert.False(await offline.CheckAuthenticatedAsync());   // no polling once offline
 
-        File.WriteAllText(CachePath, """{"displayName":"Ann","hasData":true,"email":"ann@example.test"}""");
+        // A signed-in reply keeps the identity in auth.json; an offline start shows it from there.
+        using (var service = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 200, new { authenticated = true, displayName = "Ann", email = "ann@example.test" })))
+            Assert.True(await new ClientAuthService(new HttpClient { BaseAddress = new Uri(service.Url) }).TryRestoreSessionAsync());
         var cached = new ClientAuthService(unreachable);
         Assert.True(await cached.TryRestoreSessionAsync());
-        Assert.Equal(ClientAuthState.SignedIn, cached.State);
+        Assert.Equal((ClientAuthState.SignedIn, "Ann", "ann@example.test"), (cached.State, cached.DisplayName, cached.Email));
 
         // A reachable service that knows no session signs the client out and drops the cache.
         await using var broker = await Broker.StartAsync(_provider);

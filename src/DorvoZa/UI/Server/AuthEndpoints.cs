@@ -6,8 +6,8 @@ namespace DorvoZa.UI.Server;
 
 /// <summary>
 /// The local web service's /auth routes over <see cref="IAuthService"/>. A bearer token of the
-/// upstream provider (<see cref="AppConstants.Issuer"/>) is the signed-in user for /auth/login and
-/// /auth/user; after login the session cookie carries the session.
+/// upstream provider (<see cref="AppConstants.Issuer"/>) is the signed-in user for /auth/login,
+/// /auth/sync-user and /auth/user; after login the session cookie carries the session.
 /// </summary>
 public static class AuthEndpoints
 {
@@ -39,6 +39,8 @@ public static class AuthEndpoints
             }
         });
         auth.MapPost("/restore", (HttpContext context, IAuthService service, RestoreRequest request) => service.RestoreSessionAsync(context, request));
+        auth.MapPost("/logout", (HttpContext context, IAuthService service) => service.LogoutAsync(context));
+        auth.MapPost("/sync-user", (HttpContext context, IAuthService service, SyncUserRequest request) => service.SyncUserProfileAsync(context, request));
         auth.MapGet("/user", async (HttpContext context, IAuthService service) => Results.Json(await service.GetCurrentUserInfoAsync(context), UserInfoJson));
     }
 }

@@ -157,7 +157,9 @@ public partial class AuthService(HttpClient httpClient)
         catch (HttpRequestException)
         {
             // When the service is unreachable, a cached identity is treated as signed in (offline
-            // use). Without one the state is NoConnection.
+            // use) and its name and email are shown. Without one the state is NoConnection.
+            if (_hasCachedIdentity)
+                (DisplayName, Email) = (_cachedDisplayName, _cachedEmail);
             SetAuthState(_hasCachedIdentity ? AuthState.SignedIn : AuthState.NoConnection);
             return _hasCachedIdentity;
         }
@@ -339,7 +341,7 @@ public partial class AuthService(HttpClient httpClient)
     private void UpdateCacheIdentity(AuthStateResponse? raw)
     {
         // A null or unauthenticated response clears the cached identity and deletes the cache
-        // file. Otherwise only the public name and email are updated.
+        // file. Otherwise the public name and email are updated and written to the cache file.
         var none = raw is not { Authenticated: true };
         if (none)
         {
@@ -352,6 +354,7 @@ public partial class AuthService(HttpClient httpClient)
 
         DisplayName = raw?.DisplayName;
         Email = raw?.Email;
+        File.WriteAllText(CachePath, JsonSerializer.Serialize(new AuthStateCache { DisplayName = DisplayName, HasData = true, Email = Email }, CacheJsonOptions));
     }
 
     /// <summary>

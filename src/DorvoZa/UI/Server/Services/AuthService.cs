@@ -94,11 +94,19 @@ public partial class AuthService : IAuthService
         return new AuthState(true, name, email);
     }
 
+    public Task LogoutAsync(HttpContext context)
+    {
+        if (TryGetSessionTicket(context, out var ticket, out _))
+            CleanupSession(ticket);
+        context.Response.Cookies.Delete(AppConstants.CookieName);
+        return Task.CompletedTask;
+    }
+
     /// <summary>
     /// Best-effort user provisioning: creates or updates the user in Cloud
     /// and upserts profile data.
     /// </summary>
-    private async Task SyncUserProfileAsync(HttpContext context, SyncUserRequest sync)
+    public async Task SyncUserProfileAsync(HttpContext context, SyncUserRequest sync)
     {
         if (context.User.Identity?.IsAuthenticated != true )
             return;

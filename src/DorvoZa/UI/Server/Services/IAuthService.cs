@@ -24,6 +24,16 @@ public interface IAuthService
     Task<AuthState> RestoreSessionAsync(HttpContext context, RestoreRequest request);
 
     /// <summary>
+    /// Ends the session of the DorvoZa cookie and deletes the cookie.
+    /// </summary>
+    Task LogoutAsync(HttpContext context);
+
+    /// <summary>
+    /// Creates or updates the signed-in user and profile in Cloud.
+    /// </summary>
+    Task SyncUserProfileAsync(HttpContext context, SyncUserRequest sync);
+
+    /// <summary>
     /// The implementation never returns null, but the contract allows it.
     /// </summary>
     Task<AuthUserInfo?> GetCurrentUserInfoAsync(HttpContext context);
