@@ -44,21 +44,25 @@ public sealed class LogbookClientTests : IDisposable
     // ─── Loopback login (LoopbackIdentityService, ProcessBrowser, OidcLoopbackHandler, ConfigurationService) ───
 
     [Fact]
-    public async Task Login_runs_the_loopback_code_exchange_and_then_stops_at_its_hashed_nonce_check()
+    public async Task Login_sends_the_hashed_nonce_and_signs_in_only_when_the_token_echoes_it()
     {
         var config = new AppConfiguration { AuthorityUrl = _provider.Authority, ClientId = "logbook-admin", AdminEmail = "admin@example.org" };
 
-        var login = Loopback(config).LoginAsync(CancellationToken.None);
-        var start = await _browser.NextUrlAsync(login);
-        Assert.Equal("admin@example.org", QueryHelpers.ParseQuery(new Uri(start).Query)["login_hint"]);
-        Assert.Contains("Authentication Successful", await User.GetStringAsync(start));
+        for (var i = 0; i < 2; i++)   // twice in a row: the process keeps one nonce
+        {
+            var login = Loopback(config).LoginAsync(CancellationToken.None);
+            var start = await _browser.NextUrlAsync(login);
+            Assert.Equal("admin@example.org", QueryHelpers.ParseQuery(new Uri(start).Query)["login_hint"]);
+            Assert.Contains("Authentication Successful", await User.GetStringAsync(start));
+            var session = await login;
+            Assert.Equal("demo-user", session.Profile.GetProperty("sub").GetString());
+            Assert.Equal(session.AccessToken, (await ConfigurationService.LoadConfigurationAsync()).AccessToken);
+        }
 
-        // OidcClient has already checked the nonce it sent and drops the nonce claim from User, so the extra
-        // comparison with SHA-256(NonceBuilder.GetNonce()) cannot hold (see the W17 notes).
-        var ex = await Assert.ThrowsAsync<Exception>(() => login);
-        Assert.Equal("Security Fault: Invalid Nonce", ex.Message);
-        Assert.Null(config.AccessToken);
-        Assert.False(File.Exists(ConfigFile));
+        var refused = Loopback(config).LoginAsync(CancellationToken.None);
+        var url = await _browser.NextUrlAsync(refused);
+        await User.GetStringAsync(url.Replace(QueryHelpers.ParseQuery(new Uri(url).Query)["nonce"]!, "another-nonce"));
+        Assert.Equal("Security Fault: Invalid Nonce", (await Assert.ThrowsAsync<Exception>(() => refused)).Message);
     }
 
     [Fact]

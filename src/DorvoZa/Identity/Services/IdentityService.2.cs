@@ -43,20 +43,23 @@ public class LoopbackIdentityService
             LoggerFactory = new NullLoggerFactory()
         };
 
-        var client = new OidcClient(options);
-        var result = await client.LoginAsync(new LoginRequest 
-        { 
-            BrowserDisplayMode = DisplayMode.Hidden 
-        }, cancellationToken);
-
-        if (result.IsError)
-            throw new Exception($"Login failed: {result.ErrorDescription}");
+        options.FilteredClaims.Remove(JwtClaimTypes.Nonce); // the nonce check below reads it from User
 
         // Validate Nonce: 1. Get raw nonce | 2. SHA-256 | 3. Base64Url
         var nonceStr = NonceBuilder.GetNonce();
         var sha256Bytes = System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(nonceStr));
         var expectedHash = System.Buffers.Text.Base64Url.EncodeToString(sha256Bytes);
-        
+
+        var client = new OidcClient(options);
+        var result = await client.LoginAsync(new LoginRequest 
+        { 
+            BrowserDisplayMode = DisplayMode.Hidden,
+            FrontChannelExtraParameters = new Duende.IdentityModel.Client.Parameters { { "nonce", expectedHash } }
+        }, cancellationToken);
+
+        if (result.IsError)
+            throw new Exception($"Login failed: {result.ErrorDescription}");
+
         var identityNonce = result.User.FindFirst("nonce")?.Value;
         if (identityNonce != expectedHash)
             throw new Exception($"Security Fault: Invalid Nonce");
