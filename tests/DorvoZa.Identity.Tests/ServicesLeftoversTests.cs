@@ -117,56 +117,24 @@ public class ServicesLeftoversTests
     // ---- GitHubService.IsLabGoldTierAsync ----
 
     [Fact]
-    public async Task LabGoldTier_asks_the_profile_api_with_the_device_headers_and_refuses_a_registered_plan()
+    public async Task LabGoldTier_asks_the_fixed_profile_api_through_the_configured_proxy_and_refuses_what_it_cannot_reach()
     {
-        using var api = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 200, new { userPlan = "Registered" }));
-        AppSettings.Instance.ApiBaseUrl = api.Url;
-        AppSettings.Instance.GitHubDuendeAuthority = "https://github-authority.test";
-        try
-        {
-            Assert.False(await new GitHubService().IsLabGoldTierAsync());
-        }
-        finally { AppSettings.Instance.GitHubDuendeAuthority = null; }
-
-        var (path, headers, _) = Assert.Single(api.Requests);
-        Assert.Equal("/api/user/profile", path);
-        Assert.Equal("DorvoZa/2.4.6", headers["User-Agent"]);
-        Assert.Equal(DeviceHash.Generate(), headers["X-SYSAFEN-Device-Id"]);
-        Assert.Equal("2.4.6", headers["X-SYSAFEN-App-Version"]);
-        Assert.Equal("https://github-authority.test", headers["X-SYSAFEN-GitHub-Authority"]);
-    }
-
-    [Fact]
-    public async Task LabGoldTier_is_refused_when_the_profile_api_fails_or_is_unreachable()
-    {
-        using var api = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 500));
-        AppSettings.Instance.ApiBaseUrl = api.Url;
-        Assert.False(await new GitHubService().IsLabGoldTierAsync());
-
-        AppSettings.Instance.ApiBaseUrl = $"http://127.0.0.1:{Paths.FreePort()}";
-        Assert.False(await new GitHubService().IsLabGoldTierAsync());
-    }
-
-    [Fact]
-    public async Task GitHubService_sends_through_the_configured_proxy_and_drops_it_when_cleared()
-    {
-        using var proxy = new RawHttpServer((_, _) => (200, "{\"userPlan\":\"Registered\"}"));
-        using var api = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 200, new { userPlan = "Registered" }));
+        using var proxy = new RawHttpServer((_, _) => (200, "{\"userPlan\":\"Researcher\"}"));
         var service = new GitHubService();
-        AppSettings.Instance.ApiBaseUrl = "http://profile-api.test";
         AppSettings.Instance.ProxyUrl = $"http://127.0.0.1:{proxy.Port}";
         try
         {
-            Assert.NotNull(await service.GetUserProfileAsync());
-            Assert.Equal("GET http://profile-api.test/api/user/profile HTTP/1.1", Assert.Single(proxy.Requests).RequestLine);
+            // The proxy can only tunnel to the HTTPS profile API, not answer for it.
+            Assert.False(await service.IsLabGoldTierAsync());
+            var (connect, headers, _) = Assert.Single(proxy.Requests);
+            Assert.Equal(("CONNECT api.dorvoza.com:443 HTTP/1.1", "DorvoZa/2.4.6"), (connect, headers["User-Agent"]));
+
+            // Same instance: a changed proxy setting builds a new client; an unreachable API answers false.
+            AppSettings.Instance.ProxyUrl = $"http://127.0.0.1:{Paths.FreePort()}";
+            Assert.False(await service.IsLabGoldTierAsync());
+            Assert.Single(proxy.Requests);
         }
         finally { AppSettings.Instance.ProxyUrl = null; }
-
-        // Same instance: a changed proxy setting builds a new client that goes direct.
-        AppSettings.Instance.ApiBaseUrl = api.Url;
-        Assert.Equal(DorvoZa.Core.Models.PlanTier.Registered, (await service.GetUserProfileAsync())!.UserPlan);
-        Assert.Single(api.Requests);
-        Assert.Single(proxy.Requests);
     }
 
     // ---- CredentialStore / KeychainService (DPAPI is Windows-only, the keychain macOS-only) ----

@@ -15,7 +15,7 @@ namespace DorvoZa.Common
         public bool IsVerifiedSteward { get; set; }
 
         /// <summary>The API that answers the signed-in user's profile (GitHubService.GetUserProfileAsync).</summary>
-        public string ApiBaseUrl { get; set; } = "https://api.dorvoza.com";
+        public string ApiBaseUrl { get; } = "https://api.dorvoza.com";
 
         public static string ProBadgePath { get; set; } = Path.Combine(DorvoZa.Identity.AppPaths.ConfigDir, "pro.badge");
         public static string GoldBadgePath { get; set; } = Path.Combine(DorvoZa.Identity.AppPaths.ConfigDir, "gold.badge");
