@@ -219,35 +219,37 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     // ---- Gardedor machine client ----
 
     [Fact]
-    public async Task Gardedor_authorization_caches_the_signed_in_user()
+    public async Task Gardedor_authorization_signs_in_at_the_provider_and_its_server_answers_for_the_cached_user()
     {
         using var browser = new SystemBrowserOnPath();
-        await using var local = new LocalProvider();
+        await using var server = new LocalProvider();
+        IdentitySettings.Server = server.Authority;
         File.Delete(CachePath);
-        var service = new GardedorIdentity(GardedorSettings(local));
+        var service = new GardedorIdentity(GardedorSettings(provider.Authority));
 
         var login = service.Authorization();
         await PlayGardedorLoginPageAsync(await browser.NextUrlAsync(login));
         Assert.True(await login);
 
         var cache = LocalCache.Load()!;
-        Assert.Equal(local.LastAccessToken, cache.AccessToken);
-        Assert.Equal("Ann Example", cache.UserName);
-        Assert.Contains("code id_token", local.ResponseTypes.Single());   // sent beside OidcClient's own response_type=code
+        Assert.Equal(("demo-user", "demo-user"), (cache.UserName, new JsonWebToken(cache.AccessToken).Subject));
+        server.Accept(cache.AccessToken);   // the Gardedor server knows the provider's tokens
+        var info = await GardedorIdentity.UserInfo();
+        Assert.Equal(("ann-sub", "+100", "ann"), (info.Sub, info.PhoneNumber, info.PreferredUsername));
+        Assert.True(await service.Validate());
     }
 
     [Fact]
     public async Task Gardedor_implementation_copy_signs_in_the_same_way()
     {
         using var browser = new SystemBrowserOnPath();
-        await using var local = new LocalProvider();
         File.Delete(CachePath);
-        var service = new GardedorImplementation(GardedorSettings(local));
+        var service = new GardedorImplementation(GardedorSettings(provider.Authority));
 
         var login = service.Authorization();
         await PlayGardedorLoginPageAsync(await browser.NextUrlAsync(login));
         Assert.True(await login);
-        Assert.Equal(local.LastAccessToken, LocalCache.Load()!.AccessToken);
+        Assert.Equal("demo-user", LocalCache.Load()!.UserName);
     }
 
     [Fact]
@@ -256,37 +258,32 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
         using var browser = new SystemBrowserOnPath();
         await using var local = new LocalProvider { RefuseLogin = true };
         File.Delete(CachePath);
-        var login = new GardedorIdentity(GardedorSettings(local)).Authorization();
+        var login = new GardedorIdentity(GardedorSettings(local.Authority)).Authorization();
         await PlayGardedorLoginPageAsync(await browser.NextUrlAsync(login));
         Assert.False(await login);
         Assert.Null(LocalCache.Load());
     }
 
     [Fact]
-    public async Task Gardedor_userinfo_and_validate_use_the_cached_access_token()
+    public async Task Gardedor_userinfo_and_validate_refuse_without_a_cached_token_the_server_knows()
     {
         await using var local = new LocalProvider();
         IdentitySettings.Server = local.Authority;
         File.Delete(CachePath);
         Assert.Null(await GardedorIdentity.UserInfo());
-        Assert.False(await new GardedorIdentity(GardedorSettings(local)).Validate());
-
-        new LocalCache { AccessToken = local.Issue() }.Save();
-        var info = await GardedorIdentity.UserInfo();
-        Assert.Equal(("ann-sub", "+100", "ann"), (info.Sub, info.PhoneNumber, info.PreferredUsername));
-        Assert.True(await new GardedorIdentity(GardedorSettings(local)).Validate());
+        Assert.False(await new GardedorIdentity(GardedorSettings(local.Authority)).Validate());
 
         new LocalCache { AccessToken = "revoked" }.Save();
         Assert.Null(await GardedorIdentity.UserInfo());
-        Assert.False(await new GardedorIdentity(GardedorSettings(local)).Validate());
+        Assert.False(await new GardedorIdentity(GardedorSettings(local.Authority)).Validate());
         File.Delete(CachePath);
     }
 
     static string CachePath => Path.Combine(AppContext.BaseDirectory, "identity.cache.json");
 
-    static IdentitySettings GardedorSettings(LocalProvider local) => new()
+    static IdentitySettings GardedorSettings(string authority) => new()
     {
-        OIDC = new() { Authority = local.Authority, ClientId = "machine", Scopes = ["openid", "profile"], Redirect = $"{local.Authority}/machine-callback" },
+        OIDC = new() { Authority = authority, ClientId = "machine", Scopes = ["openid", "profile"], Redirect = $"{authority}/machine-callback" },
     };
 
     /// <summary>
@@ -539,7 +536,6 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
         public string? LastAccessToken { get; private set; }
         public ConcurrentQueue<string> Grants { get; } = new();
         public ConcurrentQueue<string> Paths { get; } = new();
-        public ConcurrentQueue<string> ResponseTypes { get; } = new();
 
         public LocalProvider()
         {
@@ -557,6 +553,8 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
                 }
             });
         }
+
+        public void Accept(string token) => _accessTokens[token] = true;
 
         public string Issue()
         {
@@ -589,7 +587,6 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
                     break;
                 case "/authorize":
                     var q = r.QueryString;
-                    ResponseTypes.Enqueue(q["response_type"]!);
                     var reply = RefuseLogin ? "error=access_denied" : $"code={Add(q["nonce"])}";
                     ctx.Response.Redirect($"{q["redirect_uri"]}?{reply}&state={Uri.EscapeDataString(q["state"] ?? "")}");
                     break;

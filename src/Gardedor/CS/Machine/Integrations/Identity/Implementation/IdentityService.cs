@@ -60,10 +60,6 @@ public class IdentityService
             {
                 BrowserDisplayMode = DisplayMode.Hidden,
                 BrowserTimeout = 500,
-                FrontChannelExtraParameters = new Parameters
-                {
-                    {OidcConstants.AuthorizeRequest.ResponseType, OidcConstants.ResponseTypes.CodeIdToken}
-                }
             });
         }
         catch (TimeoutException e)
