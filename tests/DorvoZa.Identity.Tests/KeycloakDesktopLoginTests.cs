@@ -34,7 +34,6 @@ public sealed class KeycloakDesktopLoginTests : IDisposable
         Globals.Redirect_uri = $"http://127.0.0.1:{Paths.FreePort()}/callback";
         Globals.Scopes = "openid profile offline_access";
         Globals.gRoaming = Directory.CreateTempSubdirectory("dorvoza-w08-roaming-").FullName;
-        Directory.CreateDirectory(Path.Combine(Globals.gRoaming, SYSAFEN.SYSAFEN.IDENTITY));
         Globals.Access_Token = Globals.Refresh_Token = Globals.SocketTokenJwt = Globals.AutomationStatus = null;
     }
 

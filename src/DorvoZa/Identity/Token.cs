@@ -23,6 +23,7 @@ namespace DorvoZa.Identity
                     expires_at = new DateTimeOffset(this.expiresAt).ToUnixTimeSeconds(),
                 });
                 var path = Path.Combine(Globals.gRoaming, SYSAFEN.SYSAFEN.IDENTITY, TOKEN_CACHE);
+                Directory.CreateDirectory(Path.GetDirectoryName(path)!);
                 File.WriteAllText(path, json);
             }
             catch (Exception ex)
