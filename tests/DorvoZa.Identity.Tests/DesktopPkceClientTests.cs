@@ -4,7 +4,7 @@ namespace DorvoZa.Identity.Tests;
 
 /// <summary>C02: the desktop PKCE client's pieces (src/DorvoZa/Identity).</summary>
 [Collection("broker")]
-public class DesktopPkceClientTests
+public class DesktopPkceClientTests(ProviderFixture provider)
 {
     [Fact]
     public void Token_store_ends_in_the_vm_exception_because_its_key_is_a_hidden_vm_string()
@@ -47,6 +47,18 @@ public class DesktopPkceClientTests
 
         Assert.Equal(nameof(IdentityError.Cancelled), result.Error);
         Assert.Equal("The login process was cancelled by you.", result.ErrorMessage);
+    }
+
+    [Fact]
+    public async Task Authentication_login_takes_the_callback_then_stops_on_the_request_no_caller_sets()
+    {
+        using var browser = new SystemBrowserOnPath();
+        var login = new Authentication(provider.Authority, "desk", NullLogger.Instance).LoginAsync();
+
+        var page = await new HttpClient().GetAsync(await browser.NextUrlAsync(login));   // redirected to localhost:7890/callback
+
+        Assert.True(page.IsSuccessStatusCode);
+        await Assert.ThrowsAsync<NullReferenceException>(() => login.WaitAsync(TimeSpan.FromSeconds(20)));   // SystemBrowser.Req
     }
 
     [Fact]
