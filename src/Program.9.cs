@@ -1,14 +1,59 @@
+using DorvoZa.Database;
+using DorvoZa.Db;
+using DorvoZa.Identity.AppAutoUpdater;
 using DorvoZa.Identity.Auth;
+using DorvoZa.Identity.Components;
+using DorvoZa.Identity.Configuration;
+using DorvoZa.Identity.Core;
+using DorvoZa.Identity.Data;
 using DorvoZa.Identity.Data.Db;
+using DorvoZa.Identity.Database;
+using DorvoZa.Identity.DesktopApp;
+using DorvoZa.Identity.Download.Google;
+using DorvoZa.Identity.Endpoints;
+using DorvoZa.Identity.Extensions;
+using DorvoZa.Identity.Features.Administration.Application;
 using DorvoZa.Identity.Logging;
+using DorvoZa.Identity.Options;
 using DorvoZa.Identity.Os;
 using DorvoZa.Identity.Protocol;
+using DorvoZa.Identity.Providers;
+using DorvoZa.Identity.Redirects;
+using DorvoZa.Identity.Saml;
 using DorvoZa.Identity.Security;
+using DorvoZa.Identity.Services;
+using DorvoZa.Identity.Settings;
+using DorvoZa.Identity.Stores;
+using DorvoZa.Identity.TimeClock;
 using DorvoZa.Identity.Tls;
 using DorvoZa.Identity.Ui;
+using DorvoZa.Infrastructure.Data;
+using DorvoZa.Settings;
+using DorvoZa.UI.Server;
+using DorvoZaWeb.Data;
+using DorvoZaWeb.Models;
+using DorvoZaWeb.Services;
 using Duende.IdentityModel.OidcClient;
+using Identity;
+using Identity.Authentication;
+using Identity.Connector.Entitlements.Api;
+using Identity.Connector.Entitlements.Application;
+using Identity.Interfaces;
+using Identity.Stores;
 using Microsoft.AspNetCore.Server.Kestrel.Core;
 using Microsoft.EntityFrameworkCore;
+using SSOServer.Data;
+using SSOServer.Data.DAL;
+using SSOServer.Data.Options;
+using SSOServer.Services;
+using SSOServer.Services.Implementation;
+using SyriRix.Api.Services;
+using App = DorvoZa.Identity.App;
+using DeviceFlowStore = DorvoZa.Identity.DeviceFlowStore;
+using EntitlementsDbContext = Identity.Connector.Data.IdentityDbContext;
+using IdentityAuthService = DorvoZa.Identity.IdentityAuthService;
+using IdentityDbContext = DorvoZa.Identity.IdentityDbContext;
+using LoginRequest = Duende.IdentityModel.OidcClient.LoginRequest;
 
 public partial class Program
 {
@@ -47,8 +92,9 @@ public partial class Program
 
         builder.Services.AddSingleton<UiSettings>(settings);
 
-        builder.Services.AddSingleton<SyriRix.Api.Services.TempAuthTicketService>();
-        DorvoZa.UI.Server.AuthEndpoints.AddAuthEndpoints(builder.Services);
+        // Desktop app's web-service session (/auth)
+        builder.Services.AddSingleton<TempAuthTicketService>();
+        AuthEndpoints.AddAuthEndpoints(builder.Services);
 
         // Localization
         builder.Services.AddSingleton<Localizer>();
@@ -59,47 +105,129 @@ public partial class Program
         builder.Services.AddSingleton<SingleInstanceOrchestrator>(sp =>
             new SingleInstanceOrchestrator(sp.GetRequiredService<IdentityInstance>(), httpsPort));
 
+        // Controllers and outgoing HTTP clients
         builder.Services.AddControllersWithViews();
         builder.Services.AddHttpClient();
-        builder.Services.AddAuthentication().AddJwtBearer(o => (o.Authority, o.Audience, o.RequireHttpsMetadata, o.MapInboundClaims, o.SaveToken) = (config.Authority, config.ClientId, false, false, true));
-        builder.Services.AddScoped<DorvoZa.Identity.Services.IKeyVaultService, DorvoZa.Identity.Services.KeyVaultService>();
-        DorvoZa.Settings.DbSettings.ConnectionString = builder.Configuration.GetConnectionString("Ems");
-        builder.Services.AddSingleton<DorvoZa.Db.IDbContextConnection, DorvoZa.Database.DbContextConnection>().AddScoped<DorvoZa.Identity.TimeClock.ITimeClockManager, DorvoZa.Identity.TimeClock.TimeClockManager>();
-        var (userDatabase, membership) = (builder.Configuration.GetValue<bool>("UserDatabase:Enabled"), builder.Configuration.GetValue<bool>("Membership:Enabled"));
-        if (userDatabase) DorvoZa.Infrastructure.Data.UserDatabase.AddUserDatabase(builder.Services, builder.Configuration.GetConnectionString("UserDatabase")!);
-        if (membership) DorvoZa.Identity.Data.MembershipServer.AddMembershipServer(builder.Services, builder.Configuration);
-        builder.Services.AddSingleton<DorvoZa.Identity.DeviceFlowStore>();
-        builder.Services.AddDbContext<DorvoZaWeb.Data.StoreDbContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("Store"))).AddDbContext<DorvoZaWeb.Data.UserDbContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("StoreUsers")))
-            .AddScoped<DorvoZaWeb.Services.StoreService>().Configure<DorvoZaWeb.Models.SetupOptions>(builder.Configuration.GetSection("Setup"));
+
+        // Bearer tokens of the upstream provider
+        builder.Services.AddAuthentication().AddJwtBearer(o =>
+        {
+            o.Authority = config.Authority;
+            o.Audience = config.ClientId;
+            o.RequireHttpsMetadata = false;
+            o.MapInboundClaims = false;
+            o.SaveToken = true;
+            o.TokenValidationParameters.NameClaimType = "sub";
+            o.TokenValidationParameters.RoleClaimType = "role";
+        });
+
+        // KoiMaster keys in Vault
+        builder.Services.AddScoped<IKeyVaultService, KeyVaultService>();
+
+        // EMS time clock on MariaDB
+        DbSettings.ConnectionString = builder.Configuration.GetConnectionString("Ems");
+        builder.Services.AddSingleton<IDbContextConnection, DbContextConnection>();
+        builder.Services.AddScoped<ITimeClockManager, TimeClockManager>();
+
+        // Server parts behind a setting
+        var userDatabase = builder.Configuration.GetValue<bool>("UserDatabase:Enabled");
+        var membership = builder.Configuration.GetValue<bool>("Membership:Enabled");
+        if (userDatabase)
+            UserDatabase.AddUserDatabase(builder.Services, builder.Configuration.GetConnectionString("UserDatabase")!);
+        if (membership)
+            MembershipServer.AddMembershipServer(builder.Services, builder.Configuration);
+
+        // Device-code store
+        builder.Services.AddSingleton<DeviceFlowStore>();
+
+        // Store API
+        builder.Services.AddDbContext<StoreDbContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("Store")));
+        builder.Services.AddDbContext<UserDbContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("StoreUsers")));
+        builder.Services.AddScoped<StoreService>();
+        builder.Services.Configure<SetupOptions>(builder.Configuration.GetSection("Setup"));
+
+        // Desktop management API (/api/auth)
         var centralIdentityUrl = builder.Configuration["CentralIdentityUrl"]!;
-        builder.Services.AddCors(o => o.AddDefaultPolicy(p => p.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod())).AddSingleton<DorvoZa.Identity.Core.IJwtClaimRequirementService, DorvoZa.Identity.Core.JwtClaimRequirementService>()
-            .AddSingleton<DorvoZa.Identity.DesktopApp.IDesktopAuthService>(sp => new DorvoZa.Identity.DesktopApp.DesktopAuthService(sp.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl));
-        builder.Services.Configure<DorvoZa.Identity.Configuration.TenantSettings>(builder.Configuration.GetSection("Tenant")).Configure<DorvoZa.Identity.Redirects.RedirectSettings>(builder.Configuration.GetSection("Redirects"))
-            .AddSingleton<DorvoZa.Identity.Stores.SamlServiceProviderStore>().AddSingleton<DorvoZa.Identity.Stores.ISamlServiceProviderStore>(sp => sp.GetRequiredService<DorvoZa.Identity.Stores.SamlServiceProviderStore>())
-            .AddSingleton<DorvoZa.Identity.Saml.IServiceProviderMetadataResolver>(sp => sp.GetRequiredService<DorvoZa.Identity.Stores.SamlServiceProviderStore>())
-            .AddSingleton<DorvoZa.Identity.Redirects.RedirectService>().AddSingleton<DorvoZa.Identity.Redirects.IRedirectService>(sp => sp.GetRequiredService<DorvoZa.Identity.Redirects.RedirectService>())
-            .AddSingleton<DorvoZa.Identity.Services.SamlCertificateProvider>().AddDistributedMemoryCache().AddSession().AddRazorComponents().AddInteractiveServerComponents();
-        builder.Services.AddCascadingAuthenticationState().AddAuthorization(o => { o.AddPolicy(DorvoZa.Identity.Features.Administration.Application.AdministrationPolicyNames.MainTainerOnly, p => p.RequireRole(DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Oversight)); o.AddPolicy(DorvoZa.Identity.Features.Administration.Application.AdministrationPolicyNames.PartnerOrOversight, p => p.RequireRole(DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Partner, DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Oversight)); o.AddPolicy(DorvoZa.Identity.Features.Administration.Application.AdministrationPolicyNames.AdministratorOrOversight, p => p.RequireRole(DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Administrator, DorvoZa.Identity.Features.Administration.Application.AdministrationRoles.Oversight)); })
-            .AddHttpClient("Administration", c => c.BaseAddress = new Uri(builder.Configuration["Administration:ApiBaseUrl"]!)).Services.AddScoped(sp => sp.GetRequiredService<IHttpClientFactory>().CreateClient("Administration"));
-        DorvoZa.Identity.Extensions.ConfigurationExtension.ConfigureLocalizationOptions(builder).Services.Configure<DorvoZa.Identity.Options.AppSettings>(builder.Configuration.GetSection("AppSettings")).Configure<DorvoZa.Identity.Options.TwilioOptions>(builder.Configuration.GetSection("Twilio")).AddSingleton<DorvoZa.Identity.AppAutoUpdater.AutoUpdateService>()
-            .AddSingleton<DorvoZa.Identity.Providers.IEmailProvider, DorvoZa.Identity.Providers.LoggingEmailProvider>().AddSingleton<DorvoZa.Identity.Providers.ISmsProvider, DorvoZa.Identity.Providers.TwilioSmsProvider>().AddSingleton<DorvoZa.Identity.Providers.IExternalLoginProvider, DorvoZa.Identity.Providers.NativeTokenValidationProviders>();
-        builder.Services.AddHttpContextAccessor().AddDbContext<Identity.MwlDBContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("Mwl"))).AddDbContext<Identity.Connector.Data.IdentityDbContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("Entitlements")))
-            .AddScoped<Identity.Interfaces.IAccountStore, Identity.Stores.AccountStore>().AddScoped<Identity.Interfaces.IClientStore, Identity.Stores.ClientStore>().AddScoped<Identity.Interfaces.ITokenService, Identity.Stores.TokenService>().AddSingleton<Identity.Interfaces.ITokenClaimsService, Identity.Stores.TokenClaimsService>()
-            .AddScoped<Identity.Connector.Entitlements.Application.EntitlementService>().AddScoped<DorvoZa.Identity.Components.Requests>().AddScoped<DorvoZa.Identity.Components.Toast>()
-            .Configure<SSOServer.Data.Options.AuthenticationOptions>(builder.Configuration.GetSection("SSOServer:Authentication")).Configure<SSOServer.Data.OIDC>(builder.Configuration.GetSection("SSOServer:OIDC")).AddSingleton<SSOServer.Data.DAL.ApplicationStore>()
-            .AddSingleton<SSOServer.Services.IJWTService, SSOServer.Services.Implementation.JWTService>().AddSingleton<SSOServer.Services.IOIDCService, SSOServer.Services.Implementation.OIDCService>().AddSingleton<SSOServer.Services.ISessionService, SSOServer.Services.SessionService>();
-        DorvoZa.Identity.Settings.GameAddonServer.AddGameAddonServer(builder.Services, builder.Configuration);
+        builder.Services.AddCors(o => o.AddDefaultPolicy(p => p.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod()));
+        builder.Services.AddSingleton<IJwtClaimRequirementService, JwtClaimRequirementService>();
+        builder.Services.AddSingleton<IDesktopAuthService>(sp =>
+            new DesktopAuthService(sp.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl));
+
+        // SAML identity provider and redirect clients
+        builder.Services.Configure<TenantSettings>(builder.Configuration.GetSection("Tenant"));
+        builder.Services.Configure<RedirectSettings>(builder.Configuration.GetSection("Redirects"));
+        builder.Services.AddSingleton<SamlServiceProviderStore>();
+        builder.Services.AddSingleton<ISamlServiceProviderStore>(sp => sp.GetRequiredService<SamlServiceProviderStore>());
+        builder.Services.AddSingleton<IServiceProviderMetadataResolver>(sp => sp.GetRequiredService<SamlServiceProviderStore>());
+        builder.Services.AddSingleton<RedirectService>();
+        builder.Services.AddSingleton<IRedirectService>(sp => sp.GetRequiredService<RedirectService>());
+        builder.Services.AddSingleton<SamlCertificateProvider>();
+        builder.Services.AddDistributedMemoryCache();
+        builder.Services.AddSession();
+
+        // Razor components, administration policies and API
+        builder.Services.AddRazorComponents().AddInteractiveServerComponents();
+        builder.Services.AddCascadingAuthenticationState();
+        builder.Services.AddAuthorization(o =>
+        {
+            o.AddPolicy(AdministrationPolicyNames.MainTainerOnly, p =>
+                p.RequireRole(AdministrationRoles.Oversight));
+            o.AddPolicy(AdministrationPolicyNames.PartnerOrOversight, p =>
+                p.RequireRole(AdministrationRoles.Partner, AdministrationRoles.Oversight));
+            o.AddPolicy(AdministrationPolicyNames.AdministratorOrOversight, p =>
+                p.RequireRole(AdministrationRoles.Administrator, AdministrationRoles.Oversight));
+        });
+        builder.Services.AddHttpClient("Administration", c =>
+            c.BaseAddress = new Uri(builder.Configuration["Administration:ApiBaseUrl"]!));
+        builder.Services.AddScoped(sp => sp.GetRequiredService<IHttpClientFactory>().CreateClient("Administration"));
+
+        // Request localisation; e-mail, SMS and external-login providers
+        ConfigurationExtension.ConfigureLocalizationOptions(builder);
+        builder.Services.Configure<AppSettings>(builder.Configuration.GetSection("AppSettings"));
+        builder.Services.Configure<TwilioOptions>(builder.Configuration.GetSection("Twilio"));
+        builder.Services.AddSingleton<AutoUpdateService>();
+        builder.Services.AddSingleton<IEmailProvider, LoggingEmailProvider>();
+        builder.Services.AddSingleton<ISmsProvider, TwilioSmsProvider>();
+        builder.Services.AddSingleton<IExternalLoginProvider, NativeTokenValidationProviders>();
+
+        // Identity web: password reset, QuickAuth, entitlements
+        builder.Services.AddHttpContextAccessor();
+        builder.Services.AddDbContext<MwlDBContext>(o => o.UseSqlite(builder.Configuration.GetConnectionString("Mwl")));
+        builder.Services.AddDbContext<EntitlementsDbContext>(o =>
+            o.UseSqlite(builder.Configuration.GetConnectionString("Entitlements")));
+        builder.Services.AddScoped<IAccountStore, AccountStore>();
+        builder.Services.AddScoped<IClientStore, ClientStore>();
+        builder.Services.AddScoped<ITokenService, TokenService>();
+        builder.Services.AddSingleton<ITokenClaimsService, TokenClaimsService>();
+        builder.Services.AddScoped<EntitlementService>();
+        builder.Services.AddScoped<Requests>();
+        builder.Services.AddScoped<Toast>();
+
+        // SSOServer
+        builder.Services.Configure<AuthenticationOptions>(builder.Configuration.GetSection("SSOServer:Authentication"));
+        builder.Services.Configure<OIDC>(builder.Configuration.GetSection("SSOServer:OIDC"));
+        builder.Services.AddSingleton<ApplicationStore>();
+        builder.Services.AddSingleton<IJWTService, JWTService>();
+        builder.Services.AddSingleton<IOIDCService, OIDCService>();
+        builder.Services.AddSingleton<ISessionService, SessionService>();
+
+        // Game-addon account server
+        GameAddonServer.AddGameAddonServer(builder.Services, builder.Configuration);
 
         var app = builder.Build();
+
+        // Database schemas of the joined parts
         using (var scope = app.Services.CreateScope())
         {
-            if (userDatabase) scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.IdentityDbContext>().Database.EnsureCreated();
-            if (membership) scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.Data.DorvoZaIdentityDbContext>().Database.EnsureCreated();
-            scope.ServiceProvider.GetRequiredService<Identity.MwlDBContext>().Database.EnsureCreated();
-            scope.ServiceProvider.GetRequiredService<Identity.Connector.Data.IdentityDbContext>().Database.EnsureCreated();
-            scope.ServiceProvider.GetRequiredService<DorvoZa.Identity.Database.GameAddonDbContext>().Database.EnsureCreated();
-            scope.ServiceProvider.GetRequiredService<DorvoZaWeb.Data.StoreDbContext>().Database.EnsureCreated();
-            scope.ServiceProvider.GetRequiredService<DorvoZaWeb.Data.UserDbContext>().Database.EnsureCreated();
+            if (userDatabase)
+                scope.ServiceProvider.GetRequiredService<IdentityDbContext>().Database.EnsureCreated();
+            if (membership)
+                scope.ServiceProvider.GetRequiredService<DorvoZaIdentityDbContext>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<MwlDBContext>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<EntitlementsDbContext>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<GameAddonDbContext>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<StoreDbContext>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<UserDbContext>().Database.EnsureCreated();
         }
 
         // Kick off translations load concurrently with startup
@@ -111,28 +239,37 @@ public partial class Program
 
         app.UseStaticFiles();
         app.UseRequestLocalization();
-        app.UseWhen(ctx => ctx.Request.Path.StartsWithSegments("/api/auth"), b => b.UseCors()
-            .UseMiddleware<DorvoZa.Identity.DesktopApp.MultiUserAuthMiddleware>(app.Services.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl)
-            .UseMiddleware<DorvoZa.Identity.Core.JwtClaimRequirementMiddleware>());
+
+        // Middleware of the joined parts, each on its own path branch
+        app.UseWhen(ctx => ctx.Request.Path.StartsWithSegments("/api/auth"), b => b
+            .UseCors()
+            .UseMiddleware<MultiUserAuthMiddleware>(
+                app.Services.GetRequiredService<IHttpClientFactory>().CreateClient(), centralIdentityUrl)
+            .UseMiddleware<JwtClaimRequirementMiddleware>());
         app.UseWhen(ctx => ctx.Request.Path.StartsWithSegments("/saml"), b => b.UseSession());
-        app.UseWhen(ctx => ctx.Request.Path.StartsWithSegments("/Password") || ctx.Request.Path.StartsWithSegments("/Cp") || ctx.Request.Path.StartsWithSegments("/QuickAuth"), b => b.UseMiddleware<Identity.Authentication.HttpsEnforcementMiddleware>());
+        app.UseWhen(ctx => ctx.Request.Path.StartsWithSegments("/Password")
+                || ctx.Request.Path.StartsWithSegments("/Cp")
+                || ctx.Request.Path.StartsWithSegments("/QuickAuth"),
+            b => b.UseMiddleware<HttpsEnforcementMiddleware>());
 
         await app.Services.GetRequiredService<SingleInstanceOrchestrator>()
             .EnsureClaimOrDelegateAsync(CancellationToken.None);
 
         CallbackServer.Map(app);
         JwksServer.Map(app);
-        DorvoZa.UI.Server.AuthEndpoints.Map(app);
+
+        // Routes of the joined parts
+        AuthEndpoints.Map(app);
         app.MapControllers();
-        DorvoZa.Identity.DesktopApp.DesktopManagementServiceExtensions.MapDesktopManagementEndpoints(app, () => app.Services);
-        app.MapPost("/api/authentication-code-receipt", DorvoZa.Identity.Download.Google.AuthenticationCodeReceiptHandler.ReceiveAsync);
-        app.MapGet("/api/forum/callback", new DorvoZa.Identity.IdentityAuthService().HandleCallback);
-        DorvoZa.Identity.Endpoints.SamlEndpoints.MapSamlEndpoints(app);
+        DesktopManagementServiceExtensions.MapDesktopManagementEndpoints(app, () => app.Services);
+        app.MapPost("/api/authentication-code-receipt", AuthenticationCodeReceiptHandler.ReceiveAsync);
+        app.MapGet("/api/forum/callback", new IdentityAuthService().HandleCallback);
+        SamlEndpoints.MapSamlEndpoints(app);
         app.MapControllerRoute("identity-web", "{controller}/{action}", constraints: new { controller = "Password|Cp|QuickAuth" });
-        Identity.Connector.Entitlements.Api.EntitlementEndpoints.MapEntitlementsEndpoints(app);
+        EntitlementEndpoints.MapEntitlementsEndpoints(app);
         app.UseAntiforgery();
         app.MapStaticAssets();
-        app.MapRazorComponents<DorvoZa.Identity.App>().AddInteractiveServerRenderMode();
+        app.MapRazorComponents<App>().AddInteractiveServerRenderMode();
 
         app.MapGet("/api/status", async ctx =>
         {

@@ -1,6 +1,7 @@
 // Stand-in for the upstream OpenID Connect sign-in service that DorvoZa.Identity's /api/login and
 // /api/refresh talk to (discovery, authorize, token with refresh, keys). It is not the real provider:
-// it signs in one configured user (Stub:User, default "demo-user") without a password page.
+// it signs in one configured user (Stub:User, default "demo-user") without a password page; with the
+// "roles" scope its access token carries the role of Stub:Role (none by default).
 // It still does the protocol work: single-use codes, PKCE, RS256-signed JWTs, refresh-token rotation.
 // Run: dotnet run -- --urls http://127.0.0.1:5055   (binds 127.0.0.1 only; that URL is the default)
 using System.Buffers.Text;
@@ -26,6 +27,7 @@ foreach (var u in urls.Split(';', StringSplitOptions.RemoveEmptyEntries | String
 
 var app = builder.Build();
 var user = app.Configuration["Stub:User"] is { Length: > 0 } configured ? configured : "demo-user";
+var role = app.Configuration["Stub:Role"] is { Length: > 0 } configuredRole ? configuredRole : null;
 const int Lifetime = 3600;
 
 // One RSA-2048 signing key per process; kid = start of its RFC 7638 thumbprint.
@@ -60,7 +62,7 @@ app.MapGet("/.well-known/openid-configuration", (HttpRequest r) =>
         subject_types_supported = new[] { "public" },
         id_token_signing_alg_values_supported = new[] { "RS256" },
         code_challenge_methods_supported = new[] { "S256" },
-        scopes_supported = new[] { "openid", "profile", "offline_access" },
+        scopes_supported = new[] { "openid", "profile", "offline_access", "roles" },
         token_endpoint_auth_methods_supported = new[] { "none" },
     });
 });
@@ -156,10 +158,12 @@ app.MapPost("/token", async (HttpContext ctx) =>
         Issuer = iss, Audience = clientId, IssuedAt = now, NotBefore = now, Expires = now.AddSeconds(Lifetime),
         Claims = claims, SigningCredentials = credentials, TokenType = type,
     });
-    var accessToken = Sign(new()
+    var accessClaims = new Dictionary<string, object>
     {
         ["sub"] = subject, ["client_id"] = clientId, ["scope"] = scope, ["jti"] = NewHandle(),
-    }, "at+jwt");
+    };
+    if (role is not null && scope.Split(' ').Contains("roles")) accessClaims["role"] = role;
+    var accessToken = Sign(accessClaims, "at+jwt");
     var idClaims = new Dictionary<string, object> { ["sub"] = subject, ["name"] = subject };
     if (nonce is not null) idClaims["nonce"] = nonce;
 

@@ -23,10 +23,17 @@ public class BlazorSignOnTests(ProviderFixture provider)
 
         Assert.Equal(HttpStatusCode.Unauthorized, (await broker.Http.GetAsync("/administration/partners")).StatusCode);
 
-        // A provider token carries no Partner or OversightClaim role.
+        // A provider token without the "roles" scope carries no Partner or Oversight role.
         using var signedIn = new HttpRequestMessage(HttpMethod.Get, "/administration/partners");
         signedIn.Headers.Authorization = new AuthenticationHeaderValue("Bearer", await ProviderTokens.GetAsync(provider.Authority, "openid"));
         Assert.Equal(HttpStatusCode.Forbidden, (await broker.Http.SendAsync(signedIn)).StatusCode);
+
+        // With it the token's "role": "Partner" opens the page, which reports the administration API it cannot reach.
+        using var partner = new HttpRequestMessage(HttpMethod.Get, "/administration/partners");
+        partner.Headers.Authorization = new AuthenticationHeaderValue("Bearer", await ProviderTokens.GetAsync(provider.Authority, "openid roles"));
+        var page = await broker.Http.SendAsync(partner);
+        Assert.Equal(HttpStatusCode.OK, page.StatusCode);
+        Assert.Contains("Partner accounts could not be loaded", await page.Content.ReadAsStringAsync());
 
         // The App shell's script for the interactive server render mode.
         var script = await broker.Http.GetAsync("/_framework/blazor.web.js");

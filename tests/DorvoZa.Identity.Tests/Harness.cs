@@ -58,7 +58,7 @@ static class Paths
     }
 }
 
-/// <summary>The upstream provider stand-in (stubs/OidcProvider) on a free port of 127.0.0.1.</summary>
+/// <summary>The upstream provider stand-in (stubs/OidcProvider) on a free port of 127.0.0.1; its user is a Partner (scope "roles").</summary>
 public sealed class ProviderFixture : IAsyncLifetime
 {
     Process? _process;
@@ -67,7 +67,8 @@ public sealed class ProviderFixture : IAsyncLifetime
     public async Task InitializeAsync()
     {
         Authority = $"http://127.0.0.1:{Paths.FreePort()}";
-        _process = Paths.Start(Paths.Dll("stubs/OidcProvider", "OidcProvider.dll"), $"--urls {Authority}", new Dictionary<string, string>());
+        _process = Paths.Start(Paths.Dll("stubs/OidcProvider", "OidcProvider.dll"), $"--urls {Authority}",
+            new Dictionary<string, string> { ["Stub__Role"] = "Partner" });
         using var http = new HttpClient();
         await Paths.WaitUntil(async () => (await http.GetAsync($"{Authority}/.well-known/openid-configuration")).IsSuccessStatusCode, _process, "provider");
     }

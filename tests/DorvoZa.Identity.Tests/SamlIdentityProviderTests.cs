@@ -38,11 +38,12 @@ public sealed class SamlIdentityProviderTests(ProviderFixture provider)
         ["Redirects__Clients__1__TargetUrl"] = "http://127.0.0.1:9/start",
     };
 
-    async Task<Broker> StartAsync()
+    async Task<Broker> StartAsync(Dictionary<string, string>? more = null)
     {
-        foreach (var (k, v) in Env) Environment.SetEnvironmentVariable(k, v);
+        var env = Env.Concat(more ?? []).ToDictionary();
+        foreach (var (k, v) in env) Environment.SetEnvironmentVariable(k, v);
         try { return await Broker.StartAsync(provider); }
-        finally { foreach (var k in Env.Keys) Environment.SetEnvironmentVariable(k, null); }
+        finally { foreach (var k in env.Keys) Environment.SetEnvironmentVariable(k, null); }
     }
 
     /// <summary>An access token for the broker's audience, by the code flow of the provider stand-in.</summary>
@@ -190,6 +191,14 @@ public sealed class SamlIdentityProviderTests(ProviderFixture provider)
         var none = await other.PostAsync("/saml/sso/confirm", new FormUrlEncodedContent(new Dictionary<string, string>()));
         Assert.Equal(HttpStatusCode.BadRequest, none.StatusCode);
         Assert.Contains("SAML request not found in session.", await none.Content.ReadAsStringAsync());
+    }
+
+    [Fact]
+    public async Task SsoConfirm_RefusesTheTokensSubjectWhenItIsDenied()
+    {
+        await using var broker = await StartAsync(new() { ["Redirects__DeniedSubjects__SAML-Login__0"] = "demo-user" });
+        var refused = await broker.Http.SendAsync(SsoRequest(AuthnRequest("urn:test:sp"), await AccessTokenAsync(), "/saml/sso/confirm"));
+        Assert.Contains("This account may not use SAML-Login.", await refused.Content.ReadAsStringAsync());
     }
 
     [Fact]

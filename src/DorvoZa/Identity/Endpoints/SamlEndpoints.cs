@@ -189,9 +189,9 @@ public static class SamlEndpoints
             // Lifecycle Check for Target Client
             if (context.User.Identity?.IsAuthenticated == true)
             {
-                // The access check runs only for a signed-in user that has a NameIdentifier claim.
-                // Otherwise it goes straight to the session values.
-                var subjectId = context.User.Claims.FirstOrDefault(c => c.Type == ClaimTypes.NameIdentifier)?.Value;
+                // The access check runs only for a signed-in user that has a subject (the name claim,
+                // `sub`). Otherwise it goes straight to the session values.
+                var subjectId = context.User.Identity?.Name;
                 if (subjectId != null)
                 {
                     var access = await redirectService.CheckUserAccessAsync("SAML-Login", subjectId); // Check Generic Access
