@@ -101,6 +101,10 @@ public sealed class SamlIdentityProviderTests(ProviderFixture provider)
         return doc.SelectSingleNode(path, ns)!.Value ?? doc.SelectSingleNode(path, ns)!.InnerText;
     }
 
+    /// <summary>The local names of an element's children, in order.</summary>
+    static string Children(XmlDocument doc, string name) =>
+        string.Join(" ", doc.SelectSingleNode($"//*[local-name()='{name}']")!.ChildNodes.Cast<XmlNode>().Select(n => n.LocalName));
+
     [Fact]
     public async Task LoginAndMetadata_ShowTheConfirmPageOrSendATrustedAppOn()
     {
@@ -138,6 +142,11 @@ public sealed class SamlIdentityProviderTests(ProviderFixture provider)
         Assert.Contains("document.getElementById('samlForm').submit();", html);
 
         var response = VerifiedResponse(broker, Field(html, "SAMLResponse"));
+        // SAML's order: the Issuer (Tenant:Issuer) first in both, the signature after the assertion's.
+        Assert.Equal(("Issuer Status Assertion", "Issuer Signature Subject Conditions AuthzDecisionStatement"),
+            (Children(response, "Response"), Children(response, "Assertion")));
+        Assert.Equal(("http://127.0.0.1:8081", "http://127.0.0.1:8081"), (Xpath(response, "/*/saml:Issuer"), Xpath(response, "//saml:Assertion/saml:Issuer")));
+        Assert.Equal("demo-user", Xpath(response, "//saml:NameID"));   // the token's sub
         Assert.Equal("urn:test:trusted", Xpath(response, "//saml:Audience"));
         Assert.Equal(TrustedAcs, Xpath(response, "//saml:SubjectConfirmationData/@Recipient"));
         Assert.Equal(("Permit", "urn:test:trusted"), (Xpath(response, "//saml:AuthzDecisionStatement/@Decision"), Xpath(response, "//saml:AuthzDecisionStatement/@Resource")));
@@ -184,7 +193,9 @@ public sealed class SamlIdentityProviderTests(ProviderFixture provider)
         });
         var html = await posted.Content.ReadAsStringAsync();
         Assert.Equal((Acs, "relay-42"), (FormAction(html), Field(html, "RelayState")));
-        Assert.Equal("urn:test:sp", Xpath(VerifiedResponse(broker, Field(html, "SAMLResponse")), "//saml:Audience"));
+        var response = VerifiedResponse(broker, Field(html, "SAMLResponse"));
+        Assert.Equal(("urn:test:sp", "http://127.0.0.1:8081", "demo-user"),
+            (Xpath(response, "//saml:Audience"), Xpath(response, "//saml:Assertion/saml:Issuer"), Xpath(response, "//saml:NameID")));
 
         // Another browser (no session cookie) has nothing to confirm.
         using var other = new HttpClient { BaseAddress = new Uri(Broker.BaseUrl) };

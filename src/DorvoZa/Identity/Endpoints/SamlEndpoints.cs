@@ -137,6 +137,7 @@ public static class SamlEndpoints
                   };
                   authenticationConfig.AssertionConsumerServiceUrl = assertionConsumerServiceUrl;
                   authenticationConfig.OutboundSigningCredential = new X509Certificate2(Certificates.Get("sign-only"));
+                  authenticationConfig.Issuer = certProvider.GetIssuer();
                   
                   var samlAssertion = new SamlAssertion(authenticationConfig, serviceProvider);
                   var samlResponseXml = samlAssertion.ToXml();
@@ -183,7 +184,8 @@ public static class SamlEndpoints
         });
 
         // SAML SSO Confirm Endpoint
-        app.MapPost("/saml/sso/confirm", async (HttpContext context, RedirectService redirectService, IServiceProviderMetadataResolver resolver) =>
+        app.MapPost("/saml/sso/confirm", async (HttpContext context, RedirectService redirectService, IServiceProviderMetadataResolver resolver,
+            SamlCertificateProvider certProvider) =>
         {
             var form = await context.Request.ReadFormAsync();
             // Lifecycle Check for Target Client
@@ -246,6 +248,7 @@ public static class SamlEndpoints
               // session.
               authenticationConfig.AssertionConsumerServiceUrl = acs;
               authenticationConfig.OutboundSigningCredential = new X509Certificate2(Certificates.Get("sign-only"));
+              authenticationConfig.Issuer = certProvider.GetIssuer();
               
               var samlAssertion = new SamlAssertion(authenticationConfig, serviceProvider);
               var samlResponseXml = samlAssertion.ToXml();

@@ -7,7 +7,7 @@ namespace DorvoZa.Identity.Saml;
 
 /// <summary>
 /// A SAML 2.0 Response for one service provider, carrying one assertion signed (enveloped XML signature,
-/// RSA-SHA256) with the configured outbound signing certificate.
+/// RSA-SHA256) with the configured outbound signing certificate; both name the configured Issuer.
 /// </summary>
 public class SamlAssertion
 {
@@ -29,11 +29,14 @@ public class SamlAssertion
         var response = Element(doc, ProtocolNs, "samlp:Response", ("ID", "_" + Guid.NewGuid().ToString("N")), ("Version", "2.0"),
             ("IssueInstant", now), ("Destination", _config.AssertionConsumerServiceUrl));
         doc.AppendChild(response);
+        response.AppendChild(Element(doc, AssertionNs, "saml:Issuer"))!.InnerText = _config.Issuer ?? "";
         response.AppendChild(Element(doc, ProtocolNs, "samlp:Status"))
             .AppendChild(Element(doc, ProtocolNs, "samlp:StatusCode", ("Value", "urn:oasis:names:tc:SAML:2.0:status:Success")));
 
         var assertionId = "_" + Guid.NewGuid().ToString("N");
         var assertion = (XmlElement)response.AppendChild(Element(doc, AssertionNs, "saml:Assertion", ("ID", assertionId), ("Version", "2.0"), ("IssueInstant", now)))!;
+        var issuer = assertion.AppendChild(Element(doc, AssertionNs, "saml:Issuer"))!;
+        issuer.InnerText = _config.Issuer ?? "";
 
         var subject = assertion.AppendChild(Element(doc, AssertionNs, "saml:Subject"))!;
         subject.AppendChild(Element(doc, AssertionNs, "saml:NameID", ("NameQualifier", _config.Subject.NameQualifier)))!.InnerText = _config.Subject.Name ?? "";
@@ -61,7 +64,8 @@ public class SamlAssertion
         signed.KeyInfo = new KeyInfo();
         signed.KeyInfo.AddClause(new KeyInfoX509Data(certificate));
         signed.ComputeSignature();
-        assertion.PrependChild(doc.ImportNode(signed.GetXml(), true));
+        // SAML puts the signature right after the assertion's Issuer.
+        assertion.InsertAfter(doc.ImportNode(signed.GetXml(), true), issuer);
 
         return doc.OuterXml;
     }

@@ -28,9 +28,10 @@ public class AuthnRequest
     }
 }
 
-/// <summary>What an assertion states, where it goes and the certificate it is signed with.</summary>
+/// <summary>What an assertion states, who issues it, where it goes and the certificate it is signed with.</summary>
 public class AuthenticationConfig
 {
+    public string? Issuer { get; set; }
     public Subject Subject { get; set; } = new();
     public Conditions Conditions { get; set; } = new();
     public AuthorizationDecisionStatement AuthorizationDecisionStatement { get; set; } = new();

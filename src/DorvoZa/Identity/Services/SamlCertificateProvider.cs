@@ -29,6 +29,12 @@ public class SamlCertificateProvider
     {
         return $"{_settings.Value.Issuer}/saml/metadata";
     }
+
+    /// <summary>The IdP's entity ID (Tenant:Issuer), the Issuer of its SAML responses and assertions.</summary>
+    public string? GetIssuer()
+    {
+        return _settings.Value.Issuer;
+    }
     
     public string GetX509CertificateBase64()
     {
