@@ -137,6 +137,7 @@ public static class SamlEndpoints
                   };
                   authenticationConfig.AssertionConsumerServiceUrl = assertionConsumerServiceUrl;
                   authenticationConfig.OutboundSigningCredential = new X509Certificate2(Certificates.Get("sign-only"));
+                  authenticationConfig.Issuer = certProvider.GetIssuer();
                   
                   var samlAssertion = new SamlAssertion(authenticationConfig, serviceProvider);
                   var samlResponseXml = samlAssertion.ToXml();
@@ -183,15 +184,16 @@ public static class SamlEndpoints
         });
 
         // SAML SSO Confirm Endpoint
-        app.MapPost("/saml/sso/confirm", async (HttpContext context, RedirectService redirectService, IServiceProviderMetadataResolver resolver) =>
+        app.MapPost("/saml/sso/confirm", async (HttpContext context, RedirectService redirectService, IServiceProviderMetadataResolver resolver,
+            SamlCertificateProvider certProvider) =>
         {
             var form = await context.Request.ReadFormAsync();
             // Lifecycle Check for Target Client
             if (context.User.Identity?.IsAuthenticated == true)
             {
-                // The access check runs only for a signed-in user that has a NameIdentifier claim.
-                // Otherwise it goes straight to the session values.
-                var subjectId = context.User.Claims.FirstOrDefault(c => c.Type == ClaimTypes.NameIdentifier)?.Value;
+                // The access check runs only for a signed-in user that has a subject (the name claim,
+                // `sub`). Otherwise it goes straight to the session values.
+                var subjectId = context.User.Identity?.Name;
                 if (subjectId != null)
                 {
                     var access = await redirectService.CheckUserAccessAsync("SAML-Login", subjectId); // Check Generic Access
@@ -246,6 +248,7 @@ public static class SamlEndpoints
               // session.
               authenticationConfig.AssertionConsumerServiceUrl = acs;
               authenticationConfig.OutboundSigningCredential = new X509Certificate2(Certificates.Get("sign-only"));
+              authenticationConfig.Issuer = certProvider.GetIssuer();
               
               var samlAssertion = new SamlAssertion(authenticationConfig, serviceProvider);
               var samlResponseXml = samlAssertion.ToXml();
