@@ -13,46 +13,6 @@ using Konscious.Security.Cryptography;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>A small HTTP server on 127.0.0.1 standing in for google-api-proxy / Google's token endpoint.</summary>
-sealed class LocalHttpServer : IDisposable
-{
-    readonly HttpListener _listener = new();
-    public string Url { get; }
-    public List<(string Path, Dictionary<string, string> Headers, string Body)> Requests { get; } = [];
-
-    public LocalHttpServer(Func<HttpListenerContext, string, Task> handle)
-    {
-        Url = $"http://127.0.0.1:{Paths.FreePort()}/";
-        _listener.Prefixes.Add(Url);
-        _listener.Start();
-        _ = Task.Run(async () =>
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await _listener.GetContextAsync(); } catch { return; }
-                var body = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
-                lock (Requests)
-                    Requests.Add((ctx.Request.Url!.AbsolutePath,
-                        ctx.Request.Headers.AllKeys.ToDictionary(k => k!, k => ctx.Request.Headers[k]!), body));
-                try { await handle(ctx, body); } finally { ctx.Response.Close(); }
-            }
-        });
-    }
-
-    public static async Task Reply(HttpListenerContext ctx, int status, object? json = null)
-    {
-        ctx.Response.StatusCode = status;
-        if (json is not null)
-        {
-            ctx.Response.ContentType = "application/json";
-            await ctx.Response.OutputStream.WriteAsync(JsonSerializer.SerializeToUtf8Bytes(json));
-        }
-    }
-
-    public void Dispose() => _listener.Close();
-}
-
 /// <summary>C37: Google ID-token exchange, OAuth error parsing, Sheets code receipt, CSRF/PKCE stores.</summary>
 [Collection("broker")]
 public class GoogleSignInTests(ProviderFixture provider)
