@@ -1,45 +1,10 @@
 using System.Net;
-using System.Text;
 using System.Text.Json;
 using DorvoZa.Identity.Configs;
 using Duende.IdentityModel.OidcClient;
 using Duende.IdentityModel.OidcClient.Browser;
 
 namespace DorvoZa.Identity.Tests;
-
-/// <summary>A one-route HTTP server on 127.0.0.1 that answers each request with the handler's (status, JSON).</summary>
-sealed class JsonEndpoint : IDisposable
-{
-    readonly HttpListener _listener = new();
-    public string Url { get; }
-    public List<(string Path, string Body)> Requests { get; } = [];
-
-    public JsonEndpoint(Func<string, string, (int Status, string Json)> handler)
-    {
-        Url = $"http://127.0.0.1:{Paths.FreePort()}";
-        _listener.Prefixes.Add(Url + "/");
-        _listener.Start();
-        _ = Task.Run(async () =>
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await _listener.GetContextAsync(); } catch { return; }
-                var body = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
-                var path = ctx.Request.Url!.AbsolutePath;
-                lock (Requests) Requests.Add((path, body));
-                var (status, json) = handler(path, body);
-                ctx.Response.StatusCode = status;
-                ctx.Response.ContentType = "application/json";
-                var bytes = Encoding.UTF8.GetBytes(json);
-                await ctx.Response.OutputStream.WriteAsync(bytes);
-                ctx.Response.Close();
-            }
-        });
-    }
-
-    public void Dispose() => _listener.Close();
-}
 
 /// <summary>C17: AuthGateway, OAuth profile files, Auth0 password login, AuthenticationClient, OAuthManager's token store.</summary>
 public sealed class LooseDesktopOidcClientTests
@@ -75,10 +40,10 @@ public sealed class LooseDesktopOidcClientTests
     [Fact]
     public async Task Auth0_login_posts_the_password_grant_with_the_audience_and_returns_the_tokens()
     {
-        using var server = new JsonEndpoint((path, body) => body.Contains("password=pw")
-            ? (200, """{"access_token":"at-1","token_type":"Bearer","expires_in":60}""")
-            : (400, """{"error":"invalid_grant","error_description":"wrong password"}"""));
-        using var env = new EnvScope(("AUTH0_DOMAIN", server.Url), ("AUTH0_CLIENT_ID", "cli"), ("AUTH0_AUDIENCE", "api://x"), ("AUTH0_CLIENT_SECRET", null));
+        using var server = new LocalHttpServer((ctx, body) => body.Contains("password=pw")
+            ? LocalHttpServer.Reply(ctx, 200, new { access_token = "at-1", token_type = "Bearer", expires_in = 60 })
+            : LocalHttpServer.Reply(ctx, 400, new { error = "invalid_grant", error_description = "wrong password" }));
+        using var env = new EnvScope(("AUTH0_DOMAIN", server.Url.TrimEnd('/')), ("AUTH0_CLIENT_ID", "cli"), ("AUTH0_AUDIENCE", "api://x"), ("AUTH0_CLIENT_SECRET", null));
         var identity = new Auth0Identity();
 
         var token = await identity.LoginAsync("ann", "pw");
@@ -111,13 +76,9 @@ public sealed class LooseDesktopOidcClientTests
     [Fact]
     public async Task AuthenticationClient_signs_in_consents_and_logs_out_at_the_issuer()
     {
-        using var server = new JsonEndpoint((path, body) => path switch
-        {
-            "/api/signin" => (200, """{"returnUrl":"/connect/authorize/callback?x=1"}"""),
-            "/api/consent" => (200, "{}"),
-            _ => (200, "{}"),
-        });
-        var client = ClientFor(server.Url);
+        using var server = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 200,
+            ctx.Request.Url!.AbsolutePath == "/api/signin" ? new { returnUrl = "/connect/authorize/callback?x=1" } : new { }));
+        var client = ClientFor(server.Url.TrimEnd('/'));
 
         var signIn = await client.SignInAsync("ann", "pw");
         var consent = await client.ConsentAsync("n-1", "allow", "127.0.0.1");
@@ -134,8 +95,8 @@ public sealed class LooseDesktopOidcClientTests
     [Fact]
     public async Task AuthenticationClient_reports_a_refused_consent_and_an_unreachable_server_as_ServerError()
     {
-        using var server = new JsonEndpoint((_, _) => (403, "{}"));
-        var refused = await ClientFor(server.Url).ConsentAsync("n", "allow", "127.0.0.1");
+        using var server = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 403, new { }));
+        var refused = await ClientFor(server.Url.TrimEnd('/')).ConsentAsync("n", "allow", "127.0.0.1");
         Assert.Equal("StatusCode: Forbidden", refused.ServerError!.Message);
 
         var down = ClientFor($"http://127.0.0.1:{Paths.FreePort()}");
@@ -266,9 +227,9 @@ public sealed class LooseDesktopBrowserSignInTests(ProviderFixture provider) : I
     public async Task CrossPlatformSignInBrowser_returns_once_the_app_signals_the_sign_in()
     {
         FakeBrowser();
-        using var listener = new JsonEndpoint((_, _) => (200, "{}"));
+        using var listener = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 200, new { }));
         var service = FacadeIOC.AuthenticationService = new BrowserAuthenticationService();
-        var invoke = Task.Run(() => new CrossPlatformSignInBrowser().InvokeAsync(new BrowserOptions(listener.Url + "/start", listener.Url + "/signin-oidc?x=1")));
+        var invoke = Task.Run(() => new CrossPlatformSignInBrowser().InvokeAsync(new BrowserOptions(listener.Url + "start", listener.Url + "signin-oidc?x=1")));
         await Task.Delay(300);
         Assert.False(invoke.IsCompleted);
 
@@ -277,7 +238,7 @@ public sealed class LooseDesktopBrowserSignInTests(ProviderFixture provider) : I
         var result = await invoke.WaitAsync(TimeSpan.FromSeconds(10));
 
         Assert.Equal(BrowserResultType.Success, result.ResultType);
-        Assert.Equal(listener.Url + "/signin-oidc" + WebUtility.UrlEncode("?code=c1&state=s1"), result.Response);
+        Assert.Equal(listener.Url + "signin-oidc" + WebUtility.UrlEncode("?code=c1&state=s1"), result.Response);
         Assert.True(service.LogoutWaitHandle.WaitOne(0));
         Assert.Contains(listener.Requests, r => r.Path == "/signin-oidc");
     }

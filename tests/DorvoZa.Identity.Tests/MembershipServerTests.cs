@@ -282,24 +282,14 @@ public sealed class ExpiryNotificationTests
         Environment.SetEnvironmentVariable("TZ", shift >= 0 ? $"Etc/GMT-{shift}" : $"Etc/GMT+{-shift}");
         TimeZoneInfo.ClearCachedData();
         var cancelled = new List<string>();
-        using var revolut = new HttpListener();
-        var revolutUrl = $"http://127.0.0.1:{Paths.FreePort()}/api/";
-        revolut.Prefixes.Add(revolutUrl);
-        revolut.Start();
-        _ = Task.Run(async () =>
+        using var revolut = new LocalHttpServer(async (ctx, _) =>
         {
-            while (revolut.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await revolut.GetContextAsync(); } catch { return; }
-                if (ctx.Request.HttpMethod == "POST") lock (cancelled) cancelled.Add(ctx.Request.Url!.AbsolutePath + " " + ctx.Request.Headers["Authorization"]);
-                else await ctx.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes("""[{"id":"setup-ana","state":"active"},{"id":"other","state":"cancelled"}]"""));
-                ctx.Response.Close();
-            }
+            if (ctx.Request.HttpMethod == "POST") lock (cancelled) cancelled.Add(ctx.Request.Url!.AbsolutePath + " " + ctx.Request.Headers["Authorization"]);
+            else await LocalHttpServer.Reply(ctx, 200, new[] { new { id = "setup-ana", state = "active" }, new { id = "other", state = "cancelled" } });
         });
         try
         {
-            await using var m = new Membership(revolutUrl);
+            await using var m = new Membership(revolut.Url + "api/");
             var today = DateOnly.FromDateTime(DateTime.Now);
             await m.AddUserAsync("ana", today.AddDays(-1).ToString("yyyy-MM-dd"), true, "setup-ana");
             await m.AddUserAsync("bo", today.AddDays(2).ToString("yyyy-MM-dd"), true);

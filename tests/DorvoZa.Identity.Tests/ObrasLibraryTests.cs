@@ -11,43 +11,6 @@ using DorvoZa.Utils;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>A listener on a free port of 127.0.0.1 that answers each request with the given handler.</summary>
-sealed class LocalServer : IDisposable
-{
-    readonly HttpListener _listener = new();
-    public string Url { get; }
-    public ConcurrentQueue<(string Method, string Path, Dictionary<string, string> Headers, string Body)> Requests { get; } = new();
-
-    public LocalServer(Func<HttpListenerRequest, string, HttpListenerResponse, Task> handle)
-    {
-        Url = $"http://127.0.0.1:{Paths.FreePort()}";
-        _listener.Prefixes.Add(Url + "/");
-        _listener.Start();
-        _ = Task.Run(async () =>
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await _listener.GetContextAsync(); } catch { return; }
-                var body = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
-                Requests.Enqueue((ctx.Request.HttpMethod, ctx.Request.Url!.AbsolutePath,
-                    ctx.Request.Headers.AllKeys.ToDictionary(k => k!, k => ctx.Request.Headers[k]!, StringComparer.OrdinalIgnoreCase), body));
-                try { await handle(ctx.Request, body, ctx.Response); } catch { ctx.Response.StatusCode = 500; }
-                ctx.Response.Close();
-            }
-        });
-    }
-
-    public static async Task Write(HttpListenerResponse response, string contentType, byte[] body, int status = 200)
-    {
-        response.StatusCode = status;
-        response.ContentType = contentType;
-        await response.OutputStream.WriteAsync(body);
-    }
-
-    public void Dispose() => _listener.Close();
-}
-
 /// <summary>
 /// C44: the obras project library over the edge functions, pointed by SUPABASE_FUNCTIONS_URL at a local
 /// edge stand-in; the HTTP transport, camera snapshot, ApiQty and the small viewer utilities.
@@ -62,21 +25,21 @@ public class ObrasLibraryTests : IDisposable
 
     /// <summary>The edge functions, keyed by licence code, fingerprint and project name; "fail" answers a refusal.</summary>
     readonly ConcurrentDictionary<string, string> _rows = new();
-    readonly LocalServer _edge;
+    readonly LocalHttpServer _edge;
     string? _refusal;
 
     public ObrasLibraryTests()
     {
-        _edge = new LocalServer(async (req, body, res) =>
+        _edge = new LocalHttpServer(async (ctx, body) =>
         {
-            if (_refusal == "500") { res.StatusCode = 500; return; }
+            if (_refusal == "500") { ctx.Response.StatusCode = 500; return; }
             var p = JsonNode.Parse(body)!.AsObject();
             string key(string? name) => $"{p["licenseCode"]}|{p["fingerprint"]}|{name}";
             JsonObject reply = _refusal is { } why ? new() { ["ok"] = false, ["reason"] = why } : new() { ["ok"] = true };
             if (_refusal is null)
             {
                 var name = (string?)p["project_name"];
-                switch (req.Url!.AbsolutePath)
+                switch (ctx.Request.Url!.AbsolutePath)
                 {
                     case "/trigger/obras-list":
                         reply["projects"] = new JsonArray(_rows.Keys.Where(k => k.StartsWith(key(null))).Order()
@@ -88,12 +51,12 @@ public class ObrasLibraryTests : IDisposable
                         break;
                     case "/trigger/obras-upsert": _rows[key(name)] = (string)p["project_json"]!; break;
                     case "/trigger/obras-delete": _rows.TryRemove(key(name), out _); break;
-                    default: res.StatusCode = 404; return;
+                    default: ctx.Response.StatusCode = 404; return;
                 }
             }
-            await LocalServer.Write(res, "application/json", Encoding.UTF8.GetBytes(reply.ToJsonString()));
+            await LocalHttpServer.Reply(ctx, 200, reply);
         });
-        Environment.SetEnvironmentVariable("SUPABASE_FUNCTIONS_URL", _edge.Url + "/");
+        Environment.SetEnvironmentVariable("SUPABASE_FUNCTIONS_URL", _edge.Url);
     }
 
     public void Dispose()
@@ -104,6 +67,13 @@ public class ObrasLibraryTests : IDisposable
     }
 
     static readonly CancellationToken None = CancellationToken.None;
+
+    static async Task Write(HttpListenerResponse response, string contentType, byte[] body, int status = 200)
+    {
+        response.StatusCode = status;
+        response.ContentType = contentType;
+        await response.OutputStream.WriteAsync(body);
+    }
 
     // ---- jobs ----
 
@@ -128,16 +98,16 @@ public class ObrasLibraryTests : IDisposable
     [Fact]
     public async Task Transport_keeps_or_follows_redirects_and_sends_the_body_under_its_content_type()
     {
-        using var site = new LocalServer(async (req, body, res) =>
+        using var site = new LocalHttpServer(async (ctx, body) =>
         {
-            if (req.Url!.AbsolutePath == "/old") { res.StatusCode = 302; res.RedirectLocation = "/new"; return; }
-            await LocalServer.Write(res, "text/plain", Encoding.UTF8.GetBytes($"{req.ContentType}|{body}"));
+            if (ctx.Request.Url!.AbsolutePath == "/old") { ctx.Response.StatusCode = 302; ctx.Response.RedirectLocation = "/new"; return; }
+            await Write(ctx.Response, "text/plain", Encoding.UTF8.GetBytes($"{ctx.Request.ContentType}|{body}"));
         });
         var transport = new SystemIdentityTransport();
 
-        var kept = await transport.SendAsync(new IdentityTransportRequest("GET", site.Url + "/old") { FollowRedirects = false }, None);
-        var followed = await transport.SendAsync(new IdentityTransportRequest("GET", site.Url + "/old"), None);
-        var post = new IdentityTransportRequest("POST", site.Url + "/echo") { Body = "a=1" };
+        var kept = await transport.SendAsync(new IdentityTransportRequest("GET", site.Url + "old") { FollowRedirects = false }, None);
+        var followed = await transport.SendAsync(new IdentityTransportRequest("GET", site.Url + "old"), None);
+        var post = new IdentityTransportRequest("POST", site.Url + "echo") { Body = "a=1" };
         post.Headers["Content-Type"] = "application/x-www-form-urlencoded";
         post.Headers["Content-Language"] = "pt";
         post.Headers["X-Trace"] = "t-1";
@@ -157,38 +127,36 @@ public class ObrasLibraryTests : IDisposable
     public async Task Camera_snapshot_saves_a_jpeg_or_the_first_frame_of_an_mjpeg_body()
     {
         byte[] jpeg = [0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3, 0xFF, 0xD9];
-        using var camera = new LocalServer((req, _, res) => req.Url!.AbsolutePath switch
+        using var camera = new LocalHttpServer((ctx, _) => ctx.Request.Url!.AbsolutePath switch
         {
-            "/snap.jpg" => LocalServer.Write(res, "image/jpeg", jpeg),
-            "/mjpeg" => LocalServer.Write(res, "multipart/x-mixed-replace; boundary=f",
+            "/snap.jpg" => Write(ctx.Response, "image/jpeg", jpeg),
+            "/mjpeg" => Write(ctx.Response, "multipart/x-mixed-replace; boundary=f",
                 [.. "--f\r\nContent-Type: image/jpeg\r\n\r\n"u8.ToArray(), .. jpeg, .. "\r\n--f\r\n"u8.ToArray(), .. jpeg]),
-            "/text" => LocalServer.Write(res, "text/plain", "no picture"u8.ToArray()),
-            _ => LocalServer.Write(res, "text/plain", [], 404),
+            "/text" => Write(ctx.Response, "text/plain", "no picture"u8.ToArray()),
+            _ => Write(ctx.Response, "text/plain", [], 404),
         });
         var dir = Directory.CreateTempSubdirectory("dorvoza-camera-").FullName;
 
-        var snap = await CameraCaptureService.CaptureFromUriAsync(new Uri(camera.Url + "/snap.jpg"), Path.Combine(dir, "a.jpg"), null, null, None);
-        var frame = await CameraCaptureService.CaptureFromUriAsync(new Uri(camera.Url + "/mjpeg"), Path.Combine(dir, "b.jpg"), null, null, None);
+        var snap = await CameraCaptureService.CaptureFromUriAsync(new Uri(camera.Url + "snap.jpg"), Path.Combine(dir, "a.jpg"), null, null, None);
+        var frame = await CameraCaptureService.CaptureFromUriAsync(new Uri(camera.Url + "mjpeg"), Path.Combine(dir, "b.jpg"), null, null, None);
 
         Assert.Equal(new CameraCaptureResult(true, "ok", Path.Combine(dir, "a.jpg")), snap);
         Assert.Equal(jpeg, File.ReadAllBytes(snap.path!));
         Assert.True(frame.success);
         Assert.Equal(jpeg, File.ReadAllBytes(frame.path!));
-        Assert.Equal("no_jpeg_frame", (await CameraCaptureService.CaptureFromUriAsync(new Uri(camera.Url + "/text"), Path.Combine(dir, "c.jpg"), null, null, None)).reason);
-        Assert.Equal("http_404", (await CameraCaptureService.CaptureFromUriAsync(new Uri(camera.Url + "/gone"), Path.Combine(dir, "d.jpg"), null, null, None)).reason);
-        Assert.Equal("invalid_output_path", (await CameraCaptureService.CaptureFromUriAsync(new Uri(camera.Url + "/snap.jpg"), " ", null, null, None)).reason);
+        Assert.Equal("no_jpeg_frame", (await CameraCaptureService.CaptureFromUriAsync(new Uri(camera.Url + "text"), Path.Combine(dir, "c.jpg"), null, null, None)).reason);
+        Assert.Equal("http_404", (await CameraCaptureService.CaptureFromUriAsync(new Uri(camera.Url + "gone"), Path.Combine(dir, "d.jpg"), null, null, None)).reason);
+        Assert.Equal("invalid_output_path", (await CameraCaptureService.CaptureFromUriAsync(new Uri(camera.Url + "snap.jpg"), " ", null, null, None)).reason);
     }
 
     [Fact]
     public async Task ApiQty_reads_the_count_of_a_table()
     {
-        using var api = new LocalServer((req, _, res) => req.Url!.AbsolutePath == "/api/Qty/obras"
-            ? LocalServer.Write(res, "application/json", "42"u8.ToArray())
-            : LocalServer.Write(res, "application/json", "\"many\""u8.ToArray()));
+        using var api = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 200, ctx.Request.Url!.AbsolutePath == "/api/Qty/obras" ? 42 : "many"));
         using var http = new HttpClient();
 
-        Assert.Equal(42, await new ApiQty(http, api.Url).QtyTable("obras"));
-        await Assert.ThrowsAsync<JsonException>(() => new ApiQty(http, api.Url).QtyTable("other"));
+        Assert.Equal(42, await new ApiQty(http, api.Url.TrimEnd('/')).QtyTable("obras"));
+        await Assert.ThrowsAsync<JsonException>(() => new ApiQty(http, api.Url.TrimEnd('/')).QtyTable("other"));
     }
 
     [Fact]
@@ -244,9 +212,9 @@ public class ObrasLibraryTests : IDisposable
         Assert.Equal("svc-key", sent.Headers["x-sysafen-service-key"]);
         Assert.Contains("\"fingerprint\":null", sent.Body);   // null values are still sent
 
-        Assert.Equal(_edge.Url + "/authorize", EdgeClient.FunctionUrlFor(" Authorize "));
-        Assert.Equal(_edge.Url + "/trigger/trigger-sync-now", EdgeClient.FunctionUrlFor("trigger_sync_now"));
-        Assert.Equal(_edge.Url + "/rest/v1/x", EdgeClient.FunctionUrlFor("/rest/v1/x"));
+        Assert.Equal(_edge.Url + "authorize", EdgeClient.FunctionUrlFor(" Authorize "));
+        Assert.Equal(_edge.Url + "trigger/trigger-sync-now", EdgeClient.FunctionUrlFor("trigger_sync_now"));
+        Assert.Equal(_edge.Url + "rest/v1/x", EdgeClient.FunctionUrlFor("/rest/v1/x"));
         Environment.SetEnvironmentVariable("SUPABASE_FUNCTIONS_URL", " ");
         var reply = await EdgeClient.PostAsync("obras-list", new(), None);
         Assert.False(EdgeClient.IsOk(reply));

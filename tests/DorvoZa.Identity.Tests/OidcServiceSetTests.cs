@@ -198,7 +198,7 @@ public class OidcServiceSetTests(ProviderFixture provider)
         await using var api = new IdentityApi();
         api.Answer("/userinfo", 200, new { sub = "u1", username = "alice" });
         Assert.Equal("alice", await service.TryGetUsernameAsync(api.Url + "/userinfo", "t"));
-        Assert.Equal("Bearer t", api.Requests["/userinfo"].Headers["Authorization"]);
+        Assert.Equal("Bearer t", api.Sent("/userinfo").Headers["Authorization"]);
 
         api.Answer("/userinfo", 200, new { sub = "u1", username = 7 });
         Assert.Null(await service.TryGetUsernameAsync(api.Url + "/userinfo", "t"));
@@ -217,8 +217,8 @@ public class OidcServiceSetTests(ProviderFixture provider)
         var login = await new AuthenticationService(api.Url + "/").LoginAsync("a@example.org", "pw");
 
         Assert.Equal(new DorvoZa.Identity.Abstractions.LoginResult("jwt-1", "a@example.org", "A", "admin"), login);
-        Assert.Equal("a@example.org", api.Requests["/api/email/login"].Json.GetProperty("email").GetString());
-        Assert.Equal("pw", api.Requests["/api/email/login"].Json.GetProperty("password").GetString());
+        Assert.Equal("a@example.org", api.Sent("/api/email/login").Json.GetProperty("email").GetString());
+        Assert.Equal("pw", api.Sent("/api/email/login").Json.GetProperty("password").GetString());
     }
 
     [Theory]
@@ -246,8 +246,8 @@ public class OidcServiceSetTests(ProviderFixture provider)
         var login = await service.LoginWithEmailCodeAsync("a@example.org", "123456");
 
         Assert.Equal(("sent", 300), (sent.Message, sent.ExpiresInSeconds));
-        Assert.Equal("login", api.Requests["/api/verify/send"].Json.GetProperty("purpose").GetString());
-        Assert.Equal("123456", api.Requests["/api/verify/login"].Json.GetProperty("code").GetString());
+        Assert.Equal("login", api.Sent("/api/verify/send").Json.GetProperty("purpose").GetString());
+        Assert.Equal("123456", api.Sent("/api/verify/login").Json.GetProperty("code").GetString());
         Assert.Equal("jwt-2", login.Token);
     }
 
@@ -274,7 +274,7 @@ public class OidcServiceSetTests(ProviderFixture provider)
 
         var login = await service.CompleteOidcLoginAsync("the-code");
 
-        var sent = api.Requests["/api/oauth/token"].Json;
+        var sent = api.Sent("/api/oauth/token").Json;
         Assert.Equal("jwt-3", login.Token);
         Assert.Equal("the-code", sent.GetProperty("authorization_code").GetString());
         Assert.Equal("<client-id>", sent.GetProperty("client_id").GetString());
@@ -349,60 +349,53 @@ public class OidcServiceSetTests(ProviderFixture provider)
 /// <summary>
 /// A DorvoZa Identity API on 127.0.0.1: the /api routes answer what the test sets with <see cref="Answer"/>, and it
 /// is an OpenID provider whose identity tokens carry email, displayName and role, answering authorize with a
-/// form_post page when asked. Every request is kept in <see cref="Requests"/> by path.
+/// form_post page when asked. <see cref="Sent"/> gives the last request to a path.
 /// </summary>
 sealed class IdentityApi : IAsyncDisposable
 {
-    readonly HttpListener _listener = new();
+    readonly LocalHttpServer _server;
     readonly RsaSecurityKey _key = new(RSA.Create(2048)) { KeyId = "w08" };
-    readonly ConcurrentDictionary<string, (int Status, string Body)> _answers = new();
+    readonly ConcurrentDictionary<string, (int Status, object Body)> _answers = new();
     readonly ConcurrentDictionary<string, string?> _codes = new();   // code -> nonce
-    public string Url { get; } = $"http://127.0.0.1:{Paths.FreePort()}";
+    public string Url { get; }
     public bool RefuseLogin { get; init; }
-    public ConcurrentDictionary<string, (NameValueCollectionLite Headers, JsonElement Json)> Requests { get; } = new();
 
     public IdentityApi()
     {
-        _listener.Prefixes.Add(Url + "/");
-        _listener.Start();
-        _ = Task.Run(async () =>
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await _listener.GetContextAsync(); } catch { return; }
-                try { await AnswerAsync(ctx); } catch { ctx.Response.StatusCode = 500; }
-                ctx.Response.Close();
-            }
-        });
+        _server = new LocalHttpServer(AnswerAsync);
+        Url = _server.Url.TrimEnd('/');
     }
 
-    public void Answer(string path, int status, object body) => _answers[path] = (status, JsonSerializer.Serialize(body));
+    public void Answer(string path, int status, object body) => _answers[path] = (status, body);
 
-    async Task AnswerAsync(HttpListenerContext ctx)
+    /// <summary>The headers and JSON body of the last request to the path.</summary>
+    public (Dictionary<string, string> Headers, JsonElement Json) Sent(string path)
+    {
+        var (_, headers, body) = _server.Requests.Last(r => r.Path == path);
+        return (headers, body.StartsWith('{') ? JsonDocument.Parse(body).RootElement : default);
+    }
+
+    async Task AnswerAsync(HttpListenerContext ctx, string body)
     {
         var r = ctx.Request;
         var path = r.Url!.AbsolutePath;
-        var body = await new StreamReader(r.InputStream).ReadToEndAsync();
-        var json = r.ContentType?.StartsWith("application/json") == true ? JsonDocument.Parse(body).RootElement.Clone() : default;
-        Requests[path] = (new NameValueCollectionLite(r.Headers.AllKeys.ToDictionary(k => k!, k => r.Headers[k])), json);
         if (_answers.TryGetValue(path, out var answer))
         {
-            await WriteAsync(ctx, answer.Status, answer.Body);
+            await LocalHttpServer.Reply(ctx, answer.Status, answer.Body);
             return;
         }
         switch (path)
         {
             case "/.well-known/openid-configuration":
-                await WriteAsync(ctx, 200, JsonSerializer.Serialize(new
+                await LocalHttpServer.Reply(ctx, 200, new
                 {
                     issuer = Url, authorization_endpoint = $"{Url}/authorize", token_endpoint = $"{Url}/token",
                     jwks_uri = $"{Url}/jwks", userinfo_endpoint = $"{Url}/userinfo",
-                }));
+                });
                 break;
             case "/jwks":
                 var p = _key.Rsa.ExportParameters(false);
-                await WriteAsync(ctx, 200, JsonSerializer.Serialize(new { keys = new[] { new { kty = "RSA", use = "sig", alg = "RS256", kid = "w08", n = Base64UrlEncoder.Encode(p.Modulus), e = Base64UrlEncoder.Encode(p.Exponent) } } }));
+                await LocalHttpServer.Reply(ctx, 200, new { keys = new[] { new { kty = "RSA", use = "sig", alg = "RS256", kid = "w08", n = Base64UrlEncoder.Encode(p.Modulus), e = Base64UrlEncoder.Encode(p.Exponent) } } });
                 break;
             case "/authorize":
                 var q = r.QueryString;
@@ -415,7 +408,7 @@ sealed class IdentityApi : IAsyncDisposable
                 {
                     var inputs = string.Concat(fields.Select(f => $"<input type=\"hidden\" name=\"{f.Key}\" value=\"{HttpUtility.HtmlAttributeEncode(f.Value)}\"/>"));
                     ctx.Response.ContentType = "text/html";
-                    await WriteAsync(ctx, 200, $"<form method=\"post\" action=\"{HttpUtility.HtmlAttributeEncode(q["redirect_uri"])}\">{inputs}</form>", "text/html");
+                    await ctx.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes($"<form method=\"post\" action=\"{HttpUtility.HtmlAttributeEncode(q["redirect_uri"])}\">{inputs}</form>"));
                 }
                 else
                 {
@@ -426,7 +419,7 @@ sealed class IdentityApi : IAsyncDisposable
                 var form = HttpUtility.ParseQueryString(body);
                 if (!_codes.TryRemove(form["code"] ?? "", out var nonce))
                 {
-                    await WriteAsync(ctx, 400, "{\"error\":\"invalid_grant\"}");
+                    await LocalHttpServer.Reply(ctx, 400, new { error = "invalid_grant" });
                     break;
                 }
                 var claims = new Dictionary<string, object> { ["sub"] = "u-ann", ["email"] = "a@example.org", ["displayName"] = "Ann", ["role"] = "admin" };
@@ -436,23 +429,15 @@ sealed class IdentityApi : IAsyncDisposable
                     Issuer = Url, Audience = form["client_id"], Expires = DateTime.UtcNow.AddHours(1), Claims = claims,
                     SigningCredentials = new SigningCredentials(_key, SecurityAlgorithms.RsaSha256),
                 });
-                await WriteAsync(ctx, 200, JsonSerializer.Serialize(new { access_token = "at-" + form["code"], id_token = idToken, token_type = "Bearer", expires_in = 3600 }));
+                await LocalHttpServer.Reply(ctx, 200, new { access_token = "at-" + form["code"], id_token = idToken, token_type = "Bearer", expires_in = 3600 });
                 break;
             case "/userinfo":
-                await WriteAsync(ctx, 200, "{\"sub\":\"u-ann\"}");
+                await LocalHttpServer.Reply(ctx, 200, new { sub = "u-ann" });
                 break;
             default:
                 ctx.Response.StatusCode = 404;
                 break;
         }
-    }
-
-    static async Task WriteAsync(HttpListenerContext ctx, int status, string body, string type = "application/json")
-    {
-        ctx.Response.StatusCode = status;
-        ctx.Response.ContentType = type;
-        var bytes = Encoding.UTF8.GetBytes(body);
-        await ctx.Response.OutputStream.WriteAsync(bytes);
     }
 
     /// <summary>Plays the browser on a form_post page: posts its hidden fields to the form's action.</summary>
@@ -467,13 +452,7 @@ sealed class IdentityApi : IAsyncDisposable
 
     public ValueTask DisposeAsync()
     {
-        _listener.Close();
+        _server.Dispose();
         return ValueTask.CompletedTask;
     }
-}
-
-/// <summary>Request headers kept after the request is gone.</summary>
-sealed class NameValueCollectionLite(Dictionary<string, string?> values)
-{
-    public string? this[string name] => values.TryGetValue(name, out var v) ? v : null;
 }

@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 using DorvoZa.Auth;
 using DorvoZa.Config;
@@ -311,7 +310,7 @@ public sealed class PluginConfigAndTokenToolTests : IDisposable
         Assert.Equal(("access-1", "refresh-1"), (store["ms.access"], store["ms.refresh"]));
         Assert.EndsWith("Z", store["ms.expires"]);
         Assert.Equal("ms-app", server.Authorize!["client_id"]);
-        Assert.Equal("/oauth2/v2.0/authorize", server.AuthorizePath);
+        Assert.Equal("/common/oauth2/v2.0/authorize", server.AuthorizePath);
     }
 
     [Fact]
@@ -371,30 +370,23 @@ public sealed class PluginConfigAndTokenToolTests : IDisposable
     }
 
     /// <summary>
-    /// Authorization server and Atlassian API on 127.0.0.1: /authorize (either path) redirects with a code,
-    /// the token endpoints check the PKCE verifier and take refresh token "good-rt", and
-    /// accessible-resources answers for the access token it issued.
+    /// Authorization server and Atlassian API on 127.0.0.1, on the paths of auth.atlassian.com and of
+    /// login.microsoftonline.com/common: authorize redirects with a code, the token endpoints check the PKCE
+    /// verifier and take refresh token "good-rt", and accessible-resources answers for the access token it issued.
     /// </summary>
     sealed class OAuthServer : IDisposable
     {
-        readonly HttpListener _listener = new();
+        readonly LocalHttpServer _server;
         readonly ConcurrentDictionary<string, string> _challenges = new();
         static readonly HttpClient Browser = new();
-        public string Url { get; }
         public Dictionary<string, string>? Authorize { get; private set; }
         public string? AuthorizePath { get; private set; }
         public bool OmitRefreshToken { get; set; }
 
-        public OAuthServer()
-        {
-            Url = $"http://127.0.0.1:{Paths.FreePort()}";
-            _listener.Prefixes.Add(Url + "/");
-            _listener.Start();
-            _ = Task.Run(Loop);
-        }
+        public OAuthServer() => _server = new LocalHttpServer(Handle);
 
         public string ConfigJson =>
-            $$"""{"JiraClientId":"jira-app","UseJiraOAuth":true,"JiraAuthBaseUrl":"{{Url}}","JiraApiBaseUrl":"{{Url}}","MicrosoftAuthority":"{{Url}}","{{AppConfigKeys.MicrosoftClientId}}":"ms-app"}""";
+            $$"""{"JiraClientId":"jira-app","UseJiraOAuth":true,"JiraAuthBaseUrl":"{{_server.Url}}","JiraApiBaseUrl":"{{_server.Url}}","MicrosoftAuthority":"{{_server.Url}}common","{{AppConfigKeys.MicrosoftClientId}}":"ms-app"}""";
 
         /// <summary>The browser: opens the authorize URL (or, given a target, goes straight to it).</summary>
         public void PlayBrowser(Func<Dictionary<string, string>, string>? target = null) =>
@@ -404,21 +396,10 @@ public sealed class PluginConfigAndTokenToolTests : IDisposable
                 _ = Task.Run(() => Browser.GetAsync(target is null ? url : target(query)));
             };
 
-        async Task Loop()
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await _listener.GetContextAsync(); } catch { return; }
-                try { await Handle(ctx); } catch { ctx.Response.StatusCode = 500; }
-                ctx.Response.Close();
-            }
-        }
-
-        async Task Handle(HttpListenerContext ctx)
+        async Task Handle(HttpListenerContext ctx, string body)
         {
             var path = ctx.Request.Url!.AbsolutePath;
-            if (path.EndsWith("/authorize"))
+            if (path is "/authorize" or "/common/oauth2/v2.0/authorize")
             {
                 var q = QueryHelpers.ParseQuery(ctx.Request.Url.Query).ToDictionary(p => p.Key, p => p.Value.ToString());
                 (Authorize, AuthorizePath) = (q, path);
@@ -428,9 +409,9 @@ public sealed class PluginConfigAndTokenToolTests : IDisposable
                 return;
             }
 
-            if (path.EndsWith("/token") && ctx.Request.HttpMethod == "POST")
+            if (path is "/oauth/token" or "/common/oauth2/v2.0/token" && ctx.Request.HttpMethod == "POST")
             {
-                var form = QueryHelpers.ParseQuery(await new StreamReader(ctx.Request.InputStream).ReadToEndAsync());
+                var form = QueryHelpers.ParseQuery(body);
                 string? access = null;
                 if (form["grant_type"] == "authorization_code" && _challenges.TryRemove(form["code"].ToString(), out var challenge) &&
                     WebEncoders.Base64UrlEncode(SHA256.HashData(Encoding.ASCII.GetBytes(form["code_verifier"].ToString()))) == challenge)
@@ -438,7 +419,7 @@ public sealed class PluginConfigAndTokenToolTests : IDisposable
                 else if (form["grant_type"] == "refresh_token" && form["refresh_token"] == "good-rt")
                     access = "access-2";
                 if (access is null) { ctx.Response.StatusCode = 400; return; }
-                await Json(ctx, access == "access-2" && OmitRefreshToken
+                await LocalHttpServer.Reply(ctx, 200, access == "access-2" && OmitRefreshToken
                     ? new { access_token = access, expires_in = 3600 }
                     : new { access_token = access, refresh_token = "refresh-1", expires_in = 3600 });
                 return;
@@ -448,20 +429,13 @@ public sealed class PluginConfigAndTokenToolTests : IDisposable
             {
                 var bearer = ctx.Request.Headers["Authorization"];
                 if (bearer is not ("Bearer access-1" or "Bearer access-2")) { ctx.Response.StatusCode = 401; return; }
-                await Json(ctx, new object[] { new { id = "  " }, new { id = " cloud-1 " }, new { id = "cloud-2" } });
+                await LocalHttpServer.Reply(ctx, 200, new object[] { new { id = "  " }, new { id = " cloud-1 " }, new { id = "cloud-2" } });
                 return;
             }
 
             ctx.Response.StatusCode = 404;
         }
 
-        static async Task Json(HttpListenerContext ctx, object body)
-        {
-            ctx.Response.ContentType = "application/json";
-            var bytes = JsonSerializer.SerializeToUtf8Bytes(body);
-            await ctx.Response.OutputStream.WriteAsync(bytes);
-        }
-
-        public void Dispose() => _listener.Close();
+        public void Dispose() => _server.Dispose();
     }
 }

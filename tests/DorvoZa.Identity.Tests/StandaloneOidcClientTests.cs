@@ -172,7 +172,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
             Assert.False(await service.Auth0Register("wrong"));
         }
         finally { Console.SetIn(stdin); }
-        Assert.Contains("/signin-on-windows/ann%40example.org/p%2Fw", local.Paths);
+        Assert.Contains(local.Requests, r => r.Path == "/signin-on-windows/ann%40example.org/p%2Fw");
     }
 
     static global::AuthenticationService NewAuthenticationService(string authority, JwtManager jwt)
@@ -527,7 +527,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     /// </summary>
     sealed class LocalProvider : IAsyncDisposable
     {
-        readonly HttpListener _listener = new();
+        readonly LocalHttpServer _server;
         readonly RsaSecurityKey _key = new(RSA.Create(2048)) { KeyId = "k1" };
         readonly ConcurrentDictionary<string, string?> _codes = new();   // code -> nonce
         readonly ConcurrentDictionary<string, bool> _accessTokens = new();
@@ -535,23 +535,12 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
         public bool RefuseLogin { get; init; }
         public string? LastAccessToken { get; private set; }
         public ConcurrentQueue<string> Grants { get; } = new();
-        public ConcurrentQueue<string> Paths { get; } = new();
+        public List<(string Path, Dictionary<string, string> Headers, string Body)> Requests => _server.Requests;
 
         public LocalProvider()
         {
-            Authority = $"http://127.0.0.1:{Tests.Paths.FreePort()}";
-            _listener.Prefixes.Add(Authority + "/");
-            _listener.Start();
-            _ = Task.Run(async () =>
-            {
-                while (_listener.IsListening)
-                {
-                    HttpListenerContext ctx;
-                    try { ctx = await _listener.GetContextAsync(); } catch { return; }
-                    try { await AnswerAsync(ctx); } catch { ctx.Response.StatusCode = 500; }
-                    ctx.Response.Close();
-                }
-            });
+            _server = new LocalHttpServer(AnswerAsync);
+            Authority = _server.Url.TrimEnd('/');
         }
 
         public void Accept(string token) => _accessTokens[token] = true;
@@ -565,13 +554,11 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
 
         bool Bearer(HttpListenerRequest r) => r.Headers["Authorization"] is { } h && h.StartsWith("Bearer ") && _accessTokens.ContainsKey(h[7..]);
 
-        async Task AnswerAsync(HttpListenerContext ctx)
+        async Task AnswerAsync(HttpListenerContext ctx, string body)
         {
             var r = ctx.Request;
             var path = r.Url!.AbsolutePath;
-            Paths.Enqueue(r.RawUrl!);
-            var form = r.HasEntityBody && r.ContentType?.StartsWith("application/x-www-form-urlencoded") == true
-                ? HttpUtility.ParseQueryString(await new StreamReader(r.InputStream).ReadToEndAsync()) : new();
+            var form = r.ContentType?.StartsWith("application/x-www-form-urlencoded") == true ? HttpUtility.ParseQueryString(body) : new();
             switch (path)
             {
                 case "/.well-known/openid-configuration":
@@ -609,15 +596,15 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
                     }
                     break;
                 case "/null-token":
-                    await JsonAsync(ctx, (object?)null);
+                    await ctx.Response.OutputStream.WriteAsync("null"u8.ToArray());
                     break;
                 case "/userinfo" or "/connect/userinfo" when Bearer(r):
                     await JsonAsync(ctx, new { sub = "ann-sub", name = "Ann Example", phone_number = "+100", preferred_username = "ann" });
                     break;
                 case "/connect/validate-extend":
-                    var body = JsonDocument.Parse(await new StreamReader(r.InputStream).ReadToEndAsync()).RootElement;
-                    var token = Encoding.UTF8.GetString(Convert.FromBase64String(body.GetProperty("Token").GetString()!));
-                    await JsonAsync(ctx, new { valid = Bearer(r) && _accessTokens.ContainsKey(token) && body.GetProperty("Receive").GetString()!.Length > 0 });
+                    var json = JsonDocument.Parse(body).RootElement;
+                    var token = Encoding.UTF8.GetString(Convert.FromBase64String(json.GetProperty("Token").GetString()!));
+                    await JsonAsync(ctx, new { valid = Bearer(r) && _accessTokens.ContainsKey(token) && json.GetProperty("Receive").GetString()!.Length > 0 });
                     break;
                 case "/management/ping" when Bearer(r):
                     await JsonAsync(ctx, new { userID = 42 });
@@ -627,7 +614,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
                     break;
                 default:
                     if (path.StartsWith("/signin-on-windows/"))
-                        await TextAsync(ctx, (r.RawUrl!.EndsWith("/p%2Fw")).ToString());
+                        await JsonAsync(ctx, r.RawUrl!.EndsWith("/p%2Fw"));
                     else
                         ctx.Response.StatusCode = 401;
                     break;
@@ -659,21 +646,11 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
             await JsonAsync(ctx, new { access_token = access, id_token = idToken, refresh_token = "rt-1", token_type = "Bearer", expires_in = 3600 });
         }
 
-        static Task JsonAsync(HttpListenerContext ctx, object? value, int status = 200) =>
-            WriteAsync(ctx, JsonSerializer.Serialize(value), "application/json", status);
-
-        static Task TextAsync(HttpListenerContext ctx, string value) => WriteAsync(ctx, value, "text/plain", 200);
-
-        static async Task WriteAsync(HttpListenerContext ctx, string body, string type, int status)
-        {
-            ctx.Response.StatusCode = status;
-            ctx.Response.ContentType = type;
-            await ctx.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(body));
-        }
+        static Task JsonAsync(HttpListenerContext ctx, object value, int status = 200) => LocalHttpServer.Reply(ctx, status, value);
 
         public ValueTask DisposeAsync()
         {
-            _listener.Close();
+            _server.Dispose();
             return ValueTask.CompletedTask;
         }
     }

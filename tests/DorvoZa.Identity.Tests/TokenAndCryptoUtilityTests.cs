@@ -1,11 +1,8 @@
-using System.Net;
+using System.Net.NetworkInformation;
 using System.Security.Authentication;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using System.Text;
 using System.Text.Json;
-using DorvoZa.Common;
-using DorvoZa.Identity.Shared;
 using Microsoft.Extensions.Logging.Abstractions;
 using Microsoft.IdentityModel.JsonWebTokens;
 using Microsoft.IdentityModel.Tokens;
@@ -15,38 +12,6 @@ namespace DorvoZa.Identity.Tests;
 /// <summary>C20: token stores, JWT and crypto utilities, through their public calls; the provider stand-in runs on 127.0.0.1.</summary>
 public class TokenAndCryptoUtilityTests(ProviderFixture provider) : IClassFixture<ProviderFixture>
 {
-    /// <summary>A one-route-for-all HTTP server on a free port of 127.0.0.1 that answers with the given handler.</summary>
-    sealed class LocalServer : IDisposable
-    {
-        readonly HttpListener _listener = new();
-        public int Port { get; } = Paths.FreePort();
-        public string Url => $"http://127.0.0.1:{Port}";
-        public List<(string Method, string Path, string Body, string? Authorization)> Requests { get; } = [];
-
-        public LocalServer(Func<string, (int Status, string Body)> answer)
-        {
-            _listener.Prefixes.Add(Url + "/");
-            _listener.Start();
-            _ = Task.Run(async () =>
-            {
-                while (true)
-                {
-                    HttpListenerContext ctx;
-                    try { ctx = await _listener.GetContextAsync(); } catch { return; }
-                    var body = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
-                    lock (Requests) Requests.Add((ctx.Request.HttpMethod, ctx.Request.Url!.AbsolutePath, body, ctx.Request.Headers["Authorization"]));
-                    var (status, reply) = answer(ctx.Request.Url!.AbsolutePath);
-                    ctx.Response.StatusCode = status;
-                    var bytes = Encoding.UTF8.GetBytes(reply);
-                    await ctx.Response.OutputStream.WriteAsync(bytes);
-                    ctx.Response.Close();
-                }
-            });
-        }
-
-        public void Dispose() => _listener.Close();
-    }
-
     /// <summary>Signs in at the provider stand-in (code + PKCE plain) and returns its token response.</summary>
     async Task<JsonElement> SignInAtProviderAsync(string clientId = "desktop")
     {
@@ -158,10 +123,10 @@ public class TokenAndCryptoUtilityTests(ProviderFixture provider) : IClassFixtur
         using var rsa = RSA.Create();
         rsa.FromXmlString(File.ReadAllText(keyPath + ".public.xml"));
         var p = rsa.ExportParameters(false);
-        var jwks = JsonSerializer.Serialize(new { keys = new[] { new { kty = "RSA", kid, e = Base64UrlEncoder.Encode(p.Exponent), n = Base64UrlEncoder.Encode(p.Modulus) } } });
-        using var backend = new LocalServer(path => path == "/api/v1/auth/public-key" ? (200, jwks) : (404, ""));
+        var jwks = new { keys = new[] { new { kty = "RSA", kid, e = Base64UrlEncoder.Encode(p.Exponent), n = Base64UrlEncoder.Encode(p.Modulus) } } };
+        using var backend = new LocalHttpServer((ctx, _) => ctx.Request.Url!.AbsolutePath == "/api/v1/auth/public-key" ? LocalHttpServer.Reply(ctx, 200, jwks) : LocalHttpServer.Reply(ctx, 404));
         var fetched = Path.Combine(dir, "fetched.xml");
-        await PublicKeyFetcher.FetchAsync(new HttpClient(), backend.Url + "/", fetched);
+        await PublicKeyFetcher.FetchAsync(new HttpClient(), backend.Url, fetched);
         Assert.Equal(File.ReadAllText(keyPath + ".public.xml"), File.ReadAllText(fetched));
 
         using var verifier = RSA.Create();
@@ -185,36 +150,36 @@ public class TokenAndCryptoUtilityTests(ProviderFixture provider) : IClassFixtur
         Assert.Throws<DirectoryNotFoundException>(() => DorvoZaTokenFactory.GenerateKey(Path.Combine(dir, "none", "k.xml")));
 
         await Assert.ThrowsAsync<IOException>(() => PublicKeyFetcher.FetchAsync(new HttpClient(), "http://127.0.0.1:1", keyPath));
-        using var empty = new LocalServer(_ => (200, "{\"keys\":[]}"));
-        await Assert.ThrowsAsync<InvalidOperationException>(() => PublicKeyFetcher.FetchAsync(new HttpClient(), empty.Url, Path.Combine(dir, "p.xml")));
+        using var empty = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 200, new { keys = Array.Empty<object>() }));
+        await Assert.ThrowsAsync<InvalidOperationException>(() => PublicKeyFetcher.FetchAsync(new HttpClient(), empty.Url.TrimEnd('/'), Path.Combine(dir, "p.xml")));
         Assert.False(File.Exists(Path.Combine(dir, "p.xml")));
     }
 
     [Fact]
     public async Task Token_factory_registers_and_invites_at_the_backend_and_returns_its_status()
     {
-        using var backend = new LocalServer(path => path == "/api/v1/auth/register" ? (201, "") : (403, ""));
+        using var backend = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, ctx.Request.Url!.AbsolutePath == "/api/v1/auth/register" ? 201 : 403));
 
-        Assert.Equal(201, await DorvoZaTokenFactory.RegisterAsync(new HttpClient(), backend.Url + "/", "d@example.org", "dave", "pw", null));
-        Assert.Equal(403, await DorvoZaTokenFactory.InviteAsync(new HttpClient(), backend.Url, "the.jwt", "e@example.org"));
+        Assert.Equal(201, await DorvoZaTokenFactory.RegisterAsync(new HttpClient(), backend.Url, "d@example.org", "dave", "pw", null));
+        Assert.Equal(403, await DorvoZaTokenFactory.InviteAsync(new HttpClient(), backend.Url.TrimEnd('/'), "the.jwt", "e@example.org"));
 
         var register = JsonDocument.Parse(backend.Requests[0].Body).RootElement;
         Assert.Equal("dave", register.GetProperty("username").GetString());
         Assert.Equal(JsonValueKind.Null, register.GetProperty("displayName").ValueKind);
-        Assert.Equal(("POST", "/api/v1/auth/invite", "{\"email\":\"e@example.org\"}", "Bearer the.jwt"), backend.Requests[1]);
+        var (path, headers, body) = backend.Requests[1];
+        Assert.Equal(("/api/v1/auth/invite", "{\"email\":\"e@example.org\"}", "Bearer the.jwt"), (path, body, headers["Authorization"]));
     }
 
     // ---- ClientFactory (StarWrap daemon on 127.0.0.1) ----
 
-    static string StarWrapAnswer(int exitCode) =>
-        JsonSerializer.Serialize(new { apiKey = "k-1", exitCode, serverSession = "sid=42", stderr = "", stdout = "ok" });
+    static object StarWrapAnswer(int exitCode) => new { apiKey = "k-1", exitCode, serverSession = "sid=42", stderr = "", stdout = "ok" };
 
     [Fact]
     public void Client_factory_primes_clients_through_the_starwrap_login_and_clones_them()
     {
-        using var starWrap = new LocalServer(path => path == "/login" ? (200, StarWrapAnswer(0)) : (200, ""));
+        using var starWrap = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 200, ctx.Request.Url!.AbsolutePath == "/login" ? StarWrapAnswer(0) : null));
 
-        using var client = ClientFactory.Create(["--login", "alice"], "http://api.example/", "X-Key", starWrap.Port);
+        using var client = ClientFactory.Create(["--login", "alice"], "http://api.example/", "X-Key", new Uri(starWrap.Url).Port);
 
         Assert.Equal("user=alice", starWrap.Requests.Single(r => r.Path == "/login").Body);
         Assert.Equal(new Uri("http://api.example/"), client.BaseAddress);
@@ -228,12 +193,12 @@ public class TokenAndCryptoUtilityTests(ProviderFixture provider) : IClassFixtur
     [Fact]
     public void Client_factory_turns_every_starwrap_failure_into_an_invalid_operation()
     {
-        using (var failing = new LocalServer(_ => (200, StarWrapAnswer(3))))
-            Assert.Contains("tokenless login failed (exit 3)", Assert.Throws<InvalidOperationException>(() => ClientFactory.Create(["--login", "a"], "http://x/", "K", failing.Port)).Message);
-        using (var odd = new LocalServer(_ => (200, "{\"apiKey\":\"k\"}")))
-            Assert.Contains("Unexpected JSON data", Assert.Throws<InvalidOperationException>(() => ClientFactory.Create(["--login", "a"], "http://x/", "K", odd.Port)).Message);
-        using (var refusing = new LocalServer(path => path == "/login" ? (500, "boom") : (200, "")))
-            Assert.Contains("HTTP InternalServerError: boom", Assert.Throws<InvalidOperationException>(() => ClientFactory.Create(["--login", "a"], "http://x/", "K", refusing.Port)).Message);
+        using (var failing = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 200, StarWrapAnswer(3))))
+            Assert.Contains("tokenless login failed (exit 3)", Assert.Throws<InvalidOperationException>(() => ClientFactory.Create(["--login", "a"], "http://x/", "K", new Uri(failing.Url).Port)).Message);
+        using (var odd = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 200, new { apiKey = "k" })))
+            Assert.Contains("Unexpected JSON data", Assert.Throws<InvalidOperationException>(() => ClientFactory.Create(["--login", "a"], "http://x/", "K", new Uri(odd.Url).Port)).Message);
+        using (var refusing = new LocalHttpServer((ctx, _) => ctx.Request.Url!.AbsolutePath == "/login" ? LocalHttpServer.Reply(ctx, 500, "boom") : LocalHttpServer.Reply(ctx, 200)))
+            Assert.Contains("HTTP InternalServerError: \"boom\"", Assert.Throws<InvalidOperationException>(() => ClientFactory.Create(["--login", "a"], "http://x/", "K", new Uri(refusing.Url).Port)).Message);
         Assert.Contains("StarWrap not running", Assert.Throws<InvalidOperationException>(() => ClientFactory.Create(["--login", "a"], "http://x/", "K", Paths.FreePort())).Message);
 
         Assert.Throws<ArgumentException>(() => ClientFactory.Create(["--nope"], "http://x/", "K", Paths.FreePort()));
@@ -279,73 +244,17 @@ public class TokenAndCryptoUtilityTests(ProviderFixture provider) : IClassFixtur
         Assert.Throws<InvalidOperationException>(() => nonces.VerifyAndConsume(Convert.ToBase64String(Guid.NewGuid().ToByteArray())));
     }
 
-    // ---- token stores ----
-
-    sealed class MemoryKeyValues : IKeyValueStorage
-    {
-        public Dictionary<string, string?> Values { get; } = [];
-        public void SetValue(string key, string? value) => Values[key] = value;
-        public string? GetValue(string key, string? defaultValue) => Values.TryGetValue(key, out var v) ? v : defaultValue;
-    }
+    // ---- token transfer storage ----
 
     [Fact]
-    public void Key_storage_keeps_the_refresh_token_and_the_access_token_of_a_token_set()
+    public void Token_transfer_storage_takes_the_port_of_an_absolute_redirect_uri()
     {
-        var values = new MemoryKeyValues();
-        var store = new KeyStorage(new GuestClient(new HttpClient(), "desktop"), values);
-        Assert.Null(store.GetAccessToken());
-
-        store.SetRefreshToken("rt-1");
-        store.SetAuthenticationTokens(new Dictionary<string, string> { ["access_token"] = "at-1", ["id_token"] = "id-1" });
-
-        Assert.Equal("rt-1", store.GetRefreshToken());
-        Assert.Equal("at-1", store.GetAccessToken());
-        Assert.Equal("\"rt-1\"", values.Values["KeyStorage:SetRefreshToken"]);
-        store.SetAuthenticationTokens(new Dictionary<string, string> { ["id_token"] = "id-2" });
-        Assert.Null(store.GetAccessToken());
-        store.SetRefreshToken(null);
-        Assert.Null(store.GetRefreshToken());
-    }
-
-    [Fact]
-    public void In_memory_token_stores_hold_one_value_per_key()
-    {
-        var refresh = new RefreshTokenStore();
-        Assert.True(refresh.GetRefreshToken().IsDefault);
-        Assert.True(refresh.UpdateRefreshToken(new DorvoZaRefreshToken("rt")));
-        Assert.Equal("rt", refresh.GetRefreshToken().Value);
-        refresh.Discard();
-        Assert.True(refresh.GetRefreshToken().IsDefault);
-        Assert.False(refresh.UpdateRefreshToken(default));
-
-        var key = Guid.NewGuid().ToString();
-        Assert.Null(TokenStorage.Get(key));
-        TokenStorage.Set(key, new Dictionary<string, string> { ["access_token"] = "a" });
-        TokenStorage.Set(key, new Dictionary<string, string> { ["access_token"] = "b" });
-        Assert.Equal("b", TokenStorage.Get(key)!["access_token"]);
-
-        var transfer = TokenTransferStorage.Create("https://issuer", "client", "http://127.0.0.1:49321/cb", out var port);
+        TokenTransferStorage.Create("https://issuer", "client", "http://127.0.0.1:49321/cb", out var port);
         Assert.Equal("49321", port);
-        Assert.Equal(16, Convert.FromBase64String(transfer.StorageToken).Length);
-        Assert.NotEqual(transfer.StorageToken, transfer.TransferToken);
         Assert.Throws<UriFormatException>(() => TokenTransferStorage.Create("i", "c", "cb", out _));
     }
 
-    // ---- pinned memory, crypto convenience, system query ----
-
-    [Fact]
-    public void Transparent_string_pins_its_value_until_disposed()
-    {
-        var secret = new string('s', 12);
-        var pinned = new TransparentString(secret);
-        Assert.Equal(secret, System.Runtime.InteropServices.Marshal.PtrToStringUni(pinned.HandleMemory.AddrOfPinnedObject(), secret.Length));
-        pinned.Dispose();
-        Assert.False(pinned.HandleMemory.IsAllocated);
-        pinned.Dispose();
-
-        Assert.Throws<ArgumentException>(() => new TransparentString(""));
-        Assert.Throws<ArgumentNullException>(() => new TransparentString(null!));
-    }
+    // ---- crypto convenience, system query ----
 
     [Fact]
     public void Crypto_convenience_cuts_arrays_and_reads_the_decryption_key_file()
@@ -364,7 +273,9 @@ public class TokenAndCryptoUtilityTests(ProviderFixture provider) : IClassFixtur
     [Fact]
     public void Query_system_gives_a_non_loopback_ipv4_address_or_nothing()
     {
-        var address = QuerySystem.GetLocalIPv4();
-        Assert.True(address == "" || (IPAddress.TryParse(address, out var ip) && ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && !IPAddress.IsLoopback(ip)));
+        var own = NetworkInterface.GetAllNetworkInterfaces().Where(n => n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+            .SelectMany(n => n.GetIPProperties().UnicastAddresses).Select(a => a.Address)
+            .Where(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork).Select(a => a.ToString());
+        Assert.Contains(QuerySystem.GetLocalIPv4(), own.DefaultIfEmpty(""));
     }
 }

@@ -1,5 +1,3 @@
-using System.Net;
-using System.Text;
 using System.Text.Json;
 using DorvoZa.Identity.Models;
 using DorvoZa.Identity.Server.Controllers;
@@ -110,11 +108,12 @@ public sealed class UserDatabaseServiceTests : IDisposable
     [Fact]
     public async Task Social_login_creates_the_account_from_the_providers_userinfo()
     {
-        await using var provider = await UserInfoEndpoint.StartAsync("""{"sub":"abc123456789","preferred_username":"river","email":"river@example.org"}""");
+        using var provider = new LocalHttpServer((ctx, _) =>
+            LocalHttpServer.Reply(ctx, 200, new { sub = "abc123456789", preferred_username = "river", email = "river@example.org" }));
         var (error, username, email) = await SocialLoginAsync(provider.Url, "token-1", "test");
 
         Assert.Equal(("", "river", "river@example.org"), (error, username, email));
-        Assert.Equal("Bearer token-1", provider.Authorization);
+        Assert.Equal("Bearer token-1", provider.Requests[0].Headers["Authorization"]);
         Assert.Null(Db.Users.Single().PasswordHash);
 
         // the same e-mail again (the stored id is not the provider's sub) is refused
@@ -124,7 +123,7 @@ public sealed class UserDatabaseServiceTests : IDisposable
     [Fact]
     public async Task Social_login_failures_unknown_provider_and_provider_error()
     {
-        await using var provider = await UserInfoEndpoint.StartAsync(null);
+        using var provider = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 401));
         Assert.Equal("Unsupported provider", (await SocialLoginAsync(provider.Url, "t", "other")).Error);
         Assert.Equal("Failed to fetch user information", (await SocialLoginAsync(provider.Url, "t", "test")).Error);
         Assert.Empty(Db.Users);
@@ -236,40 +235,5 @@ public sealed class UserDatabaseServiceTests : IDisposable
         Assert.True(wrong.Expires < DateTime.Now);
         var unknown = await svc.LoginOAuthInteractionRequest("ghost", "Passw0rd!", default);
         Assert.Equal((false, "Missing password", "Unassigned Crew"), (unknown.Valid, unknown.Message, unknown.Team));
-    }
-
-    /// <summary>A provider's userinfo endpoint on 127.0.0.1; answers 401 when it has no body to give.</summary>
-    sealed class UserInfoEndpoint : IAsyncDisposable
-    {
-        readonly HttpListener _listener = new();
-        public string Url { get; private set; } = "";
-        public string? Authorization { get; private set; }
-
-        public static Task<UserInfoEndpoint> StartAsync(string? body)
-        {
-            var e = new UserInfoEndpoint();
-            e.Url = $"http://127.0.0.1:{Paths.FreePort()}/userinfo/";
-            e._listener.Prefixes.Add(e.Url);
-            e._listener.Start();
-            _ = Task.Run(async () =>
-            {
-                while (e._listener.IsListening)
-                {
-                    HttpListenerContext ctx;
-                    try { ctx = await e._listener.GetContextAsync(); } catch { return; }
-                    e.Authorization = ctx.Request.Headers["Authorization"];
-                    ctx.Response.StatusCode = body is null ? 401 : 200;
-                    if (body is not null) await ctx.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(body));
-                    ctx.Response.Close();
-                }
-            });
-            return Task.FromResult(e);
-        }
-
-        public ValueTask DisposeAsync()
-        {
-            _listener.Close();
-            return ValueTask.CompletedTask;
-        }
     }
 }
