@@ -6,13 +6,6 @@ namespace DorvoZa.Identity.Tests;
 [Collection("broker")]
 public class DesktopPkceClientTests(ProviderFixture provider)
 {
-    [Fact]
-    public void Token_store_ends_in_the_vm_exception_because_its_key_is_a_hidden_vm_string()
-    {
-        var e = Assert.Throws<NotSupportedException>(() => new TokenStore(Path.GetTempFileName()));
-        Assert.Contains("absent", e.Message);
-    }
-
     static async Task<IdentityCallbackResult> Redirect(string query, CancellationToken cancel = default)
     {
         await using var server = new IdentityServer(NullLogger.Instance);

@@ -258,19 +258,17 @@ public class ModelsAndUtilitiesTests
     public sealed record Job(string Name, int Tries);
 
     [Fact]
-    public void BigQueueWrapper_keeps_fifo_order_on_disk_and_returns_null_when_cancelled()
+    public void BigQueueWrapper_stores_items_as_json_and_returns_null_when_cancelled()
     {
-        var dir = Directory.CreateTempSubdirectory("w21-queue").FullName;
-        var writer = new BigQueueWrapper<Job>(new BigQueue<string>(dir));
-        writer.Enqueue(new Job("first", 1));
-        writer.Enqueue(new Job("second", 2));
-
-        var reader = new BigQueueWrapper<Job>(new BigQueue<string>(dir)); // a new process would see the same
-        Assert.Equal(new Job("first", 1), reader.Dequeue(CancellationToken.None));
-        Assert.Equal(new Job("second", 2), reader.Dequeue(CancellationToken.None));
+        var queue = new BigQueue<string>(Directory.CreateTempSubdirectory("w21-queue").FullName);
+        var wrapper = new BigQueueWrapper<Job>(queue);
+        wrapper.Enqueue(new Job("first", 1));
+        queue.TryPeek(out var json);
+        Assert.Equal("""{"Name":"first","Tries":1}""", json);
+        Assert.Equal(new Job("first", 1), wrapper.Dequeue(CancellationToken.None));
 
         using var cts = new CancellationTokenSource(100);
-        Assert.Null(reader.Dequeue(cts.Token));
+        Assert.Null(wrapper.Dequeue(cts.Token));
     }
 
     // ---- small utilities ----

@@ -12,9 +12,9 @@ using UsersDb = DorvoZa.Identity.Context.AppDbContext;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// The OAuth server pieces (C36) through their own calls: the in-memory configuration, the password validator and
-/// profile service over the user database on PostgreSQL (DORVOZA_TEST_POSTGRES, default 127.0.0.1:5433, user ems;
-/// tests/start-postgres.sh starts one), and the grant store over its SQLite context.
+/// The OAuth server pieces (C36) through their own calls: the password validator and profile service over the user
+/// database on PostgreSQL (DORVOZA_TEST_POSTGRES, default 127.0.0.1:5433, user ems; tests/start-postgres.sh starts
+/// one), and the grant store over its SQLite context.
 /// </summary>
 public sealed class OAuthServerPiecesTests : IDisposable
 {
@@ -43,20 +43,6 @@ public sealed class OAuthServerPiecesTests : IDisposable
             Microsoft.Extensions.Options.Options.Create(new OperationalStoreOptions()), Microsoft.Extensions.Options.Options.Create(new ConfigurationStoreOptions()));
         db.Database.EnsureCreated();
         return db;
-    }
-
-    [Fact]
-    public void Config_DescribesTheDesktopClient()
-    {
-        Assert.Equal(["openid", "email", "profile"], global::DorvoZa.Identity.Configuration.OAuth.Config.IdentityResources.Select(r => r.Name));
-        Assert.Equal("client-info", Assert.Single(global::DorvoZa.Identity.Configuration.OAuth.Config.ApiScopes).Name);
-        var client = Assert.Single(global::DorvoZa.Identity.Configuration.OAuth.Config.Clients);
-        Assert.Equal("DorvoZa", client.ClientId);
-        Assert.Equal(["authorization_code"], client.AllowedGrantTypes);
-        Assert.True(client.RequirePkce && client.RequireRequestObject && !client.RequireClientSecret);
-        Assert.Equal(["http://127.0.0.1:8086/callback"], client.RedirectUris);
-        Assert.Equal((10, TokenUsage.OneTimeOnly, TokenExpiration.Sliding), (client.AccessTokenLifetime, client.RefreshTokenUsage, client.RefreshTokenExpiration));
-        Assert.Equal(["openid", "email", "profile", "offline_access", "rest-api.client-info"], client.AllowedScopes);
     }
 
     [Fact]

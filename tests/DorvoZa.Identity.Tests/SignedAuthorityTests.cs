@@ -475,6 +475,11 @@ public class SignedAuthorityTests
         Assert.Throws<OrdinaryWireException>(() => SignedAuthorityResponse.Parse(new byte[10], HttpStatusCode.OK,
             SignedAuthorityPurpose.Decision, Deployment(), "binding"));
         Assert.Throws<InvalidDataException>(() => DecisionCanonicalRequest.Validate(Encoding.UTF8.GetBytes("{\"a\":1,\"a\":2}"), "binding"));
+    }
+
+    [Fact]
+    public void Asset_keyset_is_promoted_once_and_only_the_same_one_again()
+    {
         Assert.True(AssetProtection.PromoteOnce([1, 2, 3]));
         Assert.True(AssetProtection.PromoteOnce([1, 2, 3]));
         Assert.False(AssetProtection.PromoteOnce([4]));

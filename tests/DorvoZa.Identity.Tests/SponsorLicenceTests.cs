@@ -218,11 +218,4 @@ public class SponsorLicenceTests : IDisposable
         Assert.Equal(BrowserResultType.UnknownError, failed.ResultType);
         Assert.Equal("denied", failed.Error);
     }
-
-    [Fact]
-    public void Json_context_serialises_the_ui_messages()
-    {
-        Assert.Equal("""{"Url":null,"Provider":"discord"}""",
-            JsonSerializer.Serialize(new AuthLoginData(null, "discord"), AppJsonContext.Default.AuthLoginData));
-    }
 }

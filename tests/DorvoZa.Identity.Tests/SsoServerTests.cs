@@ -160,6 +160,7 @@ public sealed class SsoServerTests(ProviderFixture provider)
         await Run("RegisterTests", "Failure_Test1", Sso);
         using var http = new HttpClient();
         await Run("TokenTests", "Test1", http, Sso, "portal", "portal-secret");   // client credentials: a protocol error
+        await Assert.ThrowsAsync<NUnit.Framework.AssertionException>(() => Run("RegisterTests", "Failure_Test1", Broker.BaseUrl));   // no /register there
     }
 
     [Fact]

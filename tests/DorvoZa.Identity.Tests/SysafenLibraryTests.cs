@@ -199,12 +199,14 @@ public class SysafenLibraryTests
     public void Sink_without_a_usable_port_is_a_silent_no_op()
     {
         // No variable, an unparsable one, and a port nobody listens on: Write does nothing and never throws.
-        foreach (var value in new[] { null, "not-a-port", FreeClosedPort().ToString() })
+        var closed = FreeClosedPort();
+        foreach (var value in new[] { null, "not-a-port", closed.ToString() })
         {
             var sink = WithPort(value);
             sink.Write("{\"@m\":\"lost\"}");
             sink.Dispose();
         }
+        Assert.Contains($"TCP connect to 127.0.0.1:{closed} failed", File.ReadAllText(LogErrorFile.FilePath));
     }
 
     static LocalTcpSink WithPort(string? value)

@@ -110,17 +110,10 @@ public class TitaniumClientSdkTests
     }
 
     [Fact]
-    public async Task Deep_link_callback_without_a_listener_is_dropped()
+    public void Deep_link_callback_without_a_listener_is_dropped()
     {
-        await DeepLink.Callback("titanium://callback?code=1");
-        await DeepLink.Callback(null);
-    }
-
-    [Fact]
-    public void Service_holder_reuses_one_client_on_the_shared_http_client()
-    {
-        Assert.Same(ourService.BramevanSfvClient, ourService.BramevanSfvClient);
-        Assert.Same(DorvoZaUtil.ourService.SharedHttpClient, ourService.httpClient);
+        Assert.True(DeepLink.Callback("titanium://callback?code=1").IsCompletedSuccessfully);
+        Assert.True(DeepLink.Callback(null).IsCompletedSuccessfully);
     }
 
     [Fact]

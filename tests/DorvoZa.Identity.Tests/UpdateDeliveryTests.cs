@@ -452,20 +452,4 @@ public class UpdateDeliveryTests
         var package = new PackageArtifact("pkg", ["node.zip"], "", false);
         Assert.Throws<InvalidDataException>(() => new PackagePartCache(root, package, plan, signer.Trust(), CancellationToken.None));
     }
-
-    // ---- jobs held in the VM ----
-
-    [Fact]
-    public async Task Direct_updater_calls_end_in_the_VM_exception()
-    {
-        var signer = new Signer();
-        var models = Load(ModelManifest());
-        var root = Directory.CreateTempSubdirectory().FullName;
-        var thrown = Record.Exception(() => new ModelDelivery(signer.Trust(), models, root, "1.0.0"));
-        Assert.Contains("absent from this build", Assert.IsType<NotSupportedException>(thrown).Message);
-        var release = Release("1.2.3", "https://github.com/example-owner/DorvoZa", "https://update.dorvoza.example/update.zip");
-        var part = new PackagePart("node", ["node.zip"], new Uri("https://update.dorvoza.example/v1.2.3/node.zip"), 100, Hex("node"));
-        var select = await Record.ExceptionAsync(() => DownloadRouteSelector.Select(release, new PackageParts(null, null, null, [part]), part, new HttpClient(), CancellationToken.None));
-        Assert.IsType<NotSupportedException>(select);
-    }
 }

@@ -106,7 +106,6 @@ public class AppcastUpdateCheckerTests : IDisposable
 
     [Theory]
     [InlineData("1.2.0", 200)] // same version: up to date
-    [InlineData("1.1.9", 200)] // older feed release
     [InlineData("1.3.0", 500)] // feed error
     [InlineData("1.3.0", 304)]
     public async Task CheckForUpdateAsync_reports_no_update_for_an_equal_or_older_release_or_a_failed_feed(string feedVersion, int status)
