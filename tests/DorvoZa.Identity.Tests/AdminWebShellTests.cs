@@ -45,32 +45,7 @@ public class AdminWebShellTests
     }
 
     /// <summary>Plays the messaging REST API: records each request and answers with the given status.</summary>
-    sealed class MessagingApi : IDisposable
-    {
-        readonly HttpListener _listener = new();
-        public string Url { get; } = $"http://127.0.0.1:{Paths.FreePort()}";
-        public List<(string Path, string? Auth, string Body)> Requests { get; } = [];
-
-        public MessagingApi(HttpStatusCode status)
-        {
-            _listener.Prefixes.Add(Url + "/");
-            _listener.Start();
-            _ = Task.Run(async () =>
-            {
-                while (_listener.IsListening)
-                {
-                    HttpListenerContext ctx;
-                    try { ctx = await _listener.GetContextAsync(); } catch { return; }
-                    var body = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
-                    lock (Requests) Requests.Add((ctx.Request.Url!.AbsolutePath, ctx.Request.Headers["Authorization"], body));
-                    ctx.Response.StatusCode = (int)status;
-                    ctx.Response.Close();
-                }
-            });
-        }
-
-        public void Dispose() => _listener.Close();
-    }
+    static LocalHttpServer MessagingApi(HttpStatusCode status) => new((ctx, _) => LocalHttpServer.Reply(ctx, (int)status));
 
     static TwilioSmsProvider Sms(TwilioOptions options) =>
         new(Microsoft.Extensions.Options.Options.Create(options),
@@ -80,13 +55,13 @@ public class AdminWebShellTests
     [Fact]
     public async Task Sms_otp_is_posted_as_a_form_with_basic_credentials()
     {
-        using var api = new MessagingApi(HttpStatusCode.Created);
-        await Sms(new TwilioOptions { AccountSid = "AC123", AuthToken = "tok", FromNumber = "+15550001", ApiBaseUrl = api.Url })
+        using var api = MessagingApi(HttpStatusCode.Created);
+        await Sms(new TwilioOptions { AccountSid = "AC123", AuthToken = "tok", FromNumber = "+15550001", ApiBaseUrl = api.Url.TrimEnd('/') })
             .SendOtpAsync("+66 81 234 5678", "123456", 300);
 
-        var (path, auth, body) = Assert.Single(api.Requests);
+        var (path, headers, body) = Assert.Single(api.Requests);
         Assert.Equal("/2010-04-01/Accounts/AC123/Messages.json", path);
-        Assert.Equal("Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("AC123:tok")), auth);
+        Assert.Equal("Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("AC123:tok")), headers["Authorization"]);
         var form = Microsoft.AspNetCore.WebUtilities.QueryHelpers.ParseQuery(body);
         Assert.Equal("+66 81 234 5678", form["To"]);
         Assert.Equal("+15550001", form["From"]);
@@ -96,13 +71,13 @@ public class AdminWebShellTests
     [Fact]
     public async Task Sms_fails_without_credentials_before_any_request_and_on_a_refused_request()
     {
-        using var api = new MessagingApi(HttpStatusCode.Unauthorized);
+        using var api = MessagingApi(HttpStatusCode.Unauthorized);
         await Assert.ThrowsAsync<InvalidOperationException>(() =>
-            Sms(new TwilioOptions { AccountSid = "AC123", ApiBaseUrl = api.Url }).SendOtpAsync("+15550002", "123456", 60));
+            Sms(new TwilioOptions { AccountSid = "AC123", ApiBaseUrl = api.Url.TrimEnd('/') }).SendOtpAsync("+15550002", "123456", 60));
         Assert.Empty(api.Requests);
 
         var refused = await Assert.ThrowsAsync<InvalidOperationException>(() =>
-            Sms(new TwilioOptions { AccountSid = "AC123", AuthToken = "wrong", ApiBaseUrl = api.Url }).SendOtpAsync("+15550002", "123456", 60));
+            Sms(new TwilioOptions { AccountSid = "AC123", AuthToken = "wrong", ApiBaseUrl = api.Url.TrimEnd('/') }).SendOtpAsync("+15550002", "123456", 60));
         Assert.Contains("Unauthorized", refused.Message);
         Assert.Single(api.Requests);
     }

@@ -203,28 +203,20 @@ public sealed class BubbleClientTests : IDisposable
 /// </summary>
 sealed class ProviderFront : IDisposable
 {
-    readonly HttpListener _listener = new();
+    readonly LocalHttpServer _server;
     readonly HttpClient _upstream = new(new HttpClientHandler { AllowAutoRedirect = false });
     readonly string _upstreamUrl;
-    public string Url { get; } = $"http://127.0.0.1:{Tests.Paths.FreePort()}";
+    public string Url => _server.Url.TrimEnd('/');
     public Dictionary<string, string> Paths { get; } = new();
     public Dictionary<string, Func<ProviderFront, HttpListenerRequest, Task<(int Status, string Json)>>> Routes { get; } = new();
 
     public ProviderFront(string upstream)
     {
         _upstreamUrl = upstream;
-        _listener.Prefixes.Add(Url + "/");
-        _listener.Start();
-        _ = Task.Run(async () =>
+        _server = new LocalHttpServer(async (ctx, _) =>
         {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await _listener.GetContextAsync(); } catch { return; }
-                try { await AnswerAsync(ctx); } catch { ctx.Response.StatusCode = 502; }
-                ctx.Response.Close();
-            }
-        });
+            try { await AnswerAsync(ctx); } catch { ctx.Response.StatusCode = 502; }
+        }, readBody: false);
     }
 
     public Task<HttpResponseMessage> ForwardAsync(HttpMethod method, string pathAndQuery, string? authorization, HttpContent? content = null)
@@ -262,5 +254,5 @@ sealed class ProviderFront : IDisposable
         await ctx.Response.OutputStream.WriteAsync(await response.Content.ReadAsByteArrayAsync());
     }
 
-    public void Dispose() => _listener.Close();
+    public void Dispose() => _server.Dispose();
 }

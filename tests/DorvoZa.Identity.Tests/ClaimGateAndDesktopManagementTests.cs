@@ -22,35 +22,22 @@ public class ClaimGateAndDesktopManagementTests(ProviderFixture provider)
     /// <summary>Plays Central-Identity on 127.0.0.1: password login issuing JWT-shaped tokens, verify, change-password.</summary>
     sealed class CentralIdentity : IDisposable
     {
-        readonly HttpListener _listener = new();
+        readonly LocalHttpServer _server;
         readonly Dictionary<string, (string Password, bool Admin)> _users = new()
         {
             ["admin@example.test"] = ("admin-pw", true),
             ["user@example.test"] = ("user-pw", false),
         };
         readonly HashSet<string> _issued = [];
-        public string Url { get; } = $"http://127.0.0.1:{Paths.FreePort()}";
+        public string Url => _server.Url.TrimEnd('/');
 
-        public CentralIdentity()
+        public CentralIdentity() => _server = new LocalHttpServer((ctx, body) =>
         {
-            _listener.Prefixes.Add(Url + "/");
-            _listener.Start();
-            _ = Task.Run(async () =>
-            {
-                while (_listener.IsListening)
-                {
-                    HttpListenerContext ctx;
-                    try { ctx = await _listener.GetContextAsync(); } catch { return; }
-                    var body = JsonDocument.Parse(await new StreamReader(ctx.Request.InputStream).ReadToEndAsync()).RootElement;
-                    string Field(string name) => body.EnumerateObject().FirstOrDefault(p => p.NameEquals(name) || p.Name.Equals(name, StringComparison.OrdinalIgnoreCase)).Value.GetString() ?? "";
-                    var (status, reply) = Handle(ctx.Request.Url!.AbsolutePath, Field);
-                    ctx.Response.StatusCode = status;
-                    ctx.Response.ContentType = "application/json";
-                    await ctx.Response.OutputStream.WriteAsync(JsonSerializer.SerializeToUtf8Bytes(reply));
-                    ctx.Response.Close();
-                }
-            });
-        }
+            var json = JsonDocument.Parse(body).RootElement;
+            string Field(string name) => json.EnumerateObject().FirstOrDefault(p => p.NameEquals(name) || p.Name.Equals(name, StringComparison.OrdinalIgnoreCase)).Value.GetString() ?? "";
+            var (status, reply) = Handle(ctx.Request.Url!.AbsolutePath, Field);
+            return LocalHttpServer.Reply(ctx, status, reply);
+        });
 
         (int, object) Handle(string path, Func<string, string> field)
         {
@@ -82,7 +69,7 @@ public class ClaimGateAndDesktopManagementTests(ProviderFixture provider)
 
         static string B64(string s) => Base64UrlEncoder.Encode(s);
 
-        public void Dispose() => _listener.Close();
+        public void Dispose() => _server.Dispose();
     }
 
     /// <summary>Starts the broker pointed (by its CentralIdentityUrl setting) at <paramref name="central"/>, with an apps/_apps.json gate.</summary>

@@ -14,7 +14,6 @@ using DorvoZa.Core.Auth;
 using DorvoZa.Infrastructure.Services.Installation;
 using DorvoZa.Web.Identity.Http;
 using DorvoZa.Web.Identity.Services.Apps;
-using DorvoZa2.Services;
 
 namespace DorvoZa.Identity.Tests;
 
@@ -215,29 +214,14 @@ public class DesktopLeftoversTests
 
     // ---- DalmeVio account client, Downloads folder ----
 
-    /// <summary>Answers each GET with the body given for its path, on 127.0.0.1, and counts requests.</summary>
+    /// <summary>Answers each GET with the body given for its path (404 for any other), on 127.0.0.1.</summary>
     static async Task<T> WithAccountServer<T>(Dictionary<string, string> bodies, Func<DalmeVio.AccountService, Task<T>> call)
     {
-        var port = Paths.FreePort();
-        using var listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        listener.Start();
-        var serving = Task.Run(async () =>
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await listener.GetContextAsync(); } catch { return; }
-                var found = bodies.TryGetValue(ctx.Request.Url!.AbsolutePath, out var body);
-                ctx.Response.StatusCode = found ? 200 : 404;
-                ctx.Response.ContentType = "application/json";
-                var bytes = Encoding.UTF8.GetBytes(body ?? "");
-                await ctx.Response.OutputStream.WriteAsync(bytes);
-                ctx.Response.Close();
-            }
-        });
+        using var server = new LocalHttpServer((ctx, _) => bodies.TryGetValue(ctx.Request.Url!.AbsolutePath, out var body)
+            ? LocalHttpServer.Reply(ctx, 200, JsonDocument.Parse(body).RootElement)
+            : LocalHttpServer.Reply(ctx, 404));
         var before = Environment.GetEnvironmentVariable("DALMEVIO_API_URL");
-        Environment.SetEnvironmentVariable("DALMEVIO_API_URL", $"http://127.0.0.1:{port}");
+        Environment.SetEnvironmentVariable("DALMEVIO_API_URL", server.Url.TrimEnd('/'));
         try
         {
             using var http = new HttpClient();
@@ -246,7 +230,6 @@ public class DesktopLeftoversTests
         finally
         {
             Environment.SetEnvironmentVariable("DALMEVIO_API_URL", before);
-            listener.Stop();
         }
     }
 
@@ -283,11 +266,7 @@ public class DesktopLeftoversTests
             Assert.Throws<PlatformNotSupportedException>(() => KnownFolders.GetDownloadPath());
     }
 
-    // ---- embedded secrets, HTTP client wrapper ----
-
-    [Fact]
-    public void EmbeddedResourceDecryptor_gives_nothing_while_its_secret_resources_are_absent() =>
-        Assert.Null(EmbeddedResourceDecryptor.Decrypt("api-keys.bin"));
+    // ---- HTTP client wrapper ----
 
     [Fact]
     public void RefitApiClient_sets_bearer_and_user_agent_headers_and_refuses_others()

@@ -1,7 +1,6 @@
 using System.Net;
 using System.Security.Claims;
 using System.Text.Json;
-using System.Threading.Channels;
 using Duende.IdentityModel.OidcClient;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -226,39 +225,23 @@ public sealed class DesktopOidcLifecycleTests : IDisposable
     [Fact]
     public async Task Queue_chat_link_is_posted_as_camel_case_json_with_the_users_bearer_token()
     {
-        var baseUrl = $"http://127.0.0.1:{Paths.FreePort()}";
+        using var server = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 202));
         var saved = Environment.GetEnvironmentVariable("DORVOZA_AUTH_BASE_URL");
-        Environment.SetEnvironmentVariable("DORVOZA_AUTH_BASE_URL", baseUrl);
-        using var server = new HttpListener();
-        server.Prefixes.Add(baseUrl + "/");
-        server.Start();
-        var received = Channel.CreateUnbounded<(string Path, string? Auth, string Body)>();
-        _ = Task.Run(async () =>
-        {
-            while (server.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await server.GetContextAsync(); } catch { return; }
-                var body = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
-                await received.Writer.WriteAsync((ctx.Request.Url!.AbsolutePath, ctx.Request.Headers["Authorization"], body));
-                ctx.Response.StatusCode = 202;
-                ctx.Response.Close();
-            }
-        });
+        Environment.SetEnvironmentVariable("DORVOZA_AUTH_BASE_URL", server.Url.TrimEnd('/'));
         try
         {
             using var signedIn = new IdentityHttpClient(() => Task.FromResult<string?>("user-token"));
             var answer = await QueueChatLinkDispatcher.DispatchAsync(signedIn, "participant-1", "Queue A");
 
             Assert.Equal(HttpStatusCode.Accepted, answer.StatusCode);
-            var (path, auth, body) = await received.Reader.ReadAsync();
+            var (path, headers, body) = Assert.Single(server.Requests);
             Assert.Equal("/collector/v1/queue-chat-entries/download", path);
-            Assert.Equal("Bearer user-token", auth);
+            Assert.Equal("Bearer user-token", headers["Authorization"]);
             Assert.Equal("""{"participant":"participant-1","queueTitle":"Queue A"}""", body);
 
             using var anonymous = new IdentityHttpClient(() => Task.FromResult<string?>(null));
             await QueueChatLinkDispatcher.DispatchAsync(anonymous, "p", "q");
-            Assert.Null((await received.Reader.ReadAsync()).Auth);
+            Assert.False(server.Requests[1].Headers.ContainsKey("Authorization"));
         }
         finally
         {

@@ -21,28 +21,18 @@ public sealed class GameAddonFixture : IAsyncLifetime
     public const string Frontend = "http://127.0.0.1:5999/app";
     public ProviderFixture Provider { get; } = new();
     internal Broker Broker { get; private set; } = null!;
-    readonly HttpListener _steam = new();
-    public string SteamEndpoint { get; private set; } = "";
+    readonly LocalHttpServer _steam = new(async (ctx, body) =>
+    {
+        var form = QueryHelpers.ParseQuery(body);
+        var valid = ctx.Request.Url!.AbsolutePath == "/openid/login"
+            && form["openid.mode"] == "check_authentication" && form["openid.sig"] == "good";
+        var reply = Encoding.UTF8.GetBytes($"ns:http://specs.openid.net/auth/2.0\nis_valid:{(valid ? "true" : "false")}\n");
+        await ctx.Response.OutputStream.WriteAsync(reply);
+    });
+    public string SteamEndpoint => _steam.Url + "openid/login";
 
     public async Task InitializeAsync()
     {
-        SteamEndpoint = $"http://127.0.0.1:{Paths.FreePort()}/openid/login";
-        _steam.Prefixes.Add(SteamEndpoint + "/");
-        _steam.Start();
-        _ = Task.Run(async () =>
-        {
-            while (_steam.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await _steam.GetContextAsync(); } catch { return; }
-                var form = QueryHelpers.ParseQuery(await new StreamReader(ctx.Request.InputStream).ReadToEndAsync());
-                var valid = form["openid.mode"] == "check_authentication" && form["openid.sig"] == "good";
-                var reply = Encoding.UTF8.GetBytes($"ns:http://specs.openid.net/auth/2.0\nis_valid:{(valid ? "true" : "false")}\n");
-                await ctx.Response.OutputStream.WriteAsync(reply);
-                ctx.Response.Close();
-            }
-        });
-
         await Provider.InitializeAsync();
         var env = new Dictionary<string, string>
         {
@@ -67,7 +57,7 @@ public sealed class GameAddonFixture : IAsyncLifetime
     {
         if (Broker is not null) await Broker.DisposeAsync();
         await Provider.DisposeAsync();
-        _steam.Close();
+        _steam.Dispose();
     }
 }
 
@@ -152,18 +142,13 @@ public sealed class GameAddonAccountServerTests(GameAddonFixture fx) : IClassFix
         Assert.Equal(HttpStatusCode.Unauthorized, (await CompleteLoginAsync("no-such-key")).StatusCode);
     }
 
-    [Fact]
-    public async Task Google_login_goes_back_to_the_front_end()
+    [Theory]
+    [InlineData("Google")]
+    [InlineData("Discord")]
+    public async Task Google_and_discord_logins_go_back_to_the_front_end(string source)
     {
-        var session = await SessionAsync("/Server/Auth/GoogleLogin");
-        Assert.Equal("Google", new JsonWebToken(session.AccessToken).GetClaim("source").Value);
-    }
-
-    [Fact]
-    public async Task Discord_login_goes_back_to_the_front_end()
-    {
-        var session = await SessionAsync("/Server/Auth/DiscordLogin");
-        Assert.Equal("Discord", new JsonWebToken(session.AccessToken).GetClaim("source").Value);
+        var session = await SessionAsync($"/Server/Auth/{source}Login");
+        Assert.Equal(source, new JsonWebToken(session.AccessToken).GetClaim("source").Value);
     }
 
     [Fact]

@@ -243,7 +243,7 @@ sealed class LocalHttpServer : IDisposable
     public string Url { get; }
     public List<(string Path, Dictionary<string, string> Headers, string Body)> Requests { get; } = [];
 
-    public LocalHttpServer(Func<HttpListenerContext, string, Task> handle)
+    public LocalHttpServer(Func<HttpListenerContext, string, Task> handle, bool readBody = true)
     {
         Url = $"http://127.0.0.1:{Paths.FreePort()}/";
         _listener.Prefixes.Add(Url);
@@ -254,7 +254,7 @@ sealed class LocalHttpServer : IDisposable
             {
                 HttpListenerContext ctx;
                 try { ctx = await _listener.GetContextAsync(); } catch { return; }
-                var body = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
+                var body = readBody ? await new StreamReader(ctx.Request.InputStream).ReadToEndAsync() : "";
                 lock (Requests)
                     Requests.Add((ctx.Request.Url!.AbsolutePath,
                         ctx.Request.Headers.AllKeys.ToDictionary(k => k!, k => ctx.Request.Headers[k]!), body));

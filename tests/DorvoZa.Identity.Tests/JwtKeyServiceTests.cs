@@ -1,5 +1,4 @@
 using System.IdentityModel.Tokens.Jwt;
-using System.Net;
 using System.Security.Claims;
 using System.Security.Cryptography;
 using System.Text;
@@ -388,49 +387,30 @@ public class JwtKeyServiceTests(ProviderFixture provider) : IClassFixture<Provid
     // ---------- AccessTokenValidator (ES256, issuer from discovery) ----------
 
     /// <summary>A discovery document on 127.0.0.1 naming this listener as issuer (no keys: the ES256 key comes from settings).</summary>
-    sealed class Discovery : IDisposable
+    static LocalHttpServer Discovery() => new((ctx, _) =>
     {
-        readonly HttpListener _listener = new();
-        public string Authority { get; } = $"http://127.0.0.1:{Paths.FreePort()}";
-
-        public Discovery()
-        {
-            _listener.Prefixes.Add(Authority + "/");
-            _listener.Start();
-            _ = Task.Run(async () =>
-            {
-                while (_listener.IsListening)
-                {
-                    HttpListenerContext ctx;
-                    try { ctx = await _listener.GetContextAsync(); } catch { return; }
-                    var body = ctx.Request.Url!.AbsolutePath.EndsWith("/jwks")
-                        ? "{\"keys\":[]}"
-                        : JsonSerializer.Serialize(new { issuer = Authority, jwks_uri = Authority + "/jwks" });
-                    ctx.Response.ContentType = "application/json";
-                    await ctx.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(body));
-                    ctx.Response.Close();
-                }
-            });
-        }
-
-        public void Dispose() => _listener.Close();
-    }
+        var authority = ctx.Request.Url!.GetLeftPart(UriPartial.Authority);
+        return LocalHttpServer.Reply(ctx, 200, ctx.Request.Url.AbsolutePath == "/jwks"
+            ? new { keys = Array.Empty<object>() }
+            : new { issuer = authority, jwks_uri = authority + "/jwks" });
+    });
 
     static IHttpClientFactory HttpFactory() => new ServiceCollection().AddHttpClient().BuildServiceProvider().GetRequiredService<IHttpClientFactory>();
 
     [Fact]
     public async Task AccessTokenValidator_accepts_an_es256_access_token_from_the_discovered_issuer()
     {
-        using var discovery = new Discovery();
+        using var discovery = Discovery();
+        var authority = discovery.Url.TrimEnd('/');
         using var ec = ECDsa.Create(ECCurve.NamedCurves.nistP256);
         var key = new ECDsaSecurityKey(ec) { KeyId = "ec1" };
         var jwk = JsonSerializer.Serialize(JsonWebKeyConverter.ConvertFromECDsaSecurityKey(new ECDsaSecurityKey(ECDsa.Create(ec.ExportParameters(false))) { KeyId = "ec1" }));
-        var validator = new AccessTokenValidator(HttpFactory(), Config(("Auth:Authority", discovery.Authority), ("Auth:Audience", "bb_api"), ("Auth:AccessTokenJwk", jwk)));
+        var validator = new AccessTokenValidator(HttpFactory(), Config(("Auth:Authority", authority), ("Auth:Audience", "bb_api"), ("Auth:AccessTokenJwk", jwk)));
         string Token(string issuer = "", string tokenType = "access_token", string? sid = "s1", SecurityKey? signWith = null)
         {
             var claims = new List<Claim> { new("token_type", tokenType), new("client_id", "desk") };
             if (sid is not null) claims.Add(new Claim("sid", sid));
-            return new JwtSecurityTokenHandler().WriteToken(new JwtSecurityToken(issuer == "" ? discovery.Authority : issuer, "bb_api",
+            return new JwtSecurityTokenHandler().WriteToken(new JwtSecurityToken(issuer == "" ? authority : issuer, "bb_api",
                 claims, DateTime.UtcNow, DateTime.UtcNow.AddMinutes(5), new SigningCredentials(signWith ?? key, SecurityAlgorithms.EcdsaSha256)));
         }
 
@@ -441,7 +421,7 @@ public class JwtKeyServiceTests(ProviderFixture provider) : IClassFixture<Provid
         Assert.Equal("Missing sid claim", (await validator.ValidateAsync(Token(sid: null))).Error);
         Assert.False((await validator.ValidateAsync(Token(issuer: "https://other"))).IsValid);
         Assert.False((await validator.ValidateAsync(Token(signWith: new ECDsaSecurityKey(ECDsa.Create(ECCurve.NamedCurves.nistP256)) { KeyId = "ec1" }))).IsValid);
-        var noKey = new AccessTokenValidator(HttpFactory(), Config(("Auth:Authority", discovery.Authority)));
+        var noKey = new AccessTokenValidator(HttpFactory(), Config(("Auth:Authority", authority)));
         Assert.False((await noKey.ValidateAsync(Token())).IsValid);
     }
 

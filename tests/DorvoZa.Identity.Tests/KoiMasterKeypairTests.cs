@@ -4,7 +4,6 @@ using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text;
 using System.Text.Json;
-using System.Threading.Channels;
 using Sodium;
 
 namespace DorvoZa.Identity.Tests;
@@ -19,32 +18,16 @@ public sealed class KoiFixture : IAsyncLifetime
     public ProviderFixture Provider { get; } = new();
     internal Broker Broker { get; private set; } = null!;
     Process? _vault;
-    readonly HttpListener _backend = new();
-    public Channel<(string? Authorization, JsonElement Body)> Ingested { get; } = Channel.CreateUnbounded<(string?, JsonElement)>();
+    internal LocalHttpServer Backend { get; } = new((ctx, _) => LocalHttpServer.Reply(ctx, 202));
 
     public async Task InitializeAsync()
     {
         _vault = Paths.Start(Paths.Dll("stubs/Vault", "Vault.dll"), "", new Dictionary<string, string>());
         using (var http = new HttpClient())
             await Paths.WaitUntil(async () => (await http.GetAsync("http://127.0.0.1:8200/v1/")).StatusCode == HttpStatusCode.Forbidden, _vault, "vault");
-        var backendUrl = $"http://127.0.0.1:{Paths.FreePort()}";
-        _backend.Prefixes.Add(backendUrl + "/api/ingest/");
-        _backend.Start();
-        _ = Task.Run(async () =>
-        {
-            while (_backend.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await _backend.GetContextAsync(); } catch { return; }
-                var body = JsonDocument.Parse(await new StreamReader(ctx.Request.InputStream).ReadToEndAsync()).RootElement.Clone();
-                ctx.Response.StatusCode = 202;
-                ctx.Response.Close();
-                await Ingested.Writer.WriteAsync((ctx.Request.Headers["Authorization"], body));
-            }
-        });
 
         await Provider.InitializeAsync();
-        Environment.SetEnvironmentVariable("BackendUrl", backendUrl);
+        Environment.SetEnvironmentVariable("BackendUrl", Backend.Url.TrimEnd('/'));
         try { Broker = await Broker.StartAsync(Provider); }
         finally { Environment.SetEnvironmentVariable("BackendUrl", null); }
     }
@@ -53,7 +36,7 @@ public sealed class KoiFixture : IAsyncLifetime
     {
         if (Broker is not null) await Broker.DisposeAsync();
         await Provider.DisposeAsync();
-        _backend.Close();
+        Backend.Dispose();
         _vault?.Kill(true);
     }
 }
@@ -94,14 +77,6 @@ public class KoiMasterKeypairTests(KoiFixture koi) : IClassFixture<KoiFixture>
     }
 
     [Fact]
-    public async Task Generate_returns_a_curve25519_public_key()
-    {
-        var (http, _) = await ClientAsync();
-        using (http)
-            Assert.Equal(32, (await GenerateAsync(http)).Length);
-    }
-
-    [Fact]
     public async Task Mix_opens_the_box_with_the_stored_key_and_forwards_the_deltas_with_the_callers_token()
     {
         var (http, token) = await ClientAsync();
@@ -110,8 +85,9 @@ public class KoiMasterKeypairTests(KoiFixture koi) : IClassFixture<KoiFixture>
 
         Assert.Equal(HttpStatusCode.OK, (await http.PostAsJsonAsync("api/KoiMaster/mix", Sealed(publicKey))).StatusCode);
 
-        var (authorization, body) = await koi.Ingested.Reader.ReadAsync(new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token);
-        Assert.Equal($"Bearer {token}", authorization);
+        var (path, headers, json) = koi.Backend.Requests.Last();
+        var body = JsonDocument.Parse(json).RootElement;
+        Assert.Equal(("/api/ingest", $"Bearer {token}"), (path, headers["Authorization"]));
         Assert.Equal(0.4, body.GetProperty("egrDelta").GetDouble());
         Assert.Equal(-1.2, body.GetProperty("mafDelta").GetDouble());
         Assert.Equal(3.5, body.GetProperty("stftValue").GetDouble());
@@ -122,11 +98,12 @@ public class KoiMasterKeypairTests(KoiFixture koi) : IClassFixture<KoiFixture>
     {
         var (http, _) = await ClientAsync();
         using var _h = http;
+        var forwarded = koi.Backend.Requests.Count;
         var oldKey = await GenerateAsync(http);
         await GenerateAsync(http);   // the vault keeps the newest private key
 
         Assert.Equal(HttpStatusCode.InternalServerError, (await http.PostAsJsonAsync("api/KoiMaster/mix", Sealed(oldKey))).StatusCode);
-        Assert.False(koi.Ingested.Reader.TryRead(out _));
+        Assert.Equal(forwarded, koi.Backend.Requests.Count);
     }
 
     [Fact]

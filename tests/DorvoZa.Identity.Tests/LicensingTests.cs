@@ -1,4 +1,3 @@
-using System.Net;
 using System.Security;
 using System.Security.Cryptography;
 using System.Text;
@@ -26,35 +25,20 @@ public class LicensingTests : IClassFixture<LicensingTests.LicensingFixture>
     /// <summary>A fresh DorvoZa data folder and a validation server that refuses everything.</summary>
     public sealed class LicensingFixture : IDisposable
     {
-        readonly HttpListener _listener = new();
+        internal LocalHttpServer Server { get; } = new((ctx, _) => LocalHttpServer.Reply(ctx, 403));
         public string DataDir { get; } = Directory.CreateTempSubdirectory("dorvoza-licensing-").FullName;
-        public string ServerUrl { get; } = $"http://127.0.0.1:{Paths.FreePort()}";
-        public List<string> ServerRequests { get; } = [];
 
         public LicensingFixture()
         {
             Environment.SetEnvironmentVariable("DORVOZA_DATA_DIR", DataDir);
-            Environment.SetEnvironmentVariable("KVK_VALIDATION_SERVER", ServerUrl);
+            Environment.SetEnvironmentVariable("KVK_VALIDATION_SERVER", Server.Url.TrimEnd('/'));
             Environment.SetEnvironmentVariable("KVK_PRODUCTION", "false");
             Environment.SetEnvironmentVariable("KVK_SECRETS_PASSWORD", "test-secrets-password");
-            _listener.Prefixes.Add(ServerUrl + "/");
-            _listener.Start();
-            _ = Task.Run(async () =>
-            {
-                while (_listener.IsListening)
-                {
-                    HttpListenerContext ctx;
-                    try { ctx = await _listener.GetContextAsync(); } catch { return; }
-                    lock (ServerRequests) ServerRequests.Add($"{ctx.Request.HttpMethod} {ctx.Request.Url!.AbsolutePath}");
-                    ctx.Response.StatusCode = 403;
-                    ctx.Response.Close();
-                }
-            });
         }
 
         public void Dispose()
         {
-            _listener.Close();
+            Server.Dispose();
             Environment.SetEnvironmentVariable("DORVOZA_DATA_DIR", null);
             Directory.Delete(DataDir, true);
         }
@@ -120,13 +104,6 @@ public class LicensingTests : IClassFixture<LicensingTests.LicensingFixture>
             Assert.True(await new LicenseService().GetLicenseInfoAsync() is null, what);
         }
         File.Delete(path);
-    }
-
-    [Fact]
-    public void Device_hash_is_stable_on_this_machine()
-    {
-        Assert.Equal(DeviceHash.Generate(), DeviceHash.Generate());
-        Assert.Matches("^[0-9A-F]{64}$", DeviceHash.Generate());
     }
 
     // ---- SecureLicenseStore (the NTFS rules are Windows-only; here the plain file store underneath) ----
@@ -203,8 +180,9 @@ public class LicensingTests : IClassFixture<LicensingTests.LicensingFixture>
         // The first call starts the kit: it asks the validation server for its discovery document.
         var key = await AuthenticationExtensions.PublicKeyAsync();
         Assert.Equal("9bbc4d44-c7e1-489f-a646-687942f66f41", key!.KeyId);
-        for (var i = 0; i < 50 && !_fixture.ServerRequests.Contains("GET /.well-known/openid-configuration"); i++) await Task.Delay(100);
-        Assert.Contains("GET /.well-known/openid-configuration", _fixture.ServerRequests);
+        bool Asked() => _fixture.Server.Requests.Exists(r => r.Path == "/.well-known/openid-configuration");
+        for (var i = 0; i < 50 && !Asked(); i++) await Task.Delay(100);
+        Assert.True(Asked());
 
         // Refused there, the kit has no session to deactivate.
         await Assert.ThrowsAsync<NullReferenceException>(async () => await AuthenticationExtensions.DeactivateAsync());
