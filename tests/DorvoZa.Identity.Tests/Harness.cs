@@ -258,7 +258,9 @@ sealed class LocalHttpServer : IDisposable
                 lock (Requests)
                     Requests.Add((ctx.Request.Url!.AbsolutePath,
                         ctx.Request.Headers.AllKeys.ToDictionary(k => k!, k => ctx.Request.Headers[k]!), body));
-                try { await handle(ctx, body); } finally { ctx.Response.Close(); }
+                try { await handle(ctx, body); }
+                catch { ctx.Response.StatusCode = 500; }   // a failing handler answers 500; the server goes on
+                finally { ctx.Response.Close(); }
             }
         });
     }
