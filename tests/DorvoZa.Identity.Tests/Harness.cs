@@ -174,33 +174,17 @@ sealed class Broker : IAsyncDisposable
 /// <summary>A child process's callback endpoint: collects the messages the broker broadcasts.</summary>
 sealed class ChildListener : IDisposable
 {
-    readonly HttpListener _listener = new();
     readonly Channel<JsonElement> _messages = Channel.CreateUnbounded<JsonElement>();
-    public string Url { get; }
+    readonly LocalHttpServer _server;
+    public string Url => _server.Url;
 
-    public ChildListener()
-    {
-        Url = $"http://127.0.0.1:{Paths.FreePort()}/";
-        _listener.Prefixes.Add(Url);
-        _listener.Start();
-        _ = Task.Run(async () =>
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await _listener.GetContextAsync(); } catch { return; }
-                var body = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
-                ctx.Response.StatusCode = 200;
-                ctx.Response.Close();
-                await _messages.Writer.WriteAsync(JsonDocument.Parse(body).RootElement.Clone());
-            }
-        });
-    }
+    public ChildListener() => _server = new LocalHttpServer(async (ctx, body) =>
+        await _messages.Writer.WriteAsync(JsonDocument.Parse(body).RootElement.Clone()));
 
     public async Task<JsonElement> NextAsync() =>
         await _messages.Reader.ReadAsync(new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token);
 
-    public void Dispose() => _listener.Close();
+    public void Dispose() => _server.Dispose();
 }
 
 /// <summary>A system browser: an xdg-open first on PATH that writes the URL it is asked to open to a file.</summary>
