@@ -1,7 +1,9 @@
 // Stand-in for the upstream OpenID Connect sign-in service that DorvoZa.Identity's /api/login and
 // /api/refresh talk to (discovery, authorize, token with refresh, keys, end session). It is not the real provider:
-// it signs in one configured user (Stub:User, default "demo-user") without a password page; with the
-// "roles" scope its access token carries the role of Stub:Role (none by default).
+// it signs in one configured user (Stub:User, default "demo-user") without a password page. Its tokens carry the
+// user's claims by the scopes asked for: with "profile" name, given_name and displayName (the user name), with
+// "email" the e-mail of Stub:Email (default "<user>@example.test"). The role of Stub:Role (none by default) is in
+// every identity token, and in the access token with the "roles" scope.
 // It still does the protocol work: single-use codes, PKCE, RS256-signed JWTs, refresh-token rotation.
 // Run: dotnet run -- --urls http://127.0.0.1:5055   (that URL is the default)
 using System.Buffers.Text;
@@ -19,6 +21,7 @@ if (string.IsNullOrWhiteSpace(builder.Configuration[WebHostDefaults.ServerUrlsKe
 var app = builder.Build();
 var user = app.Configuration["Stub:User"] is { Length: > 0 } configured ? configured : "demo-user";
 var role = app.Configuration["Stub:Role"] is { Length: > 0 } configuredRole ? configuredRole : null;
+var email = app.Configuration["Stub:Email"] is { Length: > 0 } configuredEmail ? configuredEmail : $"{user}@example.test";
 const int Lifetime = 3600;
 
 // One RSA-2048 signing key per process; kid = start of its RFC 7638 thumbprint.
@@ -54,7 +57,7 @@ app.MapGet("/.well-known/openid-configuration", (HttpRequest r) =>
         subject_types_supported = new[] { "public" },
         id_token_signing_alg_values_supported = new[] { "RS256" },
         code_challenge_methods_supported = new[] { "S256" },
-        scopes_supported = new[] { "openid", "profile", "offline_access", "roles" },
+        scopes_supported = new[] { "openid", "profile", "email", "offline_access", "roles" },
         token_endpoint_auth_methods_supported = new[] { "none" },
     });
 });
@@ -150,17 +153,22 @@ app.MapPost("/token", async (HttpContext ctx) =>
         Issuer = iss, Audience = clientId, IssuedAt = now, NotBefore = now, Expires = now.AddSeconds(Lifetime),
         Claims = claims, SigningCredentials = credentials, TokenType = type,
     });
-    var accessClaims = new Dictionary<string, object>
+    var scopes = scope.Split(' ');
+    var userClaims = new Dictionary<string, object> { ["sub"] = subject };
+    if (scopes.Contains("profile")) userClaims["name"] = userClaims["given_name"] = userClaims["displayName"] = subject;
+    if (scopes.Contains("email")) userClaims["email"] = email;
+    var accessClaims = new Dictionary<string, object>(userClaims)
     {
-        ["sub"] = subject, ["client_id"] = clientId, ["scope"] = scope, ["jti"] = NewHandle(),
+        ["client_id"] = clientId, ["scope"] = scope, ["jti"] = NewHandle(),
     };
-    if (role is not null && scope.Split(' ').Contains("roles")) accessClaims["role"] = role;
+    if (role is not null && scopes.Contains("roles")) accessClaims["role"] = role;
     var accessToken = Sign(accessClaims, "at+jwt");
-    var idClaims = new Dictionary<string, object> { ["sub"] = subject, ["name"] = subject };
+    var idClaims = new Dictionary<string, object>(userClaims);
+    if (role is not null) idClaims["role"] = role;
     if (nonce is not null) idClaims["nonce"] = nonce;
 
     string? refreshToken = null;
-    if (f["grant_type"] == "refresh_token" || scope.Split(' ').Contains("offline_access"))
+    if (f["grant_type"] == "refresh_token" || scopes.Contains("offline_access"))
         refreshTokens[refreshToken = NewHandle()] = new RefreshGrant(clientId, subject, scope);
 
     return Results.Json(new

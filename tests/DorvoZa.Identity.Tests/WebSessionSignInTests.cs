@@ -37,7 +37,7 @@ public class WebSessionSignInTests
     {
         using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
         const string redirect = "http://127.0.0.1:1/cb";
-        var authorize = await http.GetAsync($"{_provider.Authority}/authorize?response_type=code&client_id=dorvoza-identity&redirect_uri={redirect}&code_challenge=plain-verifier&code_challenge_method=plain");
+        var authorize = await http.GetAsync($"{_provider.Authority}/authorize?response_type=code&client_id=dorvoza-identity&redirect_uri={redirect}&scope=openid%20profile%20email&code_challenge=plain-verifier&code_challenge_method=plain");
         var code = authorize.Headers.Location!.Query.TrimStart('?').Split('&').Select(p => p.Split('=')).First(p => p[0] == "code")[1];
         var token = await http.PostAsync($"{_provider.Authority}/token", new FormUrlEncodedContent(new Dictionary<string, string>
         {
@@ -97,7 +97,7 @@ public class WebSessionSignInTests
         Assert.True(await AuthenticatedAsync(broker, "/auth/restore", Ticket(login)));
         var user = await SendAsync(broker, HttpMethod.Get, "/auth/user", bearer: idToken);
         Assert.Equal(HttpStatusCode.OK, user.StatusCode);
-        Assert.Equal(0, (await JsonAsync(user)).GetProperty("roles").GetArrayLength());
+        Assert.Equal("demo-user", (await JsonAsync(user)).GetProperty("firstName").GetString());
     }
 
     [Fact]
@@ -119,6 +119,8 @@ public class WebSessionSignInTests
         Assert.Equal(ClientAuthState.SignedIn, result.State);
         Assert.Equal(ClientAuthState.SignedIn, client.State);
         Assert.Equal("demo-user", result.UserInfo!.FindFirst("sub")!.Value);
+        Assert.Equal(("demo-user", "demo-user@example.test"), (client.DisplayName, client.Email));
+        Assert.Contains("demo-user@example.test", File.ReadAllText(CachePath));
         Assert.Equal(1, changes);
         // A new client over the same cookie jar finds the session again.
         var next = new ClientAuthService(HttpsClient(broker, handler));

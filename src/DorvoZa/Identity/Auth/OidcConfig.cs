@@ -10,7 +10,7 @@ public sealed class OidcConfig
 {
     public string Authority { get; set; } = "http://127.0.0.1:5055";
     public string ClientId { get; set; } = "dorvoza-identity";
-    public string Scope { get; set; } = "openid profile offline_access";
+    public string Scope { get; set; } = "openid profile email offline_access";
     public int HttpsPort { get; set; } = 8443;
 
     public static OidcConfig Load()
