@@ -37,7 +37,7 @@ public class WebSessionSignInTests
     {
         using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
         const string redirect = "http://127.0.0.1:1/cb";
-        var authorize = await http.GetAsync($"{_provider.Authority}/authorize?response_type=code&client_id=dorvoza-identity&redirect_uri={redirect}&scope=openid%20profile%20email&code_challenge=plain-verifier&code_challenge_method=plain");
+        var authorize = await http.GetAsync($"{_provider.Authority}/authorize?response_type=code&client_id=dorvoza-identity&redirect_uri={redirect}&scope=openid%20profile%20email%20roles&code_challenge=plain-verifier&code_challenge_method=plain");
         var code = authorize.Headers.Location!.Query.TrimStart('?').Split('&').Select(p => p.Split('=')).First(p => p[0] == "code")[1];
         var token = await http.PostAsync($"{_provider.Authority}/token", new FormUrlEncodedContent(new Dictionary<string, string>
         {
@@ -81,7 +81,7 @@ public class WebSessionSignInTests
     public async Task Service_routes_open_a_cookie_session_for_a_signed_in_user_and_report_and_restore_it()
     {
         await using var broker = await Broker.StartAsync(_provider);
-        var (_, idToken) = await ProviderTokensAsync();
+        var (access, idToken) = await ProviderTokensAsync();
 
         var login = await SendAsync(broker, HttpMethod.Post, "/auth/login", bearer: idToken);
         Assert.Equal(HttpStatusCode.OK, login.StatusCode);
@@ -95,9 +95,10 @@ public class WebSessionSignInTests
         Assert.True(status.GetProperty("authenticated").GetBoolean());
         Assert.Equal("demo-user", status.GetProperty("displayName").GetString());
         Assert.True(await AuthenticatedAsync(broker, "/auth/restore", Ticket(login)));
-        var user = await SendAsync(broker, HttpMethod.Get, "/auth/user", bearer: idToken);
-        Assert.Equal(HttpStatusCode.OK, user.StatusCode);
-        Assert.Equal("demo-user", (await JsonAsync(user)).GetProperty("firstName").GetString());
+        // The user's first name and role come from the access token's JWT claims.
+        var user = await JsonAsync(await SendAsync(broker, HttpMethod.Get, "/auth/user", bearer: access));
+        Assert.Equal("demo-user", user.GetProperty("firstName").GetString());
+        Assert.Equal("Partner", user.GetProperty("roles").EnumerateArray().Single().GetProperty("item2").GetString());
     }
 
     [Fact]
@@ -126,6 +127,7 @@ public class WebSessionSignInTests
         var next = new ClientAuthService(HttpsClient(broker, handler));
         Assert.True(await next.TryRestoreSessionAsync());
         Assert.Equal(ClientAuthState.SignedIn, next.State);
+        Assert.Equal(http.DefaultRequestHeaders.Authorization!.Parameter, await next.TryGetAccessTokenAsync());
 
         // Sign-out ends the sign-in at the provider, then the service session and its cookie.
         var ticket = handler.CookieContainer.GetCookies(http.BaseAddress!)["DorvoZa"]!.Value;
@@ -136,6 +138,7 @@ public class WebSessionSignInTests
         Assert.Null(handler.CookieContainer.GetCookies(http.BaseAddress!)["DorvoZa"]);
         Assert.False(await AuthenticatedAsync(broker, "/auth/status", ticket));
         Assert.False(await AuthenticatedAsync(broker, "/auth/restore", ticket));
+        Assert.Equal(HttpStatusCode.Unauthorized, (await SendAsync(broker, HttpMethod.Get, "/auth/token", ticket: ticket)).StatusCode);
     }
 
     [Fact]

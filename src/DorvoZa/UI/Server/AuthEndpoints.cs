@@ -39,6 +39,8 @@ public static class AuthEndpoints
             }
         });
         auth.MapPost("/restore", (HttpContext context, IAuthService service, RestoreRequest request) => service.RestoreSessionAsync(context, request));
+        auth.MapGet("/token", async (HttpContext context, IAuthService service) =>
+            await service.GetAccessTokenAsync(context) is { } token ? Results.Ok(new { AccessToken = token }) : Results.Unauthorized());
         auth.MapPost("/logout", (HttpContext context, IAuthService service) => service.LogoutAsync(context));
         auth.MapPost("/sync-user", (HttpContext context, IAuthService service, SyncUserRequest request) => service.SyncUserProfileAsync(context, request));
         auth.MapGet("/user", async (HttpContext context, IAuthService service) => Results.Json(await service.GetCurrentUserInfoAsync(context), UserInfoJson));

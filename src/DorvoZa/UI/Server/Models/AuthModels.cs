@@ -11,7 +11,7 @@ public sealed record LoginRequest(bool RememberMe);
 public sealed record RestoreRequest(bool RememberMe);
 
 /// <summary>What the memory cache holds for a session ticket.</summary>
-public sealed record CachedSession(string? Email, string? DisplayName, DateTime CreatedAt);
+public sealed record CachedSession(string? Email, string? DisplayName, DateTime CreatedAt, string? AccessToken);
 
 /// <summary>Reply of GET /auth/user: role claims (type, value) and the names shown for the user.</summary>
 public sealed record AuthUserInfo(IReadOnlyList<(string Type, string Value)> Roles, string? FirstName, string? LastName, string? FullName);

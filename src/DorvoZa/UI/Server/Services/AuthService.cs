@@ -3,6 +3,7 @@ using System.Security.Cryptography;
 using DorvoZa.Cloud.Extensions;
 using DorvoZa.Cloud.Server.Contracts;
 using DorvoZa.UI.Server.Models;
+using Microsoft.AspNetCore.Authentication;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.IdentityModel.JsonWebTokens;
 using Microsoft.IdentityModel.Tokens;
@@ -79,7 +80,8 @@ public partial class AuthService : IAuthService
             // holds two live tickets.
             CleanupSession(existingToken!);
         }
-        _cache.Set(statusKey, new CachedSession(email, name, createdAt), expiry);
+        var accessToken = await context.GetTokenAsync("access_token");
+        _cache.Set(statusKey, new CachedSession(email, name, createdAt, accessToken), expiry);
         _cache.Set(expiryKey, ticket, expiry);
         var cookieOptions = new CookieOptions
         {
@@ -92,6 +94,16 @@ public partial class AuthService : IAuthService
         };
         context.Response.Cookies.Append(AppConstants.CookieName, ticket, cookieOptions);
         return new AuthState(true, name, email);
+    }
+
+    public Task<string?> GetAccessTokenAsync(HttpContext context)
+    {
+        if (!TryGetSessionTicket(context, out var ticket, out _) ||
+            !_cache.TryGetValue<CachedSession>(SessionStatusKey(ticket), out var cached))
+        {
+            return Task.FromResult<string?>(null);
+        }
+        return Task.FromResult(cached.AccessToken);
     }
 
     public Task LogoutAsync(HttpContext context)
@@ -132,7 +144,7 @@ public partial class AuthService : IAuthService
         // with NameComparison.
         var nonBareNames = !(AppConstants.NameComparison.Equals(first?.Value, "System") || AppConstants.NameComparison.Equals(last?.Value, "Admin"));
         IReadOnlyList<(string Type, string Value)> roles = claims
-            .Where(c => c.Type == ClaimTypes.Role)
+            .Where(c => c.Type is ClaimTypes.Role or "role")
             .Select(c => (c.Type, c.Value))
             .OrderBy(it => it.Value, StringComparer.OrdinalIgnoreCase).ToList();
         // FullName joins first and last and trims, so a missing last name yields just the first

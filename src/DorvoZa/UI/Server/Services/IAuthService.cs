@@ -24,6 +24,11 @@ public interface IAuthService
     Task<AuthState> RestoreSessionAsync(HttpContext context, RestoreRequest request);
 
     /// <summary>
+    /// The access token the live session of the DorvoZa cookie was opened with; null without one.
+    /// </summary>
+    Task<string?> GetAccessTokenAsync(HttpContext context);
+
+    /// <summary>
     /// Ends the session of the DorvoZa cookie and deletes the cookie.
     /// </summary>
     Task LogoutAsync(HttpContext context);
