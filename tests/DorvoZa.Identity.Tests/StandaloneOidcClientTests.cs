@@ -94,6 +94,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
         var signIn = bootstrapper.SignInAsync();
         await FollowAsync(await browser.NextUrlAsync(signIn));
         await signIn;
+        Assert.Equal(3, (await bootstrapper.GetAccessTokenAsync().WaitAsync(TimeSpan.FromSeconds(5))).Split('.').Length);
 
         var token = bootstrapper.GetTokenAsync();
         await FollowAsync(await browser.NextUrlAsync(token));

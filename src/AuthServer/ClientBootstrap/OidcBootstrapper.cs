@@ -13,6 +13,7 @@ namespace AuthServer.ClientBootstrap
     {
         private readonly OidcClient _client;
         private readonly HttpListenerBrowser _browser;
+        private string _accessToken;
 
         public OidcBootstrapper(string authority = "http://localhost:8080")
         {
@@ -42,11 +43,18 @@ namespace AuthServer.ClientBootstrap
             {
                 throw new Exception($"Login Failed: {result.Error}");
             }
+
+            _accessToken = result.AccessToken;
         }
 
         public async Task<string> GetAccessTokenAsync()
         {
-            return (await _client.LoginAsync()).AccessToken;
+            if (_accessToken == null)
+            {
+                await SignInAsync();
+            }
+
+            return _accessToken;
         }
 
         public async Task<string> GetTokenAsync()
@@ -62,6 +70,7 @@ namespace AuthServer.ClientBootstrap
         public async Task SignOutAsync()
         {
             await _client.LogoutAsync();
+            _accessToken = null;
         }
     }
 }
