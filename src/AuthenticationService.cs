@@ -34,6 +34,7 @@ public class AuthenticationService
             RedirectUri = callbackUrl.ToString(),
             Browser = new SystemBrowser(),
             TokenClientCredentialStyle = Duende.IdentityModel.Client.ClientCredentialStyle.PostBody,
+            IdentityTokenValidator = new AuthServer.ClientBootstrap.JwtIdentityTokenValidator(),
             Policy = new Policy {
                 Discovery = new DiscoveryPolicy {
                     Authority = AuthSecrets.AUTH0_REALM_URL,
@@ -42,7 +43,7 @@ public class AuthenticationService
                 RequireAccessTokenHash = true,
             }
         };
-        options.Policy.RequireIdentityTokenSignature = false;
+        options.Policy.RequireIdentityTokenSignature = true;
 
         var client = new OidcClient(options);
         return client;
