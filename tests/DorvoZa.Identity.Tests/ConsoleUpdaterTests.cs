@@ -104,6 +104,11 @@ public class ConsoleUpdaterTests : IDisposable
         Assert.Contains($"Expand-Archive -LiteralPath '{package}'", text);
         Assert.Contains("\\app.dll\"", text);
         File.Delete(batch!);
+
+        var key = new FileInfo(Path.Combine(AppContext.BaseDirectory, "NetSparkle_Ed25519.pub"));
+        Assert.Null(await new UpgradePackageHandler().CreateUpgradeBatchAsync(item, new SparkleUpdateInfo(), null, package, ["app.dll"], new SparkleConfiguration(), key));
+        item.DownloadSignature = TestFeedKey.Sign(File.ReadAllBytes(package));
+        File.Delete((await new UpgradePackageHandler().CreateUpgradeBatchAsync(item, new SparkleUpdateInfo(), null, package, ["app.dll"], new SparkleConfiguration(), key))!);
     }
 
     [Fact]

@@ -33,10 +33,10 @@ namespace BBRDummy.UpgradePackage
             IUpdateValidator? extraValidator = null;
             if (hashFile != null)
             {
-                string? ed25519PublicKey = latestVersion?.Ed25519Signature;
+                string? ed25519PublicKey = File.ReadAllText(hashFile.FullName).Trim();
                 if (ed25519PublicKey != null)
                 {
-                    extraValidator = new Ed25519Checker(SecurityMode.Unsafe, ed25519PublicKey);
+                    extraValidator = new Ed25519Checker(SecurityMode.Strict, ed25519PublicKey);
                 }
             }
 
