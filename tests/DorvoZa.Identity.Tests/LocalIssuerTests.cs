@@ -146,9 +146,9 @@ public class LocalIssuerTests(LocalIssuerFixture issuer) : IClassFixture<LocalIs
     public async Task A_token_from_another_key_or_issuer_does_not_validate()
     {
         using var rsa = RSA.Create(2048);
-        string Mint(string iss, SecurityKey key) => new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
+        string Mint(string iss, SecurityKey key, string aud = "dorvoza-desktop") => new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
         {
-            Issuer = iss, Expires = DateTime.UtcNow.AddMinutes(5),
+            Issuer = iss, Audience = aud, Expires = DateTime.UtcNow.AddMinutes(5),
             Claims = new Dictionary<string, object> { ["sub"] = "mallory" },
             SigningCredentials = new SigningCredentials(key, SecurityAlgorithms.RsaSha256),
         });
@@ -156,6 +156,7 @@ public class LocalIssuerTests(LocalIssuerFixture issuer) : IClassFixture<LocalIs
 
         await Assert.ThrowsAnyAsync<SecurityTokenException>(() => issuer.Authenticator.ValidateAccessTokenAsync(Mint(Issuer, new RsaSecurityKey(rsa) { KeyId = "other" })));
         await Assert.ThrowsAnyAsync<SecurityTokenException>(() => issuer.Authenticator.ValidateAccessTokenAsync(Mint("http://127.0.0.1:9999", own)));
+        await Assert.ThrowsAnyAsync<SecurityTokenException>(() => issuer.Authenticator.ValidateAccessTokenAsync(Mint(Issuer, own, "another-app")));
         Assert.Equal("mallory", (await issuer.Authenticator.ValidateAccessTokenAsync(Mint(Issuer, own))).FindFirst("sub")!.Value);
     }
 }

@@ -111,7 +111,8 @@ public sealed class JwtAuthenticator
         {
             ValidateIssuer = true,
             ValidIssuer = realIssuer,
-            ValidateAudience = false, // audience = client_id; we trust the client id is embedded in apiClient scopes
+            ValidateAudience = true, // audience = client_id
+            ValidAudience = "dorvoza-desktop",
             ValidateLifetime = true,
             ClockSkew = TimeSpan.FromSeconds(60),
             ValidateIssuerSigningKey = true,
