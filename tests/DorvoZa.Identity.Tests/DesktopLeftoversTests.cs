@@ -64,6 +64,10 @@ public class DesktopLeftoversTests
         Assert.Equal("ann", (await next.GetRefreshTokenAsync())!.UserName);
         var user = Assert.Single(await next.GetPreviousUsersAsync());
         Assert.Equal(("ann", "desktop"), (user.Username, user.ClientId));
+        var cancelled = new PersistentTokenStorage();
+        await Assert.ThrowsAnyAsync<OperationCanceledException>(() => cancelled.GetPreviousUsersAsync(new CancellationToken(true)));
+        await cancelled.AddOrUpdatePreviousUserAsync("bob", null);
+        Assert.Equal(2, (await new PersistentTokenStorage().GetPreviousUsersAsync()).Count);
 
         await next.RemoveTokenAsync();
         await next.RemoveRefreshTokenAsync();

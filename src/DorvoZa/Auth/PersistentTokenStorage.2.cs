@@ -239,15 +239,15 @@ public class PersistentTokenStorage
     {
         if (!File.Exists(_userTokenFilePath)) return new PreviousUsers();
 
-        // Unreadable or malformed JSON yields an empty list, so a damaged file is silently
-        // replaced on the next save.
+        // Malformed JSON yields an empty list, so a damaged file is silently replaced on the next
+        // save; file I/O errors propagate so that nothing is cached.
         try
         {
             var json = File.ReadAllText(_userTokenFilePath);
             var deserialized = JsonSerializer.Deserialize<PreviousUsers>(json);
             return deserialized ?? new PreviousUsers();
         }
-        catch (Exception)
+        catch (Exception ex) when (ex is not IOException)
         {
             return new PreviousUsers();
         }
@@ -257,15 +257,15 @@ public class PersistentTokenStorage
     {
         if (!File.Exists(_userTokenFilePath)) return new PreviousUsers();
 
-        // Same recovery as the synchronous reader; cancellation also ends up here and yields an
-        // empty list.
+        // Same recovery as the synchronous reader; cancellation also propagates, so that nothing
+        // is cached.
         try
         {
             var userTokenJson = await File.ReadAllTextAsync(_userTokenFilePath, ct);
             var deserialized = JsonSerializer.Deserialize<PreviousUsers>(userTokenJson);
             return deserialized ?? new PreviousUsers();
         }
-        catch (Exception)
+        catch (Exception ex) when (ex is not OperationCanceledException and not IOException)
         {
             return new PreviousUsers();
         }
