@@ -57,8 +57,10 @@ public static class CameraCaptureService
             return new CameraCaptureResult(false, $"http_{(int)response.StatusCode}", null);
         }
 
-        // The whole body is buffered before any parsing starts.
-        var media = await response.Content.ReadAsByteArrayAsync(cancellationToken);
+        // Multipart bodies are read only until the first frame is complete; other bodies are buffered whole.
+        var media = response.Content.Headers.ContentType?.MediaType?.StartsWith("multipart/", StringComparison.OrdinalIgnoreCase) == true
+            ? await ReadUntilFirstJpegAsync(response.Content, cancellationToken)
+            : await response.Content.ReadAsByteArrayAsync(cancellationToken);
         if (LooksLikeJpeg(media))
         {
             await File.WriteAllBytesAsync(outputPath, media, cancellationToken);
@@ -74,6 +76,29 @@ public static class CameraCaptureService
 
         await File.WriteAllBytesAsync(outputPath, jpeg, cancellationToken);
         return new CameraCaptureResult(true, "ok", outputPath);
+    }
+
+    private static async Task<byte[]> ReadUntilFirstJpegAsync(HttpContent content, CancellationToken cancellationToken)
+    {
+        await using var body = await content.ReadAsStreamAsync(cancellationToken);
+        var ms = new MemoryStream();
+        var buffer = new byte[8192];
+        while (true)
+        {
+            var count = await body.ReadAsync(buffer.AsMemory(0, buffer.Length), cancellationToken);
+            if (count <= 0)
+            {
+                break;
+            }
+
+            ms.Write(buffer, 0, count);
+            if (ExtractJpegFromMultipart(ms.ToArray()).Length > 0)
+            {
+                break;
+            }
+        }
+
+        return ms.ToArray();
     }
 
     private static async Task<CameraCaptureResult> CaptureRtspAsync(
@@ -158,6 +183,10 @@ public static class CameraCaptureService
         builder.Append($"{method} {uri} RTSP/1.0\r\n");
         builder.Append($"CSeq: {cseq}\r\n");
         builder.Append("User-Agent: DorvoZaViewer/1.0\r\n");
+        if (method == "SETUP")
+        {
+            builder.Append("Transport: RTP/AVP/TCP;unicast;interleaved=0-1\r\n");
+        }
         if (!string.IsNullOrWhiteSpace(session))
         {
             builder.Append($"Session: {session}\r\n");
@@ -193,8 +222,8 @@ public static class CameraCaptureService
         var seenTerminator = false;
         while (true)
         {
-            // Reads continue until the buffered text ends with a blank line. Bytes after that
-            // blank line in the same read are kept in the response.
+            // Reads continue until the header's blank line and any Content-Length body have arrived.
+            // Bytes after that in the same read are kept in the response.
             var count = await stream.ReadAsync(buffer, 0, buffer.Length, cancellationToken);
             if (count <= 0)
             {
@@ -203,10 +232,15 @@ public static class CameraCaptureService
 
             ms.Write(buffer, 0, count);
             var text = Encoding.ASCII.GetString(ms.ToArray());
-            if (text.EndsWith("\r\n\r\n", StringComparison.Ordinal))
+            var headerEnd = text.IndexOf("\r\n\r\n", StringComparison.Ordinal);
+            if (headerEnd >= 0)
             {
-                seenTerminator = true;
-                break;
+                var contentLength = int.TryParse(RtspHeaderValue(text[..headerEnd], "Content-Length"), out var parsed) ? parsed : 0;
+                if (ms.Length >= headerEnd + 4 + contentLength)
+                {
+                    seenTerminator = true;
+                    break;
+                }
             }
         }
 
@@ -373,7 +407,7 @@ public static class CameraCaptureService
     private static string BuildSetupTrackUri(Uri sourceUri, string sessionId)
     {
         // Builds base/trackID=<id>?streaming=rtp, then appends any original query after '&'.
-        var baseUri = sourceUri.ToString().TrimEnd('/');
+        var baseUri = sourceUri.GetLeftPart(UriPartial.Path).TrimEnd('/');
         var suffix = "?streaming=rtp";
         if (!string.IsNullOrWhiteSpace(sourceUri.Query))
         {
