@@ -79,52 +79,56 @@ public static partial class AppConfig
                     KeyCollectionEncoding.ApplyFromEnvironment(defaults);
         var perm = TemplateLoader.PermissionPolicyJsonObject();
 
-        // First run: the template text on disk is written as is, or the serialized defaults when
-        // no template file exists; unparsable or non-object JSON ends up as an empty object.
-        if (!File.Exists(path))
+        lock (AppConfig.FileLock)
         {
-            var root = JsonNode.Parse(
-                TemplateLoader.ResolveTemplateText("config", pluginDir) ?? defaults.ToJsonString()
-            )?.AsObject() ?? new JsonObject();
-            // userHomeRoot is always rewritten from the current profile, on first run and on every
-            // later load, so a copied config never keeps another user's home.
-            root["userHomeRoot"] =
+            // First run: the template text on disk is written as is, or the serialized defaults
+            // when no template file exists; unparsable or non-object JSON ends up as an empty
+            // object.
+            if (!File.Exists(path))
+            {
+                var root = JsonNode.Parse(
+                    TemplateLoader.ResolveTemplateText("config", pluginDir) ?? defaults.ToJsonString()
+                )?.AsObject() ?? new JsonObject();
+                // userHomeRoot is always rewritten from the current profile, on first run and on
+                // every later load, so a copied config never keeps another user's home.
+                root["userHomeRoot"] =
+                    Environment.GetFolderPath(
+                        Environment.SpecialFolder.UserProfile,
+                        Environment.SpecialFolderOption.DoNotVerify);
+                EnsureStandardArrays(root);
+                AppConfig.WriteConfigUnlocked(path, root);
+                AppConfig.Cache = root;
+                return root;
+            }
+
+            var text = File.ReadAllText(path);
+            var doc = JsonNode.Parse(text)?.AsObject() ?? new JsonObject();
+
+            // Template keys are only added, never overwritten, so user edits survive each load;
+            // values are deep-cloned because a JsonNode cannot have two parents.
+            foreach (var kv in defaults)
+            {
+                if (doc.ContainsKey(kv.Key))
+                {
+                    continue;
+                }
+
+                doc[kv.Key] = kv.Value?.DeepClone();
+            }
+
+            EnsureStandardArrays(doc);
+            MigrateTokenPathsAndJiraScope(doc, defaults);
+            TryMigratePolicyIntoPermissionPolicyJson(doc, perm);
+            doc["userHomeRoot"] =
                 Environment.GetFolderPath(
                     Environment.SpecialFolder.UserProfile,
                     Environment.SpecialFolderOption.DoNotVerify);
-            EnsureStandardArrays(root);
-            AppConfig.WriteConfigUnlocked(path, root);
-            AppConfig.Cache = root;
-            return root;
+            KeyCollectionEncoding.ApplyFromEnvironment(defaults: defaults);
+            // Every uncached load rewrites the file, including when nothing changed.
+            AppConfig.WriteConfigUnlocked(path, doc);
+            AppConfig.Cache = doc;
+            return doc;
         }
-
-        var text = File.ReadAllText(path);
-        var doc = JsonNode.Parse(text)?.AsObject() ?? new JsonObject();
-
-        // Template keys are only added, never overwritten, so user edits survive each load; values
-        // are deep-cloned because a JsonNode cannot have two parents.
-        foreach (var kv in defaults)
-        {
-            if (doc.ContainsKey(kv.Key))
-            {
-                continue;
-            }
-
-            doc[kv.Key] = kv.Value?.DeepClone();
-        }
-
-        EnsureStandardArrays(doc);
-        MigrateTokenPathsAndJiraScope(doc, defaults);
-        TryMigratePolicyIntoPermissionPolicyJson(doc, perm);
-        doc["userHomeRoot"] =
-            Environment.GetFolderPath(
-                Environment.SpecialFolder.UserProfile,
-                Environment.SpecialFolderOption.DoNotVerify);
-        KeyCollectionEncoding.ApplyFromEnvironment(defaults: defaults);
-        // Every uncached load rewrites the file, including when nothing changed.
-        AppConfig.WriteConfigUnlocked(path, doc);
-        AppConfig.Cache = doc;
-        return doc;
     }
 
     /// <summary>
@@ -331,12 +335,16 @@ public static partial class AppConfig
             return;
         }
 
-        // Unlike MutateField, this read-modify-write does not take FileLock.
+        // Like MutateField, this read-modify-write takes FileLock.
         var path = AppConfig.GetConfigPath();
-        var doc = AppConfig.ReadConfigUnlocked(path);
-        doc[key] = value;
+        lock (AppConfig.FileLock)
+        {
+            var doc = AppConfig.ReadConfigUnlocked(path);
+            doc[key] = value;
 
-        AppConfig.WriteConfigUnlocked(path, doc);
+            AppConfig.WriteConfigUnlocked(path, doc);
+        }
+
         AppConfig.InvalidateCache();
     }
 
