@@ -15,7 +15,15 @@ internal partial class HttpListenerCallbackBrowser : ILoginBrowser
         listener.Start();
         OpenBrowser(options.StartUrl);
         // Only the first request is answered, whatever its path.
-        var ctx = await listener.GetContextAsync().WaitAsync(cancellationToken);
+        HttpListenerContext ctx;
+        try
+        {
+            ctx = await listener.GetContextAsync().WaitAsync(options.Timeout, cancellationToken);
+        }
+        catch (TimeoutException)
+        {
+            return new BrowserResult { ResultType = BrowserResultType.Timeout, Error = "No redirect arrived in time." };
+        }
         var response = ctx.Response;
         await using var outputStream = response.OutputStream;
         response.StatusCode = (int)HttpStatusCode.OK;
