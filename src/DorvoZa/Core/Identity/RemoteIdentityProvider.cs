@@ -44,13 +44,17 @@ public partial class RemoteIdentityProvider(string authUrl, string clientId, str
         var userName = openId["preferred_username"]!.AsValue()!.GetValue<string>();
         var email = openId["email"]!.AsValue()!.GetValue<string>();
 
-        Principal = new Profile(issuerName, userName, email);
         // Tokens are taken from a refresh right after login rather than from the login result
         // itself.
-        var tokenResponse = await client.RefreshTokenAsync(result.RefreshToken!);
+        if (result.RefreshToken is null)
+            return false;
+        var tokenResponse = await client.RefreshTokenAsync(result.RefreshToken);
+        if (tokenResponse.IsError)
+            return false;
 
+        Principal = new Profile(issuerName, userName, email);
         AccessToken = tokenResponse.AccessToken;
-        RefreshToken = tokenResponse.RefreshToken;
+        RefreshToken = tokenResponse.RefreshToken ?? result.RefreshToken;
         ExpiresAt = tokenResponse.AccessTokenExpiration;
         return true;
     }
