@@ -41,6 +41,10 @@ public partial class ConvertAnonymousData
 
         var tokenResponse = await tokenClient.SendAsync(tokenRequest);
         LogService.Information($"Token response succeed: {tokenResponse.IsSuccessStatusCode}");
+        if (!tokenResponse.IsSuccessStatusCode)
+        {
+            return;
+        }
         var json = await tokenResponse.Content.ReadAsStringAsync();
         var accessToken = JsonDocument.Parse(json)
             .RootElement.GetProperty("access_token").GetString();
