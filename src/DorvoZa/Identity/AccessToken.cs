@@ -33,7 +33,7 @@ namespace DorvoZa.Identity
             else if(allowedScopes.Count == 0) 
                 return false;
 
-            var claims = AccessToken.ReadJWECClaims(token);
+            var claims = token.Split('.').Length == 3 ? AccessToken.ReadJWSClaims(token) : AccessToken.ReadJWECClaims(token);
             if(claims == null) 
                 return false;
 
@@ -59,7 +59,7 @@ namespace DorvoZa.Identity
             else if(neededScope.Length == 0) 
                 return false;
 
-            var claims = AccessToken.ReadJWECClaims(token);
+            var claims = token.Split('.').Length == 3 ? AccessToken.ReadJWSClaims(token) : AccessToken.ReadJWECClaims(token);
             if(claims == null) return false;
 
             var claim = claims?.SingleOrDefault(x => x.Type.Equals("scope"));
