@@ -173,9 +173,9 @@ public class AuthenticationService : IDorvoZaAuthenticationService
         if (!result.IsError)
         {
             var Jwt = new JwtSecurityToken(result.IdentityToken);
-            // ToDictionary throws on a repeated claim type, and each lookup below throws
+            // A repeated claim type keeps its first value, and each lookup below throws
             // KeyNotFoundException if email, displayName, role or exp is absent.
-            var token = Jwt.Claims.ToDictionary(c => c.Type, c => c.Value);
+            var token = Jwt.Claims.GroupBy(c => c.Type).ToDictionary(g => g.Key, g => g.First().Value);
             Console.WriteLine(
                 $"Login success! Email: {token["email"]}, " +
                 $"DisplayName: {token["displayName"]}, " +
