@@ -22,7 +22,8 @@ public static class ClientFactory
 
         foreach (string user in users)
         {
-            sessionsMap[user] = Create(primeArguments: ["--login", user], starWrapBaseUrl, apiKeyHeaderName);
+            sessionsMap[user] = Create(primeArguments: ["--login", user], starWrapBaseUrl, apiKeyHeaderName,
+                starWrapPort: Uri.TryCreate(starWrapBaseUrl, UriKind.Absolute, out Uri? baseUri) ? baseUri.Port : 5050);
         }
         return sessionsMap;
     }
