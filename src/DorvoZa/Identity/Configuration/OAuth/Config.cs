@@ -16,7 +16,7 @@ public static class Config
 
     public static IEnumerable<ApiScope> ApiScopes =>
         [
-            new ApiScope("client-info", "Lets the user access the client information API")
+            new ApiScope("rest-api.client-info", "Lets the user access the client information API")
         ];
 
     public static IEnumerable<Duende.IdentityServer.Models.Client> Clients =>
