@@ -212,6 +212,8 @@ public class ClaimGateAndDesktopManagementTests(ProviderFixture provider)
         Assert.Throws<InvalidOperationException>(() => ClaimsLoader.RequireClaim<JsonElement>(context, "role"));
         Assert.Equal("true", claims["is_admin"]);
         Assert.Equal(("acct-admin@example.test", "inst-1"), (claims["account_ref"], claims["instance_ref"]));
+        var numeric = JwtClaimRequirementService.LoadClaimsFromJwt("e30." + Base64UrlEncoder.Encode("""{"id":42,"is_admin":"true"}""") + ".x")!;
+        Assert.Equal(("42", "true"), (numeric["id"], numeric["is_admin"]));
         Assert.Null(JwtClaimRequirementService.LoadClaimsFromJwt("not-a-jwt"));
         Assert.Null(JwtClaimRequirementService.LoadClaimsFromJwt("a.%%%.c"));
         var basic = new DefaultHttpContext();

@@ -164,7 +164,7 @@ public class JwtClaimRequirementService : IJwtClaimRequirementService
             if (root.TryGetValue("sub", out var subValue))
                 claims["sub"] = subValue.GetString() ?? "";
             if (root.TryGetValue("id", out var idValue))
-                claims["id"] = idValue.GetString() ?? "";
+                claims["id"] = ClaimToString(idValue);
             if (root.TryGetValue("email", out var emailValue))
                 claims["email"] = emailValue.GetString() ?? "";
             if (root.TryGetValue("name", out var nameValue))
@@ -178,7 +178,7 @@ public class JwtClaimRequirementService : IJwtClaimRequirementService
 
             // WeldaNex-specific extension claims
             if (root.TryGetValue("is_admin", out var adminValue))
-                claims["is_admin"] = adminValue.GetBoolean().ToString().ToLowerInvariant();
+                claims["is_admin"] = ClaimToString(adminValue).ToLowerInvariant();
             if (root.TryGetValue("instance_ref", out var iidValue))
                 claims["instance_ref"] = iidValue.GetString() ?? "";
             if (root.TryGetValue("account_ref", out var gcValue))
@@ -191,6 +191,15 @@ public class JwtClaimRequirementService : IJwtClaimRequirementService
             return null;
         }
     }
+
+    private static string ClaimToString(JsonElement value) => value.ValueKind switch
+    {
+        JsonValueKind.String => value.GetString() ?? "",
+        JsonValueKind.True => "true",
+        JsonValueKind.False => "false",
+        JsonValueKind.Null => "",
+        _ => value.GetRawText()
+    };
 
     private static string? Base64UrlDecode(string input)
     {
