@@ -238,9 +238,14 @@ public sealed class LooseDesktopBrowserSignInTests(ProviderFixture provider) : I
         var result = await invoke.WaitAsync(TimeSpan.FromSeconds(10));
 
         Assert.Equal(BrowserResultType.Success, result.ResultType);
-        Assert.Equal(listener.Url + "signin-oidc" + WebUtility.UrlEncode("?code=c1&state=s1"), result.Response);
+        Assert.Equal(listener.Url + "signin-oidc?code=c1&state=s1", result.Response);
         Assert.True(service.LogoutWaitHandle.WaitOne(0));
         Assert.Contains(listener.Requests, r => r.Path == "/signin-oidc");
+
+        var abandoned = new BrowserOptions(listener.Url + "start", listener.Url + "signin-oidc") { Timeout = TimeSpan.FromMilliseconds(300) };
+        Assert.Equal(BrowserResultType.Timeout, (await new CrossPlatformSignInBrowser().InvokeAsync(abandoned).WaitAsync(TimeSpan.FromSeconds(10))).ResultType);
+        using var cancel = new CancellationTokenSource(300);
+        Assert.Equal(BrowserResultType.UserCancel, (await new CrossPlatformSignInBrowser().InvokeAsync(new BrowserOptions(listener.Url + "start", listener.Url + "signin-oidc"), cancel.Token).WaitAsync(TimeSpan.FromSeconds(10))).ResultType);
     }
 
     [Fact]

@@ -6,8 +6,8 @@ using System.Runtime.InteropServices;
 namespace DorvoZa.Identity;
 
 /// <summary>
-/// Interactive login browser: it returns only after the authentication service signals that sign-in
-/// finished.
+/// Interactive login browser: it returns after the authentication service signals that sign-in
+/// finished, or when the operation is cancelled or times out.
 /// </summary>
 public class CrossPlatformSignInBrowser : IBrowser
 {
@@ -40,9 +40,21 @@ public class CrossPlatformSignInBrowser : IBrowser
             UseShellExecute = true
         });
 
-        // Blocks this thread with no timeout, and the cancellation token is not observed, so an
-        // abandoned login never returns.
-        FacadeIOC.AuthenticationService!.SigninWaitHandle.WaitOne();
+        // Waits off the calling thread until sign-in completes, the cancellation token is signalled
+        // or the browser timeout passes.
+        var signaledIndex = await Task.Run(() => WaitHandle.WaitAny(new WaitHandle[]
+        {
+            FacadeIOC.AuthenticationService!.SigninWaitHandle,
+            cancellationToken.WaitHandle
+        }, options.Timeout));
+        if (signaledIndex == WaitHandle.WaitTimeout)
+        {
+            return new BrowserResult() { ResultType = BrowserResultType.Timeout };
+        }
+        if (signaledIndex != 0)
+        {
+            return new BrowserResult() { ResultType = BrowserResultType.UserCancel };
+        }
 
         var listenerRedirectUri = new Uri(options.EndUrl);
         // Drops query and fragment, keeping only scheme, host and path of the callback.
@@ -50,14 +62,14 @@ public class CrossPlatformSignInBrowser : IBrowser
 
         await CloseSystemBrowserAsync(listenerRedirectString);
 
-        // ReturnUrl is URL-encoded and appended directly after the callback path to form the
+        // ReturnUrl is appended as the query after the callback path to form the
         // response handed to OidcClient.
-        var responseData = WebUtility.UrlEncode(FacadeIOC.AuthenticationService.SigninResponse!.ReturnUrl);
+        var responseData = FacadeIOC.AuthenticationService.SigninResponse!.ReturnUrl.TrimStart('?');
 
         return new BrowserResult()
         {
             ResultType = BrowserResultType.Success,
-            Response = $"{listenerRedirectString}{responseData}"
+            Response = $"{listenerRedirectString}?{responseData}"
         };
     }
 
