@@ -222,6 +222,9 @@ public class SignedAuthorityTests
         Assert.False(result.IsError, result.Error);
         Assert.Equal("alice", result.User.FindFirst("sub")?.Value);
         Assert.Equal("sid-1", result.User.FindFirst("sid")?.Value);
+        var access = await validator.ValidateAccessTokenAsync(new()
+            { AccessToken = provider.Token("device", null), IdentityToken = provider.Token("desktop", validator.ExpectedNonce) }, default);
+        Assert.False(access.IsError, access.Error);
     }
 
     [Fact]

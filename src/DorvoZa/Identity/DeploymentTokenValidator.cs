@@ -187,6 +187,8 @@ internal sealed class DeploymentTokenValidator : IIdentityTokenValidator
         {
             throw IdentityJourney.ValidationFailure(new SecurityTokenInvalidSignatureException());
         }
+        // Identity-token protocol checks apply only to tokens issued for the identity client.
+        if (string.Equals(audience, deployment.IdentityClient, StringComparison.Ordinal))
         try
         {
             new NonceProtocol().Check(validated, ExpectedNonce, deployment.IdentityClient,
