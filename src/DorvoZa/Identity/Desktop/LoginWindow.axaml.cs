@@ -26,7 +26,7 @@ namespace DorvoZa.Identity.Desktop
 
         protected override void OnClosing(WindowClosingEventArgs e)
         {
-            // This also cancels the Close() in NavigateToRegister while closing is disallowed.
+            // NavigateToRegister shows this window again instead of closing it while closing is disallowed.
             if (!_allowClose)
             {
                 e.Cancel = true;
@@ -38,13 +38,13 @@ namespace DorvoZa.Identity.Desktop
 
         public void NavigateToRegister()
         {
-            // Hidden rather than closed so it can reappear after a registration; otherwise it is
-            // closed below.
+            // Hidden rather than closed so it can reappear after a registration or while closing is
+            // disallowed; otherwise it is closed below.
             this.Hide();
             var registerWindow = new RegisterWindow();
             registerWindow.Closed += (s, e) =>
             {
-                if (registerWindow.IsRegistered)
+                if (registerWindow.IsRegistered || !_allowClose)
                 {
                     this.Show();
                 }
