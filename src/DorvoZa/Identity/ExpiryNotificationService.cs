@@ -30,6 +30,9 @@ public class ExpiryNotificationService : BackgroundService
     private readonly ILogger<ExpiryNotificationService> _logger;
     private readonly SmtpSettings _smtp;
 
+    /// <summary>Ids of users who have already received the "inactive membership" email.</summary>
+    private readonly HashSet<string> _inactiveNotified = new();
+
     /// <summary>
     /// How often the member-lapsed sweep runs. Each run finds users whose
     /// membershipExpiry has passed but who still hold the Member role, i.e. the
@@ -322,8 +325,8 @@ $"Sidste dag for DorvoZa medlemskab var {user.MembershipExpiry}, og din adgang e
             if (!string.IsNullOrEmpty(user.MembershipExpiry))
                 continue;  // has an expiry stamp — only users without one land here
 
-            // We don't track when the notification was last sent, so the email is
-            // sent on every sweep while the user stays in this state.
+            // Users already notified during this run of the service are skipped.
+            if (_inactiveNotified.Contains(user.Id)) continue;
 
             var email = user.Email;
             if (string.IsNullOrWhiteSpace(email)) continue;
@@ -345,6 +348,7 @@ $"Kære {userName},\n\n" +
             {
                 await emailSender.SendEmailAsync(email, subject, plainBody);
                 alreadyRevoked++;
+                _inactiveNotified.Add(user.Id);
                 _logger.LogInformation(
                     "ExpiryNotificationService: revocation email sent (already-revoked user) to {Email}",
                     MaskEmail(email));
