@@ -139,6 +139,11 @@ public sealed class IdentityClient : IDisposable
             m_log.LogInformation("Silent login: token refresh succeeded.");
             return true;
         }
+        catch (Exception ex) when (ex is HttpRequestException or TaskCanceledException)
+        {
+            m_log.LogWarning(ex, "Silent login: token refresh failed");
+            return false;
+        }
         catch (Exception ex)
         {
             m_log.LogWarning(ex, "Silent login: token refresh failed");
@@ -149,6 +154,6 @@ public sealed class IdentityClient : IDisposable
 
     public void Dispose()
     {
-        s_http.Dispose();
+        // s_http is shared by all instances and lives for the process lifetime.
     }
 }
