@@ -238,10 +238,12 @@ public sealed class DesktopOidcLifecycleTests : IDisposable
             Assert.Equal("/collector/v1/queue-chat-entries/download", path);
             Assert.Equal("Bearer user-token", headers["Authorization"]);
             Assert.Equal("""{"participant":"participant-1","queueTitle":"Queue A"}""", body);
+            await signedIn.GetAsync(server.Url);
+            Assert.Equal("Bearer user-token", server.Requests[1].Headers["Authorization"]);
 
             using var anonymous = new IdentityHttpClient(() => Task.FromResult<string?>(null));
             await QueueChatLinkDispatcher.DispatchAsync(anonymous, "p", "q");
-            Assert.False(server.Requests[1].Headers.ContainsKey("Authorization"));
+            Assert.False(server.Requests[2].Headers.ContainsKey("Authorization"));
         }
         finally
         {
