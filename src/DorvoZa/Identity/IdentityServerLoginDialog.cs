@@ -95,6 +95,7 @@ public class IdentityServerLoginDialog : Form
             Font = new Font("Microsoft JhengHei", 10F),
         };
         btnClose.FlatAppearance.BorderSize = 0;
+        btnClose.Click += (_, _) => form.Close();
 
         var btnCancel = new Button
         {
@@ -108,19 +109,21 @@ public class IdentityServerLoginDialog : Form
             Font = new Font("Microsoft JhengHei", 9F),
         };
         btnCancel.FlatAppearance.BorderSize = 0;
+        var cancelRaised = false;
         btnCancel.Click += (_, _) =>
         {
-            // The form is closed from code, so FormClosing sees a reason other than UserClosing
-            // and onCancel runs once, from the next line.
+            // Close() from code still reports UserClosing, so the flag keeps FormClosing from
+            // raising onCancel and it runs once, from the next line.
+            cancelRaised = true;
             form.Close();
             onCancel?.Invoke();
         };
 
-        // Only a user-initiated close, such as the title-bar X or Alt+F4, raises onCancel here;
-        // closes from code do not call it again.
+        // A user-initiated close, such as the title-bar X or Alt+F4, raises onCancel here;
+        // the cancel button raises it itself and is not called again.
         form.FormClosing += (_, e) =>
         {
-            if (e.CloseReason == CloseReason.UserClosing)
+            if (e.CloseReason == CloseReason.UserClosing && !cancelRaised)
                 onCancel?.Invoke();
         };
 
