@@ -236,6 +236,7 @@ internal sealed partial class IdentitySession : IDisposable
             throw new OrdinaryDecisionFailureException(1000);
         // Marked right after the token exchange succeeds, before claims are checked, so a later
         // failure in this refresh keeps custody.
+        storage.Save(saved with { RefreshToken = result.RefreshToken });
         attempt.Persisted();
         SafeRestoreRetry = false;
         await journey.Mark(IdentityStage.IdentityValidation, cancel);
@@ -269,7 +270,8 @@ internal sealed partial class IdentitySession : IDisposable
         var assetTarget = false;
         if (purpose == SignedAuthorityPurpose.Asset)
         {
-            AssetCanonicalRequest.Validate(canonical, SessionBinding);
+            if (AssetCanonicalRequest.Validate(canonical, SessionBinding) != 0)
+                throw new OrdinaryDecisionFailureException(250);
             assetTarget = true;
         }
         // Twice the purpose deadline: for 3000 ms the token must outlive 6 s.
