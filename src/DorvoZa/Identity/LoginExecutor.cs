@@ -44,9 +44,16 @@ public class LoginExecutor
             {
                 Quality.CLog.WriteLine($"\nInner Auth\n"+exc);
                 string body = JsonSerializer.Serialize(new { success = false, message = exc.Message });
-                await pipe.WriteAsync(body.ToUTF16Bytes());
+                try
+                {
+                    await pipe.WriteAsync(body.ToUTF16Bytes());
 
-                await pipe.FlushAsync();
+                    await pipe.FlushAsync();
+                }
+                catch (IOException ioExc)
+                {
+                    Quality.CLog.WriteLine($"\nInner Auth\n"+ioExc);
+                }
             }
             finally
             {
