@@ -120,6 +120,8 @@ public sealed class LoopbackSignInTests : IDisposable
         Assert.Equal(HttpStatusCode.NotFound, stray.StatusCode);
         var e = await Assert.ThrowsAsync<IdentityBrowserException>(() => signIn.WaitAsync(TimeSpan.FromSeconds(30)));
         Assert.StartsWith("Sign in did not complete in the browser.", e.Message);
+        Assert.Null(await new LoopbackHttpIdentityClient(Options(timeoutSeconds: 2)).GetAccessTokenAsync().WaitAsync(TimeSpan.FromSeconds(30)));
+        Assert.Null(await new HttpCallbackIdentityClient(Options(timeoutSeconds: 2)).GetAccessTokenAsync().WaitAsync(TimeSpan.FromSeconds(30)));
     }
 
     [Fact]

@@ -68,7 +68,7 @@ public sealed partial class HttpCallbackIdentityClient : IIdentityService
                 ? (AccessTokenInfo?)ToAccessTokenInfo(task.Result)
                 : null,
                 cancellationToken,
-                TaskContinuationOptions.OnlyOnRanToCompletion,
+                TaskContinuationOptions.None,
                 TaskScheduler.Default);
 
     /// <summary>

@@ -84,7 +84,7 @@ public sealed partial class LoopbackHttpIdentityClient : IIdentityService, IDisp
                     ? (AccessTokenInfo?)ToAccessTokenInfo(task.Result)
                     : null,
                 cancellationToken,
-                TaskContinuationOptions.OnlyOnRanToCompletion,
+                TaskContinuationOptions.None,
                 TaskScheduler.Default);
 
     private static async Task<bool> NotifySignInSuccessAsync(OidcClient client, string successPageReference)
