@@ -137,7 +137,10 @@ public sealed class DesktopOidcLifecycleTests : IDisposable
         Assert.Equal([1, 3], order);
         Assert.Equal("boom", (await Assert.ThrowsAsync<InvalidOperationException>(() => failing)).Message);
 
+        var running = lifecycle.RunOnOidcThreadAsync(() => Task.Delay(200));
+        var queued = lifecycle.RunOnOidcThreadAsync(() => Task.CompletedTask);
         lifecycle.Dispose();
+        await Task.WhenAll(running, queued).WaitAsync(TimeSpan.FromSeconds(10));
         Assert.False(lifecycle.RunOnOidcThreadAsync(() => Task.CompletedTask).Wait(300));
     }
 

@@ -38,9 +38,9 @@ public sealed class OidcEventLoop
         if (_cancellationSource.IsCancellationRequested)
             return;
 
-        // Completing the writer with an exception makes a pending ReadAsync throw, which ends the
-        // runner loop; the runner task then faults.
-        _eventChannel.Writer.Complete(new OperationCanceledException());
+        // Completing the writer lets the runner drain the actions already queued, after which the
+        // runner loop ends.
+        _eventChannel.Writer.Complete();
         _cancellationSource.Cancel();
         _cancellationSource.Dispose();
     }
@@ -70,7 +70,7 @@ public sealed class OidcEventLoop
 
     private async Task RunnerEntryPointAsync()
     {
-        while (!_cancellationSource.IsCancellationRequested)
+        while (await _eventChannel.Reader.WaitToReadAsync())
         {
             var action = await _eventChannel.Reader.ReadAsync();
             // Items run strictly one at a time in FIFO order; the wrapper catches every exception,
