@@ -126,7 +126,7 @@ public partial class Program
 
 			if (result.IsError)
 			{
-				Console.WriteLine($"Token refresh error: {result.Error}");
+				Console.Error.WriteLine($"Token refresh error: {result.Error}");
 				return null;
 			}
 
@@ -137,7 +137,7 @@ public partial class Program
 			// load one on refresh.
 			await TokenStorage.SaveTokensAsync(JsonSerializer.Serialize(new RefreshableTokenResult(result.RefreshToken, result.AccessToken, result.IdentityToken, tokens.Profile)));
 			watch.Stop();
-			Console.WriteLine($"Token refresh and saved in {watch.ElapsedMilliseconds}ms");
+			Console.Error.WriteLine($"Token refresh and saved in {watch.ElapsedMilliseconds}ms");
 			return result.AccessToken;
 		}
 	}
@@ -153,11 +153,9 @@ public partial class Program
 			listener.HandleRequestAsync(
 				async context =>
 				{
-					// Appends the callback path and query to the start URL so the client can read
+					// Appends the callback path and query to the redirect address so the client can read
 					// the code and state from the returned response string.
-					var url = System.Net.WebUtility.UrlDecode(
-						options.StartUrl + context.Request.RawUrl
-					);
+					var url = options.EndUrl.TrimEnd('/') + context.Request.RawUrl;
 
 					// Show a confirmation page to the user
 					var redirectHtml = @"<!DOCTYPE html>
@@ -298,7 +296,7 @@ public partial class Program
 		{
 			Console.WriteLine(accessToken);
 			tokenWatch.Stop();
-			Console.WriteLine($"Access token retrieved in {tokenWatch.ElapsedMilliseconds}ms");
+			Console.Error.WriteLine($"Access token retrieved in {tokenWatch.ElapsedMilliseconds}ms");
 			return true;
 		}
 		Console.Error.WriteLine("No valid access token available.");
