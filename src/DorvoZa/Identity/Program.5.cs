@@ -31,6 +31,8 @@ namespace DorvoZa.Identity
       }
       catch (Exception e)
       {
+        Console.Error.WriteLine($"==> {e}");
+        Environment.ExitCode = 1;
       }
     }
   }
