@@ -16,6 +16,13 @@ public static class CallbackServer
         {
             ctx.Request.EnableBuffering(1024L * 1024 * 1024);
 
+            var origin = ctx.Request.Headers.Origin.ToString();
+            if (origin.Length > 0 && !(Uri.TryCreate(origin, UriKind.Absolute, out var originUri) && originUri.IsLoopback))
+            {
+                ctx.Response.StatusCode = 403;
+                return;
+            }
+
             ctx.Response.Headers.AccessControlAllowOrigin = ctx.Request.Headers.Origin;
             ctx.Response.Headers.AccessControlAllowMethods = "POST, OPTIONS";
             ctx.Response.Headers.AccessControlAllowCredentials = "true";
