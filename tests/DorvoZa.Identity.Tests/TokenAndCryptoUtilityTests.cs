@@ -104,6 +104,9 @@ public class TokenAndCryptoUtilityTests(ProviderFixture provider) : IClassFixtur
         Assert.True(AccessToken.IsTokenScoped(jwe, "", [Scope.Can]));            // no API named: any accepted scope list passes
         Assert.True(AccessToken.IsTokenScoped(jwe, "sub:alice", [Scope.Can]));   // the API name matched as claim "type:value"
         Assert.False(AccessToken.IsTokenScoped(jwe, "bbapi", [Scope.Can]));
+        Assert.False(AccessToken.IsTokenScoped(jwe, "bbapi", [Scope.FullAccess]));   // the token's own scopes decide
+        var full = string.Join('.', Part("{}"), Part("key"), "iv", Part("{\"sub\":\"alice\",\"scope\":\"full_access\"}"), "tag");
+        Assert.True(AccessToken.IsTokenScoped(full, "bbapi", [Scope.Can]));
         Assert.False(AccessToken.IsTokenScoped(jwe, "", []));
         Assert.False(AccessToken.IsTokenScoped(null, "", [Scope.Can]));
     }

@@ -90,7 +90,7 @@ namespace DorvoZa.Identity
 			}
 
 			if (!(acceptedScopes is null))
-				foreach (string s in acceptedScopes)
+				foreach (string s in tokenClaims.Where(x => x.Type == "scope").Select(x => x.Value))
 				{
 					if (jwt.Payload.FirstOrDefault(x => x.Key.Equals("scope")).Key is not null)
 						jwt.Payload["scope"] = string.Concat(jwt.Payload["scope"], " ", s);
@@ -161,7 +161,7 @@ namespace DorvoZa.Identity
 			if (token is not null)
 			{
 
-				var token_scopes = token.Payload.TryGetValue("scope", out var scopeValue) ? scopeValue as List<Object?> : null;
+				var token_scopes = token.Payload.TryGetValue("scope", out var scopeValue) ? (scopeValue as List<Object?> ?? (scopeValue is string ? new List<Object?> { scopeValue } : null)) : null;
 				if(token_scopes != null)
 					foreach (var o in token_scopes)
 					{
