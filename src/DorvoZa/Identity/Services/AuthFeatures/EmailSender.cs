@@ -126,6 +126,8 @@ public class EmailSender : IEmailSender
 
         protected override async Task ExecuteAsync(CancellationToken stoppingToken)
         {
+            while (!stoppingToken.IsCancellationRequested)
+            {
             try
             {
                 var files = Directory.GetFiles(_path, "*.json");
@@ -175,6 +177,9 @@ public class EmailSender : IEmailSender
             catch (Exception ex)
             {
                 _logger.LogError(ex, "Критическая ошибка при проверке писем в файловой системе");
+            }
+
+                await Task.Delay(TimeSpan.FromMinutes(1), stoppingToken);
             }
         }
 
