@@ -640,6 +640,9 @@ public class OtherUpdaterTests : IDisposable
         Assert.True(exists);
         Assert.Equal(("http://x/app.zip", "4.1.0", "KEY"), (url, version, key));
         Assert.Null(error);
+        _routes["/same.json"] = ctx => LocalHttpServer.Reply(ctx, 200, new { version = typeof(BacTunerInplaceUpdateService).Assembly.GetName().Version!.ToString(), downloadUrl = "http://x/app.zip" });
+        config.UpdateFeedUrl = $"{_server.Url}same.json";
+        Assert.False((await new BacTunerInplaceUpdateService().CheckForUpdateAsync(config)).exists);
         config.UpdateFeedUrl = $"{_server.Url}missing.json";
         Assert.False((await new BacTunerInplaceUpdateService().CheckForUpdateAsync(config)).exists);
     }

@@ -42,6 +42,11 @@ namespace DorvoZa.Identity.Services.BacTuner
                 var version = json.RootElement.TryGetProperty("version", out var verProp) 
                     ? verProp.GetString() : null;
 
+                if (version != null && Version.TryParse(version, out var feedVersion)
+                    && typeof(BacTunerInplaceUpdateService).Assembly.GetName().Version is { } currentVersion
+                    && feedVersion <= currentVersion)
+                    return (false, null, version, config.PublicKey, "No newer version available");
+
                 return (true, downloadUrl, version, config.PublicKey, null);
             }
             catch (Exception ex)
