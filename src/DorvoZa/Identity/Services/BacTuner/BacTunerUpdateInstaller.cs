@@ -61,7 +61,7 @@ namespace DorvoZa.Identity.Services.BacTuner
 
                 // Backup current version
                 sb.AppendLine("rem Create backup of current version");
-                sb.AppendLine($"xcopy \"%APP_DIR%\\*\" \"%OLD_DIR%\" /E /H /C /I /Y /Q");
+                sb.AppendLine("robocopy \"%APP_DIR%\" \"%OLD_DIR%\" /E /XD \"%OLD_DIR%\" /R:0 /W:0 /NFL /NDL /NJH /NJS > nul");
                 sb.AppendLine();
 
                 // Copy new version
