@@ -210,7 +210,7 @@ public class ServicesLeftoversTests
 
             Assert.Equal(BrowserResultType.Success, result.ResultType);
             Assert.Equal("dorvoza://done", result.Response);
-            var profile = Path.Combine(_configDir, $"prod-DorvoZa-sso-headless");
+            var profile = "prod-DorvoZa-sso-headless";
             Assert.Equal(
                 ["--user-data-dir=/tmp/sso-profile", $"--profile-directory={profile}", "--no-first-run", "--no-default-browser-check", "--app=https://idp.test/authorize?x=1"],
                 await W21Collection.WaitForLines(argsFile));

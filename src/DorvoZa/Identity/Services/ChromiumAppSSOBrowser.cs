@@ -67,9 +67,7 @@ public class ChromiumAppSSOBrowser(string headlessProfilePath, ILogger logger) :
         string headlessProfilePath = $"{App.DorvoZaEnvironment}-DorvoZa-sso-headless";
         if (string.Equals(FilesystemUtils.CurrentApp, "dorvoza", StringComparison.OrdinalIgnoreCase))
             headlessProfilePath = $"{App.DorvoZaEnvironment}-dorvoza-sso-headless";
-        var profileDir = FilesystemUtils.DataPath();
-        var path = Path.Combine(profileDir, headlessProfilePath);
-        return path;
+        return headlessProfilePath;
     }
 
 }
