@@ -38,8 +38,9 @@ public class LoopbackIdentityService
             Browser = browser,
             Policy = new Policy() 
             {
-                RequireIdentityTokenSignature = false // We use HS256 shared secrets, not asymmetric JWKS
+                RequireIdentityTokenSignature = true // Identity token signatures are validated against the authority's published keys
             },
+            IdentityTokenValidator = new AuthServer.ClientBootstrap.JwtIdentityTokenValidator(),
             LoggerFactory = new NullLoggerFactory()
         };
 
