@@ -145,6 +145,7 @@ public class BrokerRouteTests(ProviderFixture provider)
         Assert.Equal("OKP", key.GetProperty("kty").GetString());
         Assert.Equal("Ed25519", key.GetProperty("crv").GetString());
         Assert.Equal((string?)ReadJson(Path.Combine(broker.OutDir, "keys", "signing-ed25519.json"))["kid"], key.GetProperty("kid").GetString());
+        Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode(Path.Combine(broker.OutDir, "keys", "signing-ed25519.json")));
     }
 
     [Fact]

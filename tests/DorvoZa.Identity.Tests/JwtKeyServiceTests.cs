@@ -202,7 +202,7 @@ public class JwtKeyServiceTests(ProviderFixture provider) : IClassFixture<Provid
 
         var jwks = new JsonWebKeySet(File.ReadAllText(second.JwksPath));
         var key = Assert.Single(jwks.Keys);
-        Assert.True(File.Exists(Path.Combine(dataDir, "keys.json")));
+        Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode(Path.Combine(dataDir, "keys.json")));
         Assert.Equal(("k1", "RS256", "sig"), (key.Kid, key.Alg, key.Use));
         Assert.Equal(first.GetSigningKey().ExportParameters(false).Modulus, second.GetSigningKey().ExportParameters(false).Modulus);
         Assert.False(key.HasPrivateKey);

@@ -39,6 +39,9 @@ public sealed class RefreshKeyProvider
         if (File.Exists(path)) return JsonNode.Parse(File.ReadAllText(path))!.AsObject();
         Directory.CreateDirectory(KeyDir);
         var doc = create();
+        // Access is limited to the current user before the key is written.
+        File.WriteAllText(path, "");
+        if (!OperatingSystem.IsWindows()) File.SetUnixFileMode(path, UnixFileMode.UserRead | UnixFileMode.UserWrite);
         File.WriteAllText(path, doc.ToJsonString());
         return doc;
     }

@@ -57,6 +57,9 @@ namespace DorvoZa.Identity.Services
 
                 // Write private key to disk.
                 // Do NOT push to public git remotes in production.
+                // Access is limited to the current user before the key is written.
+                File.WriteAllText(keyPath, string.Empty);
+                RestrictToOwner(keyPath);
                 File.WriteAllText(keyPath, JsonSerializer.Serialize(exported));
             }
 
@@ -99,6 +102,23 @@ namespace DorvoZa.Identity.Services
             // after a restart.
             File.WriteAllText(jwksPath,
                 JsonSerializer.Serialize(jwks, new JsonSerializerOptions { WriteIndented = true }));
+        }
+
+        private static void RestrictToOwner(string path)
+        {
+            if (OperatingSystem.IsWindows())
+            {
+                var security = new FileSecurity();
+                security.SetAccessRuleProtection(true, false);
+                var user = WindowsIdentity.GetCurrent().User!;
+                security.AddAccessRule(new FileSystemAccessRule(
+                    user, FileSystemRights.FullControl, AccessControlType.Allow));
+                new FileInfo(path).SetAccessControl(security);
+            }
+            else
+            {
+                File.SetUnixFileMode(path, UnixFileMode.UserRead | UnixFileMode.UserWrite);
+            }
         }
 
         /// <summary>

@@ -246,7 +246,9 @@ public static class JwtKeys
                 sb.Append(PEMFY.PemEncode("PRIVATE KEY", rsa.ExportPkcs8PrivateKey()));
 
                 // Overwrites any existing file. This branch is reached only when the file did not
-                // exist.
+                // exist. Access is limited to the current user before the key is written.
+                File.WriteAllText(_persistPath!, "");
+                if (!OperatingSystem.IsWindows()) File.SetUnixFileMode(_persistPath!, UnixFileMode.UserRead | UnixFileMode.UserWrite);
                 File.WriteAllText(_persistPath!, sb.ToString());
             }
             catch
