@@ -50,12 +50,21 @@ public class TokenStorageService
             Directory.Delete(StorageDir, recursive: true);
     }
 
-    // ─── AES-GCM encryption using a key derived from machine name + user ───
+    // ─── AES-GCM encryption using a random per-user key stored beside the tokens ───
+
+    private static readonly string KeyPath =
+        Path.Combine(StorageDir, "DorvoZaReport.Identity.key");
 
     private static byte[] DeriveKey()
     {
-        var seed = $"{Environment.MachineName}:{Environment.UserName}:dorvoza";
-        return SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(seed));
+        if (File.Exists(KeyPath)) return File.ReadAllBytes(KeyPath);
+        Directory.CreateDirectory(StorageDir);
+        var key = RandomNumberGenerator.GetBytes(32);
+        File.WriteAllBytes(KeyPath, Array.Empty<byte>());
+        if (!OperatingSystem.IsWindows())
+            File.SetUnixFileMode(KeyPath, UnixFileMode.UserRead | UnixFileMode.UserWrite);
+        File.WriteAllBytes(KeyPath, key);
+        return key;
     }
 
     private static byte[] Encrypt(string plaintext)
