@@ -31,9 +31,10 @@ public class VpnProbeClient
     /// </summary>
     public async Task<LanProbeResult?> ProbeVpnAsync(string clientIp)
     {
-        var uri = new Uri($"http://[{clientIp}]:{ProbeServerConstants.ProbeServerPort}{ProbeServerConstants.UsedByPath}");
         try
         {
+            var host = clientIp.Contains(':') ? "[" + clientIp + "]" : clientIp;
+            var uri = new Uri($"http://{host}:{ProbeServerConstants.ProbeServerPort}{ProbeServerConstants.UsedByPath}");
             // v2.5 §13.2: sign the GET. Authority path reads DorvoZaPsk.DefaultPath;
             // a verifier-configured client started without DorvoZa.psk returns 401.
             var path = new Uri(ProbeServerConstants.UsedByPath, UriKind.Relative);
