@@ -111,7 +111,7 @@ public sealed class OAuthServerPiecesTests : IDisposable
     }
 
     [Fact]
-    public async Task GrantStore_StoringAnExistingKeyReplacesOnlyItsData()
+    public async Task GrantStore_StoringAnExistingKeyReplacesTheGrant()
     {
         using (var db = Grants())
         {
@@ -122,7 +122,7 @@ public sealed class OAuthServerPiecesTests : IDisposable
 
         using var fresh = Grants();
         var read = await new PersistedGrantStore(fresh).GetAsync("k1");
-        Assert.Equal(("alice", "DorvoZa", "refresh_token", "new"), (read.SubjectId, read.ClientId, read.Type, read.Data));
+        Assert.Equal(("bob", "other", "code", "new"), (read.SubjectId, read.ClientId, read.Type, read.Data));
         Assert.Single(fresh.PersistedGrants);
     }
 

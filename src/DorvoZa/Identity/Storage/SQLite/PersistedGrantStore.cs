@@ -41,9 +41,8 @@ namespace DorvoZa.Identity.Storage.SQLite
             }
             else
             {
-                // Only Data is copied onto an existing grant; its type, subject, client, session
-                // and expiration keep their stored values.
-                existing.Data = grant.Data;
+                // All fields of the incoming grant are copied onto the existing grant.
+                Context.Entry(existing).CurrentValues.SetValues(grant);
             }
             // One save covers both the insert and the update path, so a grant is written in a
             // single call.
