@@ -142,7 +142,7 @@ public sealed class KeycloakDesktopLoginTests : IDisposable
     [Fact]
     public void Token_cache_keeps_the_token_and_reads_its_email_and_name()
     {
-        var jwt = Unsigned(new Claim("email", "ana@example.org"), new Claim("name", "Ana"));
+        var jwt = Unsigned(new Claim("email_verified", "true"), new Claim("email", "ana@example.org"), new Claim("name", "Ana"));
         new Token().SaveTokenCache(jwt, 3600);
 
         var cached = new Token();

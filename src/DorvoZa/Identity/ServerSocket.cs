@@ -38,7 +38,7 @@ namespace DorvoZa.Identity
 
                 if (emailCheck)
                 {
-                    var email = deconded.Claims.First(a => a.Type.Contains("email"));
+                    var email = deconded.Claims.First(a => a.Type == JwtRegisteredClaimNames.Email);
                     var gUserEmail = Globals.UserEmail?.ToUpper();
                     if (gUserEmail != null && email.Value != null && string.Equals(email.Value, Globals.UserEmail, StringComparison.OrdinalIgnoreCase))
                         return deconded.RawData + "." + deconded.Id;

@@ -64,7 +64,7 @@ namespace DorvoZa.Identity
                 return "";
             foreach(Claim each in new JwtSecurityToken(accessToken).Claims)
             {
-                if(each.Type.Contains("email"))
+                if(each.Type == JwtRegisteredClaimNames.Email || each.Type == ClaimTypes.Email)
                     return each.Value;
             }
             return "";
@@ -77,7 +77,7 @@ namespace DorvoZa.Identity
         {
             if (string.IsNullOrEmpty(this.accessToken))
                 return "";
-            return new JwtSecurityToken(accessToken).Claims.First(c => c.Type == JwtRegisteredClaimNames.Name).Value;
+            return new JwtSecurityToken(accessToken).Claims.FirstOrDefault(c => c.Type == JwtRegisteredClaimNames.Name)?.Value ?? "";
         }
     }
 }
