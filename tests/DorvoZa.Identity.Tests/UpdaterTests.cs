@@ -609,18 +609,25 @@ public class OtherUpdaterTests : IDisposable
     }
 
     [Fact]
-    public async Task TeamCityManager_does_nothing_with_fewer_than_two_latest_builds()
+    public async Task TeamCityManager_downloads_a_single_latest_build_and_keeps_no_broken_file()
     {
+        var version = $"3.{Random.Shared.Next(1000, 9999)}.0";
         _routes["/guestAuth/repository/download/DorvoZa_Release/.lastSuccessful/appcast.xml"] = ctx => TestFeedKey.Send(ctx,
-            $"""<rss xmlns:sparkle="http://www.andymatuschak.org/xml-namespaces/sparkle"><channel><item><enclosure url="{_server.Url}x.exe" sparkle:version="3.0.0" /></item></channel></rss>""",
+            $"""<rss xmlns:sparkle="http://www.andymatuschak.org/xml-namespaces/sparkle"><channel><item><enclosure url="{_server.Url}x.exe" sparkle:version="{version}" /></item></channel></rss>""",
             "application/xml");
-        var manager = new TeamCityManager();
+        var failed = new TeamCityManager();
 
-        manager.StartUpdaterAsync();
+        failed.StartUpdaterAsync();
         await Task.Delay(500);
 
-        Assert.False(manager.IsDownloadReady);
-        Assert.Null(manager.DownloadPath);
+        Assert.False(failed.IsDownloadReady);
+        Assert.Null(failed.DownloadPath);
+        _routes["/x.exe"] = ctx => TestFeedKey.Send(ctx, Encoding.UTF8.GetBytes("only build"));
+        var manager = new TeamCityManager();
+        manager.StartUpdaterAsync();
+        for (var i = 0; i < 100 && !manager.IsDownloadReady; i++) await Task.Delay(50);
+        Assert.Equal("only build", File.ReadAllText(manager.DownloadPath!));
+        File.Delete(manager.DownloadPath!);
     }
 
     static (string Pem, DSA Dsa) NewDsaKey()

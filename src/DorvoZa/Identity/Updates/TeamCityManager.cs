@@ -27,9 +27,17 @@ public partial class TeamCityManager
 
     public async void StartUpdaterAsync()
     {
-        var appCasts = await FindUpdatesAsync();
+        AppCastItemEx[]? appCasts;
+        try
+        {
+            appCasts = await FindUpdatesAsync();
+        }
+        catch
+        {
+            return;
+        }
 
-        if (appCasts is not { Length: >= 2 })
+        if (appCasts is not { Length: >= 1 })
             return;
 
         var ourVersion = AppDetails.ApplicationAssembly.GetName().Version?.ToString();
@@ -74,13 +82,18 @@ public partial class TeamCityManager
             if (File.Exists(downloadPath))
                 return downloadPath;
 
-            await using var fs = File.Create(downloadPath);
+            var partialPath = downloadPath + ".part";
 
-            // Start file copy operation
-            await using var s = await Http.GetFileWithAuthAsync(appCastItem.DownloadLink, appCastItem, ct)
-                            ?? await Http.GetStreamAsync(appCastItem.DownloadLink, ct);
-            
-            await s.CopyToAsync(fs, ct);
+            await using (var fs = File.Create(partialPath))
+            {
+                // Start file copy operation
+                await using var s = await Http.GetFileWithAuthAsync(appCastItem.DownloadLink, appCastItem, ct)
+                                ?? await Http.GetStreamAsync(appCastItem.DownloadLink, ct);
+                
+                await s.CopyToAsync(fs, ct);
+            }
+
+            File.Move(partialPath, downloadPath, true);
 
             return downloadPath;
         }
