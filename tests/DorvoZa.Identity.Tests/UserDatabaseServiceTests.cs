@@ -167,6 +167,8 @@ public sealed class UserDatabaseServiceTests : IDisposable
         Assert.Empty(Db.ManualUserRoles);
         Assert.Equal("ana@example.org", Db.AdminRoles.Single().Discord);
         Assert.Equal(0, Db.AdminAttributes.Single().RankIndex);
+        UserProfileService.UpdateUserRoles(Db, (int)id, ["admins"], null);
+        Assert.Single(Db.AdminAttributes);
 
         Assert.Equal(("", "ana", "admins", "remove"), UserProfileService.UpdateUserRoles(Db, (int)id, null, ["admins"]));
         Assert.Empty(Db.AdminRoles);

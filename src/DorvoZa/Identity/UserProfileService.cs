@@ -72,6 +72,7 @@ public static class UserProfileService
         if (req.NewWebsite2 != null) user.Website2 = req.NewWebsite2;
         if (req.NewPublicProfile != null) user.PublicProfile = req.NewPublicProfile;
         user.About = new System.Text.RegularExpressions.Regex(@"<(?!\s*(?:/)?(?:p|br|b|i|u)(?:\s[^>]*)?>)\b[^<>\/]+(?:\s+[^<>]*)?(?:/?>|>(?:.*?)<\/[^>]+>)").Replace((user.About ?? "").Trim(), "");
+        user.About = new System.Text.RegularExpressions.Regex(@"<\s*(/?)\s*(p|br|b|i|u)\b[^>]*>", System.Text.RegularExpressions.RegexOptions.IgnoreCase).Replace(user.About, "<$1$2>");
         db.SaveChanges();
         return "";
     }
@@ -106,7 +107,7 @@ public static class UserProfileService
                     // Ensure account has an AdminAttribute row when assigned role 'admins'
                     if (role == "admins")
                     {
-                        var hasAttr = db.AdminAttributes.Any(a => a.Discord == user.Email || a.Discord == user.Username || a.Discord == user.Id.ToString());
+                        var hasAttr = db.AdminAttributes.Where(a => a.Discord == user.Email || a.Discord == user.Username || a.Discord == user.Id.ToString()).AsEnumerable().Any(a => db.Entry(a).State != EntityState.Deleted);
                         if (!hasAttr)
                             db.AdminAttributes.Add(new AdminAttribute { Discord = user.Email ?? user.Username, RankIndex = 0, Name = user.Name ?? user.Username });
                     }
