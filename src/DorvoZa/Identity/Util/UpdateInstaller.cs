@@ -45,6 +45,11 @@ namespace DorvoZa.Identity.Util
                     {
                         RunInstallerExe(downloadedFilePath);
                     }
+                    else if (string.Equals(Path.GetFullPath(currentAppFilePath), Environment.ProcessPath, StringComparison.OrdinalIgnoreCase))
+                    {
+                        // 正在运行的可执行文件由Helper脚本在退出后替换
+                        await UpdatePathHelper.ReplaceSelfAndRestart(downloadedFilePath, currentAppFilePath);
+                    }
                     else
                     {
                         File.Copy(downloadedFilePath, currentAppFilePath, overwrite: true);
