@@ -196,7 +196,7 @@ namespace DorvoZa.Identity
             var tokens = new List<SecurityToken>();
             try
             {
-                var principal = tokenHandler.ValidateToken(_result.AccessToken, validationParameters, out SecurityToken token);
+                var principal = tokenHandler.ValidateToken(jwtToken, validationParameters, out SecurityToken token);
                 Debug.WriteLine("VALID TOKEN: " + principal.Identity.Name);
                 tokens.Add(token);
             }
