@@ -183,7 +183,7 @@ namespace DorvoZa.Identity
                             // The non-greedy pattern strips each HTML tag on its own, for example
                             // "<p>Fix <b>x</b></p>" becomes "Fix x". Entities such as &amp; are
                             // left as they are.
-                            summary.UpdateDescription = System.Text.RegularExpressions.Regex.Replace(latestUpdate.Description, "<.*?>", String.Empty);
+                            summary.UpdateDescription = System.Text.RegularExpressions.Regex.Replace(latestUpdate.Description ?? String.Empty, "<.*?>", String.Empty);
                             summary.DownloadSize = latestUpdate.DownloadSize;
                             summary.ReleaseDate = latestUpdate.PublicationDate;
 
