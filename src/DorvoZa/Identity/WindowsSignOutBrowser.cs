@@ -35,8 +35,9 @@ public class WindowsSignOutBrowser : IBrowser
             UseShellExecute = true
         });
 
-        // Blocks with no timeout and ignores the cancellation token.
-        FacadeIOC.AuthenticationService!.LogoutWaitHandle.WaitOne();
+        // Waits off the calling thread until the logout handle is signalled or the token is cancelled.
+        var signalledIndex = await Task.Run(() => WaitHandle.WaitAny(new WaitHandle[] { FacadeIOC.AuthenticationService!.LogoutWaitHandle, cancellationToken.WaitHandle }), CancellationToken.None);
+        if (signalledIndex != 0) cancellationToken.ThrowIfCancellationRequested();
 
         await CloseSystemBrowserAsync();
 
