@@ -135,6 +135,7 @@ internal static partial class Program
                 update => AutomaticUpdate.RecordVerified(channel, update, lifetime.Token),
                 decision => Finance.RejectContradictedDecision(channel, decision, lifetime.Token),
                 lifetime.Token).ConfigureAwait(false);
+            managed = true;
             var finalPassport = ReadOnlyMemory<byte>.Empty;
             // From here to the reset after the journey enters Listener, the finally block skips
             // disposing these resources.
@@ -162,6 +163,8 @@ internal static partial class Program
             Func<ReadOnlyMemory<byte>, CancellationToken, Task<bool>> unlock = async (body, cancel) =>
             {
                 unlockAssertion = AuthenticatorDecisions.VerifyUnlock(body);
+                if (unlockAssertion != true)
+                    return false;
                 return await channel.ReadyStepUp(CommandUnlockExecutor, body, cancel).ConfigureAwait(false);
             };
             Func<ReadOnlyMemory<byte>, CancellationToken, Task> writeAsset = (assetBody, cancel) =>
@@ -377,7 +380,7 @@ internal static partial class Program
                 session = null;
                 parentProcess = null;
             }
-            if (managed && channel is not null)
+            if (managed && channel is not null && session is not null)
             {
                 await journey.Drop(
                     controlled.Stage,
