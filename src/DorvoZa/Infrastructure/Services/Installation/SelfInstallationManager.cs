@@ -225,12 +225,14 @@ namespace DorvoZa.Infrastructure.Services.Installation
             {
                 try
                 {
+                    bool wasInstalled = IsInstalled();
+
                     if (Directory.Exists(AppDataInstallPath))
                     {
                         Directory.Delete(AppDataInstallPath, true);
                     }
 
-                    if (!IsInstalled())
+                    if (!wasInstalled)
                         return InstallationResult.SuccessResult();
 
                     RemoveShortcuts();
@@ -249,7 +251,7 @@ namespace DorvoZa.Infrastructure.Services.Installation
         {
             try
             {
-                string startMenuFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonStartMenu);
+                string startMenuFolder = Environment.GetFolderPath(Environment.SpecialFolder.StartMenu);
                 string shortcutPath = Path.Combine(startMenuFolder, "Programs", "DorvoZa.lnk");
                 
                 // Use PowerShell to create shortcut
@@ -279,7 +281,7 @@ namespace DorvoZa.Infrastructure.Services.Installation
         {
             try
             {
-                string desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory);
+                string desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                 string shortcutPath = Path.Combine(desktopPath, "DorvoZa.lnk");
                 
                 string psCommand = $@"
@@ -366,13 +368,13 @@ namespace DorvoZa.Infrastructure.Services.Installation
             try
             {
                 // Remove Start Menu shortcut
-                string startMenuFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonStartMenu);
+                string startMenuFolder = Environment.GetFolderPath(Environment.SpecialFolder.StartMenu);
                 string shortcutPath = Path.Combine(startMenuFolder, "Programs", "DorvoZa.lnk");
                 if (File.Exists(shortcutPath))
                     File.Delete(shortcutPath);
                 
                 // Remove Desktop shortcut
-                string desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory);
+                string desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                 string desktopShortcut = Path.Combine(desktopPath, "DorvoZa.lnk");
                 if (File.Exists(desktopShortcut))
                     File.Delete(desktopShortcut);
