@@ -89,7 +89,7 @@ public static class EdgeClient
         {
             req.Headers.TryAddWithoutValidation("x-sysafen-function-key", functionsKey);
         }
-        if (anonKey.Length > 0)
+        else if (anonKey.Length > 0)
         {
             req.Headers.TryAddWithoutValidation("x-sysafen-function-key", anonKey);
         }
