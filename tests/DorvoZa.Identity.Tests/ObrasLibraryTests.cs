@@ -121,6 +121,9 @@ public class ObrasLibraryTests : IDisposable
         var sent = site.Requests.Last();
         Assert.Equal("t-1", sent.Headers["X-Trace"]);
         Assert.False(sent.Headers.ContainsKey("Content-Language"));   // a content header without content is dropped
+        var json = new IdentityTransportRequest("POST", site.Url + "echo") { Body = "{}" };
+        json.Headers["Content-Type"] = "application/json; charset=utf-8";
+        Assert.Equal("application/json; charset=utf-8|{}", (await transport.SendAsync(json, None)).Content);
     }
 
     [Fact]

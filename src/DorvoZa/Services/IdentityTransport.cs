@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using System.Net;
+using System.Net.Http.Headers;
 
 namespace DorvoZa.Services;
 
@@ -58,9 +59,9 @@ public sealed class SystemIdentityTransport : IIdentityTransport
             if (header.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase)
                 && message.Content == null)
             {
-                message.Content = new StringContent(request.Body ?? "",
-                                                    null,
-                                                    header.Value ?? "text/plain");
+                var mediaType = MediaTypeHeaderValue.Parse(header.Value ?? "text/plain");
+                mediaType.CharSet = "utf-8"; // the body is sent as UTF-8
+                message.Content = new StringContent(request.Body ?? "", mediaType);
                 continue;
             }
 
