@@ -195,7 +195,13 @@ public static class LibraryJsonHelpers
             var outMap = new Dictionary<string, string?>(StringComparer.OrdinalIgnoreCase);
             foreach (var kvp in untyped)
             {
-                outMap[kvp.Key] = kvp.Value?.ToString();
+                outMap[kvp.Key] = kvp.Value switch
+                {
+                    null => null,
+                    string str => str,
+                    System.Collections.IDictionary or System.Collections.IList => JsonSerializer.Serialize(kvp.Value),
+                    _ => Convert.ToString(kvp.Value, System.Globalization.CultureInfo.InvariantCulture)
+                };
             }
             return outMap;
         }
