@@ -136,7 +136,7 @@ internal sealed partial class UpdateWorker : IDisposable
             await channel.SendAsync(Reply, [result, replyPhase, result == ReplyCode.Success && release is not null && trust.ManifestServes(release, lifetime) ? (byte)1 : (byte)0]).ConfigureAwait(false);
         }
         catch (HttpRequestException) { await channel.SendAsync(Reply, [ReplyCode.Unavailable, percentage]).ConfigureAwait(false); }
-        catch (OperationCanceledException) when (!lifetime.IsCancellationRequested) { await channel.SendAsync(Reply, [command == StartupCheckCommand ? ReplyCode.Success : ReplyCode.Unavailable, percentage]).ConfigureAwait(false); }
+        catch (OperationCanceledException) when (lifetime.IsCancellationRequested) { await channel.SendAsync(Reply, [command == StartupCheckCommand ? ReplyCode.Success : ReplyCode.Unavailable, percentage]).ConfigureAwait(false); }
         catch (UpdateHistoryException) { await channel.SendAsync(Reply, [ReplyCode.Activation, percentage]).ConfigureAwait(false); }
         catch (InvalidDataException ex) when (ex.Message == "Install selection requires Administrator approval") { await channel.SendAsync(Reply, [ReplyCode.AdministratorRequired, percentage]).ConfigureAwait(false); }
         catch (InvalidDataException ex) when (ex.Message == "No signed release is available") { await channel.SendAsync(Reply, [ReplyCode.NoRelease, percentage]).ConfigureAwait(false); }
