@@ -5,9 +5,10 @@ namespace DorvoZa.Views;
 public partial class ImportPreviewView : Window
 {
     /// <summary>
-    /// Window constructor only; no XAML is loaded here.
+    /// Window constructor; loads the XAML markup.
     /// </summary>
     public ImportPreviewView()
     {
+        InitializeComponent();
     }
 }
