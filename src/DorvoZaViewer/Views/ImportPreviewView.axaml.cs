@@ -5,9 +5,10 @@ namespace DorvoZaViewer.Views;
 public partial class ImportPreviewView : Window
 {
     /// <summary>
-    /// Window constructor only; no XAML is loaded here.
+    /// Window constructor; loads the XAML for this window.
     /// </summary>
     public ImportPreviewView()
     {
+        InitializeComponent();
     }
 }
