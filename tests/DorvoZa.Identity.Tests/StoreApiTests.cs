@@ -233,6 +233,7 @@ public class StoreApiTests(StoreFixture store) : IClassFixture<StoreFixture>
         var order = (await Json(await CheckoutAsync(NewEmail(), (id, 30)))).GetProperty("order");
         Assert.Equal(12m, order.GetProperty("total").GetDecimal());
         Assert.Equal(70, await StockAsync(id));
+        Assert.Equal(24m, (await Json(await CheckoutAsync(NewEmail(), (id, 60)))).GetProperty("order").GetProperty("total").GetDecimal());
 
         var small = await CreateProductAsync($"Few {Guid.NewGuid():N}", 2m, 1);
         await Json(await CheckoutAsync(NewEmail(), (small, 2)));

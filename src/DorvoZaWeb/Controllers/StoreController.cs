@@ -83,6 +83,9 @@ namespace DorvoZaWeb.Controllers
             if (string.IsNullOrWhiteSpace(request.CustomerName) || string.IsNullOrWhiteSpace(request.CustomerEmail) || string.IsNullOrWhiteSpace(request.ShippingAddress))
                 return BadRequest(new { error = "Name, email, and shipping address are required" });
 
+            if (request.Items.Any(i => i.Quantity <= 0))
+                return BadRequest(new { error = "Item quantities must be positive" });
+
             // Validate all products exist and are active
             var productIds = request.Items.Select(i => i.ProductId).ToList();
             var products = await _storeDb.Products.Where(p => productIds.Contains(p.Id) && p.IsActive).ToListAsync();
@@ -106,8 +109,8 @@ namespace DorvoZaWeb.Controllers
             {
                 var product = products.First(p => p.Id == item.ProductId);
                 // ProQuantity items display in minutes — unit price is per 30 min
-                var lineTotal = product.ProQuantity && item.Quantity == 30
-                    ? product.Price
+                var lineTotal = product.ProQuantity
+                    ? product.Price * item.Quantity / 30m
                     : product.Price * item.Quantity;
                 order.Items.Add(new OrderItem
                 {
