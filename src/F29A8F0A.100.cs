@@ -6,6 +6,6 @@ public partial class F29A8F0A
 		// The converted value goes back on the stack before the operand is read.
 		KB89A51C.H80E5739(value.AC13D431());
 		int operand = AD004B06.NF36CCA6();
-		new F29A8F0A.BF3E65B1(operand);
+		KB89A51C.H80E5739(new F29A8F0A.BF3E65B1(operand));
 	}
 }

@@ -14,6 +14,6 @@ public partial class F29A8F0A {
         short index = AD004B06.G3B02E80();
         KB89A51C.L89DBB34(index, item);
         int operand = AD004B06.O0096E95();
-        new F29A8F0A.BF3E65B1(operand);
+        KB89A51C.H80E5739(new F29A8F0A.BF3E65B1(operand));
     }
 }

@@ -39,8 +39,8 @@
         }
 
         /// <summary>
-        /// Pops two values, writes the second-popped into the first, then discards one more; the
-        /// constructed operand value is never pushed.
+        /// Pops two values, writes the second-popped into the first, discards one more, then
+        /// pushes the constructed operand value.
         /// </summary>
         private void M91461B6()
         {
@@ -49,7 +49,7 @@
             target.HCA004A9(source);
             KB89A51C.AE0693AA();
             int operand = AD004B06.H02728A5();
-            new F29A8F0A.BF3E65B1(operand);
+            KB89A51C.H80E5739(new F29A8F0A.BF3E65B1(operand));
         }
 
         private void OD8EF91E()
