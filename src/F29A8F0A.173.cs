@@ -204,8 +204,8 @@ public partial class F29A8F0A
                 value = other.A681AA88(type).O49ED917();
             }
             // Every primitive handled by the switch below is also a value type, so this branch
-            // takes those types too and they are written through marshalling.
-            if (type.IsValueType)
+            // takes those types too, except char, and they are written through marshalling.
+            if (type.IsValueType && type != typeof(char))
             {
                 // The last argument is false, so nothing already at the address is released before
                 // the new value is written.
@@ -323,11 +323,11 @@ public partial class F29A8F0A
 
         public override unsafe object O49ED917()
         {
-            if (type.IsValueType)
+            if (type.IsValueType && type != typeof(char))
             {
                 // Every primitive handled by the switch below is also a value type, so this branch
-                // takes those types too and they are read back through marshalling as a boxed
-                // copy.
+                // takes those types too, except char, and they are read back through marshalling
+                // as a boxed copy.
                 return Marshal.PtrToStructure(address, type);
             }
             switch (Type.GetTypeCode(type))
