@@ -8,6 +8,6 @@ public partial class F29A8F0A
         byte byteOperand = AD004B06.D82837BB();
         KB89A51C.H80E5739(new F29A8F0A.LFA9FE92(byteOperand));
         int intOperand = AD004B06.D7B97530();
-        new F29A8F0A.BF3E65B1(intOperand);
+        KB89A51C.H80E5739(new F29A8F0A.BF3E65B1(intOperand));
     }
 }
