@@ -233,7 +233,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
         Assert.True(await login);
 
         var cache = LocalCache.Load()!;
-        Assert.Equal(("demo-user", "demo-user"), (cache.UserName, new JsonWebToken(cache.AccessToken).Subject));
+        Assert.Equal(("demo-user", "demo-user", "demo-user"), (cache.UserName, cache.UserID, new JsonWebToken(cache.AccessToken).Subject));
         server.Accept(cache.AccessToken);   // the Gardedor server knows the provider's tokens
         var info = await GardedorIdentity.UserInfo();
         Assert.Equal(("ann-sub", "+100", "ann"), (info.Sub, info.PhoneNumber, info.PreferredUsername));
@@ -250,7 +250,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
         var login = service.Authorization();
         await PlayGardedorLoginPageAsync(await browser.NextUrlAsync(login));
         Assert.True(await login);
-        Assert.Equal("demo-user", LocalCache.Load()!.UserName);
+        Assert.Equal(("demo-user", "demo-user"), (LocalCache.Load()!.UserName, LocalCache.Load()!.UserID));
     }
 
     [Fact]

@@ -86,7 +86,7 @@ public class IdentityService
             AccessToken = loginResult.AccessToken!,
             RefreshToken = loginResult.RefreshToken!,
             IdentityToken = loginResult.IdentityToken!,
-            UserID = loginResult.AccessToken!,
+            UserID = loginResult.User.FindFirst(JwtClaimTypes.Subject)?.Value!,
             UserName = loginResult.User.Identity!.Name!
         }.Save();
         return true;
