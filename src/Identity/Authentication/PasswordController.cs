@@ -54,7 +54,7 @@ public partial class PasswordController : Controller
             return new NotFoundViewResult("InvalidResetParameters", new ResetPasswordViewErrorModel { Token = model.Token, ReturnUrl = model.ReturnUrl });
         }
 
-        if (!dbToken.IsValidPair(model.Token, model.ReturnUrl))
+        if (dbToken is null || !dbToken.IsValidPair(model.Token, model.ReturnUrl))
         {
             return new NotFoundViewResult("InvalidResetParameters", new ResetPasswordViewErrorModel { Token = model.Token, ReturnUrl = model.ReturnUrl });
         }
