@@ -33,7 +33,7 @@ static class Updater
                 ? args[0]
                 : "https://updates.example/releases/latest/download/appcast.xml";
 
-            SparkleUpdater updater = new(appcast, new Ed25519Checker(SecurityMode.Unsafe))
+            SparkleUpdater updater = new(appcast, new Ed25519Checker(SecurityMode.Strict))
             {
                 LogWriter = new ConsoleLogger()
             };
