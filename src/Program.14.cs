@@ -100,7 +100,7 @@ static void GeneratePackage(string appDirectory, string version, string dsaKeyPa
     dsa.ImportFromPem(File.ReadAllText(dsaKeyPath));
     var dsaSignatureBytes = dsa.SignData(packageBytes, HashAlgorithmName.SHA1);
 
-    using var cert = new X509Certificate2(certPath, "<certificate-password>");
+    using var cert = new X509Certificate2(certPath, Environment.GetEnvironmentVariable("CERT_PASSWORD"));
     // The certificate must hold an EC private key; RSA or public-only certificates fail here.
     using var ecdsa = cert.GetECDsaPrivateKey()
         ?? throw new InvalidOperationException("Certificate has no ECDSA private key");
