@@ -254,7 +254,7 @@ class HubSignKey
     // --------------------------------------------
     public static RsaSecurityKey NewRsaSecurityKey(Tuple<string[], byte[][]> loadedkeys)
     {
-        return new RsaSecurityKey(RsaParameters(loadedkeys.Item1)) { KeyId = loadedkeys.Item1.FirstOrDefault() ?? "phoenix-hub-sign-key" };
+        return new RsaSecurityKey(RsaParameters(loadedkeys.Item1)) { KeyId = "phoenix-hub-sign-key" };
     }
 
     /// <summary>Reconstructs the full RSA key pair from the loaded key parameters.</summary>
