@@ -36,16 +36,14 @@ try
     builder.Logging.AddProvider(new DorvoZa.Logging.ToFileLoggerProvider(true));
     if (builder.Environment.IsDevelopment()) builder.Logging.AddProvider(new DorvoZa.Logging.ToDebuggerLoggerProvider(false));
     
-    WebApplication app = builder.Build();
-
     DorvoZaSys.TaskRunniner(() =>
         {
-            DorvoZaSys.Write("Environment: " + app.Environment.EnvironmentName + Environment.NewLine);
+            DorvoZaSys.Write("Environment: " + builder.Environment.EnvironmentName + Environment.NewLine);
             DorvoZaSys.Write("Version: " + shortVersion + Environment.NewLine);
         },
         ecp: null);
 
-    IConfigurationSection appConfig = app.Configuration.GetSection(IdentityApplicationConfig.SectionName);
+    IConfigurationSection appConfig = builder.Configuration.GetSection(IdentityApplicationConfig.SectionName);
     // A missing configuration section gives a default-constructed config instead of null. Validate
     // runs before any value is used, so invalid settings stop startup through the catch below.
     IdentityApplicationConfig appCfg = appConfig.Get<IdentityApplicationConfig>() ?? new IdentityApplicationConfig();
@@ -68,7 +66,7 @@ try
 
     builder.Services.AddSingleton<IIdentityApplicationSecurity>(appSecurity);
     
-    builder.WebHost.ConfigureKestrel(options => appCfg.Certificate.ConfigKestrel(options, app.Environment.EnvironmentName));
+    builder.WebHost.ConfigureKestrel(options => appCfg.Certificate.ConfigKestrel(options, builder.Environment.EnvironmentName));
 
     DorvoZaSys.TaskRunniner(
         () => {
@@ -199,6 +197,7 @@ try
         },
         ecp: null);
 
+    WebApplication app = builder.Build();
     WebApplication localApp = app;
 
     if (appCfg.Identity.Equals(IdentitySelectTo.Local, StringComparison.InvariantCultureIgnoreCase)) localApp.UseMigrationsEndPoint();
@@ -222,9 +221,9 @@ try
             if (context.Request.Protocol is "HTTP/2") context.Request.ContentType = "application/grpc";
             return next();
         })
+        .UseRouting()
         .UseAuthentication()
-        .UseAuthorization()
-        .UseRouting();
+        .UseAuthorization();
 
     if (appCfg.Identity.Equals(IdentitySelectTo.Local, StringComparison.InvariantCultureIgnoreCase)) localApp.UseMigrationsEndPoint();
     
@@ -269,7 +268,7 @@ try
 
     IConfigurationSection? urls = localApp.Configuration.GetSection(IdentityApplicationConfig.Urls);
     // A client certificate is accepted only when the TLS policy check reports no errors at all.
-    localApp.RunAsync(() => urls.BindDevCertificates(ignoreClient: (s, certificate, chain, sslPolicyErrors) => sslPolicyErrors == System.Net.Security.SslPolicyErrors.None));
+    await localApp.RunAsync(() => urls.BindDevCertificates(ignoreClient: (s, certificate, chain, sslPolicyErrors) => sslPolicyErrors == System.Net.Security.SslPolicyErrors.None));
     DorvoZaSys.TaskRunniner(() => DorvoZaSys.Write(Environment.NewLine), ecp: null);
     exitCode = 0;
 }
