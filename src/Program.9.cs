@@ -251,6 +251,15 @@ public partial class Program
                 || ctx.Request.Path.StartsWithSegments("/Cp")
                 || ctx.Request.Path.StartsWithSegments("/QuickAuth"),
             b => b.UseMiddleware<HttpsEnforcementMiddleware>());
+        // The broker's own routes answer callers on this machine only
+        app.UseWhen(ctx => (ctx.Request.Path.StartsWithSegments("/api/status")
+                || ctx.Request.Path.StartsWithSegments("/api/login")
+                || ctx.Request.Path.StartsWithSegments("/api/refresh")
+                || ctx.Request.Path.StartsWithSegments("/api/logout-broadcast")
+                || ctx.Request.Path.StartsWithSegments("/callback"))
+                && !(ctx.Connection.RemoteIpAddress is { } ip
+                    && System.Net.IPAddress.IsLoopback(ip.IsIPv4MappedToIPv6 ? ip.MapToIPv4() : ip)),
+            b => b.Run(ctx => { ctx.Response.StatusCode = StatusCodes.Status403Forbidden; return Task.CompletedTask; }));
 
         await app.Services.GetRequiredService<SingleInstanceOrchestrator>()
             .EnsureClaimOrDelegateAsync(CancellationToken.None);
