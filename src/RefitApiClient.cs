@@ -13,10 +13,8 @@ public class RefitApiClient {
     
     public RefitApiClient(HttpClient httpClient, string baseUrl)
     {
-        _httpClient = new HttpClient
-        {
-            BaseAddress = new Uri(baseUrl)
-        };
+        _httpClient = httpClient;
+        _httpClient.BaseAddress = new Uri(baseUrl);
 
         // set default headers, timeouts, etc.
         _httpClient.Timeout = TimeSpan.FromSeconds(30);
@@ -47,8 +45,8 @@ public class RefitApiClient {
             }
            case HttpRequestHeader.Accept:
            {
-                _httpClient.DefaultRequestHeaders.Clear();
-                _httpClient.DefaultRequestHeaders.Add(headerKey, "application/json");
+                _httpClient.DefaultRequestHeaders.Accept.Clear();
+                _httpClient.DefaultRequestHeaders.Accept.ParseAdd(headerKey);
                 break;
             }
         }
