@@ -33,7 +33,7 @@ public class OIDC
     public string[] SupportedCodeChallengeMethods { get; set; } = ["S256"];
 
     [ConfigurationKeyName("grant_types_supported")]
-    public string[] SupportedGrantTypes { get; set; } = ["authorisation_code", "refresh_token"];
+    public string[] SupportedGrantTypes { get; set; } = ["authorization_code", "refresh_token"];
 
     [ConfigurationKeyName("subject_types_supported")]
     public string[] SupportedSubjectTypes { get; set; } = ["pairwise"];
