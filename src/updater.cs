@@ -38,7 +38,7 @@ static class Updater
             var hasCommands = parsedArgs.HasCommands;
 
             // Конфигурация обновлений
-            SparkleUpdater updater = new(appcast, new Ed25519Checker(SecurityMode.Unsafe)) { LogWriter = new ConsoleLogger() };
+            SparkleUpdater updater = new(appcast, new Ed25519Checker(SecurityMode.Strict)) { LogWriter = new ConsoleLogger() };
         }
         catch (Exception ex)
         {
