@@ -137,7 +137,10 @@ public sealed class DesktopOidcLifecycleTests : IDisposable
         Assert.Equal([1, 3], order);
         Assert.Equal("boom", (await Assert.ThrowsAsync<InvalidOperationException>(() => failing)).Message);
 
+        var running = lifecycle.RunOnOidcThreadAsync(() => Task.Delay(200));
+        var queued = lifecycle.RunOnOidcThreadAsync(() => Task.CompletedTask);
         lifecycle.Dispose();
+        await Task.WhenAll(running, queued).WaitAsync(TimeSpan.FromSeconds(10));
         Assert.False(lifecycle.RunOnOidcThreadAsync(() => Task.CompletedTask).Wait(300));
     }
 
@@ -238,10 +241,12 @@ public sealed class DesktopOidcLifecycleTests : IDisposable
             Assert.Equal("/collector/v1/queue-chat-entries/download", path);
             Assert.Equal("Bearer user-token", headers["Authorization"]);
             Assert.Equal("""{"participant":"participant-1","queueTitle":"Queue A"}""", body);
+            await signedIn.GetAsync(server.Url);
+            Assert.Equal("Bearer user-token", server.Requests[1].Headers["Authorization"]);
 
             using var anonymous = new IdentityHttpClient(() => Task.FromResult<string?>(null));
             await QueueChatLinkDispatcher.DispatchAsync(anonymous, "p", "q");
-            Assert.False(server.Requests[1].Headers.ContainsKey("Authorization"));
+            Assert.False(server.Requests[2].Headers.ContainsKey("Authorization"));
         }
         finally
         {
