@@ -1,5 +1,5 @@
 // Stands in for Duende.IdentityServer.EntityFramework (paid licence, not used): the store options, the EF entities
-// and the two DbContext contracts that the SQLite context (C36) declares.
+// and the two DbContext contracts that the SQLite context declares.
 using Microsoft.EntityFrameworkCore;
 
 namespace Duende.IdentityServer.EntityFramework.Options

@@ -1,5 +1,5 @@
 // Stands in for Duende.IdentityServer (paid licence, not used): the configuration and grant models, hashing
-// extension and request contexts that the OAuth server pieces (C36) call. Plain data, no server behind it.
+// extension and request contexts that the OAuth server pieces call. Plain data, no server behind it.
 using System.Security.Claims;
 using System.Security.Cryptography;
 using System.Text;
