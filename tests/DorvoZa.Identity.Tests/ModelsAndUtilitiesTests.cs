@@ -21,10 +21,10 @@ using Microsoft.IdentityModel.Tokens;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>C40: project API client, RSWG key calls, EVE claims, Trust Edge editor, sibling processes, passwords, persistent queue, small utilities.</summary>
-[Collection("w21")]
+[Collection("shared-settings")]
 public class ModelsAndUtilitiesTests
 {
-    readonly string _configDir = W21Collection.ConfigDir;
+    readonly string _configDir = SharedSettingsCollection.ConfigDir;
 
     // ---- IdentityUtils (project API) ----
 
@@ -207,7 +207,7 @@ public class ModelsAndUtilitiesTests
         var manager = new ProcessManager(feedback, () => false);
 
         manager.LaunchApp(dir, "sibling", "Sibling", "tab two");
-        var seen = await W21Collection.WaitForLines(outFile);
+        var seen = await SharedSettingsCollection.WaitForLines(outFile);
         Assert.Equal($"{Path.Combine(dir, "shell-context.json")}|--dorvoza-tab|tab two", Assert.Single(seen));
         var sleeper = System.Diagnostics.Process.GetProcessesByName("sleep").Single(p => File.ReadAllText($"/proc/{p.Id}/cmdline").Contains("30"));
 
@@ -332,12 +332,12 @@ public class ModelsAndUtilitiesTests
     [Fact]
     public async Task Internal_system_browser_hands_the_url_to_the_desktop_opener_and_reports_user_cancel()
     {
-        var (_, argsFile, restore) = W21Collection.FakeProgram("xdg-open");
+        var (_, argsFile, restore) = SharedSettingsCollection.FakeProgram("xdg-open");
         using (restore)
         {
             var result = await new DorvoZa.Identity.Browser.SystemBrowser().InvokeAsync(new BrowserOptions("https://idp.test/authorize?a=1", "x://cb"));
             Assert.Equal(BrowserResultType.UserCancel, result.ResultType);
-            Assert.Equal(["https://idp.test/authorize?a=1"], await W21Collection.WaitForLines(argsFile));
+            Assert.Equal(["https://idp.test/authorize?a=1"], await SharedSettingsCollection.WaitForLines(argsFile));
         }
     }
 }

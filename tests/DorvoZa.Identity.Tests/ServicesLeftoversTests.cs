@@ -16,11 +16,11 @@ using Microsoft.Extensions.Logging.Abstractions;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// W21's tests share the process-wide settings folder (DORVOZA_CONFIG_DIR), PATH and the static
+/// These tests share the process-wide settings folder (DORVOZA_CONFIG_DIR), PATH and the static
 /// settings of the code under test, so they run one after another.
 /// </summary>
-[CollectionDefinition("w21", DisableParallelization = true)]
-public class W21Collection
+[CollectionDefinition("shared-settings", DisableParallelization = true)]
+public class SharedSettingsCollection
 {
     public static readonly string ConfigDir = Init();
 
@@ -109,10 +109,10 @@ sealed class RawHttpServer : IDisposable
 }
 
 /// <summary>C39: GitHubService, CredentialStore, KeychainService, ProcessService, SSO browser, AuthenticationApi, VPN probe and VM dispatcher.</summary>
-[Collection("w21")]
+[Collection("shared-settings")]
 public class ServicesLeftoversTests
 {
-    readonly string _configDir = W21Collection.ConfigDir;
+    readonly string _configDir = SharedSettingsCollection.ConfigDir;
 
     // ---- GitHubService.IsLabGoldTierAsync ----
 
@@ -202,7 +202,7 @@ public class ServicesLeftoversTests
     {
         // Off Windows there is no UserChoice key, so SSOUtils picks msedge.exe; a fake one on PATH records its arguments.
         Assert.Equal("msedge.exe", SSOUtils.Browser());
-        var (_, argsFile, restore) = W21Collection.FakeProgram("msedge.exe");
+        var (_, argsFile, restore) = SharedSettingsCollection.FakeProgram("msedge.exe");
         using (restore)
         {
             var browser = new ChromiumAppSSOBrowser("/tmp/sso-profile", NullLogger.Instance);
@@ -213,7 +213,7 @@ public class ServicesLeftoversTests
             var profile = "prod-DorvoZa-sso-headless";
             Assert.Equal(
                 ["--user-data-dir=/tmp/sso-profile", $"--profile-directory={profile}", "--no-first-run", "--no-default-browser-check", "--app=https://idp.test/authorize?x=1"],
-                await W21Collection.WaitForLines(argsFile));
+                await SharedSettingsCollection.WaitForLines(argsFile));
         }
     }
 
