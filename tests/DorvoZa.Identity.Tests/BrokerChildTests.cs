@@ -67,7 +67,7 @@ public class BrokerChildTests
         }
     }
 
-    static string PipeName() => "dorvoza-w06-" + Guid.NewGuid().ToString("N");
+    static string PipeName() => "dorvoza-child-" + Guid.NewGuid().ToString("N");
 
     static string Me => Environment.ProcessId.ToString();
 

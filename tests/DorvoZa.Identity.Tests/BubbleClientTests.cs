@@ -17,7 +17,7 @@ public sealed class BubbleClientTests : IDisposable
 {
     readonly ProviderFixture _provider;
     readonly string? _dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-    readonly string _tempHome = Directory.CreateTempSubdirectory("dorvoza-w08-data-").FullName;
+    readonly string _tempHome = Directory.CreateTempSubdirectory("dorvoza-bubble-data-").FullName;
     static readonly HttpClient Browser = new();
 
     public BubbleClientTests(ProviderFixture provider)

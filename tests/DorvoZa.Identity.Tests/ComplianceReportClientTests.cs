@@ -22,7 +22,7 @@ namespace DorvoZa.Identity.Tests;
 [Collection("broker")]
 public sealed class ComplianceReportClientTests : IDisposable
 {
-    static readonly string ConfigHome = Directory.CreateTempSubdirectory("dorvoza-w17-config-").FullName;
+    static readonly string ConfigHome = Directory.CreateTempSubdirectory("dorvoza-compliance-config-").FullName;
     readonly string? _configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
     readonly ProviderFixture _provider;
     static readonly HttpClient User = new(new HttpClientHandler { AllowAutoRedirect = false });
@@ -31,7 +31,7 @@ public sealed class ComplianceReportClientTests : IDisposable
     {
         _provider = provider;
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigHome);
-        V4Config.TokensPath = Path.Combine(Directory.CreateTempSubdirectory("dorvoza-w17-v4-").FullName, "tokens.json");
+        V4Config.TokensPath = Path.Combine(Directory.CreateTempSubdirectory("dorvoza-compliance-v4-").FullName, "tokens.json");
         V4Config.TokenEndpoint = $"{provider.Authority}/token";
         V4Config.ClientIdTuner = "tuner";
     }

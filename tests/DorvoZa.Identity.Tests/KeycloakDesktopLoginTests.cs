@@ -8,7 +8,7 @@ namespace DorvoZa.Identity.Tests;
 
 /// <summary>
 /// C10: the Keycloak desktop client. <see cref="Globals"/> points it at a Keycloak-shaped front on 127.0.0.1
-/// (<see cref="ProviderFront"/>: /realms/w08/protocol/openid-connect/auth and /token passed on to the provider
+/// (<see cref="ProviderFront"/>: /realms/dorvoza/protocol/openid-connect/auth and /token passed on to the provider
 /// stand-in). The browser is a fake xdg-open that the test follows; the token cache goes to a temporary folder.
 /// </summary>
 [Collection("broker")]
@@ -25,15 +25,15 @@ public sealed class KeycloakDesktopLoginTests : IDisposable
         {
             Paths =
             {
-                ["/realms/w08/protocol/openid-connect/auth"] = "/authorize",
-                ["/realms/w08/protocol/openid-connect/token"] = "/token",
+                ["/realms/dorvoza/protocol/openid-connect/auth"] = "/authorize",
+                ["/realms/dorvoza/protocol/openid-connect/token"] = "/token",
             },
         };
-        Globals.Local_authority = _keycloak.Url + "/realms/w08";
+        Globals.Local_authority = _keycloak.Url + "/realms/dorvoza";
         Globals.Local_client_id = "kc-desktop";
         Globals.Redirect_uri = $"http://127.0.0.1:{Paths.FreePort()}/callback";
         Globals.Scopes = "openid profile offline_access";
-        Globals.gRoaming = Directory.CreateTempSubdirectory("dorvoza-w08-roaming-").FullName;
+        Globals.gRoaming = Directory.CreateTempSubdirectory("dorvoza-keycloak-roaming-").FullName;
         Globals.Access_Token = Globals.Refresh_Token = Globals.SocketTokenJwt = Globals.AutomationStatus = null;
     }
 

@@ -26,7 +26,7 @@ public sealed class LogbookClientTests : IDisposable
     public LogbookClientTests(ProviderFixture provider)
     {
         _provider = provider;
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory("dorvoza-w17-logbook-").FullName);
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory("dorvoza-logbook-config-").FullName);
     }
 
     public void Dispose()
@@ -123,7 +123,7 @@ public sealed class LogbookClientTests : IDisposable
     [Fact]
     public async Task ListLogbooks_asks_the_logbook_host_over_the_named_pipe()
     {
-        var name = "dorvoza-w17-" + Guid.NewGuid().ToString("N");
+        var name = "dorvoza-logbook-" + Guid.NewGuid().ToString("N");
         await using var server = new NamedPipeServerStream(name, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
         var host = Task.Run(async () =>
         {
@@ -147,7 +147,7 @@ public sealed class LogbookClientTests : IDisposable
     [Fact]
     public async Task ListLogbooks_fails_when_no_logbook_host_listens()
     {
-        var result = await new IdentityService(new IdentityServiceOptions(), new NamedPipeClientService("dorvoza-w17-none", 200)).ListLogbooks();
+        var result = await new IdentityService(new IdentityServiceOptions(), new NamedPipeClientService("dorvoza-logbook-none", 200)).ListLogbooks();
 
         Assert.False(result.IsValid);
         Assert.Equal(SocketErrors.FailedToGetLogbooks, result.Error);
@@ -168,7 +168,7 @@ public sealed class LogbookClientTests : IDisposable
     IdentityService Logbooks(string scope = "openid profile logbook offline_access") => new(new IdentityServiceOptions
     {
         Authority = _provider.Authority, ClientId = "logbook-desktop", Scope = scope,
-    }, new NamedPipeClientService("dorvoza-w17-none", 200));
+    }, new NamedPipeClientService("dorvoza-logbook-none", 200));
 
     [Fact]
     public async Task UpdateLogbooks_reuses_an_unexpired_saved_token()

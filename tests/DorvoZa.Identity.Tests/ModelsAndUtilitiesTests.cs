@@ -129,7 +129,7 @@ public class ModelsAndUtilitiesTests
 
     static string TrustFile(params object[] objects)
     {
-        var path = Path.Combine(Directory.CreateTempSubdirectory("w21-trust").FullName, "trust-edge.json");
+        var path = Path.Combine(Directory.CreateTempSubdirectory("dorvoza-trust").FullName, "trust-edge.json");
         File.WriteAllText(path, JsonSerializer.Serialize(new { managed_objects = objects, version = 2 }));
         return path;
     }
@@ -198,7 +198,7 @@ public class ModelsAndUtilitiesTests
     [Fact]
     public async Task LaunchApp_starts_the_sibling_with_its_context_file_and_shutdown_kills_it()
     {
-        var dir = Directory.CreateTempSubdirectory("w21-apps").FullName;
+        var dir = Directory.CreateTempSubdirectory("dorvoza-apps").FullName;
         var outFile = Path.Combine(dir, "seen.txt");
         var exe = Path.Combine(dir, "sibling");
         File.WriteAllText(exe, $"#!/bin/sh\nprintf '%s|%s|%s\\n' \"$DORVOZA_SHELL_CONTEXT_FILE\" \"$1\" \"$2\" > '{outFile}'\nexec sleep 30\n");
@@ -260,7 +260,7 @@ public class ModelsAndUtilitiesTests
     [Fact]
     public void BigQueueWrapper_stores_items_as_json_and_returns_null_when_cancelled()
     {
-        var queue = new BigQueue<string>(Directory.CreateTempSubdirectory("w21-queue").FullName);
+        var queue = new BigQueue<string>(Directory.CreateTempSubdirectory("dorvoza-queue").FullName);
         var wrapper = new BigQueueWrapper<Job>(queue);
         wrapper.Enqueue(new Job("first", 1));
         queue.TryPeek(out var json);

@@ -26,7 +26,7 @@ public class OidcServiceSetTests(ProviderFixture provider)
     OidcLoginOptions Options(int? port = null) => new()
     {
         Authority = provider.Authority,
-        ClientId = "w08-desktop",
+        ClientId = "oidc-desktop",
         RequireHttps = false,
         Port = port,
         AuthorizationEndpoint = provider.Authority + "/authorize",
@@ -43,7 +43,7 @@ public class OidcServiceSetTests(ProviderFixture provider)
         using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
         var res = await http.GetAsync(QueryHelpers.AddQueryString(provider.Authority + "/authorize", new Dictionary<string, string?>
         {
-            ["client_id"] = "w08-desktop", ["response_type"] = "code", ["redirect_uri"] = redirect, ["scope"] = scope,
+            ["client_id"] = "oidc-desktop", ["response_type"] = "code", ["redirect_uri"] = redirect, ["scope"] = scope,
             ["code_challenge"] = challenge, ["code_challenge_method"] = "S256",
         }));
         var code = QueryHelpers.ParseQuery(res.Headers.Location!.Query)["code"].ToString();
@@ -354,7 +354,7 @@ public class OidcServiceSetTests(ProviderFixture provider)
 sealed class IdentityApi : IAsyncDisposable
 {
     readonly LocalHttpServer _server;
-    readonly RsaSecurityKey _key = new(RSA.Create(2048)) { KeyId = "w08" };
+    readonly RsaSecurityKey _key = new(RSA.Create(2048)) { KeyId = "identity-api" };
     readonly ConcurrentDictionary<string, (int Status, object Body)> _answers = new();
     readonly ConcurrentDictionary<string, string?> _codes = new();   // code -> nonce
     public string Url { get; }
@@ -395,7 +395,7 @@ sealed class IdentityApi : IAsyncDisposable
                 break;
             case "/jwks":
                 var p = _key.Rsa.ExportParameters(false);
-                await LocalHttpServer.Reply(ctx, 200, new { keys = new[] { new { kty = "RSA", use = "sig", alg = "RS256", kid = "w08", n = Base64UrlEncoder.Encode(p.Modulus), e = Base64UrlEncoder.Encode(p.Exponent) } } });
+                await LocalHttpServer.Reply(ctx, 200, new { keys = new[] { new { kty = "RSA", use = "sig", alg = "RS256", kid = "identity-api", n = Base64UrlEncoder.Encode(p.Modulus), e = Base64UrlEncoder.Encode(p.Exponent) } } });
                 break;
             case "/authorize":
                 var q = r.QueryString;

@@ -26,7 +26,7 @@ public class SharedSettingsCollection
 
     static string Init()
     {
-        var dir = Path.Combine(Path.GetTempPath(), "w21-config-" + Guid.NewGuid().ToString("N"));
+        var dir = Path.Combine(Path.GetTempPath(), "dorvoza-config-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("DORVOZA_CONFIG_DIR", dir);
         return dir;
@@ -35,7 +35,7 @@ public class SharedSettingsCollection
     /// <summary>Puts a shell script under the given name into a fresh folder at the front of PATH.</summary>
     public static (string Dir, string ArgsFile, IDisposable Restore) FakeProgram(string name)
     {
-        var dir = Directory.CreateTempSubdirectory("w21-bin").FullName;
+        var dir = Directory.CreateTempSubdirectory("dorvoza-bin").FullName;
         var argsFile = Path.Combine(dir, "args.txt");
         var script = Path.Combine(dir, name);
         File.WriteAllText(script, $"#!/bin/sh\nprintf '%s\\n' \"$@\" > '{argsFile}.part'\nmv '{argsFile}.part' '{argsFile}'\n");
@@ -177,7 +177,7 @@ public class ServicesLeftoversTests
     [Fact]
     public void ExtractResource_writes_the_embedded_resource_and_keeps_an_existing_file_unless_told()
     {
-        var dir = Directory.CreateTempSubdirectory("w21-extract").FullName;
+        var dir = Directory.CreateTempSubdirectory("dorvoza-extract").FullName;
         var output = Path.Combine(dir, "sub", "trust.json");
         var expected = File.ReadAllBytes(Path.Combine(Paths.Root, "resources", "update-trust.json"));
         var service = new ProcessService();
@@ -221,7 +221,7 @@ public class ServicesLeftoversTests
     public async Task ChromiumAppSSOBrowser_reports_an_error_when_no_browser_can_start()
     {
         var oldPath = Environment.GetEnvironmentVariable("PATH");
-        Environment.SetEnvironmentVariable("PATH", Directory.CreateTempSubdirectory("w21-empty").FullName);
+        Environment.SetEnvironmentVariable("PATH", Directory.CreateTempSubdirectory("dorvoza-empty").FullName);
         try
         {
             var result = await new ChromiumAppSSOBrowser("/tmp/p", NullLogger.Instance).InvokeAsync(new BrowserOptions("https://idp.test/a", "x://y"));

@@ -44,7 +44,7 @@ public class SignedAuthorityTests
     [Fact]
     public async Task Channel_carries_frames_both_ways_over_a_pipe()
     {
-        var name = "dorvoza-w04-" + Guid.NewGuid().ToString("N");
+        var name = "dorvoza-channel-" + Guid.NewGuid().ToString("N");
         using var server = new NamedPipeServerStream(name, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
         using var client = new NamedPipeClientStream(".", name, PipeDirection.InOut, PipeOptions.Asynchronous);
         await Task.WhenAll(server.WaitForConnectionAsync(), client.ConnectAsync());

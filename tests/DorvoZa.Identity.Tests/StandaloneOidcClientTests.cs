@@ -338,7 +338,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     public async Task Secure_storage_keeps_removes_and_flattens_keys()
     {
         var storage = new DorvoZaSecureStorageService();
-        var key = $"c52/{Guid.NewGuid():N}";
+        var key = $"standalone/{Guid.NewGuid():N}";
         Assert.Null(await storage.GetAsync(key));
         await storage.SetAsync(key, "v1");
         Assert.True(storage.ContainsKey(key));
