@@ -15,7 +15,7 @@ using Microsoft.Extensions.Options;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C25: the admin web shell's request localisation (en, th, en-*) and its OTP / external-login providers,
+/// The admin web shell's request localisation (en, th, en-*) and its OTP / external-login providers,
 /// through their public calls; the SMS provider talks to a messaging API played on 127.0.0.1.
 /// </summary>
 public class AdminWebShellTests

@@ -2,7 +2,7 @@ using Microsoft.Extensions.Logging.Abstractions;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C21: app paths, the bundled-tool import and the per-app-user install/uninstall, in temporary folders.</summary>
+/// <summary>App paths, the bundled-tool import and the per-app-user install/uninstall, in temporary folders.</summary>
 public class AppIdentityTests
 {
     sealed class Initialiser(string? dataPath, string? name) : DorvoZa.IUCFGInitialiser

@@ -16,7 +16,7 @@ using NetSparkleUpdater.Enums;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C41: the Avalonia pieces. The converters and the clipboard service without any display; the login
+/// The Avalonia pieces. The converters and the clipboard service without any display; the login
 /// window and the clipboard through a window on Avalonia's headless platform (no display either).
 /// </summary>
 public sealed class AvaloniaUiTests

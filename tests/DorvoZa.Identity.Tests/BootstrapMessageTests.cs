@@ -4,7 +4,7 @@ using DorvoZa.Technical.Identity;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C42: the bootstrap IPC frame reader. A frame is 20 header bytes, the Int32 metadata length at byte 20,
+/// The bootstrap IPC frame reader. A frame is 20 header bytes, the Int32 metadata length at byte 20,
 /// the JSON {"Type":…,"Meta":{…}} from byte 24, then blobs.
 /// </summary>
 public sealed class BootstrapMessageTests

@@ -6,7 +6,7 @@ using DorvoZa.Identity;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C05: the broker child's own start, DorvoZa.Identity.Program.Main. The test plays its parent and no
+/// The broker child's own start, DorvoZa.Identity.Program.Main. The test plays its parent and no
 /// more: it opens the pipe, sets DORVOZA_IDENTITY_PIPE / DORVOZA_IDENTITY_PARENT, runs Main and answers
 /// the handshake with raw frames (u16 kind, u32 length, body; little-endian).
 /// </summary>

@@ -8,7 +8,7 @@ using Microsoft.AspNetCore.WebUtilities;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C09: the Bubble client signs in at the provider stand-in behind <see cref="ProviderFront"/>, which also answers
+/// The Bubble client signs in at the provider stand-in behind <see cref="ProviderFront"/>, which also answers
 /// Bubble's /api/v1/auth/me from the stand-in's userinfo. The browser is a fake xdg-open; the credentials file goes
 /// under a temporary XDG_DATA_HOME (LocalApplicationData on Linux).
 /// </summary>

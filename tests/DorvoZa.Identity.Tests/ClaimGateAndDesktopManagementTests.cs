@@ -13,7 +13,7 @@ using Microsoft.IdentityModel.Tokens;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C34: the desktop management routes with the multi-user JWT check and the claim gate on their branch of the
+/// The desktop management routes with the multi-user JWT check and the claim gate on their branch of the
 /// running broker, and the claim/ID-token helpers through their public calls.
 /// </summary>
 [Collection("broker")]

@@ -14,7 +14,7 @@ using V4Tokens = DorvoZa.V4.Auth.StoredTokens;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C31: the compliance report client. Its identity server is the provider stand-in (behind <see cref="ProviderFront"/>
+/// The compliance report client. Its identity server is the provider stand-in (behind <see cref="ProviderFront"/>
 /// where the device grant, deactivation and the report version endpoint are answered by the test). The stand-in
 /// answers authorize with a query redirect, so the test's browser posts those fields to the callback as the
 /// form_post page of an identity server would. Files go under a temporary XDG_CONFIG_HOME (ApplicationData).

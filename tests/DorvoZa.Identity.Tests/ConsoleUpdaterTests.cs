@@ -6,7 +6,7 @@ using NetSparkleUpdater.Configurations;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C14: the console updater (global Updater.Main), the BBRDummy upgrade batch, the legacy Sparkle check flow.</summary>
+/// <summary>The console updater (global Updater.Main), the BBRDummy upgrade batch, the legacy Sparkle check flow.</summary>
 public class ConsoleUpdaterTests : IDisposable
 {
     readonly LocalHttpServer _server;

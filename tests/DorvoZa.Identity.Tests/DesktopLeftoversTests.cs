@@ -18,7 +18,7 @@ using DorvoZa.Web.Identity.Services.Apps;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C53: the desktop and app leftovers, called through their own public API. One class, so the
+/// The desktop and app leftovers, called through their own public API. One class, so the
 /// tests that share the token folder, the command bridge or the working directory run one by one.
 /// </summary>
 public class DesktopLeftoversTests

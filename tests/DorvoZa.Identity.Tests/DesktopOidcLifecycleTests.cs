@@ -8,7 +8,7 @@ using Microsoft.Extensions.Logging.Abstractions;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C07: the desktop OIDC lifecycle on the static IdentityOptions (authority from DORVOZA_AUTH_AUTHORITY,
+/// The desktop OIDC lifecycle on the static IdentityOptions (authority from DORVOZA_AUTH_AUTHORITY,
 /// pointed at the provider stand-in; loopback port 8765 on 127.0.0.1), the loopback listeners, the
 /// queue-chat link dispatcher and the browser launcher.
 /// </summary>

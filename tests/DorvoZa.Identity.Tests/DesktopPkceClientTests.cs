@@ -2,7 +2,7 @@ using Microsoft.Extensions.Logging.Abstractions;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C02: the desktop PKCE client's pieces (src/DorvoZa/Identity).</summary>
+/// <summary>The desktop PKCE client's pieces (src/DorvoZa/Identity).</summary>
 [Collection("broker")]
 public class DesktopPkceClientTests(ProviderFixture provider)
 {

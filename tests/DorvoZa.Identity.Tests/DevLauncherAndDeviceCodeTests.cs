@@ -5,7 +5,7 @@ using Microsoft.AspNetCore.Builder;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// The development dashboard launcher behind POST /api/dashboard-dev/lmu-replay-map on the running broker (C24):
+/// The development dashboard launcher behind POST /api/dashboard-dev/lmu-replay-map on the running broker:
 /// the dashboard is a script planted where the launcher looks for it (apps/DorvoZa.Web under the broker's content
 /// root), so a launch shows up as a file the script writes.
 /// </summary>
@@ -99,7 +99,7 @@ public sealed class DashboardDevLauncherTests(ProviderFixture provider) : IDispo
     }
 }
 
-/// <summary>The OAuth device-code store (C24) in {ContentRoot}/data/device-codes.json, through its public calls.</summary>
+/// <summary>The OAuth device-code store in {ContentRoot}/data/device-codes.json, through its public calls.</summary>
 public sealed class DeviceFlowStoreTests : IDisposable
 {
     readonly string _root = Directory.CreateTempSubdirectory("dorvoza-device-").FullName;

@@ -5,7 +5,7 @@ using DorvoZa.Data;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C19: the forum account client (API login/refresh, JWT checks, forum register/verify) and the forum OAuth callback route.</summary>
+/// <summary>The forum account client (API login/refresh, JWT checks, forum register/verify) and the forum OAuth callback route.</summary>
 [Collection("broker")]
 public class ForumOAuthTests : IDisposable
 {

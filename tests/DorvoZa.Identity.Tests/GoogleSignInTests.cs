@@ -13,7 +13,7 @@ using Konscious.Security.Cryptography;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C37: Google ID-token exchange, OAuth error parsing, Sheets code receipt, CSRF/PKCE stores.</summary>
+/// <summary>Google ID-token exchange, OAuth error parsing, Sheets code receipt, CSRF/PKCE stores.</summary>
 [Collection("broker")]
 public class GoogleSignInTests(ProviderFixture provider)
 {

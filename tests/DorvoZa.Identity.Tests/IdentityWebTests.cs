@@ -12,7 +12,7 @@ using ConnectorDb = Identity.Connector.Data.IdentityDbContext;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// The Identity web (C47) through the running broker: password reset (/Password, /Cp), QuickAuth tokens, the
+/// The Identity web through the running broker: password reset (/Password, /Cp), QuickAuth tokens, the
 /// entitlements /userinfo and the HTTPS enforcement branch, over SQLite files of their own (ConnectionStrings:Mwl,
 /// :Entitlements). Run under `flock /tmp/broker-8081.lock`.
 /// </summary>

@@ -24,7 +24,7 @@ using MsOptions = Microsoft.Extensions.Options.Options;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C33: the JWT/JWKS key and token services, through their public calls.</summary>
+/// <summary>The JWT/JWKS key and token services, through their public calls.</summary>
 public class JwtKeyServiceTests(ProviderFixture provider) : IClassFixture<ProviderFixture>
 {
     static IConfiguration Config(params (string Key, string? Value)[] values) =>

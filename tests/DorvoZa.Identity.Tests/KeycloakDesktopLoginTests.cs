@@ -7,7 +7,7 @@ using Microsoft.AspNetCore.WebUtilities;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C10: the Keycloak desktop client. <see cref="Globals"/> points it at a Keycloak-shaped front on 127.0.0.1
+/// The Keycloak desktop client. <see cref="Globals"/> points it at a Keycloak-shaped front on 127.0.0.1
 /// (<see cref="ProviderFront"/>: /realms/dorvoza/protocol/openid-connect/auth and /token passed on to the provider
 /// stand-in). The browser is a fake xdg-open that the test follows; the token cache goes to a temporary folder.
 /// </summary>

@@ -15,7 +15,7 @@ using KeyValidationKit.Server;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C26: the licensing pieces through their public calls. No licence key, file or signature of the issuer
+/// The licensing pieces through their public calls. No licence key, file or signature of the issuer
 /// exists here, so every licence check shows its refusal; signatures in these tests come from keys the tests
 /// make, which the code does not trust. The validation server is played on 127.0.0.1 by a listener that
 /// refuses every request.

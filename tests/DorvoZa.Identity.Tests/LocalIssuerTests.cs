@@ -50,7 +50,7 @@ public sealed class LocalIssuerFixture : IAsyncLifetime
     public async Task DisposeAsync() => await Host.StopAsync();
 }
 
-/// <summary>C46: the embedded local OIDC issuer and the JWT authenticator that signs in against it.</summary>
+/// <summary>The embedded local OIDC issuer and the JWT authenticator that signs in against it.</summary>
 [Collection("broker")]
 public class LocalIssuerTests(LocalIssuerFixture issuer) : IClassFixture<LocalIssuerFixture>
 {

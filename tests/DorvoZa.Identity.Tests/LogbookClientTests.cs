@@ -9,7 +9,7 @@ using Microsoft.AspNetCore.WebUtilities;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C32: the loopback OIDC login and the logbook clients against the provider stand-in. The logbook service is a
+/// The loopback OIDC login and the logbook clients against the provider stand-in. The logbook service is a
 /// <see cref="ProviderFront"/> route on 127.0.0.1 (IdentityServiceOptions.BaseServerAddress points at it), the
 /// logbook host behind the named pipe is a pipe server in the test. config.json and preferences.json go under a
 /// temporary XDG_CONFIG_HOME (ApplicationData); the browser is a fake xdg-open.

@@ -8,7 +8,7 @@ using Microsoft.AspNetCore.Http;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C18: the loopback listeners and local callback hosts, each on 127.0.0.1.</summary>
+/// <summary>The loopback listeners and local callback hosts, each on 127.0.0.1.</summary>
 public class LoopbackListenerTests
 {
     static readonly HttpClient Browser = new(new HttpClientHandler { AllowAutoRedirect = false });

@@ -4,7 +4,7 @@ using Microsoft.AspNetCore.WebUtilities;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C06: browser sign-in with a loopback callback and PKCE (both IIdentityService clients) against the
+/// Browser sign-in with a loopback callback and PKCE (both IIdentityService clients) against the
 /// provider stand-in, and the sign-in diagnostics log. The test plays the browser through
 /// <see cref="IdentityBrowser.Launcher"/>; the log goes to a temporary folder.
 /// </summary>

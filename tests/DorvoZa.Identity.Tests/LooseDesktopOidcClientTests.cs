@@ -6,7 +6,7 @@ using Duende.IdentityModel.OidcClient.Browser;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C17: AuthGateway, OAuth profile files, Auth0 password login, AuthenticationClient, OAuthManager's token store.</summary>
+/// <summary>AuthGateway, OAuth profile files, Auth0 password login, AuthenticationClient, OAuthManager's token store.</summary>
 public sealed class LooseDesktopOidcClientTests
 {
     // ---- AuthGateway / OAuth profile files ----
@@ -127,7 +127,7 @@ public sealed class LooseDesktopOidcClientTests
     }
 }
 
-/// <summary>C17's browser sign-ins against the provider stand-in; the system browser is a fake xdg-open that follows the redirects.</summary>
+/// <summary>The loose desktop OIDC clients' browser sign-ins against the provider stand-in; the system browser is a fake xdg-open that follows the redirects.</summary>
 [Collection("broker")]
 public sealed class LooseDesktopBrowserSignInTests(ProviderFixture provider) : IDisposable
 {

@@ -17,7 +17,7 @@ using Microsoft.IdentityModel.Tokens;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// The membership server (C23) joined as the broker joins it (<see cref="MembershipServer.AddMembershipServer"/>):
+/// The membership server joined as the broker joins it (<see cref="MembershipServer.AddMembershipServer"/>):
 /// a database of its own on the PostgreSQL server at DORVOZA_TEST_POSTGRES (default 127.0.0.1:5433, user ems;
 /// tests/start-postgres.sh starts one), mail to an SMTP listener on 127.0.0.1, payment setups from a listener too.
 /// </summary>

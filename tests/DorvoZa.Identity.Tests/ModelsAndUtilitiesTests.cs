@@ -20,7 +20,7 @@ using Microsoft.IdentityModel.Tokens;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C40: project API client, RSWG key calls, EVE claims, Trust Edge editor, sibling processes, passwords, persistent queue, small utilities.</summary>
+/// <summary>Project API client, RSWG key calls, EVE claims, Trust Edge editor, sibling processes, passwords, persistent queue, small utilities.</summary>
 [Collection("shared-settings")]
 public class ModelsAndUtilitiesTests
 {

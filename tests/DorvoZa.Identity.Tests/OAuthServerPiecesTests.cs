@@ -12,7 +12,7 @@ using UsersDb = DorvoZa.Identity.Context.AppDbContext;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// The OAuth server pieces (C36) through their own calls: the password validator and profile service over the user
+/// The OAuth server pieces through their own calls: the password validator and profile service over the user
 /// database on PostgreSQL (DORVOZA_TEST_POSTGRES, default 127.0.0.1:5433, user ems; tests/start-postgres.sh starts
 /// one), and the grant store over its SQLite context.
 /// </summary>

@@ -12,7 +12,7 @@ using DorvoZa.Utils;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C44: the obras project library over the edge functions, pointed by SUPABASE_FUNCTIONS_URL at a local
+/// The obras project library over the edge functions, pointed by SUPABASE_FUNCTIONS_URL at a local
 /// edge stand-in; the HTTP transport, camera snapshot, ApiQty and the small viewer utilities.
 /// </summary>
 [Collection("edge")]

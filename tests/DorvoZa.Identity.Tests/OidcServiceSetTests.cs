@@ -14,7 +14,7 @@ using Microsoft.IdentityModel.Tokens;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C08: the OIDC service set (login, code exchange, refresh, userinfo, callback server) against the provider
+/// The OIDC service set (login, code exchange, refresh, userinfo, callback server) against the provider
 /// stand-in, and <see cref="AuthenticationService"/> against <see cref="IdentityApi"/>, a DorvoZa Identity API on
 /// 127.0.0.1 made for the test (the real API is not on this machine).
 /// </summary>

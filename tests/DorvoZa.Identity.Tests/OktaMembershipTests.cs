@@ -8,7 +8,7 @@ using Microsoft.IdentityModel.Tokens;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C16: Okta sign-in (SSO with e-mail and password), membership tools, refresh and revoke.</summary>
+/// <summary>Okta sign-in (SSO with e-mail and password), membership tools, refresh and revoke.</summary>
 public class OktaMembershipTests : IDisposable
 {
     readonly RSA _key = RSA.Create(2048);

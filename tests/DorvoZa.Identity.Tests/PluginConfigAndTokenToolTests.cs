@@ -11,7 +11,7 @@ using Microsoft.AspNetCore.WebUtilities;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C43: the plugin's config.json manager, template loader and defaults, and the Jira / OneDrive token
+/// The plugin's config.json manager, template loader and defaults, and the Jira / OneDrive token
 /// tools. config.json lives in a temporary folder (DORVOZA_CONFIG_JSON_PATH); templates are written into
 /// this test's output folder (the plugin folder) and removed after. The OAuth and Atlassian endpoints
 /// are a local server on 127.0.0.1 named by config.json; the test plays the browser through

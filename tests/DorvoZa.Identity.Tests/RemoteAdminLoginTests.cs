@@ -7,7 +7,7 @@ using Microsoft.AspNetCore.WebUtilities;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C30: the remote-admin desktop login against the provider stand-in. <c>AdminConsts.AuthUrl</c> stands for the
+/// The remote-admin desktop login against the provider stand-in. <c>AdminConsts.AuthUrl</c> stands for the
 /// hosted provider, <c>AdminConsts.Authority</c> for the own identity server; both redirect to the fixed loopback
 /// callback 127.0.0.1:7979. The browser is a fake xdg-open; the test plays the user by opening the URL it got.
 /// </summary>

@@ -14,7 +14,7 @@ using Microsoft.Extensions.Logging.Abstractions;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// The SAML identity provider (C35) through the running broker: /saml/login, /saml/metadata, /saml/sso/request and
+/// The SAML identity provider through the running broker: /saml/login, /saml/metadata, /saml/sso/request and
 /// /saml/sso/confirm, with service providers and redirect clients set by environment (Tenant:Saml, Redirects) and a
 /// bearer token from the provider stand-in. Run under `flock /tmp/broker-8081.lock`.
 /// </summary>

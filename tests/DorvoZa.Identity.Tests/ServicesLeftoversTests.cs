@@ -108,7 +108,7 @@ sealed class RawHttpServer : IDisposable
     public void Dispose() => _listener.Stop();
 }
 
-/// <summary>C39: GitHubService, CredentialStore, KeychainService, ProcessService, SSO browser, AuthenticationApi, VPN probe and VM dispatcher.</summary>
+/// <summary>GitHubService, CredentialStore, KeychainService, ProcessService, SSO browser, AuthenticationApi, VPN probe and VM dispatcher.</summary>
 [Collection("shared-settings")]
 public class ServicesLeftoversTests
 {

@@ -12,7 +12,7 @@ using Microsoft.IdentityModel.Tokens;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C03: the signed-authority session core (src/DorvoZa/Identity), through its own calls.</summary>
+/// <summary>The signed-authority session core (src/DorvoZa/Identity), through its own calls.</summary>
 public class SignedAuthorityTests
 {
     const string Issuer = "https://issuer.test/realms/dorvoza";

@@ -7,7 +7,7 @@ using PkceAuth = DorvoZa.Identity.DorvoZaAuthenticationService;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C11: the two SimHub authentication services, the credential file and the settings interop.</summary>
+/// <summary>The two SimHub authentication services, the credential file and the settings interop.</summary>
 [Collection("broker")]
 public class SimHubPluginAuthTests : IDisposable
 {

@@ -19,7 +19,7 @@ sealed class ToLocalHandler(string baseUrl) : DelegatingHandler(new HttpClientHa
     }
 }
 
-/// <summary>C12: GitHub/Discord code exchange, the /auth/me subscription check with its licence file, SSE pushes.</summary>
+/// <summary>GitHub/Discord code exchange, the /auth/me subscription check with its licence file, SSE pushes.</summary>
 public class SponsorLicenceTests : IDisposable
 {
     // The billing back end and GitHub stand-in answer "unpaid" / "no sponsorship" unless a test says otherwise.

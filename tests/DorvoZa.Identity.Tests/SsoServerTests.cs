@@ -15,7 +15,7 @@ using SSOServer.Services.Implementation;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// The SSOServer provider (C48) under /sso on the running broker, with applications and the signing secret set by
+/// The SSOServer provider under /sso on the running broker, with applications and the signing secret set by
 /// environment (SSOServer:Applications, SSOServer:Authentication:Secret), and its JWT service as a library.
 /// Run under `flock /tmp/broker-8081.lock`.
 /// </summary>

@@ -27,7 +27,7 @@ using GardedorImplementation = Gardedor.CS.Machine.Integrations.Identity.Impleme
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C52: the stand-alone OIDC clients. Each signs in at the provider stand-in (stubs/OidcProvider) or at
+/// The stand-alone OIDC clients. Each signs in at the provider stand-in (stubs/OidcProvider) or at
 /// <see cref="LocalProvider"/>, an OpenID provider on 127.0.0.1 that also answers the extra routes some
 /// clients call (at_hash, e-mail claims, end session, client credentials, userinfo, validate-extend).
 /// The system browser is a fake xdg-open that hands the URL to the test, which follows it.

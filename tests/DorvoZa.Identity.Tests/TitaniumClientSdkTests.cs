@@ -13,7 +13,7 @@ using Teldevel.Identity.Client;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C38: the "Titanium" client/service SDK fragments, through their own public calls.</summary>
+/// <summary>The "Titanium" client/service SDK fragments, through their own public calls.</summary>
 public class TitaniumClientSdkTests
 {
     sealed class ListLogger<T> : ILogger<T>

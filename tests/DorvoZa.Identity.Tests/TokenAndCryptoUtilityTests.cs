@@ -9,7 +9,7 @@ using Microsoft.IdentityModel.Tokens;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C20: token stores, JWT and crypto utilities, through their public calls; the provider stand-in runs on 127.0.0.1.</summary>
+/// <summary>Token stores, JWT and crypto utilities, through their public calls; the provider stand-in runs on 127.0.0.1.</summary>
 public class TokenAndCryptoUtilityTests(ProviderFixture provider) : IClassFixture<ProviderFixture>
 {
     /// <summary>Signs in at the provider stand-in (code + PKCE plain) and returns its token response.</summary>

@@ -2,7 +2,7 @@ using Microsoft.AspNetCore.Http;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>C15: the trusted-device AccountService (device id from cookie, header, query or this machine; readiness).</summary>
+/// <summary>The trusted-device AccountService (device id from cookie, header, query or this machine; readiness).</summary>
 public sealed class TrustedDeviceAccountTests
 {
     static DefaultHttpContext Request(string? cookie = null, string? header = null, string? query = null)

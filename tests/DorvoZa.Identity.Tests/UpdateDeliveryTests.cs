@@ -13,7 +13,7 @@ using Org.BouncyCastle.Crypto.Signers;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C04: signed update and model delivery (DorvoZa.Update). Every key here is made by the test; the
+/// Signed update and model delivery (DorvoZa.Update). Every key here is made by the test; the
 /// shipped trust carries none.
 /// </summary>
 public class UpdateDeliveryTests

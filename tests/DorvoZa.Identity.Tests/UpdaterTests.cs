@@ -58,7 +58,7 @@ static class TestFeedKey
     }
 }
 
-/// <summary>C13: UpdateChecker (12-hour appcast poll with a bearer token) and WebViewUpdater (the web view's check).</summary>
+/// <summary>UpdateChecker (12-hour appcast poll with a bearer token) and WebViewUpdater (the web view's check).</summary>
 public class AppcastUpdateCheckerTests : IDisposable
 {
     object _feed = new { items = Array.Empty<object>() };
@@ -222,7 +222,7 @@ public class AppcastUpdateCheckerTests : IDisposable
     }
 }
 
-/// <summary>C13: the static latest.json updater (Updater/Updater.cs): strict Ed25519, archive hop, lite fallback.</summary>
+/// <summary>The static latest.json updater (Updater/Updater.cs): strict Ed25519, archive hop, lite fallback.</summary>
 public class ReleaseUpdaterTests : IDisposable
 {
     readonly Dictionary<string, Func<HttpListenerContext, Task>> _routes = [];
@@ -424,7 +424,7 @@ public class ReleaseUpdaterTests : IDisposable
     }
 }
 
-/// <summary>C13: VersionService over the Identity Gateway (AuthService) and the NetSparkle stand-in.</summary>
+/// <summary>VersionService over the Identity Gateway (AuthService) and the NetSparkle stand-in.</summary>
 public class VersionServiceTests : IDisposable
 {
     readonly LocalHttpServer _server;
@@ -560,7 +560,7 @@ public class VersionServiceTests : IDisposable
     }
 }
 
-/// <summary>C13: TeamCityManager, BacTuner in-place updater, UpdateInstaller/UpdatePathHelper, ServerService.</summary>
+/// <summary>TeamCityManager, BacTuner in-place updater, UpdateInstaller/UpdatePathHelper, ServerService.</summary>
 public class OtherUpdaterTests : IDisposable
 {
     readonly Dictionary<string, Func<HttpListenerContext, Task>> _routes = [];

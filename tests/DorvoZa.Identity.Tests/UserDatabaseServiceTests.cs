@@ -11,7 +11,7 @@ using Microsoft.Extensions.DependencyInjection;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// The server-side user services (C22) on their own SQLite file, joined as the broker joins them
+/// The server-side user services on their own SQLite file, joined as the broker joins them
 /// (<see cref="UserDatabase.AddUserDatabase"/>), called through their public calls.
 /// </summary>
 public sealed class UserDatabaseServiceTests : IDisposable

@@ -12,7 +12,7 @@ using ClientAuthState = DorvoZa.UI.Client.Services.AuthState;
 namespace DorvoZa.Identity.Tests;
 
 /// <summary>
-/// C45: the local web service's /auth session routes on the running broker, and the desktop client
+/// The local web service's /auth session routes on the running broker, and the desktop client
 /// (DorvoZa.UI.Client.Services.AuthService) signing in through its system browser against the
 /// provider stand-in and then to those routes.
 /// </summary>
