@@ -51,7 +51,7 @@ namespace DorvoZa.Identity
                         var handler = new NsConditionalAppcastHandler(appCastUrl, canonicalTag);
 
                         // 初始化更新签名验证器
-                        CCBBBBFEEESS signatureVerifier = new CCBBBBFEEESS();
+                        Ed25519Checker signatureVerifier = new Ed25519Checker(SecurityMode.Strict);
 
                         // 创建SparkleUpdater实例
                         _sparkleUpdater = new SparkleUpdater(appCastUrl, signatureVerifier)

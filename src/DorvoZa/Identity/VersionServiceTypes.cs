@@ -2,8 +2,6 @@ using System.Collections.Concurrent;
 using System.Text.Json;
 using NetSparkleUpdater;
 using NetSparkleUpdater.AppCastHandlers;
-using NetSparkleUpdater.Enums;
-using NetSparkleUpdater.SignatureVerifiers;
 
 namespace DorvoZa.Identity
 {
@@ -101,10 +99,6 @@ namespace DorvoZa.Identity
             return offered;
         }
     }
-
-    /// <summary>更新签名验证器: every download needs a valid Ed25519 signature under the app's key
-    /// (NetSparkle_Ed25519.pub beside the program).</summary>
-    public sealed class CCBBBBFEEESS() : Ed25519Checker(SecurityMode.Strict);
 
     public static class LogHelper
     {
