@@ -25,7 +25,7 @@ namespace DalmeVio
                 var rfid = new Guid("374DE290-123F-4565-9164-39C4925E467B");
                 // A zero token means the folder is resolved for the current user. The flag value
                 // is passed as dwFlags.
-                SHGetKnownFolderPath(rfid, (uint)Flags.SIMPLE_IDLIST, (IntPtr)0, out string folder);
+                SHGetKnownFolderPath(rfid, (uint)Flags.SIMPLE_IDLIST, IntPtr.Zero, out string folder);
                 return folder;
             }
 

@@ -269,7 +269,7 @@ internal sealed class DownloadRouteState
                     : item.Rank).ThenBy(item => item.Tie).ThenBy(item => item.Position).Select(item => item.Route).ToArray();
             // Rotation advances each call so repeated queues vary the order among routes with
             // equal rank.
-            history.Rotation = (int)((history.Rotation + 1) % 65521);
+            history.Rotation = (history.Rotation + 1) % 65521;
             return ranked;
         }
     }
