@@ -72,7 +72,7 @@ public partial class Program
 
         builder.WebHost.ConfigureKestrel(o =>
         {
-            o.ListenAnyIP(8081);
+            o.ListenAnyIP(IpcEndpoints.CallbackPort);
             o.ListenAnyIP(httpsPort, cfg =>
             {
                 cfg.Protocols = HttpProtocols.Http2 | HttpProtocols.Http1;

@@ -49,7 +49,7 @@ public sealed class JwtAuthenticator
         var options = new OidcClientOptions
         {
             Authority = $"{realIssuer}/.well-known/openid-configuration",
-            ClientId = "dorvoza-desktop",
+            ClientId = IdentityCredentialStore.ClientId,
             RedirectUri = "http://127.0.0.1:8911",
             Scope = "openid profile email offline_access",
             Browser = browser
@@ -112,7 +112,7 @@ public sealed class JwtAuthenticator
             ValidateIssuer = true,
             ValidIssuer = realIssuer,
             ValidateAudience = true, // audience = client_id
-            ValidAudience = "dorvoza-desktop",
+            ValidAudience = IdentityCredentialStore.ClientId,
             ValidateLifetime = true,
             ClockSkew = TimeSpan.FromSeconds(60),
             ValidateIssuerSigningKey = true,
