@@ -45,8 +45,7 @@ public class AuthenticationService
         };
         options.Policy.RequireIdentityTokenSignature = true;
 
-        var client = new OidcClient(options);
-        return client;
+        return new OidcClient(options);
     }
     public async Task<bool> LoginAsync() {
         var result = await _auth0Client.LoginAsync();

@@ -214,8 +214,7 @@ namespace DorvoZa.Identity
                 part += new string('=', 4 - padding);
             }
             var base64 = part.Replace('_', '/').Replace('-', '+');    // Don't forget to put + and / back. Otherwise you get "- is not a valid Base 64 String".
-            var bytes = Convert.FromBase64String(base64); // Convert the string to a byte array
-            return bytes;
+            return Convert.FromBase64String(base64); // Convert the string to a byte array
         }
 
 

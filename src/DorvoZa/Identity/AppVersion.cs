@@ -30,8 +30,7 @@ public static class AppVersion
             var plusIndex = informational.IndexOf('+');
             // A trailing '+' with nothing after it yields null rather than an empty string.
             if (plusIndex < 0 || plusIndex + 1 >= informational.Length) return null;
-            var sha = informational[(plusIndex + 1)..];
-            return sha;
+            return informational[(plusIndex + 1)..];
         }
     }
 

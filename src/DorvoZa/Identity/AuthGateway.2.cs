@@ -46,8 +46,7 @@ namespace DorvoZa.Identity
             };
 
 
-            var client = new OidcClient(options);
-            return client;
+            return new OidcClient(options);
         }
     }
 }

@@ -496,15 +496,13 @@ public static class ClientFactory
         const string service = "StarWrap.exe";
         string applicationPath = AppContext.BaseDirectory;
 
-        string starWrapLocation = RuntimeInformation.IsOSPlatform(OSPlatform.Linux)
+        return RuntimeInformation.IsOSPlatform(OSPlatform.Linux)
             // Linux development environment does not contain StarWrap.
             // If a legacy platform is being worked on for some bizarre reason, simulate it.
             // (Real releases are delivered with a platforms directory in the bundle.)
             ? Path.GetFullPath(Path.Combine(applicationPath, "StarWrap-mono", service))
 
             : Path.GetFullPath(Path.Combine(applicationPath, "..", "platforms", "StarWrap.win32", service));
-
-        return starWrapLocation;
     }
 
     /// <summary>

@@ -24,9 +24,7 @@ namespace DorvoZa.Identity
 
 
             // Remember that the value.Length may not equal length.  The caller has a requirement that the part of the array it wants lie in the first [length] number of bytes of the original.
-            byte[] part = value[0..length];
-
-            return part;
+            return value[0..length];
         }
 
 
@@ -81,8 +79,7 @@ namespace DorvoZa.Identity
                         var X509WithoutKey = new X509Certificate2(privateKeyAssyPath);   // Important! "The private key passed in is invalid. (An error occurred while loading the key from the certificate key file) Path private"
                         RSA prk = RSA.Create(); // We must do this because this overload ignores the X509 and ... apparently uses the PFX
                         prk.ImportRSAPrivateKey(File.ReadAllBytes(privateKeyAssyPath), out int prkRead);
-                        var X509withKey = X509Certificate2.CreateFromPem(X509WithoutKey.ExportCertificatePem(), prk.ExportPkcs8PrivateKeyPem());
-                        return X509withKey;
+                        return X509Certificate2.CreateFromPem(X509WithoutKey.ExportCertificatePem(), prk.ExportPkcs8PrivateKeyPem());
                     }
 
 

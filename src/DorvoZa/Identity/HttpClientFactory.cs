@@ -63,10 +63,7 @@ namespace DorvoZa.Identity
             }
 
             this.MessageHandler = httpMessageHandler;
-            var httpBbClient = new HttpClient(httpMessageHandler);
-
-
-            return httpBbClient;
+            return new HttpClient(httpMessageHandler);
 
         }
 

@@ -27,11 +27,10 @@ namespace DorvoZa.Identity
             {
                 rng.GetBytes(randomBytes);
             }
-            string codeVerifier = Convert.ToBase64String(randomBytes)
+            return Convert.ToBase64String(randomBytes)
                 .Replace("+", "-")
                 .Replace("/", "_")
                 .Replace("=", "");
-            return codeVerifier;
         }
         /// <summary>
         /// Derives the PKCE code challenge from a code verifier using SHA-256.
@@ -45,12 +44,10 @@ namespace DorvoZa.Identity
                 byte[] bytes = Encoding.UTF8.GetBytes(codeVerifier);
                 byte[] hash = sha256.ComputeHash(bytes);
 
-                string codeChallenge = Convert.ToBase64String(hash)
+                return Convert.ToBase64String(hash)
                     .Replace("+", "-")
                     .Replace("/", "_")
                     .Replace("=", "");
-
-                return codeChallenge;
             }
         }
     }

@@ -109,8 +109,7 @@ public class NativeAuthenticator : IAuthenticator
         var result = await OidcClient.RefreshTokenAsync(refreshToken);
 
         // marshal the refresh result into a friendly result
-        var refreshResult = new AuthenticateTokenRefreshResponse(result);
-        return refreshResult;
+        return new AuthenticateTokenRefreshResponse(result);
     }
 
     public async Task<AuthenticateUserInfoResponse?> GetCurrentUser(string accessToken)

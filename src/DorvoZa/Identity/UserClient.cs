@@ -36,9 +36,7 @@ public sealed class UserClient
     /// </summary>
     public async Task<StoredUserCredential?> CurrentUserCredential()
     {
-        var credential = await _storage.GetCredential();
-
-        return credential;
+        return await _storage.GetCredential();
     }
 
     /// <summary>
@@ -46,7 +44,6 @@ public sealed class UserClient
     /// </summary>
     public async Task<StoredUserId?> CurrentUserId()
     {
-        var user = await _storage.GetUserId();
-        return user;
+        return await _storage.GetUserId();
     }
 }

@@ -65,8 +65,7 @@ namespace DorvoZa.Identity
                 var timeout = TimeSpan.FromSeconds(120);
 
                 using var listener = new CustomRequestListener(new Uri(options.EndUrl));
-                var result = await listener.WaitForCallbackAsync(timeout);
-                return result;
+                return await listener.WaitForCallbackAsync(timeout);
             };
 
             return await Validator.AzureLogin(

@@ -23,8 +23,7 @@ public static class PunchClockStorage
     /// </summary>
     public static async Task<PunchClock?> GetPendingfromMySQL(MySqlConnection con, int empId, DateTime time)
     {
-        var clock = await ReadClock(con, empId, time, time.AddDays(1));
-        return clock;
+        return await ReadClock(con, empId, time, time.AddDays(1));
     }
 
     /// <summary>All punch clocks; with a date, each with only the entries counting for that date.</summary>

@@ -308,8 +308,7 @@ public class AuthController : Controller
         var username = await _userService.GetUsername(user.Id, [LicenseType.TUNER]);
         var payload = AuthPayload.Create(user.Id, username);
 
-        var session = await _authService.CreateSession(payload);
-        return session;
+        return await _authService.CreateSession(payload);
     }
 
     [AllowAnonymous]

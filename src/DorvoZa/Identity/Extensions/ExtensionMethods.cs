@@ -19,8 +19,6 @@ public static class ExtensionMethods
 
         if (match.Success) parsedValue = match.Value;
 
-        string value = parsedValue;
-
-        return value;
+        return parsedValue;
     }
 }

@@ -88,11 +88,9 @@ public class IdentityService(IdentityServiceOptions options, NamedPipeClientServ
 
             // Logbooks are only requested when the token's space-separated scope claim contains
             // "logbook"; otherwise the result is null, which callers treat like an empty list.
-            var lbLogbooks = "logbook" is { } lb && scope?.Contains(lb) is not null and not false ?
+            return "logbook" is { } lb && scope?.Contains(lb) is not null and not false ?
                 await client.GetFromJsonAsync<List<LogbookInfo>>(uri) :
                 null;
-
-            return lbLogbooks;
         }
         catch
         {

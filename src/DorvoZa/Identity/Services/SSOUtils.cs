@@ -91,9 +91,7 @@ public class SSOUtils
             int leftPadding = totalPadding / 2;
 
             string leftPadded = result.PadLeft(result.Length + leftPadding);
-            string centered = leftPadded.PadRight(totalLength);
-
-            return centered;
+            return leftPadded.PadRight(totalLength);
         }
 
         // Text longer than the target is cut from the middle; a length of 30 with a target of 25

@@ -51,8 +51,7 @@ public partial class TimeClockManager(IDbContextConnection con) : ITimeClockMana
         try
         {
             await using var conClone = con.GetOrNewConnection();
-            bool res = await PunchClockStorage.UpdateToMySQL(conClone, punches);
-            return res;
+            return await PunchClockStorage.UpdateToMySQL(conClone, punches);
         }
         catch (Exception e)
         {

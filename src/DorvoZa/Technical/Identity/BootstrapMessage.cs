@@ -32,8 +32,7 @@ public abstract class BootstrapMessage
         // end throws here.
         var blobs = payload[offset..];
         // Unknown or missing Type ends in an exception, so callers never get null back.
-        var result = FromPayload(metadata, blobs) ?? throw new Exception("Invalid IPC message received");
-        return result;
+        return FromPayload(metadata, blobs) ?? throw new Exception("Invalid IPC message received");
     }
 
     protected abstract void WriteMetadata(Utf8JsonWriter writer);

@@ -374,8 +374,7 @@ del ""{deleteScript}"" >nul 2>&1
                      OperatingSystem.IsLinux() ? "linux" :
                      null;
 
-            string appCastUrl = $"https://{Rest.baseUri}/updates/{osPath}/{arch}/appcast.xml";
-            return appCastUrl;
+            return $"https://{Rest.baseUri}/updates/{osPath}/{arch}/appcast.xml";
         }
 
         #endregion

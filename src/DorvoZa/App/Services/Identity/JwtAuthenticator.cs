@@ -121,8 +121,7 @@ public sealed class JwtAuthenticator
             RoleClaimType = "permissions"
         };
 
-        var principal = handler.ValidateToken(accessToken, validationParams, out _);
-        return principal;
+        return handler.ValidateToken(accessToken, validationParams, out _);
     }
 }
 

@@ -14,8 +14,7 @@ namespace DorvoZa.Identity.Infastructure.Auth
         public async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
             // Simply pass through to your existing HttpClient
-            var response = await httpClient.SendAsync(request, cancellationToken);
-            return response;
+            return await httpClient.SendAsync(request, cancellationToken);
         }
 
         public async Task<HttpResponseMessage> SendPostAsync(Uri endpoint, Dictionary<string, string> body, Dictionary<string, string> headers, CancellationToken cancellationToken)

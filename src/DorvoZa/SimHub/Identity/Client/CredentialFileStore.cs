@@ -18,8 +18,7 @@ internal class CredentialFileStore
         var assemblyFolder = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
         var cacheDir = Path.Combine(assemblyFolder, "Assets", "Cache");
         Directory.CreateDirectory(cacheDir);
-        var credentialsPath = Path.Combine(cacheDir, "auth.dat");
-        return credentialsPath;
+        return Path.Combine(cacheDir, "auth.dat");
     }
 
     private readonly string _credentialsPath;

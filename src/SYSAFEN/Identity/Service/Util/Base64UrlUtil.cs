@@ -40,8 +40,6 @@ public static class Base64UrlUtil
         // 32 random bytes give a 43-character verifier, inside the 43 to 128 range PKCE requires.
         var codeVerifierBytes = RandomNumberGenerator.GetBytes(32);
 
-        var codeVerifier = Base64UrlEncode(codeVerifierBytes);
-
-        return codeVerifier;
+        return Base64UrlEncode(codeVerifierBytes);
     }
 }

@@ -18,18 +18,14 @@ public static class JwtUtil
         Log.Debug("loginResult.User.Claims: ", loginResult.User.Claims);
         // Throws NullReferenceException when no "sid" claim exists, since gendo is then null.
         var gendo = loginResult.User.Claims.FirstOrDefault(d => d.Type.Equals("sid"));
-        var appIdentify = gendo.Value;
-
-        return appIdentify;
+        return gendo.Value;
     }
 
     public static string GetEmailFromJWT(LoginResult loginResult)
     {
         // Throws when the token carries no "email" claim.
         var gendo = loginResult.User.Claims.FirstOrDefault(d => d.Type.Equals("email"));
-        var email = gendo.Value;
-
-        return email;
+        return gendo.Value;
     }
 
     /// <summary>
@@ -73,8 +69,6 @@ public static class JwtUtil
 
         Log.Debug($"signature: {signatureFormatted}");
 
-        var token = signature;
-
-        return token;
+        return signature;
     }
 }

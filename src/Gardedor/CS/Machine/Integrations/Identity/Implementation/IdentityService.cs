@@ -121,13 +121,12 @@ public class IdentityService
         string preferredUsername = root.TryGetProperty("preferred_username", out var un) ? un.GetString() : "";
 
 // 4. 创建自定义对象
-        UserInfo result = new UserInfo()
+        return new UserInfo()
         {
             Sub = sub,
             PhoneNumber = phoneNumber,
             PreferredUsername = preferredUsername
         };
-        return result;
     }
 
     private RSA _RSAProvider = RSA.Create(2048);
