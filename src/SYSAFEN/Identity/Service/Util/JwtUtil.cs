@@ -44,9 +44,7 @@ public static class JwtUtil
 
         Log.Debug($"jwt: {jwtFormatted}");
 
-        var jwtPayload = jwtFormatted;
-
-        var iss = jwtPayload.TrimStart('{').TrimEnd('}');
+        var iss = jwtFormatted.TrimStart('{').TrimEnd('}');
 
         Log.Debug($"iss: {iss}");
 
