@@ -8,7 +8,7 @@ using Org.BouncyCastle.Crypto.Signers;
 
 namespace DorvoZa.Identity.Tests;
 
-/// <summary>The routes of the broker host (src/Program.9.cs), each through the running program.</summary>
+/// <summary>The routes of the broker host (src/Program.Broker.cs), each through the running program.</summary>
 [Collection("broker")]
 public class BrokerRouteTests(ProviderFixture provider)
 {

@@ -144,7 +144,7 @@ public class WebSessionSignInTests
     [Fact]
     public async Task Profile_sync_provisions_the_bearer_user_in_the_cloud_under_its_subject()
     {
-        // The /auth routes and the bearer scheme as Program.9 joins them, in this process, so the cloud
+        // The /auth routes and the bearer scheme as Program.Broker joins them, in this process, so the cloud
         // stand-in they call can be read back.
         var builder = WebApplication.CreateBuilder();
         builder.WebHost.UseUrls($"http://127.0.0.1:{Paths.FreePort()}");

@@ -19,7 +19,7 @@ public static class AuthEndpoints
         services.AddMemoryCache();
         services.AddHttpClient<IAuthService, AuthService>();
         // The bearer scheme for the upstream provider (AppConstants.Issuer) is the host's one JwtBearer
-        // registration in Program.9.
+        // registration in Program.Broker.
         return services;
     }
 
