@@ -28,7 +28,7 @@ public class VirtualMachineTests
         await EndsAtOnce(() => new F29A8F0A().K8A8CC85([null, CancellationToken.None], 36931));
         await EndsAtOnce(() => (bool)new F29A8F0A().G4811DBB([root, null, CancellationToken.None], 66857883));
 
-        // As IdentityConfig.2.cs reads its hidden strings.
+        // As IdentityConfig.Provider.cs reads its hidden strings.
         var hidden = await EndsAtOnce(() => F29A8F0A.UA25FF72(1008007416u));
         Assert.Contains("hidden strings", hidden.Message);
     }
