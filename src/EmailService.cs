@@ -1,7 +1,7 @@
 using System.Text.Json;
 
 /// <summary>
-/// The console updater's (Program.ConsoleUpdater.cs) mail queue: each message is one JSON line in
+/// The console updater's (ConsoleUpdater.cs) mail queue: each message is one JSON line in
 /// UpdatesInformation/email_queue.jsonl beside the program, for the mail sender to send.
 /// </summary>
 static class EmailService

@@ -3,7 +3,7 @@
 // calls of the WPF tuner app (src/DorvoZa_Identity: AppUpdater, NewDwnlDialog), of the signed update
 // engine (src/DorvoZa/Update: UpdateEngine, which plugs in its own app cast download, reader and signature
 // check), of the updaters of src/DorvoZa/Identity (Updater/Updater.cs, VersionService) and of the console
-// updater (src/Program.ConsoleUpdater.cs); it shows no UI of its own.
+// updater (src/ConsoleUpdater.cs); it shows no UI of its own.
 using NetSparkleUpdater.AppCastHandlers;
 using NetSparkleUpdater.Configurations;
 using NetSparkleUpdater.Downloaders;
