@@ -1,7 +1,6 @@
 // Stands in for the NetSparkleUpdater library (not served on NuGet): the result of a quiet check of an app
-// cast, written from the calls of the updaters of src/DorvoZa/Identity, the console updater
-// (src/ConsoleUpdater.cs), the WPF tuner app and the signed update engine (the last two take it
-// apart as (status, just updated, item)).
+// cast, written from the calls of the updaters of src/DorvoZa/Identity, the console updater (src/ConsoleUpdater.cs),
+// the WPF tuner app and the signed update engine (the last two take it apart as (status, just updated, item)).
 using System.Collections.Concurrent;
 using NetSparkleUpdater.Enums;
 
