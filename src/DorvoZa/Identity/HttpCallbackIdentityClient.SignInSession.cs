@@ -6,7 +6,7 @@ namespace DorvoZa.Identity;
 public sealed partial class HttpCallbackIdentityClient
 {
     private Task<AuthenticatedUser> SignInInternalAsync(CancellationToken cancellationToken) =>
-        SignInSessionRunner.Run(() => LoopbackHttpIdentityClient.RunSignInCoreCore(_options, _logger, _httpClient))
+        SignInSessionRunner.Run(() => LoopbackHttpIdentityClient.RunSignInCore(_options, _logger, _httpClient))
             .WaitForCallbackAsync(cancellationToken);
 
     /// <inheritdoc />

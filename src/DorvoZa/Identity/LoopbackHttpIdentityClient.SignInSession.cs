@@ -16,7 +16,7 @@ public sealed partial class LoopbackHttpIdentityClient
     /// Binds the callback listener on a free port of 127.0.0.1 and builds the OIDC client whose
     /// redirect URI points at it; the returned session does the browser round trip.
     /// </summary>
-    internal static SignInSession RunSignInCoreCore(IdentitySignInOptions options, ILogger? logger, HttpClient http)
+    internal static SignInSession RunSignInCore(IdentitySignInOptions options, ILogger? logger, HttpClient http)
     {
         int port;
         using (TcpListener probe = new(IPAddress.Loopback, 0))

@@ -72,7 +72,7 @@ public sealed partial class LoopbackHttpIdentityClient : IIdentityService, IDisp
 
         // The session is created synchronously inside Run; only waiting for the browser callback
         // is asynchronous and observes the cancellation token.
-        SignInSession session = SignInSessionRunner.Run(() => RunSignInCoreCore(_options, _logger, _httpClient));
+        SignInSession session = SignInSessionRunner.Run(() => RunSignInCore(_options, _logger, _httpClient));
         return await session.WaitForCallbackAsync(cancellationToken);
     }
 
