@@ -322,10 +322,10 @@ public class SignedAuthorityTests
     [Fact]
     public void Generic_error_accepts_only_a_plain_not_found_body()
     {
-        Q01.GenericError(Encoding.ASCII.GetBytes("Not Found"), HttpStatusCode.NotFound);
-        Assert.Throws<HttpRequestException>(() => Q01.GenericError(Encoding.ASCII.GetBytes(" {\"a\":1}"), HttpStatusCode.NotFound));
-        Assert.Throws<HttpRequestException>(() => Q01.GenericError(Encoding.ASCII.GetBytes("Not Found"), HttpStatusCode.OK));
-        Assert.Throws<HttpRequestException>(() => Q01.GenericError(ReadOnlyMemory<byte>.Empty, HttpStatusCode.NotFound));
+        SignedAuthorityProtocol.GenericError(Encoding.ASCII.GetBytes("Not Found"), HttpStatusCode.NotFound);
+        Assert.Throws<HttpRequestException>(() => SignedAuthorityProtocol.GenericError(Encoding.ASCII.GetBytes(" {\"a\":1}"), HttpStatusCode.NotFound));
+        Assert.Throws<HttpRequestException>(() => SignedAuthorityProtocol.GenericError(Encoding.ASCII.GetBytes("Not Found"), HttpStatusCode.OK));
+        Assert.Throws<HttpRequestException>(() => SignedAuthorityProtocol.GenericError(ReadOnlyMemory<byte>.Empty, HttpStatusCode.NotFound));
     }
 
     static HttpResponseMessage Ciphertext(int length, long? declared = null)

@@ -18,8 +18,8 @@ internal sealed partial class IdentityChannel
 	}
 	internal static int Limit(ushort kind)
 	{
-		// A non-zero limit from Q01 takes precedence over the table below.
-		var limit = Q01.FrameLimit(kind);
+		// A non-zero limit from SignedAuthorityProtocol takes precedence over the table below.
+		var limit = SignedAuthorityProtocol.FrameLimit(kind);
 		if (limit != 0) return limit;
 		// Limits are per message kind; unknown kinds fall back to MaximumPayload.
 		return kind switch

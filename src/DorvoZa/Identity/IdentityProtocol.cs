@@ -106,7 +106,7 @@ internal enum IdentityRevocationState : byte
     Unavailable,
 }
 
-internal static class Q01
+internal static class SignedAuthorityProtocol
 {
     internal const string Policy = "ordinary-03-signed-strict";
     internal const string KeysetUrl =

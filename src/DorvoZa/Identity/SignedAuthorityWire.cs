@@ -31,7 +31,7 @@ namespace DorvoZa.Identity
             SignedAuthorityPurpose purpose, IdentityDeployment deployment, string binding,
             DateTimeOffset? date = null, bool assetTarget = false, IdentityJourney? journey = null)
         {
-            if (reply.Length < OrdinaryAuthorityMessage.HeaderBytes || reply.Length > Q01.HttpLimit(purpose))
+            if (reply.Length < OrdinaryAuthorityMessage.HeaderBytes || reply.Length > SignedAuthorityProtocol.HttpLimit(purpose))
                 throw new OrdinaryWireException();
             throw SignedAuthorityFormat.Absent("reply");
         }
