@@ -128,56 +128,56 @@ public class EmailSender : IEmailSender
         {
             while (!stoppingToken.IsCancellationRequested)
             {
-            try
-            {
-                var files = Directory.GetFiles(_path, "*.json");
-
-                foreach (var file in files)
+                try
                 {
-                    try
-                    {
-                        string json = await File.ReadAllTextAsync(file, stoppingToken);
-                        EmailMessage? message = System.Text.Json.JsonSerializer.Deserialize<EmailMessage>(json);
+                    var files = Directory.GetFiles(_path, "*.json");
 
-                        if (message != null)
+                    foreach (var file in files)
+                    {
+                        try
                         {
-                            if (message.Relative < DateTime.UtcNow)
+                            string json = await File.ReadAllTextAsync(file, stoppingToken);
+                            EmailMessage? message = System.Text.Json.JsonSerializer.Deserialize<EmailMessage>(json);
+
+                            if (message != null)
                             {
-                                // Письмо можно отправить
-                                await _buffer.Writer.WriteAsync(message, stoppingToken);
+                                if (message.Relative < DateTime.UtcNow)
+                                {
+                                    // Письмо можно отправить
+                                    await _buffer.Writer.WriteAsync(message, stoppingToken);
 
-                                File.Delete(file);
+                                    File.Delete(file);
 
-                                _logger.LogInformation("Письмо {MessageId} готово к отправке из буфера", message.Id);
+                                    _logger.LogInformation("Письмо {MessageId} готово к отправке из буфера", message.Id);
+                                    continue;
+                                }
+
+                                // Письмо перешло лимит в 24 часа, удаляем
+                                if (message.Created.AddHours(24) < DateTime.UtcNow)
+                                {
+                                    File.Delete(file);
+
+                                    _logger.LogInformation("Письмо {MessageId} не отправлено и будет удалено из буфера", message.Id);
+                                    continue;
+                                }
+
+                                _logger.LogInformation("Письмо {MessageId} из буфера будет отправлено отправлено спустя {Total}", message.Id, message.Relative - DateTime.UtcNow);
                                 continue;
                             }
 
-                            // Письмо перешло лимит в 24 часа, удаляем
-                            if (message.Created.AddHours(24) < DateTime.UtcNow)
-                            {
-                                File.Delete(file);
-
-                                _logger.LogInformation("Письмо {MessageId} не отправлено и будет удалено из буфера", message.Id);
-                                continue;
-                            }
-
-                            _logger.LogInformation("Письмо {MessageId} из буфера будет отправлено отправлено спустя {Total}", message.Id, message.Relative - DateTime.UtcNow);
-                            continue;
+                            File.Delete(file);
                         }
-
-                        File.Delete(file);
-                    }
-                    catch (Exception ex)
-                    {
-                        _logger.LogError(ex, "Ошибка обработки письма из файла {File}", file);
-                        File.Delete(file); // Удаляем плохие файлы
+                        catch (Exception ex)
+                        {
+                            _logger.LogError(ex, "Ошибка обработки письма из файла {File}", file);
+                            File.Delete(file); // Удаляем плохие файлы
+                        }
                     }
                 }
-            }
-            catch (Exception ex)
-            {
-                _logger.LogError(ex, "Критическая ошибка при проверке писем в файловой системе");
-            }
+                catch (Exception ex)
+                {
+                    _logger.LogError(ex, "Критическая ошибка при проверке писем в файловой системе");
+                }
 
                 await Task.Delay(TimeSpan.FromMinutes(1), stoppingToken);
             }
