@@ -166,6 +166,7 @@ app.MapPost("/token", async (HttpContext ctx) =>
     var idClaims = new Dictionary<string, object>(userClaims);
     if (role is not null) idClaims["role"] = role;
     if (nonce is not null) idClaims["nonce"] = nonce;
+    idClaims["at_hash"] = Base64Url.EncodeToString(SHA256.HashData(Encoding.ASCII.GetBytes(accessToken))[..16]);
 
     string? refreshToken = null;
     if (f["grant_type"] == "refresh_token" || scopes.Contains("offline_access"))

@@ -201,15 +201,16 @@ public class ModelsAndUtilitiesTests
         var dir = Directory.CreateTempSubdirectory("dorvoza-apps").FullName;
         var outFile = Path.Combine(dir, "seen.txt");
         var exe = Path.Combine(dir, "sibling");
-        File.WriteAllText(exe, $"#!/bin/sh\nprintf '%s|%s|%s\\n' \"$DORVOZA_SHELL_CONTEXT_FILE\" \"$1\" \"$2\" > '{outFile}'\nexec sleep 30\n");
+        File.WriteAllText(exe, $"#!/bin/sh\nprintf '%s|%s|%s|%s\\n' \"$DORVOZA_SHELL_CONTEXT_FILE\" \"$1\" \"$2\" \"$$\" > '{outFile}'\nexec sleep 30\n");
         File.SetUnixFileMode(exe, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
         var feedback = new Feedback();
         var manager = new ProcessManager(feedback, () => false);
 
         manager.LaunchApp(dir, "sibling", "Sibling", "tab two");
         var seen = await SharedSettingsCollection.WaitForLines(outFile);
-        Assert.Equal($"{Path.Combine(dir, "shell-context.json")}|--dorvoza-tab|tab two", Assert.Single(seen));
-        var sleeper = System.Diagnostics.Process.GetProcessesByName("sleep").Single(p => File.ReadAllText($"/proc/{p.Id}/cmdline").Contains("30"));
+        var fields = Assert.Single(seen).Split('|');
+        Assert.Equal([Path.Combine(dir, "shell-context.json"), "--dorvoza-tab", "tab two"], fields[..3]);
+        var sleeper = System.Diagnostics.Process.GetProcessById(int.Parse(fields[3]));
 
         await manager.ShutdownManagedProcessesAsync();
         Assert.True(sleeper.WaitForExit(5000));

@@ -130,17 +130,17 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     public async Task AuthenticationService_login_saves_the_tokens_and_logout_clears_them()
     {
         using var browser = new SystemBrowserOnPath();
-        await using var local = new LocalProvider();
         var dir = Directory.CreateTempSubdirectory("jwt-").FullName;
         var jwt = new JwtManager(dir);
-        var service = NewAuthenticationService(local.Authority, jwt);
+        var service = NewAuthenticationService(provider.Authority, jwt);
 
         var login = service.LoginAsync();
         await FollowAsync(await browser.NextUrlAsync(login));
         Assert.True(await login);
 
         var saved = (await jwt.LoadTokensAsync())!.Value;
-        Assert.Equal(local.LastAccessToken, saved.GetProperty("AccessToken").GetString());
+        Assert.Equal("demo-user", new JsonWebToken(saved.GetProperty("AccessToken").GetString()).Subject);
+        Assert.Equal("demo-user", new JsonWebToken(saved.GetProperty("IdentityToken").GetString()).Subject);
         Assert.NotEmpty(saved.GetProperty("RefreshToken").GetString()!);
         service.Logout();
         Assert.Null(await jwt.LoadTokensAsync());
