@@ -124,6 +124,9 @@ public sealed class DeviceFlowStoreTests : IDisposable
         var reloaded = await NewStore().GetByDeviceCodeAsync(item.DeviceCode);
         Assert.Equal(("ABCD-EFGH", "approved"), (reloaded!.UserCode, reloaded.Status));
         Assert.True(File.Exists(Path.Combine(_root, "data", "device-codes.json")));
+        // two first calls at once: the second waits for the file instead of working on an empty store
+        var fresh = NewStore();
+        Assert.All(await Task.WhenAll(fresh.GetByUserCodeAsync("ABCD-EFGH"), fresh.GetByUserCodeAsync("ABCD-EFGH")), Assert.NotNull);
     }
 
     [Fact]

@@ -91,6 +91,13 @@ public class OidcServiceSetTests(ProviderFixture provider)
         Assert.Equal("用户取消授权", result.Error);
         Assert.StartsWith(provider.Authority + "/authorize?", opened);
         Assert.Contains("redirect_uri=" + Uri.EscapeDataString($"http://127.0.0.1:{result.Port}/callback"), opened);
+
+        // endpoints left empty are found by discovery
+        var discovered = Options();
+        discovered.AuthorizationEndpoint = discovered.TokenEndpoint = discovered.UserInfoEndpoint = null;
+        opened = null;
+        Assert.Equal("用户取消授权", (await service.SignInAsync(discovered, url => { opened = url; return Task.FromResult(""); })).Error);
+        Assert.StartsWith(provider.Authority + "/authorize?", opened);
     }
 
     [Fact]

@@ -343,6 +343,8 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
         await storage.SetAsync(key, "v1");
         Assert.True(storage.ContainsKey(key));
         Assert.Equal("v1", await storage.GetAsync(key.Replace('/', '_')));   // one file per key, separators flattened
+        var file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "com.dorvoza.auth", key.Replace('/', '_') + ".secure");
+        Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode(file));   // readable by its owner only
         storage.Remove(key);
         Assert.False(storage.ContainsKey(key));
     }

@@ -271,6 +271,14 @@ public class TokenAndCryptoUtilityTests(ProviderFixture provider) : IClassFixtur
         Assert.Equal(3, stream.Length);
         // Neither the file nor the embedded resource DorvoZa.IDclient.JwtCert.key is there.
         Assert.Throws<ArgumentException>(() => CryptoConvenience.ReadKeyStreamFromBinary(dir, "other.key"));
+
+        // The decryption certificate: one PEM file with the certificate and its PKCS#1 key.
+        using var rsa = RSA.Create(2048);
+        using var cert = new CertificateRequest("CN=jwt", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.UtcNow, DateTimeOffset.UtcNow.AddDays(1));
+        File.WriteAllText(dir + "jwt.pem", cert.ExportCertificatePem() + "\n" + rsa.ExportRSAPrivateKeyPem());
+        using var read = CryptoConvenience.ReadKeyBinary(dir + "jwt.pem");
+        Assert.True(read.HasPrivateKey);
+        Assert.Equal(cert.Thumbprint, read.Thumbprint);
     }
 
     [Fact]

@@ -262,6 +262,9 @@ public class UpdateDeliveryTests
         // Signed by another key, expired, or needing a newer Windows build: refused.
         await Assert.ThrowsAsync<InvalidDataException>(() => signer.Trust().GetLatestAsync(InstalledImage, CancellationToken.None, Feed(signer, "1.2.0", sign: new Signer().Sign).Metadata, () => 22631));
         await Assert.ThrowsAsync<InvalidDataException>(() => signer.Trust().GetLatestAsync(InstalledImage, CancellationToken.None, Feed(signer, "1.2.0", expiresIn: -1).Metadata, () => 22631));
+        var hourAgo = DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds();
+        Assert.Throws<InvalidDataException>(() => new VerifiedUpdateFeed(1, hourAgo - 60, hourAgo, "", new NetSparkleUpdater.AppCast(), [],
+            [new ReleaseChanges(new Version(1, 2))]).Revalidate(DateTimeOffset.UtcNow, 22631));   // expired with a change list too
         await Assert.ThrowsAsync<InvalidDataException>(() => signer.Trust().GetLatestAsync(InstalledImage, CancellationToken.None, Feed(signer, "1.2.0").Metadata, () => 17763));
         // The shipped trust holds no key: a feed signed by anyone is refused.
         await Assert.ThrowsAsync<InvalidDataException>(() => UpdateTrust.Embedded().GetLatestAsync(InstalledImage, CancellationToken.None, Feed(signer, "1.2.0").Metadata, () => 22631));

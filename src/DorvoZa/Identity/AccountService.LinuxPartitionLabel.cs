@@ -28,7 +28,6 @@ public partial class AccountService
             {
                 break;
             }
-            foundPartition = null;
             var match = LinuxPartitionSerialLabelRegex().Match(line);
 
             if (!match.Success)

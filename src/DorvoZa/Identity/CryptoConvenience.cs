@@ -78,7 +78,7 @@ namespace DorvoZa.Identity
 
                         var X509WithoutKey = new X509Certificate2(privateKeyAssyPath);   // Important! "The private key passed in is invalid. (An error occurred while loading the key from the certificate key file) Path private"
                         RSA prk = RSA.Create(); // We must do this because this overload ignores the X509 and ... apparently uses the PFX
-                        prk.ImportRSAPrivateKey(File.ReadAllBytes(privateKeyAssyPath), out int prkRead);
+                        prk.ImportFromPem(File.ReadAllText(privateKeyAssyPath)); // the key block of the same PEM file
                         return X509Certificate2.CreateFromPem(X509WithoutKey.ExportCertificatePem(), prk.ExportPkcs8PrivateKeyPem());
                     }
 

@@ -8,6 +8,7 @@ public sealed class DeviceFlowStore(IWebHostEnvironment env)
     private readonly ConcurrentDictionary<string, DeviceAuthorizationItem> _byUserCode = new(StringComparer.OrdinalIgnoreCase);
     private ConfigStore? _configStore;
     private bool _loaded;
+    private readonly SemaphoreSlim _loadLock = new(1, 1);
     private readonly string _path = Path.Combine(env.ContentRootPath, "data", "device-codes.json");
 
     public void UseConfig(ConfigStore configStore)
@@ -79,14 +80,23 @@ public sealed class DeviceFlowStore(IWebHostEnvironment env)
     private async Task EnsureLoadedAsync()
     {
         if (_loaded) return;
-        _loaded = true;
-        if (File.Exists(_path))
+        await _loadLock.WaitAsync();
+        try
         {
-            var doc = await IdentityJson.ReadJsonAsync<DeviceCodeFile>(_path);
-            foreach (var item in doc?.Items ?? [])
-                _byUserCode[item.UserCode] = item;
+            if (_loaded) return;
+            if (File.Exists(_path))
+            {
+                var doc = await IdentityJson.ReadJsonAsync<DeviceCodeFile>(_path);
+                foreach (var item in doc?.Items ?? [])
+                    _byUserCode[item.UserCode] = item;
+            }
+            await PruneExpiredAsync();
+            _loaded = true;
         }
-        await PruneExpiredAsync();
+        finally
+        {
+            _loadLock.Release();
+        }
     }
 
     private async Task PruneExpiredAsync()

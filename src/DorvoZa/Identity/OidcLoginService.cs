@@ -70,8 +70,8 @@ public class OidcLoginService
             Proxy = null
         };
         
-        // The default Scopes join to "openid profile offline_access email". Endpoints given in
-        // ProviderInformation are used in place of those from discovery.
+        // The default Scopes join to "openid profile offline_access email". Authorization and token
+        // endpoints given in the options are used in place of discovery; left empty, discovery finds them.
         var oidcClientOptions = new OidcClientOptions
         {
             Authority = options.Authority,
@@ -87,7 +87,8 @@ public class OidcLoginService
                     ValidateIssuerName = options.ValidateServerIdentity
                 }
             },
-            ProviderInformation = new ProviderInformation
+            ProviderInformation = string.IsNullOrWhiteSpace(options.AuthorizationEndpoint) ||
+                                  string.IsNullOrWhiteSpace(options.TokenEndpoint) ? null : new ProviderInformation
             {
                 AuthorizeEndpoint = options.AuthorizationEndpoint,
                 TokenEndpoint = options.TokenEndpoint,

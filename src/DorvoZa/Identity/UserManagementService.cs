@@ -87,7 +87,7 @@ public static class UserManagementService
             if (user.PasswordHash == null) return (false, 0, "This account uses a different login method");
 
             var hash = System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(password));
-            if (!hash.SequenceEqual(user.PasswordHash))
+            if (!System.Security.Cryptography.CryptographicOperations.FixedTimeEquals(hash, user.PasswordHash))
                 return (false, 0, "Invalid username or password");
 
             user.LastLogin = DateTime.UtcNow;

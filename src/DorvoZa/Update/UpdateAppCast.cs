@@ -77,10 +77,8 @@ internal sealed record VerifiedUpdateFeed(
 
     internal void RevalidateFreshness(DateTimeOffset now)
     {
-        // Expiry is checked only for feeds without a change list; a feed carrying changes skips
-        // the IssuedAt/ExpiresAt window.
-        if (Changes is null)
-            UpdateTrust.Fresh(IssuedAt, ExpiresAt, now);
+        // Every feed, with or without a change list, must hold now in its IssuedAt/ExpiresAt window.
+        UpdateTrust.Fresh(IssuedAt, ExpiresAt, now);
     }
 
     internal void Revalidate(DateTimeOffset now, uint windowsBuild)

@@ -1,3 +1,5 @@
+using System.Security.Cryptography;
+using System.Text;
 using DorvoZa.Identity.Context;
 using Duende.IdentityModel;
 using Duende.IdentityServer.Models;
@@ -27,7 +29,8 @@ public class ResourceOwnerPasswordValidator : IResourceOwnerPasswordValidator
                 return;
             }
 
-            if (user.Password != context.Password.Sha512())
+            if (!CryptographicOperations.FixedTimeEquals(Encoding.UTF8.GetBytes(user.Password),
+                    Encoding.UTF8.GetBytes(context.Password.Sha512())))
             {
                 context.Result =
                     new GrantValidationResult(TokenRequestErrors.InvalidGrant, "invalid username or password");

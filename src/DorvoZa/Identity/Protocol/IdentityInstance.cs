@@ -38,8 +38,6 @@ public sealed class IdentityInstance
 
     public async Task FlushTokens()
     {
-        var children = ChildComms.DiscoverChildren(InstanceId);
-        if (children.Count == 0) return;
         var s = await Store.Instance.LoadAsync();
         s.IdToken = null;
         s.AccessToken = null;

@@ -92,8 +92,9 @@ public class LoopbackIdentityService
             RedirectUri = "http://127.0.0.1", // Dummy for refresh representation
             Policy = new Policy() 
             {
-                RequireIdentityTokenSignature = false // We use HS256 shared secrets, not asymmetric JWKS
+                RequireIdentityTokenSignature = true // Identity token signatures are validated against the authority's published keys
             },
+            IdentityTokenValidator = new AuthServer.ClientBootstrap.JwtIdentityTokenValidator(),
             HttpClientFactory = _ => http,
             LoggerFactory = new NullLoggerFactory()
         };
