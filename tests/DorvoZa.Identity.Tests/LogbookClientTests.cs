@@ -1,4 +1,6 @@
+using System.IdentityModel.Tokens.Jwt;
 using System.IO.Pipes;
+using System.Security.Claims;
 using System.Text.Json;
 using DorvoZa.Identity.Configuration;
 using DorvoZa.Identity.Errors;
@@ -92,18 +94,17 @@ public sealed class LogbookClientTests : IDisposable
         Assert.False(File.Exists(ConfigFile));
 
         // a refresh answer whose identity token carries no signature is refused
-        var authority = "";
-        var unsigned = $"{Microsoft.IdentityModel.Tokens.Base64UrlEncoder.Encode("{\"alg\":\"none\"}")}.{Microsoft.IdentityModel.Tokens.Base64UrlEncoder.Encode("{\"sub\":\"demo-user\"}")}.";
-        using var forger = new LocalHttpServer((ctx, _) => LocalHttpServer.Reply(ctx, 200, ctx.Request.Url!.AbsolutePath switch
+        var unsigned = new JwtSecurityTokenHandler().WriteToken(new JwtSecurityToken(claims: [new Claim("sub", "demo-user")]));
+        using var forger = new ProviderFront(_provider.Authority)
         {
-            "/jwks" => new { keys = Array.Empty<object>() },
-            "/token" => new { access_token = "at", refresh_token = "rt-2", id_token = unsigned, token_type = "Bearer", expires_in = 3600 },
-            "/userinfo" => new { sub = "demo-user" },
-            _ => (object)new { issuer = authority, authorization_endpoint = authority + "/authorize", token_endpoint = authority + "/token", jwks_uri = authority + "/jwks" },
-        }));
-        authority = forger.Url.TrimEnd('/');
-        var forged = new LoopbackIdentityService(new ApiClientService(authority + "/userinfo"),
-            new SettingsService(new AppConfiguration { AuthorityUrl = authority, ClientId = "c", RefreshToken = "rt-1" }));
+            Routes =
+            {
+                ["/token"] = (_, _) => Task.FromResult((200, JsonSerializer.Serialize(new { access_token = "at", refresh_token = "rt-2", id_token = unsigned, token_type = "Bearer", expires_in = 3600 }))),
+                ["/userinfo"] = (_, _) => Task.FromResult((200, "{\"sub\":\"demo-user\"}")),
+            },
+        };
+        var forged = new LoopbackIdentityService(new ApiClientService(forger.Url + "/userinfo"),
+            new SettingsService(new AppConfiguration { AuthorityUrl = forger.Url, ClientId = "c", RefreshToken = "rt-1" }));
         Assert.StartsWith("Silent login failed:", (await Assert.ThrowsAsync<Exception>(() => forged.LoginSilentAsync(CancellationToken.None))).Message);
         Assert.False(File.Exists(ConfigFile));
     }

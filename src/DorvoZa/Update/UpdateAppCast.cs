@@ -77,7 +77,7 @@ internal sealed record VerifiedUpdateFeed(
 
     internal void RevalidateFreshness(DateTimeOffset now)
     {
-        // Every feed, with or without a change list, must hold now in its IssuedAt/ExpiresAt window.
+        // The feed must hold now in its IssuedAt/ExpiresAt window.
         UpdateTrust.Fresh(IssuedAt, ExpiresAt, now);
     }
 
