@@ -86,7 +86,7 @@ public partial class F29A8F0A
         // the first decrement.
         do
         {
-            // The value to store sits above the target on the stack, so the target is popped
+            // The target sits above the value to store on the stack, so the target is popped
             // first.
             F29A8F0A.PEAA23A2 target = KB89A51C.AE0693AA();
             F29A8F0A.PEAA23A2 value = KB89A51C.AE0693AA();

@@ -70,6 +70,7 @@ var app = builder.Build();
 // ── Middleware pipeline ───────────────────────────────────────────
 app.UseHttpForwarding();
 app.UseStaticFiles();
+app.UseRouting();
 app.UseAntiforgery();
 
 app.UseMiddleware<AuthMiddleware>();
@@ -80,9 +81,6 @@ app.UseMiddleware<DorvoZaOAuthMiddleware>();
 app.UseMiddleware<OpenIddictCookieMiddleware>();
 
 app.MapRazorPages();
-// UseRouting runs after MapRazorPages here, so the endpoints mapped below are placed after this
-// routing step in the pipeline.
-app.UseRouting();
 app.MapLicenseHub();
 app.MapLicenseApiEndpoints();
 app.MapAdminPanel();

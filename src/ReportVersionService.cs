@@ -39,14 +39,14 @@ public class ReportVersionService
             {
                 return AuthResult.Monthly(
                     ReportDailyRunTopSparkleUrl: root.TryGetProperty("ReportMonthlyTopSparkleUrl", out var ReportMonthlyTopSparkleUrl) ? ReportMonthlyTopSparkleUrl.ToString() : string.Empty,
-                    ReportUserWeeklySparkleUrl: root.TryGetProperty("ReportDailyUserSparkleUrl", out var ReportDailyUserSparkleUrl) ? ReportDailyUserSparkleUrl.ToString() : string.Empty
+                    ReportUserWeeklySparkleUrl: root.TryGetProperty("ReportMonthlyUserSparkleUrl", out var ReportMonthlyUserSparkleUrl) ? ReportMonthlyUserSparkleUrl.ToString() : string.Empty
                 );
             }
             if (root.TryGetProperty(nameof(ResponseCategory.User), out var user))
             {
                 return AuthResult.Monthly(
                     ReportDailyRunTopSparkleUrl: root.TryGetProperty("ReportMonthlyTopSparkleUrl", out var ReportMonthlyTopSparkleUrlUser) ? ReportMonthlyTopSparkleUrlUser.ToString() : string.Empty,
-                    ReportUserWeeklySparkleUrl: root.TryGetProperty("ReportDailyUserSparkleUrl", out var ReportDailyUserSparkleUrlUser) ? ReportDailyUserSparkleUrlUser.ToString() : string.Empty)
+                    ReportUserWeeklySparkleUrl: root.TryGetProperty("ReportMonthlyUserSparkleUrl", out var ReportMonthlyUserSparkleUrlUser) ? ReportMonthlyUserSparkleUrlUser.ToString() : string.Empty)
                     ;
             }
             if (root.TryGetProperty(nameof(ResponseCategory.WeeklyTop), out var weeklyTop))

@@ -230,8 +230,8 @@ public sealed class ComplianceReportClientTests : IDisposable
     };
 
     [Theory]
-    [InlineData("Monthly", "ReportMonthlyTopSparkleUrl", "ReportDailyUserSparkleUrl")]
-    [InlineData("User", "ReportMonthlyTopSparkleUrl", "ReportDailyUserSparkleUrl")]
+    [InlineData("Monthly", "ReportMonthlyTopSparkleUrl", "ReportMonthlyUserSparkleUrl")]
+    [InlineData("User", "ReportMonthlyTopSparkleUrl", "ReportMonthlyUserSparkleUrl")]
     [InlineData("WeeklyTop", "ReportWeeklyTopSparkleUrl", "ReportUserWeeklySparkleUrl")]
     [InlineData("WeeklyUser", "ReportWeeklyTopSparkleUrl", "ReportUserWeeklySparkleUrl")]
     [InlineData("Daily", "ReportDailyRunTopSparkleUrl", "ReportUserDailyRunSparkleUrl")]

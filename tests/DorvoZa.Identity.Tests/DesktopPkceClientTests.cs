@@ -40,6 +40,12 @@ public class DesktopPkceClientTests(ProviderFixture provider)
 
         Assert.Equal(nameof(IdentityError.Cancelled), result.Error);
         Assert.Equal("The login process was cancelled by you.", result.ErrorMessage);
+
+        await using var server = new IdentityServer(NullLogger.Instance);
+        Assert.Equal("The login process expired after 30 seconds. Please restart login.", (await server.WaitForCallbackAsync()).ErrorMessage);
+        var again = server.WaitForCallbackAsync();   // a new login on the still-running listener
+        (await new HttpClient().GetAsync(IdentityConfig.RedirectUri + "?code=abc")).EnsureSuccessStatusCode();
+        Assert.Equal("abc", (await again.WaitAsync(TimeSpan.FromSeconds(20))).Code);
     }
 
     [Fact]

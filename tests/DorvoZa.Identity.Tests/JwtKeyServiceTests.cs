@@ -77,13 +77,15 @@ public class JwtKeyServiceTests(ProviderFixture provider) : IClassFixture<Provid
 
         JwtKeys.Configure(Config(("JwtKeys:PersistPath", path)));
         var firstKid = JwtKeys.Kid;
-        var token = Sign(JwtKeys.GetSigningCredentials(Config()), new Claim("sub", "u1"));
+        var creds = JwtKeys.GetSigningCredentials(Config());
+        var token = Sign(creds, new Claim("sub", "u1"));
         JwtKeys.Configure(Config(("JwtKeys:PersistPath", path)));
 
         Assert.Contains("BEGIN PRIVATE KEY", File.ReadAllText(path));
         Assert.Equal(32, firstKid.Length);
         Assert.Equal(firstKid, JwtKeys.Kid);
         Assert.True(VerifiesWith(token, new RsaSecurityKey(JwtKeys.ToPublicParams())));
+        Assert.True(VerifiesWith(Sign(creds, new Claim("sub", "u2")), new RsaSecurityKey(JwtKeys.ToPublicParams())));   // credentials handed out earlier still sign
     }
 
     [Fact]
@@ -130,6 +132,7 @@ public class JwtKeyServiceTests(ProviderFixture provider) : IClassFixture<Provid
         var stored = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(store))!;
         var second = await JwtService.GetSigningCredentialsAsync();
 
+        Assert.True(VerifiesWith(Sign(first, new Claim("sub", "u1")), new RsaSecurityKey(JwtService.ToPublicParams())));   // the first credentials still sign
         Assert.Equal(first.Key.KeyId, second.Key.KeyId);
         Assert.Equal(stored["key_id"], second.Key.KeyId);
         using var storedKey = RSA.Create();
@@ -143,7 +146,8 @@ public class JwtKeyServiceTests(ProviderFixture provider) : IClassFixture<Provid
     {
         await JwtService.InitializeByConfiguring(Config());
         var kid = JwtService._signing!.Key.KeyId;
-        var token = Sign(JwtService._signing!, new Claim("sub", "u1"));
+        var first = JwtService._signing!;
+        var token = Sign(first, new Claim("sub", "u1"));
         await Task.Delay(200);
         await JwtService.InitializeByConfiguring(Config());
 
@@ -151,6 +155,7 @@ public class JwtKeyServiceTests(ProviderFixture provider) : IClassFixture<Provid
         Assert.Equal(kid, JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(store))!["key_id"]);
         Assert.Equal(kid, JwtService._signing!.Key.KeyId);
         Assert.True(VerifiesWith(token, new RsaSecurityKey(JwtService.ToPublicParams())));
+        Assert.True(VerifiesWith(Sign(first, new Claim("sub", "u2")), new RsaSecurityKey(JwtService.ToPublicParams())));   // credentials handed out earlier still sign
     });
 
     // ---------- KeyManagementService, JwtIssuer, KeyMaterialGenerator ----------

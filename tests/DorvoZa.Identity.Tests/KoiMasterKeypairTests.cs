@@ -18,7 +18,10 @@ public sealed class KoiFixture : IAsyncLifetime
     public ProviderFixture Provider { get; } = new();
     internal Broker Broker { get; private set; } = null!;
     Process? _vault;
-    internal LocalHttpServer Backend { get; } = new((ctx, _) => LocalHttpServer.Reply(ctx, 202));
+    internal int BackendStatus { get; set; } = 202;
+    internal LocalHttpServer Backend { get; }
+
+    public KoiFixture() => Backend = new((ctx, _) => LocalHttpServer.Reply(ctx, BackendStatus));
 
     public async Task InitializeAsync()
     {
@@ -91,6 +94,11 @@ public class KoiMasterKeypairTests(KoiFixture koi) : IClassFixture<KoiFixture>
         Assert.Equal(0.4, body.GetProperty("egrDelta").GetDouble());
         Assert.Equal(-1.2, body.GetProperty("mafDelta").GetDouble());
         Assert.Equal(3.5, body.GetProperty("stftValue").GetDouble());
+
+        // A backend that refuses the deltas is not answered as a success.
+        koi.BackendStatus = 503;
+        try { Assert.Equal(HttpStatusCode.InternalServerError, (await http.PostAsJsonAsync("api/KoiMaster/mix", Sealed(publicKey))).StatusCode); }
+        finally { koi.BackendStatus = 202; }
     }
 
     [Fact]

@@ -168,7 +168,7 @@ public sealed class MembershipServerTests
         db.RefreshTokens.Add(new RefreshToken { Token = "refresh-1", UserId = "ana", Expires = DateTime.UtcNow.AddDays(1) });
         await db.SaveChangesAsync();
 
-        var access = await tokens.AccessKeyMaintenance("refresh-1", db);
+        var (access, refresh) = (await tokens.AccessKeyMaintenance("refresh-1", db))!.Value;
 
         var principal = new JwtSecurityTokenHandler().ValidateToken(access, Membership.Validation, out _);
         Assert.Equal("ana", principal.Identity!.Name);
@@ -177,6 +177,8 @@ public sealed class MembershipServerTests
         Assert.Equal(512, rotated.Token.Length);
         Assert.True(rotated.Expires > DateTime.UtcNow.AddDays(179));
         Assert.Null(await tokens.AccessKeyMaintenance("refresh-1", db));
+        Assert.Equal(rotated.Token, refresh);
+        Assert.NotNull(await tokens.AccessKeyMaintenance(refresh, db));   // the client's next refresh
     }
 
     [Fact]

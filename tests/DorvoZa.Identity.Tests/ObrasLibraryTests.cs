@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -150,6 +151,28 @@ public class ObrasLibraryTests : IDisposable
         Assert.Equal("no_jpeg_frame", (await CameraCaptureService.CaptureFromUriAsync(new Uri(camera.Url + "text"), Path.Combine(dir, "c.jpg"), null, null, None)).reason);
         Assert.Equal("http_404", (await CameraCaptureService.CaptureFromUriAsync(new Uri(camera.Url + "gone"), Path.Combine(dir, "d.jpg"), null, null, None)).reason);
         Assert.Equal("invalid_output_path", (await CameraCaptureService.CaptureFromUriAsync(new Uri(camera.Url + "snap.jpg"), " ", null, null, None)).reason);
+
+        // An RTSP camera answers DESCRIBE, SETUP and PLAY, then streams frames until the viewer hangs up.
+        using var rtsp = new TcpListener(IPAddress.Loopback, 0);
+        rtsp.Start();
+        var serving = Task.Run(async () =>
+        {
+            using var viewer = await rtsp.AcceptTcpClientAsync();
+            var s = viewer.GetStream();
+            var lines = new StreamReader(s, Encoding.ASCII);
+            for (var cseq = 1; cseq <= 3; cseq++)
+            {
+                while (await lines.ReadLineAsync() is { Length: > 0 }) { }
+                await s.WriteAsync(Encoding.ASCII.GetBytes($"RTSP/1.0 200 OK\r\nCSeq: {cseq}\r\nSession: 7\r\n\r\n"));
+            }
+            try { while (true) { await s.WriteAsync(jpeg); await Task.Delay(10); } }
+            catch (IOException) { }
+        });
+        using var limit = new CancellationTokenSource(TimeSpan.FromSeconds(10));
+        var streamed = await CameraCaptureService.CaptureFromUriAsync(new Uri($"rtsp://127.0.0.1:{((IPEndPoint)rtsp.LocalEndpoint).Port}/cam"), Path.Combine(dir, "e.jpg"), null, null, limit.Token);
+        Assert.Equal(new CameraCaptureResult(true, "ok", Path.Combine(dir, "e.jpg")), streamed);
+        Assert.Equal(jpeg, File.ReadAllBytes(streamed.path!));
+        await serving;
     }
 
     [Fact]

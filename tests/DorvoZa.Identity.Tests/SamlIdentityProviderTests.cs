@@ -173,6 +173,11 @@ public sealed class SamlIdentityProviderTests(ProviderFixture provider)
         Assert.Equal((HttpStatusCode.Redirect, "/ui/login?ReturnUrl=%2Fsaml%2Fsso%2Frequest"), await Post(SsoRequest(AuthnRequest("urn:test:sp"), null)));
         Assert.Equal((HttpStatusCode.Redirect, "/ui/login?ReturnUrl=%2Fsaml%2Fsso%2Frequest%3Fforce_auth%3D1"),
             await Post(SsoRequest(AuthnRequest("urn:test:sp", Acs.ToUpperInvariant()), token, "/saml/sso/request?force_auth=1")));
+
+        // Signed in, the browser comes back from the login by GET: the request posted before it is answered.
+        var back = await (await broker.Http.SendAsync(new HttpRequestMessage(HttpMethod.Get, "/saml/sso/request")
+            { Headers = { Authorization = new AuthenticationHeaderValue("Bearer", token) } })).Content.ReadAsStringAsync();
+        Assert.Equal(("/saml/sso/confirm", "relay-42"), (FormAction(back), Field(back, "RelayState")));
     }
 
     [Fact]

@@ -211,6 +211,12 @@ public class SimHubPluginAuthTests : IDisposable
         Assert.Equal(AdminModePlugin.Instance.Settings.IdentityToken, service.GetCachedIdToken());
         Assert.Equal(AdminModePlugin.Instance.Settings.AccessToken, service.CachedAccessToken);
         Assert.Equal(AdminModePlugin.Instance.Settings.AccessToken, new CredentialFileStore().LoadCachedCredentials()!.AccessToken);
+
+        var refused = service.AuthenticateAsync();
+        await browserOnPath.NextUrlAsync(refused);
+        using (var browser = new HttpClient())
+            await browser.GetAsync("http://localhost:47621/callback?error=access_denied");
+        Assert.Equal("access_denied", (await Assert.ThrowsAsync<Exception>(() => refused)).Message);
     }
 
     sealed class SyncProgress(Action<double> report) : IProgress<double>

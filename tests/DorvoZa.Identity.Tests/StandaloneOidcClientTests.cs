@@ -11,6 +11,7 @@ using DorvoZa.Core.Identity;
 using DorvoZa.Service.Identity.Login;
 using DorvoZaAuthService;
 using Duende.IdentityModel.OidcClient;
+using Duende.IdentityModel.OidcClient.Browser;
 using EmbedIO;
 using Gardedor.CS.Machine.Integrations.Configuration.Identity.Model;
 using Gardedor.CS.Machine.Integrations.Identity.Model;
@@ -248,7 +249,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
         var service = new GardedorImplementation(GardedorSettings(provider.Authority));
 
         var login = service.Authorization();
-        await PlayGardedorLoginPageAsync(await browser.NextUrlAsync(login));
+        await PlayGardedorLoginPageAsync(await browser.NextUrlAsync(login), Gardedor.CS.Machine.Integrations.Identity.Implementation.DefaultBrowser.GetCallBack());
         Assert.True(await login);
         Assert.Equal(("demo-user", "demo-user"), (LocalCache.Load()!.UserName, LocalCache.Load()!.UserID));
     }
@@ -263,6 +264,12 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
         await PlayGardedorLoginPageAsync(await browser.NextUrlAsync(login));
         Assert.False(await login);
         Assert.Null(LocalCache.Load());
+
+        // a browser that never comes back ends at the login's timeout
+        var abandoned = new Gardedor.CS.Machine.Integrations.Identity.DefaultBrowser().InvokeAsync(new BrowserOptions($"{local.Authority}/authorize", "") { Timeout = TimeSpan.FromMilliseconds(200) });
+        await browser.NextUrlAsync(abandoned);
+        Assert.Same(abandoned, await Task.WhenAny(abandoned, Task.Delay(10_000)));
+        await Assert.ThrowsAsync<TimeoutException>(() => abandoned);
     }
 
     [Fact]
@@ -288,16 +295,15 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
     };
 
     /// <summary>
-    /// The browser is sent to the listener's /login?url=…; the test plays that page: it follows the
-    /// provider URL and brings the code it is redirected with to the listener's /callback.
+    /// The browser is sent to the provider's authorization endpoint; the test follows it and brings
+    /// the code it is redirected with to the listener's /callback.
     /// </summary>
-    static async Task PlayGardedorLoginPageAsync(string loginPage)
+    static async Task PlayGardedorLoginPageAsync(string authorize, string? callback = null)
     {
-        var page = new Uri(loginPage);
-        var authorize = loginPage[(loginPage.IndexOf("?url=", StringComparison.Ordinal) + 5)..];
+        Assert.Equal("/authorize", new Uri(authorize).AbsolutePath);
         using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
         var redirect = (await http.GetAsync(authorize)).Headers.Location!;
-        Assert.True((await http.GetAsync($"http://127.0.0.1:{page.Port}/callback{redirect.Query}")).IsSuccessStatusCode);
+        Assert.True((await http.GetAsync((callback ?? Gardedor.CS.Machine.Integrations.Identity.DefaultBrowser.GetCallBack()) + redirect.Query)).IsSuccessStatusCode);
     }
 
     // ---- RenreRia client credentials ----
@@ -377,6 +383,13 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
         var page = await GetUntilListeningAsync($"http://127.0.0.1:{port}/elsewhere?code=1");
         Assert.Equal(HttpStatusCode.BadRequest, page.StatusCode);
         Assert.Null(await auth);
+
+        using var cancel = new CancellationTokenSource();
+        var abandoned = new DorvoZaWebAuthenticatorBrowser().AuthenticateAsync(new Uri("http://127.0.0.1:1/authorize"), new Uri($"http://127.0.0.1:{port}/cb"), cancel.Token);
+        await browser.NextUrlAsync(abandoned);
+        cancel.Cancel();   // the user closed the browser
+        Assert.Same(abandoned, await Task.WhenAny(abandoned, Task.Delay(10_000)));
+        Assert.Null(await abandoned);
     }
 
     [Fact]

@@ -213,7 +213,7 @@ public class UpdateDeliveryTests
 
     // ---- update feed through the engine (NetSparkleUpdater stand-in) ----
 
-    static (UpdateMetadata Metadata, Responder Network) Feed(Signer signer, string version, long expiresIn = 3600, Func<byte[], string> sign = null)
+    static (UpdateMetadata Metadata, Responder Network) Feed(Signer signer, string version, long expiresIn = 3600, Func<byte[], string> sign = null, string newer = null)
     {
         var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         var release = new JsonObject
@@ -224,10 +224,18 @@ public class UpdateDeliveryTests
             ["sourceUrl"] = "https://github.com/example-owner/DorvoZa", ["archiveUrl"] = "https://update.dorvoza.example/update.zip",
             ["nodeSha256"] = Hex("node"), ["appSha256"] = Hex("app"), ["dkmsSha256"] = Hex("dkms"),
         };
+        var releases = new JsonArray(release);
+        if (newer != null) // a newer release that needs build 22631
+        {
+            var next = release.DeepClone();
+            next["version"] = newer;
+            next["minimumWindowsBuild"] = 22631;
+            releases.Add(next);
+        }
         var feed = Encoding.UTF8.GetBytes(new JsonObject
         {
             ["schema"] = "dorvoza-update-feed-v1", ["keyId"] = "test-key", ["sequence"] = 7, ["issuedAt"] = now - 60,
-            ["expiresAt"] = now + expiresIn, ["releases"] = new JsonArray(release),
+            ["expiresAt"] = now + expiresIn, ["releases"] = releases,
         }.ToJsonString());
         var network = new Responder(request => request.RequestUri == UpdateTrust.Entry
             ? new HttpResponseMessage(HttpStatusCode.OK) { Content = new ByteArrayContent(feed) }
@@ -266,6 +274,8 @@ public class UpdateDeliveryTests
         Assert.Throws<InvalidDataException>(() => new VerifiedUpdateFeed(1, hourAgo - 60, hourAgo, "", new NetSparkleUpdater.AppCast(), [],
             [new ReleaseChanges(new Version(1, 2))]).Revalidate(DateTimeOffset.UtcNow, 22631));   // expired with a change list too
         await Assert.ThrowsAsync<InvalidDataException>(() => signer.Trust().GetLatestAsync(InstalledImage, CancellationToken.None, Feed(signer, "1.2.0").Metadata, () => 17763));
+        // Beside a release the build can run, one needing a newer build is only left out.
+        Assert.Equal(new Version(1, 2, 0), (await signer.Trust().GetLatestAsync(InstalledImage, CancellationToken.None, Feed(signer, "1.2.0", newer: "1.3.0").Metadata, () => 19041))!.Version);
         // The shipped trust holds no key: a feed signed by anyone is refused.
         await Assert.ThrowsAsync<InvalidDataException>(() => UpdateTrust.Embedded().GetLatestAsync(InstalledImage, CancellationToken.None, Feed(signer, "1.2.0").Metadata, () => 22631));
         // An unreachable feed is reported as a network failure.
@@ -314,8 +324,11 @@ public class UpdateDeliveryTests
         Assert.Null(DownloadRoutes.Archive(Release("1.2.3", "http://github.com/x", "https://elsewhere.example/update.zip")));
         var source = DownloadRoutes.Registry.Single(route => route.Id == "source");
         Assert.Equal(archive, DownloadRoutes.Resolve(source, archive, archive));
-        Assert.Equal("first-party", DownloadRoutes.ArchiveRoute(archive, archive)!.Id);
-        Assert.Null(DownloadRoutes.ArchiveRoute(new Uri("https://other.example/update.zip"), archive));
+        Assert.Equal("first-party", DownloadRoutes.ArchiveRoute(archive, archive, archive)!.Id);
+        Assert.Null(DownloadRoutes.ArchiveRoute(new Uri("https://other.example/update.zip"), archive, archive));
+        // A GitHub release's hop at its first-party address maps to the first-party route.
+        var firstParty = new Uri("https://update.dorvoza.example/v1.2.3/update.zip");
+        Assert.Equal("first-party", DownloadRoutes.ArchiveRoute(firstParty, archive, firstParty)!.Id);
         foreach (var id in new[] { "github-release", "github-asset" })
             Assert.Equal(archive, DownloadRoutes.Resolve(DownloadRoutes.Registry.Single(route => route.Id == id), archive, archive));
         // A first-party release binds every policy route that resolves against its archive.

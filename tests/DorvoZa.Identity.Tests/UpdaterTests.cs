@@ -532,7 +532,7 @@ public class VersionServiceTests : IDisposable
 
         var result = await service.DownloadAndUpdateAsync();
 
-        Assert.False(result); // only AppMinimumOSVersionNotMet gives true (VersionService's rule)
+        Assert.False(result); // true only once the installer started, which the stand-in does on Windows only
         Assert.Equal(_package, File.ReadAllBytes(Path.Combine(AppPaths.DownloadPath, "release.zip")));
         Assert.True(File.Exists(Path.Combine(AppPaths.DownloadPath, "setup.exe")));
     }

@@ -201,6 +201,11 @@ public static class CameraCaptureService
         var payload = Encoding.ASCII.GetBytes(builder.ToString());
         await stream.WriteAsync(payload, 0, payload.Length, cancellationToken);
         await stream.FlushAsync(cancellationToken);
+        // TEARDOWN's answer is not read: after PLAY it comes among the media the server is still sending.
+        if (method == "TEARDOWN")
+        {
+            return (true, null, null);
+        }
 
         var response = await ReadRtspResponseAsync(stream, cancellationToken);
         // Only 200 and 201 count as success; anything else, including a 401 challenge, fails with

@@ -73,6 +73,8 @@ public class DorvoZaAuthenticationService : IDorvoZaAuthenticationService
             // Runs the interactive login through DorvoZaBrowser with the redirect port fixed in
             // the options.
             var result = await _oidcClient.LoginAsync(cancellationToken: cancellationToken);
+            if (result.IsError)
+                throw new Exception(result.Error);
 
             // Cache the tokens
             _tokenCache.SaveToken(new CachedTokens

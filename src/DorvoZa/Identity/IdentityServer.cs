@@ -54,7 +54,6 @@ public sealed class IdentityServer : IAsyncDisposable
         }
 
         m_cts = CancellationTokenSource.CreateLinkedTokenSource(ct);
-        m_cancelAfterTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(30));
 
         m_listener = new HttpListener();
         m_listener.Prefixes.Add(IdentityConfig.RedirectUri);
@@ -76,6 +75,7 @@ public sealed class IdentityServer : IAsyncDisposable
                 State            = ServerState.AwaitingCallback,
             };
             m_pending = pending;
+            m_cancelAfterTimeout = new CancellationTokenSource(TimeSpan.FromSeconds(30));
             
             m_startListener(externalToken);
         }

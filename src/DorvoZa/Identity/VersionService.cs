@@ -337,10 +337,10 @@ namespace DorvoZa.Identity
                 var status = await sparkleUpdater.CustomInitiateUpdate(sparkleUpdater.GetDownloadAndInstallWindow(updateInfo.Updates));
                 LogHelper.Info($"Update process result: {status}");
 
-                // Only AppMinimumOSVersionNotMet from CustomInitiateUpdate yields true; every
-                // other status, including a failed download or a declined install, returns false
-                // to the caller.
-                return status == UpdateAvailabilityResult.AppMinimumOSVersionNotMet;
+                // Only InstallerStarted from CustomInitiateUpdate yields true; every other status,
+                // including a failed download or an unmet OS requirement, returns false to the
+                // caller.
+                return status == UpdateAvailabilityResult.InstallerStarted;
             }
             catch (Exception ex)
             {

@@ -108,8 +108,8 @@ internal static class DownloadRoutes
     /// Maps an address back to the first registry route whose resolved form equals it, or null when
     /// none does.
     /// </summary>
-    internal static DownloadRoute? ArchiveRoute(Uri value, Uri archive) =>
-        Registry.FirstOrDefault(route => Equals(Resolve(route, archive, archive), value));
+    internal static DownloadRoute? ArchiveRoute(Uri value, Uri archive, Uri firstParty) =>
+        Registry.FirstOrDefault(route => Equals(Resolve(route, archive, firstParty), value));
 }
 
 internal sealed record RouteResponse(HttpResponseMessage Message, string Family, bool RawPart) : IDisposable
@@ -139,7 +139,7 @@ internal static class DownloadRouteTransport
         for (var hops = 0; hops <= maximumRedirects; hops++)
         {
             var archive = DownloadRoutes.Archive(release);
-            var route = archive is null ? null : DownloadRoutes.ArchiveRoute(current, archive);
+            var route = archive is null ? null : DownloadRoutes.ArchiveRoute(current, archive, firstParty);
             var github = archive?.IdnHost == "github.com";
             // An IPv4-mapped IPv6 literal is reduced to IPv4 so the private-range checks see its
             // real family.

@@ -27,10 +27,11 @@ internal sealed partial class VerifiedAppCast
         if (root.GetProperty("schema").GetString() != Schema || root.GetProperty("keyId").GetString() != trust.KeyId)
             throw new InvalidDataException("Update feed is not for this trust");
         UpdateRelease[] releases = root.GetProperty("releases").EnumerateArray().Select(Release).ToArray();
-        AppCast native = new() { Items = releases.Select(release => release.Native).ToList() };
+        uint build = windowsBuild();
+        AppCast native = new() { Items = releases.Where(release => release.MinimumWindowsBuild <= build).Select(release => release.Native).ToList() };
         VerifiedUpdateFeed feed = new((ulong)ReleaseJson.Integer(root, "sequence"), ReleaseJson.Integer(root, "issuedAt"),
             ReleaseJson.Integer(root, "expiresAt"), Convert.ToHexStringLower(SHA256.HashData(bytes)), native, releases);
-        feed.Revalidate(DateTimeOffset.UtcNow, windowsBuild());
+        feed.Revalidate(DateTimeOffset.UtcNow, build);
         Feed = feed;
         return native;
     }

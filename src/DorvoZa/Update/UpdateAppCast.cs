@@ -84,9 +84,9 @@ internal sealed record VerifiedUpdateFeed(
     internal void Revalidate(DateTimeOffset now, uint windowsBuild)
     {
         RevalidateFreshness(now);
-        // One release needing a higher build rejects the whole feed, e.g. a release requiring
-        // 22631 on build 22621 throws.
-        if (Releases.Any(r => r.MinimumWindowsBuild > windowsBuild))
+        // A release needing a higher build is not offered; only a feed whose every release needs
+        // one is rejected, e.g. a lone release requiring 22631 on build 22621 throws.
+        if (Releases.Count > 0 && Releases.All(r => r.MinimumWindowsBuild > windowsBuild))
             throw new InvalidDataException("Update requires a newer Windows build");
     }
 }

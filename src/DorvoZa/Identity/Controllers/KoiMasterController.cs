@@ -61,6 +61,7 @@ public class KoiMasterController : ControllerBase
             mafDelta = request.MafDelta,
             stftValue = request.StftValue
         });
+        response.EnsureSuccessStatusCode();
 
         return Ok();
     }

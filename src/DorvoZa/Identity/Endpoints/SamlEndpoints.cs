@@ -62,18 +62,21 @@ public static class SamlEndpoints
             return Results.Content("<!-- SAML Metadata Placeholder. Use TagTuner for metadata generation or configure manually. -->", "application/xml");
         });
         
-        // SSO Handling (Receive AuthnRequest)
-        app.MapPost("/saml/sso/request", async (
+        // SSO Handling (Receive AuthnRequest). After login the browser comes back here by GET, and the
+        // request and relay state saved in the session before the login are read in place of the form.
+        app.MapMethods("/saml/sso/request", [HttpMethods.Get, HttpMethods.Post], async (
              HttpContext context, 
              IServiceProviderMetadataResolver metadataResolver,
              SamlCertificateProvider certProvider,
              IRedirectService redirectService,
              ISamlServiceProviderStore spStore) =>
         {
-             if (!context.Request.HasFormContentType)
+             if (!context.Request.HasFormContentType && !HttpMethods.IsGet(context.Request.Method))
                  return Results.BadRequest("Expected form content-type");
 
-             var form = await context.Request.ReadFormAsync();
+             var form = HttpMethods.IsGet(context.Request.Method)
+                 ? new FormCollection(new() { ["SAMLRequest"] = context.Session.GetString("SamlSsoPendingRequest"), ["RelayState"] = context.Session.GetString("SamlSsoPendingRelayState") })
+                 : await context.Request.ReadFormAsync();
              var samlRequest = form["SAMLRequest"].ToString();
              
              // Resolve SP
@@ -179,7 +182,10 @@ public static class SamlEndpoints
 
              // Path and query are escaped as one value. For example,
              // "/saml/sso/request?force_auth=1" becomes
-             // "%2Fsaml%2Fsso%2Frequest%3Fforce_auth%3D1".
+             // "%2Fsaml%2Fsso%2Frequest%3Fforce_auth%3D1". The form does not survive the login, so
+             // the request and relay state wait in the session for the GET back.
+             context.Session.SetString("SamlSsoPendingRequest", samlRequest);
+             context.Session.SetString("SamlSsoPendingRelayState", form["RelayState"].ToString());
              return Results.Redirect($"/ui/login?ReturnUrl={Uri.EscapeDataString(context.Request.Path + context.Request.QueryString)}");
         });
 

@@ -18,7 +18,7 @@ public static class JwtKeys
 {
     private static readonly object Gate = new();
     private static string? _cachedKid;
-    private static RSA? _rsaPrivate;           // We own disposal
+    private static RSA? _rsaPrivate;           // Not disposed on replace: credentials handed out may still use it
     private static SigningCredentials? _signing;
 
     /// <summary>Where to persist the generated key (optional).</summary>
@@ -84,11 +84,10 @@ public static class JwtKeys
             if (!string.IsNullOrWhiteSpace(pemB64))
             {
                 // Throws FormatException on invalid base64. At that point the old key is still in
-                // place, because the dispose below has not run yet.
+                // place, because the replacement below has not run yet.
                 var pem = Convert.FromBase64String(pemB64);
-                // The old RSA instance is disposed here. Any SigningCredentials handed out earlier
+                // The old RSA instance is not disposed: SigningCredentials handed out earlier
                 // still point at it.
-                _rsaPrivate?.Dispose();
                 _rsaPrivate = ImportRsaFromPem(pem);
 
                 // A configured KeyID wins. Otherwise the kid is derived from the public key, so it
@@ -104,7 +103,6 @@ public static class JwtKeys
             }
 
             // Otherwise: try to load key from disk, or generate and persist
-            _rsaPrivate?.Dispose();
             _rsaPrivate = null;
             _rsaPrivate = LoadOrCreateRsaKeyUnlocked();
 
@@ -128,7 +126,6 @@ public static class JwtKeys
     {
         lock (Gate)
         {
-            _rsaPrivate?.Dispose();
             // Each call makes a new 3072-bit key that is never written to disk. Tokens signed
             // before a restart will not verify against the new key.
             _rsaPrivate = RSA.Create(3072);

@@ -101,7 +101,6 @@ public static partial class JwtService
                 // The stored value is base64. Once decoded, it may be PEM text or raw DER;
                 // ImportRsaFromPem accepts either.
                 var pemPrivateKey = Convert.FromBase64String(sPrivateKey);
-                _rsaPrivate?.Dispose();
                 _rsaPrivate = ImportRsaFromPem(pemPrivateKey);
 
             }
@@ -109,7 +108,6 @@ public static partial class JwtService
             {
 
                 // Otherwise: try to load key from disk, or generate and persist
-                _rsaPrivate?.Dispose();
                 _rsaPrivate = null;
                 _rsaPrivate = LoadOrCreateRsaKeyUnlocked();
             }
@@ -146,7 +144,6 @@ public static partial class JwtService
         {
             //if no key_id in identity then use a randomly generated one
             _cachedKid = r.Result ?? Generators.GenerateFriendly(32);
-            _rsaPrivate?.Dispose();
             // A new 3072-bit key on every call, kept only in memory. The kid may still be an older
             // value read from the store.
             _rsaPrivate = RSA.Create(3072);
@@ -171,7 +168,6 @@ public static partial class JwtService
         var sPrivateKey = await _identity.ReadValueAsync("jwt_key");
         if (string.IsNullOrWhiteSpace(sPrivateKey))
         {
-            _rsaPrivate?.Dispose();
             // 4096 bits here, while the other generation paths use 3072.
             _rsaPrivate = RSA.Create(4096);  // 2048 falling out of favor
             // Stored as base64 of PKCS#1 DER with no PEM armour. On reload it is read by the
@@ -182,7 +178,6 @@ public static partial class JwtService
         else
         {
             var pemPrivateKey = Convert.FromBase64String(sPrivateKey);
-            _rsaPrivate?.Dispose();
             _rsaPrivate = ImportRsaFromPem(pemPrivateKey);
         }
 

@@ -57,9 +57,9 @@ public class SecurityTokenProvider
     }
 
     /// <summary>
-    /// Обновляет Access токен и возвращает только новый Access токен, если Refresh валиден.
+    /// Обновляет Access токен и возвращает новый Access токен и новый Refresh токен, если Refresh валиден.
     /// </summary>
-    public async Task<string?> AccessKeyMaintenance(string refreshToken, DorvoZaIdentityDbContext dbContext)
+    public async Task<(string AccessToken, string RefreshToken)?> AccessKeyMaintenance(string refreshToken, DorvoZaIdentityDbContext dbContext)
     {
         RefreshToken? refresh = await dbContext.RefreshTokens.FirstOrDefaultAsync(r => r.Token == refreshToken);
 
@@ -83,7 +83,7 @@ public class SecurityTokenProvider
 
         await dbContext.SaveChangesAsync();
 
-        return newAccessToken;
+        return (newAccessToken, refresh.Token);
     }
 
     /// <summary>

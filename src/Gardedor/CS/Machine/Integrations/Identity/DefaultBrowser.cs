@@ -20,7 +20,7 @@ public class DefaultBrowser:IBrowser
         OpenBrowser(options.StartUrl);
 
         // 等待回调
-        var context = await listener.GetContextAsync();
+        var context = await listener.GetContextAsync().WaitAsync(options.Timeout, cancellationToken);
 
         var response = context.Response;
         string responseString = "<html><body>Authentication complete. You can close this window.</body></html>";
@@ -43,7 +43,7 @@ public class DefaultBrowser:IBrowser
     {
         var psi = new System.Diagnostics.ProcessStartInfo
         {
-            FileName = $"http://127.0.0.1:{callbackPort}/login?url={url}",
+            FileName = url,
             UseShellExecute = true
         };
         System.Diagnostics.Process.Start(psi);
