@@ -215,10 +215,9 @@ try
 
     // https://learn.microsoft.com/en-us/aspnet/core/grpc/troubleshoot?view=aspnetcore-9.0#call-insecure-grpc-services-with-net-core-client
     localApp.Use((context, next) => {
-            // Every HTTP/2 request has its content type overwritten to gRPC, whatever the client
-            // sent. This also covers non-gRPC HTTP/2 calls that reach the controllers or static
-            // files.
-            if (context.Request.Protocol is "HTTP/2") context.Request.ContentType = "application/grpc";
+            // An HTTP/2 request that sent no content type is taken as gRPC; JSON and form posts
+            // keep theirs.
+            if (context.Request.Protocol is "HTTP/2" && string.IsNullOrEmpty(context.Request.ContentType)) context.Request.ContentType = "application/grpc";
             return next();
         })
         .UseRouting()

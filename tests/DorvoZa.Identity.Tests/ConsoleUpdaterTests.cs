@@ -121,10 +121,15 @@ public class ConsoleUpdaterTests : IDisposable
     }
 
     [Fact]
-    public async Task RunUpdateFlow_ends_when_the_update_check_fails()
+    public async Task RunUpdateFlow_starts_the_updater_keeps_it_and_ends_when_the_update_check_fails()
     {
         var previous = DorvoZa.Updater.Services.Rest.baseUri;
         DorvoZa.Updater.Services.Rest.baseUri = $"127.0.0.1:{Paths.FreePort()}"; // nothing listens there
+        var updaters = new[] { "IxviVexAppManager.exe", "IxviVexAppManager_backup.exe", "IxviVexAppManager_old.exe" }
+            .Select(name => Path.Combine(AppContext.BaseDirectory, name)).ToArray();
+        foreach (var updater in updaters)
+            File.WriteAllText(updater, "#!/bin/sh\nexit 0\n");
+        File.SetUnixFileMode(updaters[0], UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
         try
         {
             var checker = new DorvoZa.Updater.Services.UpdateChecker();
@@ -133,10 +138,14 @@ public class ConsoleUpdaterTests : IDisposable
 
             Assert.False(checker.IsLatestVersion);
             Assert.Null(checker.GetDownloadedInstallerPath());
+            for (var i = 0; i < 100 && File.Exists(updaters[2]); i++) await Task.Delay(100);   // the cleanup runs beside the flow
+            Assert.False(File.Exists(updaters[2]));
+            Assert.True(File.Exists(updaters[0]) && File.Exists(updaters[1]));   // the updater it started and its backup stay
         }
         finally
         {
             DorvoZa.Updater.Services.Rest.baseUri = previous;
+            foreach (var updater in updaters) File.Delete(updater);
         }
     }
 }

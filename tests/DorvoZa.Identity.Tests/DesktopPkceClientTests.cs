@@ -29,6 +29,18 @@ public class DesktopPkceClientTests(ProviderFixture provider)
         Assert.Equal("access_denied: user said no", denied.ErrorMessage);
 
         Assert.Equal("missing_code", (await Redirect("?state=s")).Error);
+
+        // a busy port fails the first login; the next one, once the port is free, gets its code
+        await using var server = new IdentityServer(NullLogger.Instance);
+        using (var busy = new System.Net.HttpListener())
+        {
+            busy.Prefixes.Add(IdentityConfig.RedirectUri);
+            busy.Start();
+            await Assert.ThrowsAsync<System.Net.HttpListenerException>(() => server.WaitForCallbackAsync());
+        }
+        var again = server.WaitForCallbackAsync();
+        (await new HttpClient().GetAsync(IdentityConfig.RedirectUri + "?code=abc")).EnsureSuccessStatusCode();
+        Assert.Equal("abc", (await again.WaitAsync(TimeSpan.FromSeconds(20))).Code);
     }
 
     [Fact]

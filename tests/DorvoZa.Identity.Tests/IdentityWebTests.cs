@@ -89,7 +89,8 @@ public sealed class IdentityWebTests(ProviderFixture provider)
             Assert.Contains(part, html);
 
         var post = await http.PostAsync("/Password/NewPassword", Form(("Token", "tok-1"), ("ReturnUrl", ReturnUrl), ("NewPassword", "new-secret"), ("RepeatPassword", "new-secret")));
-        Assert.Equal(HttpStatusCode.NotFound, post.StatusCode);
+        Assert.Equal(HttpStatusCode.Redirect, post.StatusCode);
+        Assert.Equal(ReturnUrl, post.Headers.Location!.OriginalString);
 
         await using var db = web.Db();
         Assert.True(PasswordIs(await db.Users.SingleAsync(), "new-secret"));

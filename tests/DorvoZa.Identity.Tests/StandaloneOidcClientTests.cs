@@ -249,7 +249,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
         var service = new GardedorImplementation(GardedorSettings(provider.Authority));
 
         var login = service.Authorization();
-        await PlayGardedorLoginPageAsync(await browser.NextUrlAsync(login), Gardedor.CS.Machine.Integrations.Identity.Implementation.DefaultBrowser.GetCallBack());
+        await PlayGardedorLoginPageAsync(await browser.NextUrlAsync(login));
         Assert.True(await login);
         Assert.Equal(("demo-user", "demo-user"), (LocalCache.Load()!.UserName, LocalCache.Load()!.UserID));
     }
@@ -266,7 +266,7 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
         Assert.Null(LocalCache.Load());
 
         // a browser that never comes back ends at the login's timeout
-        var abandoned = new Gardedor.CS.Machine.Integrations.Identity.DefaultBrowser().InvokeAsync(new BrowserOptions($"{local.Authority}/authorize", "") { Timeout = TimeSpan.FromMilliseconds(200) });
+        var abandoned = new Gardedor.CS.Machine.Integrations.Identity.DefaultBrowser().InvokeAsync(new BrowserOptions($"{local.Authority}/authorize", $"http://127.0.0.1:{Paths.FreePort()}/callback") { Timeout = TimeSpan.FromMilliseconds(200) });
         await browser.NextUrlAsync(abandoned);
         Assert.Same(abandoned, await Task.WhenAny(abandoned, Task.Delay(10_000)));
         await Assert.ThrowsAsync<TimeoutException>(() => abandoned);
@@ -291,19 +291,19 @@ public class StandaloneOidcClientTests(ProviderFixture provider)
 
     static IdentitySettings GardedorSettings(string authority) => new()
     {
-        OIDC = new() { Authority = authority, ClientId = "machine", Scopes = ["openid", "profile"], Redirect = $"{authority}/machine-callback" },
+        OIDC = new() { Authority = authority, ClientId = "machine", Scopes = ["openid", "profile"], Redirect = $"http://127.0.0.1:{Paths.FreePort()}/callback" },
     };
 
     /// <summary>
-    /// The browser is sent to the provider's authorization endpoint; the test follows it and brings
-    /// the code it is redirected with to the listener's /callback.
+    /// The browser is sent to the provider's authorization endpoint; the test follows it and its
+    /// redirect to the redirect URI of the settings.
     /// </summary>
-    static async Task PlayGardedorLoginPageAsync(string authorize, string? callback = null)
+    static async Task PlayGardedorLoginPageAsync(string authorize)
     {
         Assert.Equal("/authorize", new Uri(authorize).AbsolutePath);
         using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
         var redirect = (await http.GetAsync(authorize)).Headers.Location!;
-        Assert.True((await http.GetAsync((callback ?? Gardedor.CS.Machine.Integrations.Identity.DefaultBrowser.GetCallBack()) + redirect.Query)).IsSuccessStatusCode);
+        Assert.True((await http.GetAsync(redirect)).IsSuccessStatusCode);
     }
 
     // ---- RenreRia client credentials ----

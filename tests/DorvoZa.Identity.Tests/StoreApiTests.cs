@@ -204,7 +204,7 @@ public class StoreApiTests(StoreFixture store) : IClassFixture<StoreFixture>
     // ---- rules: stock ----
 
     [Fact]
-    public async Task Cancelling_restores_stock_only_after_confirmation()
+    public async Task Cancelling_restores_the_stock_that_checkout_took()
     {
         var id = await CreateProductAsync($"Cancel {Guid.NewGuid():N}", 1m, 10);
         var pending = (await Json(await CheckoutAsync(NewEmail(), (id, 2)))).GetProperty("order").GetProperty("id").GetInt32();
@@ -212,11 +212,13 @@ public class StoreApiTests(StoreFixture store) : IClassFixture<StoreFixture>
         Assert.Equal(5, await StockAsync(id));
 
         await Json(await store.Admin.PostAsJsonAsync($"api/admin/orders/{pending}/status", new { status = "cancelled" }));
-        Assert.Equal(5, await StockAsync(id));
+        Assert.Equal(7, await StockAsync(id));
+        await Json(await store.Admin.PostAsJsonAsync($"api/admin/orders/{pending}/status", new { status = "cancelled" }));
+        Assert.Equal(7, await StockAsync(id));
 
         await Json(await store.Admin.PostAsJsonAsync($"api/admin/orders/{confirmed}/status", new { status = "confirmed" }));
         await Json(await store.Admin.PostAsJsonAsync($"api/admin/orders/{confirmed}/status", new { status = "cancelled" }));
-        Assert.Equal(8, await StockAsync(id));
+        Assert.Equal(10, await StockAsync(id));
     }
 
     [Fact]

@@ -55,9 +55,10 @@ public sealed class IdentityServer : IAsyncDisposable
 
         m_cts = CancellationTokenSource.CreateLinkedTokenSource(ct);
 
-        m_listener = new HttpListener();
-        m_listener.Prefixes.Add(IdentityConfig.RedirectUri);
-        m_listener.Start();
+        HttpListener listener = new HttpListener();
+        listener.Prefixes.Add(IdentityConfig.RedirectUri);
+        listener.Start();
+        m_listener = listener;
         m_loopTask = m_loopAsync(m_cts.Token);
 
         m_log.LogInformation("Identity callback server listening on {Prefix}", IdentityConfig.RedirectUri);

@@ -126,8 +126,8 @@ namespace DorvoZaWeb.Controllers
             var order = await _storeDb.Orders.Include(o => o.Items).FirstOrDefaultAsync(o => o.Id == id);
             if (order == null) return NotFound();
 
-            // When cancelling a confirmed or later order, restore stock units
-            if (request.Status == "cancelled" && order.Status is "confirmed" or "processing" or "shipped" or "delivered")
+            // When cancelling an order (checkout deducted its stock while pending), restore stock units
+            if (request.Status == "cancelled" && order.Status is "pending" or "confirmed" or "processing" or "shipped" or "delivered")
             {
                 await _storeService.RestoreStockForOrderAsync(order);
             }

@@ -97,7 +97,7 @@ public partial class CpController : Controller
                     model.AllowedUsername));
         }
 
-        return new NotFoundPageResult();
+        return Redirect(model.ReturnUrl!);
     }
 
     private async Task<IActionResult> BuildModifyPasswordView(string view, NewPasswordViewModel vm)

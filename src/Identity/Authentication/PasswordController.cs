@@ -101,7 +101,7 @@ public partial class PasswordController : Controller
             return await BuildNewPasswordView("NewPassword", BuildPasswordSetViewModelFromError(error, model.Token, model.ReturnUrl, model.UserName));
         }
 
-        return new NotFoundPageResult();
+        return Redirect(model.ReturnUrl!);
     }
 
     private async Task<IActionResult> BuildModifyPasswordView(string view, NewPasswordViewModel vm)

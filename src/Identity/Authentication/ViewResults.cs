@@ -15,8 +15,3 @@ public sealed class NotFoundViewResult(string viewName, object? model) : IAction
         ViewData = new ViewDataDictionary(context.HttpContext.RequestServices.GetRequiredService<IModelMetadataProvider>(), context.ModelState) { Model = model },
     }.ExecuteResultAsync(context);
 }
-
-/// <summary>Die leere 404-Seite.</summary>
-public sealed class NotFoundPageResult : NotFoundResult
-{
-}

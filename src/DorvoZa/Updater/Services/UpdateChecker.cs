@@ -244,10 +244,9 @@ namespace DorvoZa.Updater.Services
             try
             {
                 var currentDir = AppContext.BaseDirectory;
+                // The main and backup updater are the ones StartModernUpdater runs, so they stay
                 var possibleUpdaterNames = new[]
                 {
-                    "IxviVexAppManager.exe",
-                    "IxviVexAppManager_backup.exe",
                     "IxviVexAppManager_old.exe",
                     "IxviVexAppManager_temp.exe"
                 };

@@ -10,7 +10,8 @@ public class DefaultBrowser:IBrowser
     public async Task<BrowserResult> InvokeAsync(BrowserOptions options, CancellationToken cancellationToken = new CancellationToken())
         
     {
-        callbackPort = Network.Extension.FindAvailablePort();
+        // 在设置的回调地址上监听，认证服务器只会重定向到那里
+        callbackPort = new Uri(options.EndUrl).Port;
         using var listener = new System.Net.HttpListener();
         listener.Prefixes.Add($"http://127.0.0.1:{callbackPort}/callback/");
         Log.Server.Verbose("Listening on http://127.0.0.1:{0}",callbackPort);
